@@ -1,0 +1,640 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using _BRIVOLIA.Client.Platform;
+using _BRIVOLIA.Client.Util.Sanitizing;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Activation;
+using _talraNo.Controls;
+using _talraNo.Controls.ExtensionSelectors;
+using _talraNo.Data.BossSecretary;
+using _talraNo.Data.CallForwarding;
+using _talraNo.Data.CallForwarding.UI;
+using _talraNo.Data.CallHistory;
+using _talraNo.Data.CallHistory.UI;
+using _talraNo.Data.Chats;
+using _talraNo.Data.Chats.Chats;
+using _talraNo.Data.Chats.Files;
+using _talraNo.Data.Chats.Messages;
+using _talraNo.Data.Chats.UI;
+using _talraNo.Data.Conferences;
+using _talraNo.Data.Conferences.Calendar;
+using _talraNo.Data.Conferences.Factories;
+using _talraNo.Data.Conferences.UI;
+using _talraNo.Data.Contacts;
+using _talraNo.Data.Contacts.UI;
+using _talraNo.Data.Credits;
+using _talraNo.Data.Dialer;
+using _talraNo.Data.Dialer.UI;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.UI;
+using _talraNo.Data.FileManager;
+using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Greeting;
+using _talraNo.Data.Greeting.UI;
+using _talraNo.Data.License;
+using _talraNo.Data.Monitoring;
+using _talraNo.Data.Network.Downloads;
+using _talraNo.Data.Network.Http;
+using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Network.MyPhone.Authentication;
+using _talraNo.Data.OverrideOfficeHours;
+using _talraNo.Data.OverrideOfficeHours.UI;
+using _talraNo.Data.Panel;
+using _talraNo.Data.Panel.UI;
+using _talraNo.Data.Panel.UI.TeamHierarchy;
+using _talraNo.Data.Profiles;
+using _talraNo.Data.Profiles.Broadcast;
+using _talraNo.Data.Profiles.UI;
+using _talraNo.Data.Queues;
+using _talraNo.Data.Recordings;
+using _talraNo.Data.Recordings.UI;
+using _talraNo.Data.Settings;
+using _talraNo.Data.Settings.UI;
+using _talraNo.Data.Shared;
+using _talraNo.Data.SharedParkings;
+using _talraNo.Data.Shell;
+using _talraNo.Data.Shell.BLF;
+using _talraNo.Data.Shell.Dialogs;
+using _talraNo.Data.Shell.Navigation.SharedViewModels;
+using _talraNo.Data.Shell.UI;
+using _talraNo.Data.Statuses;
+using _talraNo.Data.Statuses.UI;
+using _talraNo.Data.Toast;
+using _talraNo.Data.Util;
+using _talraNo.Data.Util.Reactive;
+using _talraNo.Data.Voicemail;
+using _talraNo.Data.Voicemail.UI;
+using _talraNo.Data.Xapi;
+using _talraNo.Headsets;
+using _talraNo.Headsets.Fenlario;
+using _talraNo.Headsets.Poly;
+using _talraNo.Headsets.Yealink;
+using _talraNo.Integrations.ExternalApp;
+using _talraNo.Platform;
+using _talraNo.Platform.Windows;
+using _talraNo.Platform.Windows.Secure;
+using _talraNo.Platform.Windows.TaskBar;
+using _talraNo.Telephony;
+using _talraNo.Telephony.Core;
+using _talraNo.Telephony.Phones;
+using _talraNo.Telephony.Ringtone;
+using _talraNo.Themes;
+using _talraNo.UI;
+using _talraNo.Util.DebugTools.UI;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.UI.Xaml;
+using Serilog;
+using WinUIEx;
+
+namespace _talraNo;
+
+public partial class App : Application
+{
+    /// <summary>
+    /// Kept after the provider is built, but it has no effect on the provider from then on.
+    /// </summary>
+    private readonly ServiceCollection _services = new();
+    private readonly ServiceProvider _serviceProvider;
+    private readonly ILogger _logger;
+    private readonly ILoggerFactory _logFactory;
+
+    /// <summary>
+    /// Set once by the first ShutdownInternalAsync call and never cleared.
+    /// </summary>
+    private bool _shutdown;
+
+    public App()
+    {
+        InitializeComponent();
+
+        // Registration order matters only for services registered more than once, where the last
+        // one wins for single resolution. It also sets the enumeration order of the
+        // IStartupActions set.
+        RegisterSingletons(_services);
+        RegisterViewModels(_services);
+        RegisterDataSources(_services);
+        RegisterActivation(_services);
+        RegisterWindows(_services);
+        RegisterXapi(_services);
+
+        // Registered after all other services so that Microsoft.Extensions.Logging consumers write
+        // to the same Serilog logger. The ILoggerFactory resolved below is the LoggerFactoryImpl
+        // from RegisterSingletons, not the one AddLogging adds.
+        _services.AddLogging(builder => builder.AddSerilog(LoggerConfigurator.Instance.Logger));
+
+        // The provider is built from a snapshot of the collection, so registrations added to
+        // _services after this line are never resolvable.
+        _serviceProvider = _services.BuildServiceProvider();
+
+        // Resolved once the provider exists, so it is the same singleton the exception handlers
+        // close and flush.
+        _logFactory = GetService<ILoggerFactory>();
+        _logger = _logFactory.Get<App>();
+        
+        // This must follow BuildServiceProvider, because the static GetService reads
+        // _serviceProvider through Current. It also relies on Current already referring to this
+        // instance.
+        RegisterSharedViewModels();
+
+        var constantProvider = GetService<IConstantProvider>();
+        // The label carries its own trailing separator, so a beta build logs "START - Beta, OS:
+        // ..." and any other build logs "START - OS: ...".
+        var betaLabel = constantProvider.IsBeta ? "Beta, " : string.Empty;
+        // The OS and runtime versions are logged on every start, so each run's log records the
+        // environment it ran on.
+        _logger.Information("START - {BetaLabel}OS: {OsVersion}, Runtime version: {DotnetRuntime}", betaLabel,
+            Environment.OSVersion, Environment.Version);
+
+        // Beta builds let unhandled XAML and Rx errors end the process after logging. Other builds
+        // log them and keep running.
+        SetupExceptionHandlers(constantProvider.IsBeta);
+    }
+
+    private void SetupExceptionHandlers(bool crashAppOnException)
+    {
+        UnhandledException += (sender, e) =>
+        {
+            _logger.Fatal(e.Exception, "UNHANDLED EXCEPTION");
+
+            // Leaving Handled false lets the process terminate, so the logs are flushed first or
+            // the Fatal entry could be lost.
+            if (crashAppOnException)
+                _logFactory.CloseAndFlush();
+            else
+                e.Handled = true;
+        };
+
+        // This event cannot stop termination, so the logs are always flushed whatever IsBeta is.
+        AppDomain.CurrentDomain.UnhandledException += (sender, args) =>
+
+        {
+            // ExceptionObject need not be an Exception. When it isn't, it is destructured into the
+            // log through the @ operator instead.
+            if (args.ExceptionObject is Exception e)
+                _logger.Fatal(e, "UNHANDLED DOMAIN EXCEPTION - IsTerminating={IsTerminating}", args.IsTerminating);
+            else
+                _logger.Fatal("UNHANDLED DOMAIN EXCEPTION - IsTerminating:{IsTerminating}, exception object: {@ExceptionObject}", args.IsTerminating, args.ExceptionObject);
+
+            // Flushing here runs whether or not the runtime reports IsTerminating.
+            _logFactory.CloseAndFlush();
+        };
+
+        // Rx global exception handling
+        ReactiveUI.RxApp.DefaultExceptionHandler = System.Reactive.Observer.Create<Exception>(e =>
+        {
+            _logger.Fatal(e, "UNHANDLED RX ERROR");
+            if (crashAppOnException)
+            {
+                _logFactory.CloseAndFlush();
+                // The wrapper keeps the original Rx error as its inner exception.
+                throw new Exception("Unhandled rx error", e);
+            }
+        });
+
+        // Marking the exception observed keeps unawaited task faults from escalating. They are
+        // logged at Verbose only, so they do not show at normal log levels.
+        TaskScheduler.UnobservedTaskException += (sender, e) =>
+        {
+            _logger.Verbose(e.Exception, "Unobserved task exception (probably not a problem)");
+            // Without SetObserved the fault stays unobserved and can be reported again when the
+            // task is finalized.
+            e.SetObserved();
+        };
+    }
+
+    /// <summary>
+    /// Each chain lists the pages tied to one view model type in the shared storage. A page can
+    /// appear in several chains, as ChatMessagesPage does with SharedChatVm and SelectedChatVm.
+    /// These view models are registered as transient, so any sharing between pages comes from this
+    /// storage, not from the container.
+    /// </summary>
+    private static void RegisterSharedViewModels()
+    {
+        var storage = GetService<ISharedVmStorage>();
+
+        storage
+            .AssociateVm<SharedChatVm>()
+            .With<ChatListPage>()
+            .With<ChatMessagesPage>()
+            .With<ChatParticipantsPage>()
+            .With<ContactPage>()
+            .With<ChatSelectParticipantsPage>();
+
+        storage
+            .AssociateVm<SelectedChatVm>()
+            .With<ChatMessagesPage>()
+            .With<ChatParticipantsPage>()
+            .With<ContactPage>()
+            .With<ChatSelectParticipantsPage>();
+
+        storage
+            .AssociateVm<ParticipantsWizardVm>()
+            .With<ChatCreatePage>()
+            .With<ChatNamePage>();
+
+        storage
+            .AssociateVm<CallForwardingPageAccessSharedVm>()
+            .With<CallForwardingSettingsPage>()
+            .With<CallForwardingActiveStatusSettingsPage>()
+            .With<CallForwardingInactiveStatusSettingsPage>();
+
+        storage
+            .AssociateVm<SharedScheduleConfVm>()
+            .With<ScheduleConfPage>()
+            .With<AddConfParticipantsPage>();
+
+        storage
+            .AssociateVm<SharedConferenceVm>()
+            .With<ConferencePage>()
+            .With<AddConfParticipantsPage>();
+    }
+
+    /// <summary>
+    /// async void means an exception thrown after the await reaches the XAML UnhandledException
+    /// handler rather than a caller. Notification registration runs before activation starts.
+    /// </summary>
+    protected override async void OnLaunched(LaunchActivatedEventArgs args)
+    {
+        GetService<INotificationRegistrationManager>().Register();
+
+        // App activation
+        var activationService = _serviceProvider.GetService<IActivationService>();
+        // The null-tolerant GetService is used here, so a missing IActivationService silently
+        // skips activation instead of throwing.
+        if (activationService != null)
+            await activationService.InitializeAsync(_serviceProvider);
+    }
+
+    /// <summary>
+    /// ActivatorUtilities builds a new T on every call, even if T is registered as a singleton.
+    /// Only its constructor arguments come from the provider.
+    /// </summary>
+    public static T GetReactiveVm<T>() where T : ReactiveUI.ReactiveObject
+    {
+        return ActivatorUtilities.CreateInstance<T>((Current as App)!._serviceProvider);
+    }
+
+    /// <summary>
+    /// The caller owns the returned scope and must dispose it to release its scoped and transient
+    /// disposables.
+    /// </summary>
+    public static IServiceScope CreateScope()
+    {
+        return (Current as App)!._serviceProvider.CreateScope();
+    }
+
+    /// <summary>
+    /// Throws InvalidDataException for an unregistered T. The message does not name the type.
+    /// Current must be an App.
+    /// </summary>
+    public static T GetService<T>() where T : class
+    {
+        return (Current as App)!._serviceProvider.GetService<T>()
+               ?? throw new InvalidDataException($"Requested unknown Service");
+    }
+
+    public static Task ShutdownAsync()
+    {
+        // A direct cast, so it throws if Current is not an App. The ! casts in the other accessors
+        // would instead surface as a null dereference.
+        return ((App)Current).ShutdownInternalAsync();
+    }
+
+    /// <summary>
+    /// A second call, including one made while the first is still awaiting, returns a completed
+    /// task at once and does not wait for the first shutdown to finish. The flag is set before the
+    /// first await, so a call that arrives during that await already sees it.
+    /// </summary>
+    private async Task ShutdownInternalAsync()
+    {
+        // Protect reentrancy
+        if (_shutdown)
+            return;
+
+        _shutdown = true;
+
+        // The notification manager is shut down before the provider is disposed, because disposing
+        // the provider also disposes this singleton. The ! relies on INotificationManager being
+        // registered in RegisterWindows.
+        var notificationManager = _serviceProvider.GetService<INotificationManager>();
+        await notificationManager!.ShutdownAsync();
+
+        // Any static GetService call after this point resolves from a disposed provider and fails.
+        await _serviceProvider.DisposeAsync();
+    }
+
+    /// <summary>
+    /// MainWindowVm, IGlobalDialogsVm and RecordingsSelectorVm are singletons and keep state across
+    /// every resolve. All others are new per resolve.
+    /// </summary>
+    private static void RegisterViewModels(IServiceCollection builder)
+    {
+        builder
+            .AddSingleton<MainWindowVm>()
+            .AddTransient<TeamPageVm>()
+            .AddTransient<ShellVM>()
+            .AddSingleton<IGlobalDialogsVm, GlobalDialogsVm>()
+            .AddTransient<DialerPageVm>()
+            .AddTransient<ContactsPageVm>()
+            .AddTransient<BlockNumberVm>()
+            .AddTransient<AddContactPageVm>()
+            .AddTransient<ContactPageVm>()
+            .AddTransient<ProfilesListVm>()
+            .AddTransient<CallHistoryPageVm>()
+            .AddTransient<CallHistoryFilterSelectorVm>()
+            .AddTransient<VoicemailsVM>()
+            .AddTransient<NumberSelectorVm>()
+            .AddTransient<BlfsVm>()
+            .AddTransient<LoginPageVm>()
+            .AddTransient<AboutDialogVm>()
+            .AddTransient<QrCodeDialogVm>()
+            .AddTransient<CreditsPageVm>()
+            .AddTransient<SettingsMenuVm>()
+            .AddTransient<GreetingVm>()
+            .AddTransient<GreetingSelectorVmFactory>()
+            .AddTransient<PromptWizardVm>()
+            .AddTransient<GeneralOptionsSettingsVm>()
+            .AddTransient<AudioOptionsSettingsVm>()
+            .AddTransient<IntegrationsSettingsVm>()
+            .AddTransient<HotkeysSettingsVm>()
+            .AddTransient<BehaviorOptionsSettingsVm>()
+            .AddTransient<TroubleshootingSettingsVm>()
+            .AddTransient<MicrophoneSelectorVm>()
+            .AddTransient<UserProfileSettingsVm>()
+            .AddTransient<SpeakerSelectorVm>()
+            .AddTransient<RingerSelectorVm>()
+            .AddTransient<HeadsetSelectorVm>()
+            .AddTransient<PanelFramePageVm>()
+            .AddTransient<PanelSettingsVm>()
+            .AddTransient<SpecificQueueParticipantsPageVm>()
+            .AddTransient<AllParticipantsPageVM>()
+            .AddTransient<ActiveCallsVM>()
+            .AddTransient<ActiveCallActionsVm>()
+            .AddTransient<TeamHierarchyVm>()
+            .AddTransient<TeamContextMenuVm>()
+            .AddTransient<DurationVm>()
+            .AddTransient<DebugPageVm>()
+            .AddTransient<ChatListPageVm>()
+            .AddTransient<NumberValidationDialogVm>()
+            .AddTransient<ContactAddErrorDialogVm>()
+            .AddTransient<SharedChatVm>()
+            .AddTransient<ChatParticipantsPageVm>()
+            .AddTransient<SelectedChatVm>()
+            .AddTransient<NameChatPageVm>()
+            .AddTransient<ChatCreatePageVm>()
+            .AddTransient<ChatFlyoutMenuVm>()
+            .AddTransient<ParticipantsWizardVm>()
+            .AddTransient<ChatCommunicationItemPageVm>()
+            .AddTransient<ChatTransferPageVm>()
+            .AddTransient<ChatProviderPageVm>()
+            .AddTransient<ChatMessagesPageVm>()
+            .AddTransient<ChatMessagesFrowardPageVm>()
+            .AddTransient<ChatSelectParticipantVm>()
+            .AddTransient<ErrorDialogVm>()
+            .AddTransient<RecordingsPageVm>()
+            .AddSingleton<RecordingsSelectorVm>()
+            .AddTransient<ConfListVm>()
+            .AddTransient<ConferenceMenuVm>()
+            .AddTransient<ConferenceVm>()
+            .AddTransient<SharedConferenceVm>()
+            .AddTransient<ScheduleConfVm>()
+            .AddTransient<SharedScheduleConfVm>()
+            .AddTransient<AddConfParticipantsVm>()
+            .AddTransient<CallForwardingSettingsVm>()
+            .AddTransient<CallForwardingActiveStatusSettingsVm>()
+            .AddTransient<CallForwardingInactiveStatusSettingsVm>()
+            .AddTransient<CallForwardingDestinationSettingsVm>()
+            .AddTransient<CallForwardingIntervalSettingsVm>()
+            .AddTransient<SystemExtensionSelectorVm>()
+            .AddTransient<CallForwardingPageAccessSharedVm>()
+            .AddTransient<RegularExtensionSelectorVm>()
+            .AddTransient<TemporaryStatusSettingsVm>()
+            .AddTransient<SelectQualityMonitoringDurationVm>()
+            .AddTransient<CallQualityReportVm>()
+            .AddTransient<ExtensionControlVm>()
+            .AddTransient<ExtensionActionsVm>()
+            .AddTransient<SelectFwProfileDialogVm>()
+            .AddTransient<CombinedEditCallFwPageVm>()
+            .AddTransient<PhoneControlVm>()
+            .AddTransient<UserPictureVm>()
+            .AddTransient<EditUserPictureVm>()
+            .AddTransient<ImageCropperDialogVm>()
+            .AddTransient<OverrideOfficeHoursSettingsVm>();
+    }
+
+    /// <summary>
+    /// VoicemailListSource, ExtensionsItemSource and GroupFilterItemSource are shared singletons.
+    /// The contact and chat sources are new per resolve.
+    /// </summary>
+    private static void RegisterDataSources(IServiceCollection builder)
+    {
+        builder
+            .AddSingleton<VoicemailListSource>()
+            .AddTransient<ContactListSource>()
+            .AddTransient<ContactListItemFactory>()
+            .AddSingleton<ExtensionsItemSource>()
+            .AddSingleton<GroupFilterItemSource>()
+            .AddTransient<ChatListItemsSource>();
+    }
+
+    /// <summary>
+    /// Several IStartupActions are registered, and an IEnumerable&lt;IStartupActions&gt; lists them
+    /// in registration order. Transient entries are new on every enumeration. The two factory
+    /// entries forward to the ITapiManager and IRingtoneManager singletons, so they share one
+    /// instance with those registrations instead of creating second copies.
+    /// </summary>
+    private static void RegisterActivation(IServiceCollection builder)
+    {
+        builder
+            .AddTransient<IStartupActions, ActivateAutoStart>()
+            .AddTransient<IStartupActions, ActivateServices>()
+            .AddTransient<IStartupActions, ExternalApplicationRunnerImpl>()
+            .AddSingleton<IStartupActions, HotKeyManagerImpl>()
+            .AddSingleton<IStartupActions, ProfileChangeHandler>()
+            .AddSingleton<IStartupActions>(provider => provider.GetService<ITapiManager>())
+            .AddSingleton<IStartupActions>(provider => provider.GetService<IRingtoneManager>())
+            .AddSingleton<IStartupActions, LaunchArgumentsHandler>();
+    }
+
+    private static void RegisterWindows(IServiceCollection builder)
+    {
+        builder
+            .AddSingleton<IFileManager, FileManagerImpl>()
+            .AddSingleton<IMonitorFileSystemManager, MonitorFileSystemManagerImpl>()
+            .AddSingleton<ITapiManager, TapiManagerImpl>()
+            .AddSingleton<INotificationRegistrationManager, NotificationRegistrationManagerImpl>()
+            .AddSingleton<INotificationManager, NotificationManagerImpl>();
+    }
+
+    private static void RegisterXapi(IServiceCollection builder)
+    {
+        builder
+            .AddSingleton<IBaseXapiService, BaseXapiServiceImpl>()
+            .AddSingleton<IMyUserApiService, MyUserApiServiceImpl>()
+            .AddSingleton<ICustomPromptsApiService, CustomPromptsApiServiceImpl>();
+    }
+
+    /// <summary>
+    /// Constructed outside the container when App's statics initialize, so it is not a registered
+    /// service and only one exists per process.
+    /// </summary>
+    public static WindowEx MainWindow { get; } = new MainWindow();
+
+    /// <summary>
+    /// Each interface here is registered once, so the order of the lines does not decide which
+    /// implementation resolves. IPromptDialogFactory is the one transient among these singletons
+    /// and is new per resolve. ILoggerFactory from this list is used in the constructor to obtain
+    /// the App logger and to flush on fatal errors.
+    /// </summary>
+    private static void RegisterSingletons(IServiceCollection builder)
+    {
+        builder
+            .AddSingleton<IPanelDialogTracker, PanelDialogTracker>()
+            .AddSingleton<IDialogManager, DialogManager>()
+            .AddSingleton<IThemeSelector, ThemeSelector>()
+            .AddSingleton<IWindowsSdkCapability, WindowsSdkCapability>()
+            .AddSingleton<ISecureStorage, SecureStorageImpl>()
+            .AddSingleton<IProtector, ProtectorImpl>()
+            .AddSingleton<ISettingsStorageProvider, WindowsSettingsStorageProvider>()
+            .AddSingleton<WindowsAudioDeviceWatcher>()
+            .AddSingleton<IMediaControl, WindowsMediaControl>()
+            .AddSingleton<IImageResizer, WindowsImageResizer>()
+            .AddSingleton<IHidDevicesService, WindowsHidDevicesServiceImpl>()
+            .AddSingleton<IExplorerService, WindowsExplorerService>()
+            .AddSingleton<ISpecialFolderService, WindowsSpecialFolderService>()
+            .AddSingleton<IPlatformPathProvider, WindowsPlatformPathProvider>()
+            .AddSingleton<IGlobalHotKeyRegistration, WindowsGlobalHotKeyRegistrationImpl>()
+            .AddSingleton<IAppLauncher, WinAppLauncher>()
+            .AddSingleton<IAppWindowManager, WindowsAppWindowManagerImpl>()
+            .AddSingleton<IClipboard, WinClipboardImpl>()
+            .AddSingleton<IAppActivatedEventService, WindowsActivatedEventServiceImpl>()
+            .AddSingleton<ILocalizationService, WindowsLocalizationServiceImpl>()
+            .AddSingleton<ITaskBarIcon, WindowsTaskbarListServiceImpl>()
+            .AddSingleton<IPlatformAudioDeviceService, WindowsAudioDeviceService>()
+            .AddSingleton<IAudioCapturer, WindowsAudioCapturerImpl>()
+            .AddSingleton<IMicrophoneService, WinMicrophoneServiceImpl>()
+            .AddSingleton<IAudioDeviceSource, WindowsIAudioDeviceSourceImpl>()
+            .AddSingleton<ILanguageSelector, WindowsLanguageSelectorImpl>()
+            .AddSingleton<IAutoStartupService, WindowsAutoStartupServiceImpl>()
+            .AddSingleton<IExernalAppInputSanitizer, ExernalAppInputSanitizer>()
+            .AddSingleton<ITimerProvider, TimerProvider>()
+            .AddSingleton<ISharedVmStorage, SharedVmStorage>()
+            .AddSingleton<IConstantProvider, ConstantProviderImpl>()
+            .AddSingleton<IWebclientLinkRunner, WebclientLinkRunnerImpl>()
+            .AddSingleton<IAsserts, AssertsImpl>()
+            .AddSingleton<ILoggerFactory, LoggerFactoryImpl>()
+            .AddSingleton<ISchedulerProvider, SchedulerProviderImpl>()
+            .AddSingleton<IPathProvider, PathProviderImpl>()
+            .AddSingleton<IDownloadManager, DownloadManagerImpl>()
+            .AddSingleton<IHttpClient, HttpClientCore>()
+            .AddSingleton<ITokenService, TokenService>()
+            .AddSingleton<JwtAuthenticator>()
+            .AddSingleton<LegacyAuthenticator>()
+            .AddSingleton<IMyPhoneManager, MyPhoneManagerImpl>()
+            .AddSingleton<IMyPhoneHttpClient, MyPhoneHttpClient>()
+            .AddSingleton<ICallMonitoringRepository, CallMonitoringRepository>()
+            .AddSingleton<ICallMonitoringService, CallMonitoringService>()
+            .AddSingleton<IQueueSettingsService, QueueSettingsService>()
+            .AddSingleton<IPhoneDeviceSelector, PhoneDeviceSelectorImpl>()
+            .AddSingleton<IRemoteCallsSource, RemoteCallsSourceImpl>()
+            .AddSingleton<VceLogSink>()
+            .AddSingleton<CallsFactory>()
+            .AddSingleton<CallsStorage>()
+            .AddSingleton<ICallInfoService, CallInfoServiceImpl>()
+            .AddSingleton<ICallInfoRefresher, CallInfoRefresherImpl>()
+            .AddSingleton<IPhoneControlService, PhoneControlServiceImpl>()
+            .AddSingleton<ILocalConnectionService, LocalConnectionServiceImpl>()
+            .AddSingleton<IRingtoneManager, RingtoneManagerImpl>()
+            .AddSingleton<IRingtonePlayer, RingtonePlayerImpl>()
+            .AddSingleton<IVceEngine, VceEngineImpl>()
+            .AddSingleton<ICore, CoreImpl>()
+            .AddSingleton<ICallManager, CallManagerImpl>()
+            .AddSingleton<IUserPictureService, UserPictureService>()
+            .AddSingleton<ProfileSettingsCleaner>()
+            .AddSingleton<IQrCodeService, QrCodeServiceImpl>()
+            .AddSingleton<IProfileSettingsService, ProfileSettingsService>()
+            .AddSingleton<ISecureSettingsService, SecureSettingsService>()
+            .AddSingleton<ISettingsService, SettingsService>()
+            .AddSingleton<IFwProfileParser, FwProfileParserImpl>()
+            .AddSingleton<IFwProfilesService, FwProfileServiceImpl>()
+            .AddSingleton<ISelectedParticipantItemFactory, SelectedParticipantItemFactory>()
+            .AddSingleton<IConfParticipantItemFactory, ConfParticipantItemFactory>()
+            .AddSingleton<IICalendarService, ICalendarServiceImpl>()
+            .AddSingleton<IActiveConferenceService, ActiveConferenceServiceImpl>()
+            .AddSingleton<IConferenceService, ConferenceServiceImpl>()
+            .AddSingleton<IRecordingService, RecordingServiceImpl>()
+            .AddSingleton<ICallHistoryMissedCallManager, CallHistoryMissedCallManager>()
+            .AddSingleton<ICallHistoryService, CallHistoryServiceImpl>()
+            .AddSingleton<ExtensionsActiveCallsHandler>()
+            .AddSingleton<ISystemExtensionRepository, SystemExtensionRepository>()
+            .AddSingleton<IExtensionsService, ExtensionsServiceImpl>()
+            .AddSingleton<IOverrideOfficeHoursService, OverrideOfficeHoursServiceImpl>()
+            .AddTransient<IPromptDialogFactory, PromptDialogFactory>()
+            .AddSingleton<IGreetingService, GreetingServiceImpl>()
+            .AddSingleton<IGreetingUploadService, GreetingUploadServiceImpl>()
+            .AddSingleton<ICallItemFactory, CallItemFactory>()
+            .AddSingleton<INumberSanitizer, NumberSanitizerImpl>()
+            .AddSingleton<IDialerStateService, DialerStateServiceImpl>()
+            .AddSingleton<IInCallButtonsModel, IncallButtonsModelImpl>()
+            .AddSingleton<IDialerModel, DialerModelImpl>()
+            .AddSingleton<ICallSelector, CallSelectorImpl>()
+            .AddSingleton<CommunicationMenuFactory>()
+            .AddSingleton<INameFormatService, NameFormatServiceImpl>()
+            .AddSingleton<IAvatarsRepository, AvatarsRepository>()
+            .AddSingleton<IContactResolver, ContactResolverImpl>()
+            .AddSingleton<IContactService, ContactServiceImpl>()
+            .AddSingleton<IVoicemailRepository, VoicemailRepositoryImpl>()
+            .AddSingleton<IVoicemailFileManager, VoicemailFileManagerImpl>()
+            .AddSingleton<IVoicemailService, VoicemailServiceImpl>()
+            .AddSingleton<TokenUpdater>()
+            .AddSingleton<IProfileDescriptionService, ProfileDescriptionServiceImpl>()
+            .AddSingleton<IMyPhoneProvisioning, MyphoneProvisioningImpl>()
+            .AddSingleton<IBroadcastProvisioning, BroadcastProvisioningImpl>()
+            .AddSingleton<IProvisioningEventHandler, ProvisioningEventHandlerImpl>()
+            .AddSingleton<IProfileParser, ProfileParserImpl>()
+            .AddSingleton<IProfileRegistry, ProfileRegistryImpl>()
+            .AddSingleton<INavigationViewService, NavigationViewService>()
+            .AddSingleton<INavigationService, NavigationService>()
+            .AddSingleton<IWindowFamilyManager, WindowFamilyManager>()
+            .AddSingleton<IPageService, PageService>()
+            .AddSingleton<QueueAgentService>()
+            .AddSingleton<LcResolveService>()
+            .AddSingleton<ActiveCallsHandler>()
+            .AddSingleton<ISharedParkingService, SharedParkingServiceImpl>()
+            .AddSingleton<IBlfSerializer, BlfSerializerImpl>()
+            .AddSingleton<IBlfService, BlfServiceImpl>()
+            .AddSingleton<PolyFactory>()
+            .AddSingleton<IPolyDevicesService, PolyDevicesServiceImpl>()
+            .AddSingleton<IPolyHeadsetApi, PolyHeadsetApi>()
+            .AddSingleton<PolyManager>()
+            .AddSingleton<YealinkManager>()
+            .AddSingleton<FenlarioService>()
+            .AddSingleton<IDevicesRepo, DevicesRepoImpl>()
+            .AddSingleton<IActivationService, ActivationService>()
+            .AddSingleton<IBossSecretarySettingsService, BossSecretarySettingsService>()
+            .AddSingleton<ITemporaryStatusSettingsUpdateService, TemporaryStatusSettingsUpdateService>()
+            .AddSingleton<ITemporaryStatusSettingsService, TemporaryStatusSettingsService>()
+            .AddSingleton<ICallForwardingDestinationSettingsUpdateService, CallForwardingDestinationSettingsUpdateService>()
+            .AddSingleton<ICallForwardingDestinationSettingsService, CallForwardingDestinationSettingsService>()
+            .AddSingleton<ICallForwardingSettingsUpdateService, CallForwardingSettingsUpdateService>()
+            .AddSingleton<ICallForwardingSettingsService, CallForwardingSettingsService>()
+            .AddSingleton<ILicenseService, LicenseServiceImpl>()
+            .AddSingleton<ChatItemFactory>()
+            .AddSingleton<ChatMessagesSourceFactory>()
+            .AddSingleton<IDraftMessageStorage, DraftMessageStorage>()
+            .AddSingleton<IChatMessageTranslatorService, ChatMessageTranslatorServiceImpl>()
+            .AddSingleton<ICreateChatService, CreateChatServiceImpl>()
+            .AddSingleton<IChatDownloadManager, ChatDownloadManagerImpl>()
+            .AddSingleton<IChatServiceWizard, ChatServiceWizardImpl>()
+            .AddSingleton<IPartyInfoRepository, PartyInfoRepository>()
+            .AddSingleton<IChatServiceActions, ChatServiceActionsImpl>()
+            .AddSingleton<IChatService, ChatServiceImpl>()
+            .AddSingleton<IChatNotificationsManager, ChatNotificationsManagerImpl>()
+            .AddSingleton<IToastNotificationService, ToastNotificationService>()
+            .AddSingleton<ColorSchemeProvider>()
+            .AddSingleton<IDialogFactory, DialogFactoryImpl>()
+            .AddSingleton<IQueueStatisticManager, QueueStatisticManagerImpl>()
+            .AddSingleton<IPanelNavigationManager, PanelNavigationManagerImpl>();
+    }
+}

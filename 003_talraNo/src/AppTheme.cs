@@ -1,0 +1,2 @@
+using System; using System.Collections.Generic; using System.Linq; using System.Text; using System.Threading.Tasks; using _talraNo.Data.Metrics; using _talraNo.Data.RuntimeOptions; using _talraNo.Data.Settings; using _talraNo.Data.Util; using _talraNo.Telephony; namespace _talraNo.Themes { public class AppTheme { public int Id => (int)ApplicationTheme; public SelectedTheme ApplicationTheme { get; set; } public string Translation { get; set; } = string.Empty; }
+}

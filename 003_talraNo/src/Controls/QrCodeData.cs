@@ -1,0 +1,11 @@
+using Microsoft.UI.Xaml.Media.Imaging;
+
+namespace _talraNo.Controls;
+
+public record QrCodeData(BitmapImage BitmapImage)
+{
+    /// <summary>
+    /// A shared instance with a blank bitmap, usable where no code has been produced yet.
+    /// </summary>
+    public static readonly QrCodeData Empty = new QrCodeData(new BitmapImage());
+}

@@ -1,0 +1,79 @@
+using _talraNo.Data.Util;
+using Microsoft.UI.Xaml.Data;
+using System;
+
+namespace _talraNo.Convertors;
+
+public partial class TranslatorConvertor : IValueConverter
+{
+    /// <summary>
+    /// Resolved once at type initialization, so the service must be registered before first use.
+    /// </summary>
+    private static readonly ILocalizationService _localizationService = App.GetService<ILocalizationService>();
+
+    /// <summary>
+    /// Null gives empty text without a lookup.
+    /// </summary>
+    public static string ConvertBool(bool? value, string trueKey, string falseKey)
+    {
+        if (value == null)
+        {
+            return string.Empty;
+        }
+        var t = value.Value ? trueKey : falseKey;
+        return _localizationService.GetString(t);
+    }
+
+    public object Convert(object value, Type targetType, object parameter, string language)
+    {
+        // Precedence: a string value is itself the key, then a string parameter, then an id from
+        // an enum value.
+        var res = string.Empty;
+        if (value is string l){
+            res = l;
+        }
+        else if (parameter is string v)
+        {
+            res = v;
+        }
+        else if (value is Enum @enum)
+        {
+            res = GetLocalizationIdByEnum<Enum>(@enum);
+        }
+        // An empty key returns empty text instead of asking the localization service.
+        if (res.IsEmpty())
+        {
+            return string.Empty;
+        }
+
+        return _localizationService.GetString(res);
+    }
+
+    /// <summary>
+    /// Unlisted types fall back to the Other key, so a new type needs its own case here.
+    /// </summary>
+    public static string GetId(_talraNo.Data.Contacts.CommunicationType type)
+    {
+        return type switch
+        {
+            _talraNo.Data.Contacts.CommunicationType.Extension => "t_ExtensionNumber/Text",
+            _talraNo.Data.Contacts.CommunicationType.Mobile => "t_MobileNumber/Text",
+            _talraNo.Data.Contacts.CommunicationType.Mobile2 => "t_ContactData0/Text",
+            _talraNo.Data.Contacts.CommunicationType.Home => "t_ContactData1/Text",
+            _talraNo.Data.Contacts.CommunicationType.Home2 => "t_ContactData2/Text",
+            _talraNo.Data.Contacts.CommunicationType.Business => "t_ContactData3/Text",
+            _talraNo.Data.Contacts.CommunicationType.Business2 => "t_ContactData4/Text",
+            _talraNo.Data.Contacts.CommunicationType.Email => "t_ContactData5/Text",
+            _talraNo.Data.Contacts.CommunicationType.Other => "t_ContactData6/Text",
+            _talraNo.Data.Contacts.CommunicationType.BusinessFax => "t_ContactData7/Text",
+            _talraNo.Data.Contacts.CommunicationType.HomeFax => "t_ContactData8/Text",
+            _talraNo.Data.Contacts.CommunicationType.Pager => "t_ContactData9/Text",
+            _ => "t_ContactData6/Text",
+        };
+    }
+
+    public object ConvertBack(object value, Type targetType, object parameter, string language)
+    {
+        throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,33 @@
+using MyPhone.Notifications;
+
+namespace _talraNo.Data.CallForwarding.Models;
+
+/// <summary>
+/// Each check compares only FwdType, so at most one of the three returns true for a destination.
+/// </summary>
+public record struct ForwardDestinationInfo(ForwardDestination Destination, bool SameAsAllCalls)
+{
+    /// <summary>
+    /// Voicemail corresponds to ForwardDestinationType.Vm.
+    /// </summary>
+    public readonly bool IsVoiceMailEnabled()
+    {
+        return Destination.FwdType == ForwardDestinationType.Vm;
+    }
+
+    /// <summary>
+    /// Rebound corresponds to ForwardDestinationType.Pickup.
+    /// </summary>
+    public readonly bool IsReboundEnabled()
+    {
+        return Destination.FwdType == ForwardDestinationType.Pickup;
+    }
+
+    /// <summary>
+    /// Call deflection corresponds to ForwardDestinationType.Admin.
+    /// </summary>
+    public readonly bool IsCallDeflectionEnabled()
+    {
+        return Destination.FwdType == ForwardDestinationType.Admin;
+    }
+}

@@ -1,0 +1,11 @@
+using _talraNo.Data.PhoneBook;
+
+namespace _talraNo.Data.CallForwarding.UI
+{
+    /// <summary>
+    /// Settings read back from the panel; plain value record, so copies compare by field.
+    /// </summary>
+    public record struct UpdatedPanelSettings(bool UseCompactView, bool ShowTeamHierarchy, bool ShowUnregisteredExtensions, bool SortExtensionsByNumber)
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using ReactiveUI;
+
+namespace _talraNo.Data.CallHistory.UI;
+
+/// <summary>
+/// Class to provide IViewFor&lt;VM&gt; implementation for ReactiveCallHistoryPage.
+/// </summary>
+public class ReactiveCallHistoryPage : ReactivePage<CallHistoryPageVm>
+{
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace _talraNo.Data.Chats.Messages;
+
+/// <summary>
+/// Ids order by their integer value alone.
+/// </summary>
+public record struct ChatMsgId(int Value) : IComparable, IComparable<ChatMsgId> {
+    public int CompareTo(object? value) {
+        if(value is ChatMsgId id)
+            return Value.CompareTo(id.Value);
+        // Any non-ChatMsgId argument, including null, sorts before this id.
+        return 1;
+    }
+
+    public int CompareTo(ChatMsgId other) => Value.CompareTo(other.Value);
+}

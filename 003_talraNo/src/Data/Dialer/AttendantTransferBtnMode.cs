@@ -1,0 +1,9 @@
+namespace _talraNo.Data.Dialer;
+public enum AttendantTransferBtnMode
+{
+    /// <summary>
+    /// MakeCallForTransfer is 0 and therefore the default mode.
+    /// </summary>
+    MakeCallForTransfer,
+    CommitTransfer
+}

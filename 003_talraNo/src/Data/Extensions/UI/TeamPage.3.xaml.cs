@@ -1,0 +1,13 @@
+using Microsoft.UI;
+using Microsoft.UI.Xaml;
+using Microsoft.UI.Xaml.Data;
+using ReactiveUI;
+
+namespace _talraNo.Data.Extensions.UI;
+
+/// <summary>
+/// Non-generic subclass, so XAML can use the page with TeamPageVm as its type.
+/// </summary>
+public class ReactiveTeamPage : ReactivePage<TeamPageVm>
+{
+}

@@ -1,0 +1,7 @@
+namespace _talraNo.Data.Network.MyPhone;
+
+public record UrlSet(
+    string BaseUrl,
+    string MyPhoneUrl,
+    string ChannelUrl
+);

@@ -1,0 +1,26 @@
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using _talraNo.Data.Calls;
+using _talraNo.Data.Formatting;
+using _talraNo.Data.Panel.Chat;
+using _talraNo.Data.Panel.Conference;
+using _talraNo.Data.Products.Enterprise;
+using _talraNo.Data.Remote;
+using _talraNo.Data.Util;
+using CommunityToolkit.WinUI.UI.Controls;
+using Microsoft.UI.Xaml.Controls;
+using ReactiveUI;
+using _talraNo.Resources;
+using Microsoft.UI.Input;
+using Windows.Foundation;
+using _talraNo.Data.SoundUtil;
+using FontAwesome6;
+
+namespace _talraNo.Data.Panel.UI;
+
+/// <summary>
+/// XAML cannot name a generic base class, so the page derives from this non-generic subclass.
+/// </summary>
+public class AllParticipantsPageReactive : ReactivePage<AllParticipantsPageVM>
+{
+}

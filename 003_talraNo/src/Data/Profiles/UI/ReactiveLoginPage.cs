@@ -1,0 +1,7 @@
+using ReactiveUI;
+
+namespace _talraNo.Data.Profiles.UI;
+
+public class ReactiveLoginPage : ReactivePage<LoginPageVm>
+{
+}

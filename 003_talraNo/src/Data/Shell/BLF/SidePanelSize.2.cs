@@ -1,0 +1,11 @@
+namespace _talraNo.Data.Shell.BLF;
+
+public enum SidePanelSize
+{
+    /// <summary>
+    /// None is zero and is the default size.
+    /// </summary>
+    None,
+    Small,
+    Normal
+}

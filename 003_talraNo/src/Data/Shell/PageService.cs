@@ -1,0 +1,129 @@
+using _talraNo.Data.CallForwarding.UI;
+using _talraNo.Data.CallHistory.UI;
+using _talraNo.Data.Chats.UI;
+using _talraNo.Data.Conferences.UI;
+using _talraNo.Data.Contacts.UI;
+using _talraNo.Data.Credits;
+using _talraNo.Data.Dialer.UI;
+using _talraNo.Data.Extensions.UI;
+using _talraNo.Data.Greeting.UI;
+using _talraNo.Data.OverrideOfficeHours.UI;
+using _talraNo.Data.Profiles.UI;
+using _talraNo.Data.Recordings.UI;
+using _talraNo.Data.Settings.UI;
+using _talraNo.Data.Voicemail.UI;
+using Microsoft.UI.Xaml.Controls;
+
+namespace _talraNo.Data.Shell;
+
+/// <summary>
+/// Registry mapping each page type's FullName to the type. The navigation helpers and menu
+/// NavigateTo values must use that same string.
+/// </summary>
+public class PageService : IPageService
+{
+    /// <summary>
+    /// Every read and write locks on this dictionary itself.
+    /// </summary>
+    private readonly Dictionary<string, Type> _pages = new();
+
+    /// <summary>
+    /// Every page opened through navigation or a menu NavigateTo key must be registered here.
+    /// Registering the same type twice throws while the service is being constructed.
+    /// </summary>
+    public PageService()
+    {
+        Configure<DialerPage>();
+
+        Configure<SettingsMenuPage>();
+        Configure<GeneralOptionsSettingsPage>();
+        Configure<AudioOptionsSettingsPage>();
+        Configure<IntegrationsSettingsPage>();
+        Configure<HotkeysSettingsPage>();
+        Configure<BehaviorOptionsSettingsPage>();
+        Configure<TroubleshootingSettingsPage>();
+
+        Configure<ProfileListPage>();
+
+        Configure<GreetingPage>();
+
+        Configure<LoginPage>();
+
+        Configure<ContactsPage>();
+        Configure<ContactPage>();
+
+        Configure<CallHistoryPage>();
+        Configure<VoiceMailsPage>();
+        Configure<TeamPage>();
+
+        Configure<AddContactPage>();
+
+        Configure<CreditsPage>();
+        Configure<LicensePage>();
+
+        Configure<ChatListPage>();
+        Configure<ChatCreatePage>();
+        Configure<ChatCommunicationItemPage>();
+        Configure<ChatNamePage>();
+        Configure<ChatProviderPage>();
+        Configure<ChatTransferPage>();
+        Configure<ChatMessagesFrowardPage>();
+        Configure<ChatMessagesPage>();
+        Configure<ChatParticipantsPage>();
+        Configure<ChatSelectParticipantsPage>();
+
+        Configure<RecordingsPage>();
+
+        Configure<CallForwardingSettingsPage>();
+        Configure<CallForwardingActiveStatusSettingsPage>();
+        Configure<CallForwardingInactiveStatusSettingsPage>();
+
+        Configure<ConferenceMenuPage>();
+        Configure<ConferencePage>();
+        Configure<ConfListPage>();
+        Configure<ScheduleConfPage>();
+        Configure<AddConfParticipantsPage>();
+        Configure<CombinedEditCallFwPage>();
+
+        Configure<OverrideOfficeHoursSettingsPage>();
+    }
+
+    public Type GetPageType(string key)
+    {
+        Type? pageType;
+        lock (_pages)
+        {
+            if (!_pages.TryGetValue(key, out pageType))
+            {
+                // An unknown key throws instead of returning null, so misconfigured navigation
+                // surfaces immediately.
+                throw new ArgumentException($"Page not found: {key}. Did you forget to call PageService.Configure?");
+            }
+        }
+
+        return pageType;
+    }
+
+    private void Configure<V>()
+        where V : Page
+    {
+        lock (_pages)
+        {
+            // FullName includes the namespace, so pages with the same class name in different
+            // namespaces get distinct keys.
+            var key = typeof(V).FullName!;
+            if (_pages.ContainsKey(key))
+            {
+                throw new ArgumentException($"The key {key} is already configured in PageService");
+            }
+
+            var type = typeof(V);
+            if (_pages.ContainsValue(type))
+            {
+                throw new ArgumentException($"This type is already configured with key {_pages.First(p => p.Value == type).Key}");
+            }
+
+            _pages.Add(key, type);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace _talraNo.Data.Toast;
+
+/// <summary>
+/// Data for one incoming-call toast. Id is used both as the toast tag and as the action argument.
+/// </summary>
+public sealed record CallNotification(string Id, string Title, Uri? Avatar, string Number);

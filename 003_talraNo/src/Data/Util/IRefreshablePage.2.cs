@@ -1,0 +1,10 @@
+namespace _talraNo.Data.Util
+{
+    /// <summary>
+    /// Lets a page reload its content when asked.
+    /// </summary>
+    public interface IRefreshablePage
+    {
+        void Refresh();
+    }
+}

@@ -1,0 +1,11 @@
+namespace _talraNo.Headsets.Fenlario;
+
+/// <summary>
+/// Both callbacks identify the call by its callId string.
+/// </summary>
+interface IIncomingEvents
+{
+    Task OnCallRejectedAsync(string callId);
+
+    Task OnCallAcceptedAsync(string callId);
+}

@@ -1,0 +1,247 @@
+using System;
+
+namespace MyPhone.Notifications.Extensions
+{
+    public static partial class GenericMessageMergeExtensions
+    {
+        /// <summary>
+        /// Returns the incoming value, combined with the current one when both are present,
+        /// or the current value when nothing new arrived.
+        /// </summary>
+        private static T Pick<T>(T current, T incoming, Func<T, T, T> merge) where T : class
+        {
+            // A missing newer value must never erase an older one. Only a null incoming counts as
+            // missing, so a non-null incoming with default or empty contents still goes on to be
+            // combined or to replace.
+            if (incoming == null)
+            {
+                // The older value is handed back as the same reference, possibly null, and merge
+                // is not called at all. When both sides are null, the result is null.
+                return current;
+            }
+
+            // When both values exist, merge receives current first and incoming second, and its
+            // return value is what gets stored. If current is null, incoming is returned as the
+            // same reference, not copied. For example, with source.ChangeStatus null and
+            // msg.ChangeStatus set, the result holds msg's exact ChangeStatus object.
+            return current == null ? incoming : merge(current, incoming);
+        }
+
+        /// <summary>
+        /// Both source and msg must be non-null, because each is dereferenced for every part with
+        /// no null check. A new GenericMessage is built and returned, and neither argument is
+        /// reassigned here. For each Pick call, the Merge method group must resolve to an overload
+        /// that takes two values of that part's type, in the order current, incoming. The method
+        /// takes no lock, so both messages must not change while the merge runs.
+        /// </summary>
+        public static GenericMessage Merge(this GenericMessage source, GenericMessage msg)
+        {
+            var result = new GenericMessage
+            {
+                MessageId = msg.MessageId,
+                LoginRequest = Pick(source.LoginRequest, msg.LoginRequest, Merge),
+                LogoutRequest = msg.LogoutRequest ?? source.LogoutRequest,
+                GetMyInfo = msg.GetMyInfo ?? source.GetMyInfo,
+                ChangeStatus = Pick(source.ChangeStatus, msg.ChangeStatus, Merge),
+                LookupContact = Pick(source.LookupContact, msg.LookupContact, Merge),
+                GetFile = Pick(source.GetFile, msg.GetFile, Merge),
+                GetCallHistory = Pick(source.GetCallHistory, msg.GetCallHistory, Merge),
+                GetCallHistoryCount = Pick(source.GetCallHistoryCount, msg.GetCallHistoryCount, Merge),
+                UpdateFwdProfiles = Pick(source.UpdateFwdProfiles, msg.UpdateFwdProfiles, Merge),
+                GetExtensions = Pick(source.GetExtensions, msg.GetExtensions, Merge),
+                SendChatMessage = Pick(source.SendChatMessage, msg.SendChatMessage, Merge),
+                GetMyMessages = Pick(source.GetMyMessages, msg.GetMyMessages, Merge),
+                MessagesReceived = Pick(source.MessagesReceived, msg.MessagesReceived, Merge),
+                PutFile = Pick(source.PutFile, msg.PutFile, Merge),
+                SetVMRead = msg.SetVMRead ?? source.SetVMRead,
+                DropCall = Pick(source.DropCall, msg.DropCall, Merge),
+                DivertCall = msg.DivertCall ?? source.DivertCall,
+                PickupCall = Pick(source.PickupCall, msg.PickupCall, Merge),
+                TransferCall = msg.TransferCall ?? source.TransferCall,
+                MakeCall = Pick(source.MakeCall, msg.MakeCall, Merge),
+                UpdateContact = Pick(source.UpdateContact, msg.UpdateContact, Merge),
+                ChangeConference = Pick(source.ChangeConference, msg.ChangeConference, Merge),
+                GetSystemParameters = msg.GetSystemParameters ?? source.GetSystemParameters,
+                BargeInCall = Pick(source.BargeInCall, msg.BargeInCall, Merge),
+                GetAccessRights = msg.GetAccessRights ?? source.GetAccessRights,
+                ResetMyMissedCalls = msg.ResetMyMissedCalls ?? source.ResetMyMissedCalls,
+                DeleteVM = msg.DeleteVM ?? source.DeleteVM,
+                PlayVM = msg.PlayVM ?? source.PlayVM,
+                GetFolderRequest = Pick(source.GetFolderRequest, msg.GetFolderRequest, Merge),
+                DeleteFile = Pick(source.DeleteFile, msg.DeleteFile, Merge),
+                PlayRec = Pick(source.PlayRec, msg.PlayRec, Merge),
+                ServerTimeRequest = msg.ServerTimeRequest ?? source.ServerTimeRequest,
+                SetQueueStatus = Pick(source.SetQueueStatus, msg.SetQueueStatus, Merge),
+                ScheduleConferenceRequest = Pick(source.ScheduleConferenceRequest, msg.ScheduleConferenceRequest, Merge),
+                GetSchedule = msg.GetSchedule ?? source.GetSchedule,
+                CreateConferenceScheduleTemplate = msg.CreateConferenceScheduleTemplate ?? source.CreateConferenceScheduleTemplate,
+                JoinCallParticipantsToConference = Pick(source.JoinCallParticipantsToConference, msg.JoinCallParticipantsToConference, Merge),
+                RecordCall = msg.RecordCall ?? source.RecordCall,
+                GetMyChatParties = Pick(source.GetMyChatParties, msg.GetMyChatParties, Merge),
+                DeleteChat = Pick(source.DeleteChat, msg.DeleteChat, Merge),
+                GetMyRights = msg.GetMyRights ?? source.GetMyRights,
+                GetGreetings = msg.GetGreetings ?? source.GetGreetings,
+                SetGreetings = Pick(source.SetGreetings, msg.SetGreetings, Merge),
+                PlayVMGreetingOnPhone = Pick(source.PlayVMGreetingOnPhone, msg.PlayVMGreetingOnPhone, Merge),
+                RecordVMGreetingFromPhone = Pick(source.RecordVMGreetingFromPhone, msg.RecordVMGreetingFromPhone, Merge),
+                GetQueueCalls = Pick(source.GetQueueCalls, msg.GetQueueCalls, Merge),
+                GetQueueCallsCount = Pick(source.GetQueueCallsCount, msg.GetQueueCallsCount, Merge),
+                SetQueueCallData = Pick(source.SetQueueCallData, msg.SetQueueCallData, Merge),
+                DeleteCallHistory = Pick(source.DeleteCallHistory, msg.DeleteCallHistory, Merge),
+                SetQueueCallDataBulk = Pick(source.SetQueueCallDataBulk, msg.SetQueueCallDataBulk, Merge),
+                UpdateWebRtcInboundRules = Pick(source.UpdateWebRtcInboundRules, msg.UpdateWebRtcInboundRules, Merge),
+                SendWelcomeEmail = msg.SendWelcomeEmail ?? source.SendWelcomeEmail,
+                ConvertToAutoAnswer = msg.ConvertToAutoAnswer ?? source.ConvertToAutoAnswer,
+                UpsertWebMeeting = Pick(source.UpsertWebMeeting, msg.UpsertWebMeeting, Merge),
+                GetWebMeetings = msg.GetWebMeetings ?? source.GetWebMeetings,
+                PutWebMeetingReports = Pick(source.PutWebMeetingReports, msg.PutWebMeetingReports, Merge),
+                CreatePrivateRoom = Pick(source.CreatePrivateRoom, msg.CreatePrivateRoom, Merge),
+                SendError = Pick(source.SendError, msg.SendError, Merge),
+                ReinviteOrganizer = Pick(source.ReinviteOrganizer, msg.ReinviteOrganizer, Merge),
+                SetSharedBlfs = Pick(source.SetSharedBlfs, msg.SetSharedBlfs, Merge),
+                GetMyLastMessages = Pick(source.GetMyLastMessages, msg.GetMyLastMessages, Merge),
+                registerWebRTC = Pick(source.registerWebRTC, msg.registerWebRTC, Merge),
+                ChangeSDPState = Pick(source.ChangeSDPState, msg.ChangeSDPState, Merge),
+                GetUnreadMessagesCount = msg.GetUnreadMessagesCount ?? source.GetUnreadMessagesCount,
+                JoinCalls = msg.JoinCalls ?? source.JoinCalls,
+                RecordingControl = Pick(source.RecordingControl, msg.RecordingControl, Merge),
+                ChangeWCPassword = Pick(source.ChangeWCPassword, msg.ChangeWCPassword, Merge),
+                UpdateFavorites = Pick(source.UpdateFavorites, msg.UpdateFavorites, Merge),
+                GetContactsByRef = Pick(source.GetContactsByRef, msg.GetContactsByRef, Merge),
+                CleanExtension = msg.CleanExtension ?? source.CleanExtension,
+                AssignExtension = Pick(source.AssignExtension, msg.AssignExtension, Merge),
+                SetWakeupCall = msg.SetWakeupCall ?? source.SetWakeupCall,
+                DeleteWakeupCall = msg.DeleteWakeupCall ?? source.DeleteWakeupCall,
+                GetWakeupCalls = msg.GetWakeupCalls ?? source.GetWakeupCalls,
+                GetOneTimeLogin = msg.GetOneTimeLogin ?? source.GetOneTimeLogin,
+                UpdatePushSubscriptions = Pick(source.UpdatePushSubscriptions, msg.UpdatePushSubscriptions, Merge),
+                RefreshSubscription = Pick(source.RefreshSubscription, msg.RefreshSubscription, Merge),
+                SendChatFile = Pick(source.SendChatFile, msg.SendChatFile, Merge),
+                UserTypingChat = Pick(source.UserTypingChat, msg.UserTypingChat, Merge),
+                UpdateWebMeetingParticipants = Pick(source.UpdateWebMeetingParticipants, msg.UpdateWebMeetingParticipants, Merge),
+                BlockAnonymous = Pick(source.BlockAnonymous, msg.BlockAnonymous, Merge),
+                DisconnectAnonymous = Pick(source.DisconnectAnonymous, msg.DisconnectAnonymous, Merge),
+                GetRecordings = Pick(source.GetRecordings, msg.GetRecordings, Merge),
+                DeleteRecording = Pick(source.DeleteRecording, msg.DeleteRecording, Merge),
+                UpdateConversation = Pick(source.UpdateConversation, msg.UpdateConversation, Merge),
+                TransferChatTo = Pick(source.TransferChatTo, msg.TransferChatTo, Merge),
+                AgentTakesOverChat = msg.AgentTakesOverChat ?? source.AgentTakesOverChat,
+                CreateConversation = Pick(source.CreateConversation, msg.CreateConversation, Merge),
+                SendMessageToConversation = Pick(source.SendMessageToConversation, msg.SendMessageToConversation, Merge),
+                SendChatRating = Pick(source.SendChatRating, msg.SendChatRating, Merge),
+                UpdateUserSettings = Pick(source.UpdateUserSettings, msg.UpdateUserSettings, Merge),
+                ExactMatchRequest = Pick(source.ExactMatchRequest, msg.ExactMatchRequest, Merge),
+                GetContactById = Pick(source.GetContactById, msg.GetContactById, Merge),
+                StartChatMonitoring = Pick(source.StartChatMonitoring, msg.StartChatMonitoring, Merge),
+                StopChatMonitoring = msg.StopChatMonitoring ?? source.StopChatMonitoring,
+                WhisperMessage = Pick(source.WhisperMessage, msg.WhisperMessage, Merge),
+                CloseConversation = Pick(source.CloseConversation, msg.CloseConversation, Merge),
+                ProviderMapping = Pick(source.ProviderMapping, msg.ProviderMapping, Merge),
+                GetMyProviders = msg.GetMyProviders ?? source.GetMyProviders,
+                GetMyQueues = msg.GetMyQueues ?? source.GetMyQueues,
+                GetQmLastMessages = Pick(source.GetQmLastMessages, msg.GetQmLastMessages, Merge),
+                GetConversationEvents = Pick(source.GetConversationEvents, msg.GetConversationEvents, Merge),
+                GetQMConversationEvents = Pick(source.GetQMConversationEvents, msg.GetQMConversationEvents, Merge),
+                RefreshConversation = Pick(source.RefreshConversation, msg.RefreshConversation, Merge),
+                UpdateMeetingDocuments = Pick(source.UpdateMeetingDocuments, msg.UpdateMeetingDocuments, Merge),
+                WebMeetingPollings = Pick(source.WebMeetingPollings, msg.WebMeetingPollings, Merge),
+                ForwardMessage = Pick(source.ForwardMessage, msg.ForwardMessage, Merge),
+                PutWebMeetingReports2 = Pick(source.PutWebMeetingReports2, msg.PutWebMeetingReports2, Merge),
+                GetConversations = Pick(source.GetConversations, msg.GetConversations, Merge),
+                CloseMeeting = Pick(source.CloseMeeting, msg.CloseMeeting, Merge),
+                SetOfficeHoursMode = Pick(source.SetOfficeHoursMode, msg.SetOfficeHoursMode, Merge),
+                RqCheckIpBlocked = Pick(source.RqCheckIpBlocked, msg.RqCheckIpBlocked, Merge),
+                SetLanguage = Pick(source.SetLanguage, msg.SetLanguage, Merge),
+                GetPreviousInteractions = Pick(source.GetPreviousInteractions, msg.GetPreviousInteractions, Merge),
+                UpdateGroup = Pick(source.UpdateGroup, msg.UpdateGroup, Merge),
+                GetChatTemplateCategories = Pick(source.GetChatTemplateCategories, msg.GetChatTemplateCategories, Merge),
+                GetChatTemplateLanguages = msg.GetChatTemplateLanguages ?? source.GetChatTemplateLanguages,
+                GetChatTemplates = Pick(source.GetChatTemplates, msg.GetChatTemplates, Merge),
+                UpdateCategory = Pick(source.UpdateCategory, msg.UpdateCategory, Merge),
+                UpdateTemplate = Pick(source.UpdateTemplate, msg.UpdateTemplate, Merge),
+                BulkUpdateCategory = Pick(source.BulkUpdateCategory, msg.BulkUpdateCategory, Merge),
+                GetMeetingDetails = Pick(source.GetMeetingDetails, msg.GetMeetingDetails, Merge),
+                SetMessageEmoji = Pick(source.SetMessageEmoji, msg.SetMessageEmoji, Merge),
+                EditChatMessage = Pick(source.EditChatMessage, msg.EditChatMessage, Merge),
+                GetMessagesByIds = Pick(source.GetMessagesByIds, msg.GetMessagesByIds, Merge),
+                GetCrmContacts = Pick(source.GetCrmContacts, msg.GetCrmContacts, Merge),
+                SearchCrmContacts = Pick(source.SearchCrmContacts, msg.SearchCrmContacts, Merge),
+                BatchExactMatch = Pick(source.BatchExactMatch, msg.BatchExactMatch, Merge),
+                CallReport = msg.CallReport ?? source.CallReport,
+                Monitor = msg.Monitor ?? source.Monitor,
+                SendAudioFiles = Pick(source.SendAudioFiles, msg.SendAudioFiles, Merge),
+                GetCallQualityReport = msg.GetCallQualityReport ?? source.GetCallQualityReport,
+                GetRights = msg.GetRights ?? source.GetRights,
+                LoginResponse = Pick(source.LoginResponse, msg.LoginResponse, Merge),
+                MyInfo = Pick(source.MyInfo, msg.MyInfo, Merge),
+                LookupResult = Pick(source.LookupResult, msg.LookupResult, Merge),
+                FileResult = Pick(source.FileResult, msg.FileResult, Merge),
+                CallHistory = Pick(source.CallHistory, msg.CallHistory, Merge),
+                CallHistoryCount = msg.CallHistoryCount ?? source.CallHistoryCount,
+                Extensions = Pick(source.Extensions, msg.Extensions, Merge),
+                Acknowledge = Pick(source.Acknowledge, msg.Acknowledge, Merge),
+                GroupsInfo = Pick(source.GroupsInfo, msg.GroupsInfo, Merge),
+                MyChatMessages = Pick(source.MyChatMessages, msg.MyChatMessages, Merge),
+                SystemParameters = Pick(source.SystemParameters, msg.SystemParameters, Merge),
+                QueuesInfo = Pick(source.QueuesInfo, msg.QueuesInfo, Merge),
+                ParkingsInfo = Pick(source.ParkingsInfo, msg.ParkingsInfo, Merge),
+                IVRsInfo = Pick(source.IVRsInfo, msg.IVRsInfo, Merge),
+                ConnectionCapabilityMask = msg.ConnectionCapabilityMask ?? source.ConnectionCapabilityMask,
+                ExtensionsChangedEvent = Pick(source.ExtensionsChangedEvent, msg.ExtensionsChangedEvent, Merge),
+                GetFolderResponse = Pick(source.GetFolderResponse, msg.GetFolderResponse, Merge),
+                ContactChangedEvent = Pick(source.ContactChangedEvent, msg.ContactChangedEvent, Merge),
+                ServerTimeResponse = Pick(source.ServerTimeResponse, msg.ServerTimeResponse, Merge),
+                ActiveConferences = Pick(source.ActiveConferences, msg.ActiveConferences, Merge),
+                MyChatParties = Pick(source.MyChatParties, msg.MyChatParties, Merge),
+                MyRights = Pick(source.MyRights, msg.MyRights, Merge),
+                Greetings = Pick(source.Greetings, msg.Greetings, Merge),
+                QueueCalls = Pick(source.QueueCalls, msg.QueueCalls, Merge),
+                ActiveWebMeetings = Pick(source.ActiveWebMeetings, msg.ActiveWebMeetings, Merge),
+                PrivateRoom = Pick(source.PrivateRoom, msg.PrivateRoom, Merge),
+                webRTCEndpoint = Pick(source.webRTCEndpoint, msg.webRTCEndpoint, Merge),
+                ChangeSDPStateResponse = Pick(source.ChangeSDPStateResponse, msg.ChangeSDPStateResponse, Merge),
+                UnreadMessagesCount = Pick(source.UnreadMessagesCount, msg.UnreadMessagesCount, Merge),
+                WakeupCalls = Pick(source.WakeupCalls, msg.WakeupCalls, Merge),
+                OneTimeLogin = msg.OneTimeLogin ?? source.OneTimeLogin,
+                ChatFileProgress = Pick(source.ChatFileProgress, msg.ChatFileProgress, Merge),
+                C2cState = Pick(source.C2cState, msg.C2cState, Merge),
+                ResponseRecordings = Pick(source.ResponseRecordings, msg.ResponseRecordings, Merge),
+                ConversationRemoved = Pick(source.ConversationRemoved, msg.ConversationRemoved, Merge),
+                ConversationInfo = Pick(source.ConversationInfo, msg.ConversationInfo, Merge),
+                ChatTransferred = Pick(source.ChatTransferred, msg.ChatTransferred, Merge),
+                ChatRating = Pick(source.ChatRating, msg.ChatRating, Merge),
+                AnonymousClosed = Pick(source.AnonymousClosed, msg.AnonymousClosed, Merge),
+                ExactMatchResponse = Pick(source.ExactMatchResponse, msg.ExactMatchResponse, Merge),
+                DeliveryStatus = Pick(source.DeliveryStatus, msg.DeliveryStatus, Merge),
+                ChatMonitoringFullState = Pick(source.ChatMonitoringFullState, msg.ChatMonitoringFullState, Merge),
+                ChatMonitoringNotification = Pick(source.ChatMonitoringNotification, msg.ChatMonitoringNotification, Merge),
+                MyProviders = Pick(source.MyProviders, msg.MyProviders, Merge),
+                MyQueues = Pick(source.MyQueues, msg.MyQueues, Merge),
+                ConversationEvents = Pick(source.ConversationEvents, msg.ConversationEvents, Merge),
+                WmParams = Pick(source.WmParams, msg.WmParams, Merge),
+                NotificationMeetingRows = Pick(source.NotificationMeetingRows, msg.NotificationMeetingRows, Merge),
+                ResponseConversations = Pick(source.ResponseConversations, msg.ResponseConversations, Merge),
+                MeetingState = Pick(source.MeetingState, msg.MeetingState, Merge),
+                MeetingStates = Pick(source.MeetingStates, msg.MeetingStates, Merge),
+                RespCheckIpBlocked = Pick(source.RespCheckIpBlocked, msg.RespCheckIpBlocked, Merge),
+                PreviousInteractions = Pick(source.PreviousInteractions, msg.PreviousInteractions, Merge),
+                ChatTemplateCategories = Pick(source.ChatTemplateCategories, msg.ChatTemplateCategories, Merge),
+                ChatTemplateLanguages = Pick(source.ChatTemplateLanguages, msg.ChatTemplateLanguages, Merge),
+                ChatTemplates = Pick(source.ChatTemplates, msg.ChatTemplates, Merge),
+                MeetingDetails = Pick(source.MeetingDetails, msg.MeetingDetails, Merge),
+                ChatMessageChanged = Pick(source.ChatMessageChanged, msg.ChatMessageChanged, Merge),
+                CrmContactList = Pick(source.CrmContactList, msg.CrmContactList, Merge),
+                FoundCrmContacts = Pick(source.FoundCrmContacts, msg.FoundCrmContacts, Merge),
+                CallControlResponse = Pick(source.CallControlResponse, msg.CallControlResponse, Merge),
+                CallQualityReport = Pick(source.CallQualityReport, msg.CallQualityReport, Merge),
+                BatchExactMatchResult = Pick(source.BatchExactMatchResult, msg.BatchExactMatchResult, Merge),
+                AudioTranscodeResults = Pick(source.AudioTranscodeResults, msg.AudioTranscodeResults, Merge),
+                Rights = msg.Rights ?? source.Rights
+            };
+
+            // The returned object is never source or msg itself. It may still share part instances
+            // with either of them wherever only one side held a value.
+            return result;
+        }
+    }
+}

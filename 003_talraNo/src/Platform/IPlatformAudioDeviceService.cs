@@ -1,0 +1,11 @@
+namespace _talraNo.Platform;
+
+public interface IPlatformAudioDeviceService
+{
+    /// <summary>
+    /// Microphone and speaker ids come as separate string streams.
+    /// </summary>
+    IObservable<string> GetSelectedMicIdStream();
+
+    IObservable<string> GetSelectedSpeakerIdStream();
+}

@@ -1,0 +1,11 @@
+namespace _talraNo.Platform;
+
+public interface ITaskBarIcon
+{
+    /// <summary>
+    /// The count is an int. CleanMessage is the separate reset.
+    /// </summary>
+    void SetCount(int value);
+
+    void CleanMessage();
+}

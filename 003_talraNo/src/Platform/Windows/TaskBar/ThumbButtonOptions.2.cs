@@ -1,0 +1,15 @@
+namespace _talraNo.Platform.Windows.TaskBar;
+
+[Flags]
+public enum ThumbButtonOptions
+{
+    /// <summary>
+    /// Enabled is zero, so HasFlag(Enabled) is always true. Test for Disabled instead.
+    /// </summary>
+    Enabled = 0x0,
+    Disabled = 0x00000001,
+    DismissOnClick = 0x00000002,
+    NoBackground = 0x00000004,
+    Hidden = 0x00000008,
+    NonInteractive = 0x00000010
+}

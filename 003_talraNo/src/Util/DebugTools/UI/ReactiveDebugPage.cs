@@ -1,0 +1,9 @@
+using ReactiveUI;
+using _talraNo.Util.DebugTools.ViewModel;
+
+namespace _talraNo.Util.DebugTools.UI;
+
+/// <summary>
+/// Non-generic so XAML pages, which cannot name generic bases, can derive from it.
+/// </summary>
+public class ReactiveDebugPage : ReactivePage<DebugPageVm>;
