@@ -19,6 +19,13 @@ public enum SdkEvent
     ConnectSuccess,
     ConnectFailed,
     Invalid = 255,
+
+    // Names the app uses for the same native codes.
+    HeadsetConnected = ConnectSuccess,
+    HeadsetDisconnected = Disconnect,
+    HeadsetNotAvailable = ConnectFailed,
+    Hang = Terminate,
+    Unhold = Resume,
 }
 
 /// <summary>
@@ -32,5 +39,9 @@ public enum CallState
     Active,
     ActiveAndIncoming,
     ActiveAndHeld,
-    Held
+    Held,
+
+    // Names the app uses for the same native values.
+    Off = Idle,
+    Hold = Held
 }

@@ -50,7 +50,7 @@ public static partial class CallControl
         return disconnect_headset() == 1;
     }
 
-    [DllImport(LIB_NAME, ExactSpelling = true), LibraryImport(LIB_NAME, StringMarshalling = StringMarshalling.Utf8)]
+    [DllImport(LIB_NAME, ExactSpelling = true)]
     private static extern byte disconnect_headset();
 
     //------------
@@ -84,7 +84,7 @@ public static partial class CallControl
         return set_call_state(callState) == 1;
     }
 
-    [DllImport(LIB_NAME, ExactSpelling = true), LibraryImport(LIB_NAME, StringMarshalling = StringMarshalling.Utf8)]
+    [DllImport(LIB_NAME, ExactSpelling = true)]
     private static extern byte set_call_state(CallState callState);
 
     //------------
