@@ -1,7 +1,5 @@
-using _talraNo.Data.Config;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Util;
-using _talraNo.Headsets.Core;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
 using YealinkUsbSDK;
