@@ -29,13 +29,14 @@ public class DevicesRepoImpl : IDevicesRepo
     private readonly Subject<bool> _enabledSubj = new();
     private string _currentDesiredDevice = string.Empty;
 
-    private static YealinkManager? GetYealinkManager() => YealinkManager.IsYealinkAvailable()
-        ? App.GetService<YealinkManager>()
+    private static YealinkManager? GetYealinkManager(YealinkManager yealinkManager) => YealinkManager.IsYealinkAvailable()
+        ? yealinkManager
         : null;
 
     public DevicesRepoImpl(
         FenlarioService fenlarioService,
         PolyManager plantronicsManager,
+        YealinkManager yealinkManager,
         ISettingsService settingsService,
         ILoggerFactory loggerFactory,
         ISchedulerProvider schedulerProvider,
@@ -49,7 +50,7 @@ public class DevicesRepoImpl : IDevicesRepo
 
         // Yealink is included only when available. Selection finds a repo by vendor, so each
         // vendor appears once.
-        _deviceRepos = GetYealinkManager() switch
+        _deviceRepos = GetYealinkManager(yealinkManager) switch
         {
             YealinkManager yealinkManager => [fenlarioService, yealinkManager, plantronicsManager],
             _ => [fenlarioService, plantronicsManager]

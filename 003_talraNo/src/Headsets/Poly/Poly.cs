@@ -338,7 +338,7 @@ namespace _talraNo.Headsets.Poly
                                 return new DeviceRepoState(
                                     availableDevices,
                                     availableDevices.FirstOrDefault(device => device.Id == desiredDeviceId), desiredDeviceId
-                                    , IsValidState: true);
+                                    , InitialSearchCompleted: true);
                             })
                         : Observable.Return(DeviceRepoState.Initial);
                 })

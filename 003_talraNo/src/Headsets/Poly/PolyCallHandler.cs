@@ -14,6 +14,7 @@ using _talraNo.Data.Util.DebugTools;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
+using CallState = _talraNo.Telephony.Core.CallState;
 
 namespace _talraNo.Headsets.Poly;
 

@@ -6,7 +6,7 @@ using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using _talraNo.Data.Util;
 using Serilog;
-using Device = _talraNo.Data.Util.Device;
+using Device = _talraNo.Headsets.Device;
 using State = _talraNo.Headsets.Yealink.DeviceListHandler.State;
 
 namespace _talraNo.Headsets.Yealink;
