@@ -111,7 +111,7 @@ namespace MyPhone.Notifications
     /// default(DateTime) therefore look the same to callers.
     /// </summary>
     [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"TimeSent")]
-    public System.DateTime TimeSent { get; set; }
+    public global::MyPhone.Notifications.DateTime TimeSent { get; set; }
 
     /// <summary>
     /// An unset type reads as CMTNormal. The DefaultValue attribute matches that fallback, so both
@@ -312,10 +312,10 @@ namespace MyPhone.Notifications
     /// before StartAt.
     /// </summary>
     [global::ProtoBuf.ProtoMember(7, IsRequired = false, Name = @"StartAt")]
-    public System.DateTime StartAt { get; set; }
+    public global::MyPhone.Notifications.DateTime StartAt { get; set; }
 
     [global::ProtoBuf.ProtoMember(8, IsRequired = false, Name = @"EndAt")]
-    public System.DateTime EndAt { get; set; }
+    public global::MyPhone.Notifications.DateTime EndAt { get; set; }
 
     /// <summary>
     /// A string carried through as-is. This contract does not parse or check its contents.
@@ -793,7 +793,7 @@ namespace MyPhone.Notifications
     /// Not tracked for presence. When absent it reads as default(DateTime).
     /// </summary>
     [global::ProtoBuf.ProtoMember(4, IsRequired = false, Name = @"LastActivity")]
-    public System.DateTime LastActivity { get; set; }
+    public global::MyPhone.Notifications.DateTime LastActivity { get; set; }
 
     private CallHistoryType? __pbn__CallType;
     [global::ProtoBuf.ProtoMember(5, IsRequired = false, Name = @"CallType")]

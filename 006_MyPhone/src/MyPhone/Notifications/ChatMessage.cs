@@ -173,7 +173,7 @@ public class ChatMessage : IExtensible
     /// When was this message sent or received 
     /// </summary>
     [ProtoMember(7)]
-    public System.DateTime Time { get; set; }
+    public global::MyPhone.Notifications.DateTime Time { get; set; }
 
     private bool? __pbn__IsNew;
 

@@ -62,10 +62,10 @@ namespace MyPhone.Notifications
     /// value that was never set.
     /// </summary>
     [global::ProtoBuf.ProtoMember(2)]
-    public global::System.DateTime From { get; set; }
+    public global::MyPhone.Notifications.DateTime From { get; set; }
 
     [global::ProtoBuf.ProtoMember(3)]
-    public global::System.DateTime To { get; set; }
+    public global::MyPhone.Notifications.DateTime To { get; set; }
 
     global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
       => global::ProtoBuf.Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
@@ -219,7 +219,7 @@ namespace MyPhone.Notifications
     /// field.
     /// </summary>
     [global::ProtoBuf.ProtoMember(6)]
-    public global::System.DateTime ExpiresAt { get; set; }
+    public global::MyPhone.Notifications.DateTime ExpiresAt { get; set; }
 
     global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
       => global::ProtoBuf.Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
@@ -318,7 +318,7 @@ namespace MyPhone.Notifications
     private string __pbn__CallerName;
 
     [global::ProtoBuf.ProtoMember(7)]
-    public global::System.DateTime ReceivedAt { get; set; }
+    public global::MyPhone.Notifications.DateTime ReceivedAt { get; set; }
 
     /// <summary>
     /// Unset Duration reads as 0, same as a recording of zero length.

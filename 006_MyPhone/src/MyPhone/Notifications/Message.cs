@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ProtoBuf;
-using MyPhone.DBase;
 using System.ComponentModel;
 
 namespace MyPhone.Notifications

@@ -81,6 +81,6 @@ namespace MyPhone.Notifications
         /// trip.
         /// </summary>
         [global::ProtoBuf.ProtoMember(7)]
-        public System.DateTime EditedAt { get; set; }
+        public global::MyPhone.Notifications.DateTime EditedAt { get; set; }
     }
 }

@@ -507,7 +507,7 @@ namespace MyPhone.Notifications {
     /// neighbours, so presence cannot be told apart from the DateTime default after a round trip.
     /// </summary>
     [global::ProtoBuf.ProtoMember(36)]
-    public global::System.DateTime LicenseExpiredAt { get; set; }
+    public global::MyPhone.Notifications.DateTime LicenseExpiredAt { get; set; }
 
     [global::ProtoBuf.ProtoMember(37)]
     public bool PrependNameToCID {

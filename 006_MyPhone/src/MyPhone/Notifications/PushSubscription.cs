@@ -42,5 +42,5 @@ public class PushSubscription : global::ProtoBuf.IExtensible
     /// Always written, even when default.
     /// </summary>
     [global::ProtoBuf.ProtoMemberAttribute(4)]
-    public System.DateTime LastActivity { get; set; }
+    public global::MyPhone.Notifications.DateTime LastActivity { get; set; }
 }

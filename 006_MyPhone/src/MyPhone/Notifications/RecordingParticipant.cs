@@ -11,10 +11,10 @@ public class RecordingParticipant : global::ProtoBuf.IExtensible
     global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         => global::ProtoBuf.Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
 
-    private global::MyPhone.DnType? __pbn__DNType;
+    private global::MyPhone.Notifications.DnType? __pbn__DNType;
     [global::ProtoBuf.ProtoMemberAttribute(2)]
-    [global::System.ComponentModel.DefaultValue(global::MyPhone.DnType.None)]
-    public global::MyPhone.DnType DNType
+    [global::System.ComponentModel.DefaultValue(global::MyPhone.Notifications.DnType.None)]
+    public global::MyPhone.Notifications.DnType DNType
     {
         // An unset type reads as default(DnType), which is not necessarily DnType.None named in
         // DefaultValue.

@@ -26,5 +26,5 @@ public class RequestSetWakeupCall : global::ProtoBuf.IExtensible
     /// type changes the wire format.
     /// </summary>
     [global::ProtoBuf.ProtoMemberAttribute(2)]
-    public global::System.DateTime When { get; set; }
+    public global::MyPhone.Notifications.DateTime When { get; set; }
 }

@@ -456,7 +456,7 @@ public class RequestGetMyMessages : IExtensible
     /// </summary>
     [ProtoMember(4)]
     [System.Obsolete]
-    public System.DateTime StartingFrom { get; set; }
+    public global::MyPhone.Notifications.DateTime StartingFrom { get; set; }
 }
 
 /// <summary>

@@ -25,7 +25,7 @@ public class WakeupCall : global::ProtoBuf.IExtensible
     /// Has no ShouldSerialize method, so a default DateTime is sent like any other value.
     /// </summary>
     [global::ProtoBuf.ProtoMemberAttribute(2)]
-    public global::System.DateTime When { get; set; }
+    public global::MyPhone.Notifications.DateTime When { get; set; }
 
     private string __pbn__Status;
     [global::ProtoBuf.ProtoMemberAttribute(3)]

@@ -20,19 +20,19 @@ namespace MyPhone.Notifications.Extensions
 			// the branch.
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					// The cached instance itself is returned, so the caller keeps the same
 					// reference it passed in.
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					// The update instance is returned as is, not a copy. Later changes to it show
 					// up in the cache too.
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					// A new instance is built on each partial update, so neither input is changed
 					// by the merge.
@@ -165,15 +165,15 @@ namespace MyPhone.Notifications.Extensions
 
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					var __r = new global::MyPhone.Notifications.ConferenceState();
 					if (msg.ShouldSerializeAction()) __r.Action = msg.Action; else __r.Action = source.Action;
@@ -247,15 +247,15 @@ namespace MyPhone.Notifications.Extensions
 
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					var __r = new global::MyPhone.Notifications.WebMeetingParticipant();
 					if (msg.ShouldSerializeAction()) __r.Action = msg.Action; else __r.Action = source.Action;
@@ -285,15 +285,15 @@ namespace MyPhone.Notifications.Extensions
 
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					var __r = new global::MyPhone.Notifications.WebMeetings();
 					if (msg.ShouldSerializeAction()) __r.Action = msg.Action; else __r.Action = source.Action;
@@ -319,13 +319,13 @@ namespace MyPhone.Notifications.Extensions
 								// FullUpdate and Inserted both store the incoming item under its
 								// Id. An existing entry with that Id is overwritten rather than
 								// raising an error.
-								case global::Ucm.Types.Notifications.ActionType.FullUpdate:
-								case global::Ucm.Types.Notifications.ActionType.Inserted:
+								case global::MyPhone.Notifications.ActionType.FullUpdate:
+								case global::MyPhone.Notifications.ActionType.Inserted:
 								{
 									dict[kid] = key;
 									break;
 								}
-								case global::Ucm.Types.Notifications.ActionType.Updated:
+								case global::MyPhone.Notifications.ActionType.Updated:
 								{
 									// An Updated item whose Id is not cached is dropped. A partial
 									// item cannot stand alone.
@@ -339,13 +339,13 @@ namespace MyPhone.Notifications.Extensions
 									}
 									break;
 								}
-								case global::Ucm.Types.Notifications.ActionType.Deleted:
+								case global::MyPhone.Notifications.ActionType.Deleted:
 								{
 									// Removing an Id that is not present is a no-op.
 									dict.Remove(key.Id);
 									break;
 								}
-								case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+								case global::MyPhone.Notifications.ActionType.NoUpdates:
 								{
 									break;
 								}
@@ -385,15 +385,15 @@ namespace MyPhone.Notifications.Extensions
 
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					var __r = new global::MyPhone.Notifications.WebMeetingParticipants();
 					if (msg.ShouldSerializeAction()) __r.Action = msg.Action; else __r.Action = source.Action;
@@ -419,15 +419,15 @@ namespace MyPhone.Notifications.Extensions
 
 			switch(msg.Action)
 			{
-				case global::Ucm.Types.Notifications.ActionType.NoUpdates:
+				case global::MyPhone.Notifications.ActionType.NoUpdates:
 				{
 					return source;
 				}
-				case global::Ucm.Types.Notifications.ActionType.FullUpdate:
+				case global::MyPhone.Notifications.ActionType.FullUpdate:
 				{
 					return msg;
 				}
-				case global::Ucm.Types.Notifications.ActionType.Updated:
+				case global::MyPhone.Notifications.ActionType.Updated:
 				{
 					var __r = new global::MyPhone.Notifications.WebMeetingState();
 					if (msg.ShouldSerializeAction()) __r.Action = msg.Action; else __r.Action = source.Action;

@@ -6,7 +6,7 @@ namespace MyPhone.Notifications.Extensions
     /// <summary>
     /// Extension methods for merging generic messages.
     /// </summary>
-    public static class GenericMessageMergeExtensions
+    public static partial class GenericMessageMergeExtensions
     {
         /// <summary>
         /// Merge this message with the source message.

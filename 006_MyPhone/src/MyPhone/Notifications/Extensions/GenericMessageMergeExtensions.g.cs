@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace MyPhone.Notifications.Extensions;
 
-public static class GenericMessageMergeExtensions
+public static partial class GenericMessageMergeExtensions
 {
 
 public static RequestGetQMConversationEvents Merge(this RequestGetQMConversationEvents source, RequestGetQMConversationEvents msg)

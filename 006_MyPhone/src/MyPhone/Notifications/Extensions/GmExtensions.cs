@@ -1,6 +1,3 @@
-using MyPhone.DataAccess.Objects.Online;
-using MyPhone.DataAccess.Objects.Online.FileRelatedEntities;
-using MyPhone.Notifications.Logon;
 
 namespace MyPhone.Notifications.Extensions;
 

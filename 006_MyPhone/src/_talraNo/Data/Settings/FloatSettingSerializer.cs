@@ -1,5 +1,7 @@
 using System.Globalization;
 
+using _BRIVOLIA.Client.Util.Settings;
+
 namespace _talraNo.Data.Settings;
 
 internal sealed class FloatSettingSerializer : ISettingSerializer<float>

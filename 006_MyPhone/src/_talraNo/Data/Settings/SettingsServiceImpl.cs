@@ -3,7 +3,8 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _BRIVOLIA.Client.Util.DebugTools;
 using _BRIVOLIA.Client.Util.Reactive;
-using _talraNo.Platform;
+using _BRIVOLIA.Client.Platform;
+using _BRIVOLIA.Client.Util.Settings;
 
 namespace _talraNo.Data.Settings;
 
