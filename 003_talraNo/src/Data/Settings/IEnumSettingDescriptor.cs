@@ -1,3 +1,5 @@
+using _BRIVOLIA.Client.Util.Settings;
+
 namespace _talraNo.Data.Settings;
 
 /// <summary>
