@@ -102,14 +102,15 @@ public class LogSink : IDisposable {
   }
 
   /// <summary>
-  /// Values are sent to native code as their ints, 0 (Verbose) to 4 (Error), so order matters.
+  /// Values are sent to native code as their ints, 0 (Verbose) to 4 (Error) and 5 (None), so order matters.
   /// </summary>
   public enum LogLevel {
     Verbose,
     Debug,
     Info,
     Warning,
-    Error
+    Error,
+    None
   }
 
   public delegate void SwigDelegateLogSink_0(int level, [MarshalAs(UnmanagedType.LPUTF8Str)] string arg1);

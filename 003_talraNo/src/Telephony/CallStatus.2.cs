@@ -10,6 +10,7 @@ public enum CallStatus
     Ringing,
     Activation,
     Active,
+    Transferring,
     OnHold,
     Held,
     OnHoldAndHeld,

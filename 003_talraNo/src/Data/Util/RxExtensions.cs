@@ -461,7 +461,7 @@ namespace _talraNo.Data.Util
 		/// </summary>
 		public static IObservable<T> Error<T>(Exception exception)
 		{
-			return Observable.Defer<T>(() => throw exception);
+			return Observable.Defer<T>(new Func<IObservable<T>>(() => throw exception));
 		}
 
 		public static IObservable<T> SingleFromAction<T>(Func<T> action)
@@ -516,12 +516,12 @@ namespace _talraNo.Data.Util
 
 		public static IObservable<T> ErrorFromAction<T>(Func<Exception> action)
 		{
-			return Observable.Defer<T>(() => throw action());
+			return Observable.Defer<T>(new Func<IObservable<T>>(() => throw action()));
 		}
 
 		public static IObservable<Unit> ErrorFromAction(Func<Exception> action)
 		{
-			return Observable.Defer<Unit>(() => throw action());
+			return Observable.Defer<Unit>(new Func<IObservable<Unit>>(() => throw action()));
 		}
 
 		/// <summary>

@@ -1,6 +1,6 @@
 namespace _talraNo.Telephony.Core;
 
 /// <summary>
-/// Snapshot of one call's status, recovery and mute flags.
+/// Snapshot of one call's status, recovery, mute and transfer flags.
 /// </summary>
-public record CallState(CallStatus Status, bool IsRecovering, bool IsMuted);
+public record CallState(CallStatus Status, bool IsRecovering, bool IsMuted, bool IsTransferring);

@@ -330,7 +330,7 @@ public class CoreCallImpl : CallListener, ICoreCall
                 IVceCallAction.ToggleMute =>
                     DoOnVce(() => _vceCall.ToggleMute()),
                 IVceCallAction.Dtmf dtmf =>
-                    DoOnVce(() => _vceCall.SendDtmf(Convert.ToInt32(dtmf.Code), DtmfType.eDtmfInfo)),
+                    DoOnVce(() => _vceCall.SendDtmf(Convert.ToInt32(dtmf.Code), Vce.Bindings.DtmfType.eDtmfInfo)),
                 IVceCallAction.Transfer transfer =>
                     DoOnVce(() => _vceCall.Transfer(transfer.Number)),
                 IVceCallAction.MergeCalls mergeCalls =>
@@ -379,7 +379,7 @@ public class CoreCallImpl : CallListener, ICoreCall
 
     private IObservable<Unit> DoOnVce(Action action)
     {
-        return Observable.EmptyFromAction(action)
+        return RxExtensions.EmptyFromAction(action)
             .SubscribeOn(_schedulerProvider.Vce)
             .ObserveOn(_schedulerProvider.Main);
     }

@@ -2,10 +2,6 @@ using _talraNo.Telephony.Core;
 
 namespace _talraNo.Telephony.Core;
 
-public record BargeInInitData(string SipDailogInfo, BargeInMode Mode);
-
-public record PickupInitData(string SipPickupInfo, CallInitData CallInitData);
-
 public record CallInitData(string Number, string Name, ICallAttachedData? AttachedData = null)
 {
     /// <summary>

@@ -2,8 +2,6 @@ using System.Xml.Serialization;
 
 namespace _talraNo.Telephony.Core;
 
-public record CoreState(bool Connected, bool Registered);
-
 public record SipDialogId(string CallId, string FromTag, string ToTag)
 {
     /// <summary>
