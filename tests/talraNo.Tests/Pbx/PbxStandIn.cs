@@ -1,0 +1,93 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+
+namespace talraNo.Tests.Pbx;
+
+/// <summary>
+/// Starts the PBX stand-in (stubs/pbx, built with the solution) on a free loopback port with a test
+/// user, and stops it on Dispose. The client reaches it by the host name the user types: <see cref="Host"/>.
+/// </summary>
+public sealed class PbxStandIn : IDisposable
+{
+    public const string Username = "1000";
+    public const string Password = "test-password";
+    public const string Extension = "1000";
+    public const string AuthPass = "test-sip-pass";
+
+    private readonly Process _process;
+
+    public PbxStandIn() : this([]) { }
+
+    /// <param name="settings">more stand-in settings, e.g. "--Pbx:SecurityCode=123456"</param>
+    internal PbxStandIn(params string[] settings)
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+        foreach (var arg in new[]
+                 {
+                     StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
+                     $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
+                 }.Concat(settings))
+            info.ArgumentList.Add(arg);
+        _process = Process.Start(info)!;
+
+        var started = new TaskCompletionSource();
+        _process.OutputDataReceived += (_, e) =>
+        {
+            if (e.Data?.Contains("Now listening on", StringComparison.Ordinal) == true)
+                started.TrySetResult();
+        };
+        _process.BeginOutputReadLine();
+        var error = _process.StandardError.ReadToEndAsync();
+        if (Task.WaitAny([started.Task, _process.WaitForExitAsync()], TimeSpan.FromSeconds(30)) != 0)
+        {
+            Dispose();
+            throw new InvalidOperationException($"The PBX stand-in did not start: {(error.IsCompleted ? error.Result : "timeout")}");
+        }
+    }
+
+    public int Port { get; }
+
+    /// <summary>What the user types as host on the login page (an https host name, not an IP).</summary>
+    public string Host => $"localhost:{Port}";
+
+    public Uri BaseUrl => new($"https://localhost:{Port}/");
+
+    /// <summary>Ends every session and its channel; the client has to sign in again.</summary>
+    public Task DropSessionsAsync() => PostAsync("_pbx/drop-sessions");
+
+    /// <summary>Revokes every refresh and access token issued so far.</summary>
+    public Task ExpireTokensAsync() => PostAsync("_pbx/expire-tokens");
+
+    private async Task PostAsync(string path)
+    {
+        using var client = new HttpClient();
+        (await client.PostAsync(new Uri(BaseUrl, path), null)).EnsureSuccessStatusCode();
+    }
+
+    public void Dispose()
+    {
+        if (!_process.HasExited)
+            _process.Kill(entireProcessTree: true);
+        _process.WaitForExit();
+        _process.Dispose();
+    }
+
+    private static string StandInPath()
+    {
+        var dir = new DirectoryInfo(AppContext.BaseDirectory);
+        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "talraNo.sln")))
+            dir = dir.Parent;
+#if DEBUG
+        const string configuration = "Debug";
+#else
+        const string configuration = "Release";
+#endif
+        return Path.Combine(dir!.FullName, "stubs", "pbx", "bin", configuration, "net10.0", "Pbx.dll");
+    }
+}
