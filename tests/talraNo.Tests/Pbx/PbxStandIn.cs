@@ -53,8 +53,8 @@ public sealed class PbxStandIn : IDisposable
 
     public int Port { get; }
 
-    /// <summary>What the user types as host on the login page (an https host name, not an IP).</summary>
-    public string Host => $"localhost:{Port}";
+    /// <summary>What the user types as host on the login page or gives to --host (https, a host name, not an IP).</summary>
+    public string Host => $"https://localhost:{Port}";
 
     public Uri BaseUrl => new($"https://localhost:{Port}/");
 
