@@ -2,20 +2,21 @@
 // GenericMessage id of the request). Add a request type with one line in ById; a type not listed
 // gets an error acknowledge. Login (100) is answered before this table, as it needs no session.
 using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
 
 namespace Pbx;
 
-public sealed record Call(PbxState Pbx, Session Session, GenericMessage Request, string Origin);
+public sealed record PbxRequest(PbxState Pbx, Session Session, GenericMessage Request, string Origin);
 
 public static class Handlers
 {
-    public static readonly Dictionary<int, Func<Call, GenericMessage>> ById = new()
+    public static readonly Dictionary<int, Func<PbxRequest, GenericMessage>> ById = new()
     {
         [102] = MyInfo,             // RequestMyInfo: acknowledged here, MyInfo comes on the channel
         [122] = SystemParameters,   // RequestGetSystemParameters
     };
 
-    public static GenericMessage Handle(Call call)
+    public static GenericMessage Handle(PbxRequest call)
     {
         if (!ById.TryGetValue(call.Request.MessageId, out var handler))
             return Ack(false, $"Unsupported request {call.Request.MessageId}");
@@ -24,24 +25,20 @@ public static class Handlers
     }
 
     public static GenericMessage Ack(bool success, string message = null)
-        => new() { MessageId = 207, Acknowledge = new ResponseAcknowledge { Success = success, ErrorCode = success ? 0 : 1, Message = message } };
+        => new ResponseAcknowledge { Success = success, ErrorCode = success ? 0 : 1, Message = message }.ToGm();
 
     /// <summary>Stores what was sent (see PbxState.Sent) and acknowledges it; for requests that only set state.</summary>
-    public static GenericMessage Store(Call call) => Ack(true);
+    public static GenericMessage Store(PbxRequest call) => Ack(true);
 
-    private static GenericMessage MyInfo(Call call)
+    private static GenericMessage MyInfo(PbxRequest call)
     {
-        call.Session.Push(new GenericMessage { MessageId = 201, MyInfo = call.Pbx.MyInfo(call.Origin) });
+        call.Session.Push(call.Pbx.MyInfo(call.Origin).ToGm());
         return Ack(true);
     }
 
-    private static GenericMessage SystemParameters(Call call) => new()
+    private static GenericMessage SystemParameters(PbxRequest call) => new ResponseSystemParameters
     {
-        MessageId = 210,
-        SystemParameters = new ResponseSystemParameters
-        {
-            VmailDialCode = call.Pbx.Options.Voicemail,
-            ChatIsEnabled = call.Pbx.Options.ChatIsEnabled
-        }
-    };
+        VmailDialCode = call.Pbx.Options.Voicemail,
+        ChatIsEnabled = call.Pbx.Options.ChatIsEnabled
+    }.ToGm();
 }

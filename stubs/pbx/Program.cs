@@ -14,6 +14,7 @@
 using System.Text;
 using System.Text.Json;
 using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
 using Pbx;
 using ProtoBuf;
 
@@ -136,7 +137,7 @@ app.MapPost("/myphone/MPWebService.asmx", async (HttpContext ctx) =>
     }
     else
     {
-        reply = Handlers.Handle(new Call(pbx, session, request, Origin(ctx)));
+        reply = Handlers.Handle(new PbxRequest(pbx, session, request, Origin(ctx)));
     }
 
     ms.SetLength(0);
@@ -169,19 +170,15 @@ GenericMessage LegacyLogin(Login login, Session session)
         session.Pass = login.Password;
     }
 
-    return new GenericMessage
+    return new LoginInfo
     {
-        MessageId = 200,
-        LoginResponse = new LoginInfo
-        {
-            ExtensionId = int.TryParse(pbx.Options.Extension, out var id) ? id : 1,
-            IsAuthenticated = ok,
-            ValidationMessage = ok || login.Password == null ? null : "Wrong credentials",
-            Nonce = session.Nonce,
-            SessionId = session.Id,
-            AddpTimeout = pbx.Options.AddpTimeout,
-            ServerVersion = pbx.Options.Version,
-            PbxVersion = pbx.Options.Version
-        }
-    };
+        ExtensionId = int.TryParse(pbx.Options.Extension, out var id) ? id : 1,
+        IsAuthenticated = ok,
+        ValidationMessage = ok || login.Password == null ? null : "Wrong credentials",
+        Nonce = session.Nonce,
+        SessionId = session.Id,
+        AddpTimeout = pbx.Options.AddpTimeout,
+        ServerVersion = pbx.Options.Version,
+        PbxVersion = pbx.Options.Version
+    }.ToGm();
 }

@@ -78,16 +78,13 @@ public sealed class PbxStandIn : IDisposable
         _process.Dispose();
     }
 
+    /// <summary>The stand-in's build output, of the same configuration and target as this test assembly's.</summary>
     private static string StandInPath()
     {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !File.Exists(Path.Combine(dir.FullName, "talraNo.sln")))
-            dir = dir.Parent;
-#if DEBUG
-        const string configuration = "Debug";
-#else
-        const string configuration = "Release";
-#endif
-        return Path.Combine(dir!.FullName, "stubs", "pbx", "bin", configuration, "net10.0", "Pbx.dll");
+        var own = new DirectoryInfo(AppContext.BaseDirectory);
+        var root = own;
+        while (root != null && !File.Exists(Path.Combine(root.FullName, "talraNo.sln")))
+            root = root.Parent;
+        return Path.Combine(root!.FullName, "stubs", "pbx", "bin", own.Parent!.Name, own.Name, "Pbx.dll");
     }
 }

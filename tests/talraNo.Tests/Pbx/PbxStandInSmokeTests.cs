@@ -1,16 +1,21 @@
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
-using System.Text;
+using System.Reactive.Linq;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using _talraNo.Data.Network.Http;
+using _talraNo.Data.Network.MyPhone;
+using Microsoft.Extensions.Logging.Abstractions;
+using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
 using Xunit;
 
 namespace talraNo.Tests.Pbx;
 
 /// <summary>
-/// Smoke test of the PBX stand-in over HTTPS, with the requests the client's token path sends
-/// (plain HttpClient until 006_MyPhone's client code compiles).
+/// Smoke test of the PBX stand-in: the token path over plain HTTPS (003's TokenService does not
+/// compile yet), then the channel and a request through 006's MyPhoneHttpClient, as the
+/// provisioning after sign-in does it.
 /// </summary>
 public class PbxStandInSmokeTests(PbxStandIn pbx) : IClassFixture<PbxStandIn>
 {
@@ -26,41 +31,22 @@ public class PbxStandInSmokeTests(PbxStandIn pbx) : IClassFixture<PbxStandIn>
             .EnsureSuccessStatusCode().Content.ReadFromJsonAsync<JsonElement>();
         var sessionId = session.GetProperty("SessionKey").GetString();
 
-        await using var channel = await http.GetStreamAsync(
-            $"myphone/a.MyPhoneAsyncHandler?sessionId={sessionId}&pass={session.GetProperty("Pass").GetString()}");
-        Assert.Equal("START", await ReadCommandAsync(channel));
+        using var client = new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance);
+        var myPhoneUrl = new Uri(pbx.BaseUrl, "myphone/MPWebService.asmx");
+        var provLink = await client
+            .CreateChannel(new Uri(pbx.BaseUrl, "myphone/a.MyPhoneAsyncHandler"), sessionId, session.GetProperty("Pass").GetString(),
+                TimeSpan.FromSeconds(40), null)
+            .SelectMany(ev => ev is IChannelEvent.Message m
+                ? Observable.Return(m.gm)
+                : client.Request(myPhoneUrl, sessionId, new RequestMyInfo().ToGm(), null).Where(_ => false))
+            .Where(gm => gm.MyInfo != null)
+            .Select(gm => gm.MyInfo.ProvLink)
+            .Take(1)
+            .Timeout(TimeSpan.FromSeconds(20));
 
-        // RequestMyInfo: GenericMessage { MessageId = 102, GetMyInfo (field 102) = empty }
-        using var request = new HttpRequestMessage(HttpMethod.Post, "myphone/MPWebService.asmx") { Content = new ByteArrayContent([0x08, 0x66, 0xB2, 0x06, 0x00]) };
-        request.Headers.Add("MyPhoneSession", sessionId);
-        (await http.SendAsync(request)).EnsureSuccessStatusCode();
-
-        var frame = new byte[int.Parse(await ReadCommandAsync(channel))];
-        await channel.ReadExactlyAsync(frame);
-        var provLink = Regex.Match(Encoding.UTF8.GetString(frame), @"https://[!-~]*?\.xml").Value;
         var tconfig = XDocument.Parse(await http.GetStringAsync(provLink)).Root!;
         Assert.Equal("tconfig", tconfig.Name.LocalName);
         Assert.Equal(PbxStandIn.Extension, tconfig.Element("Extension")!.Value);
         Assert.NotEmpty(tconfig.Element("RefreshToken")!.Value);
-    }
-
-    /// <summary>One CRLF-terminated channel command; keep-alives (ADDP) are skipped.</summary>
-    private static async Task<string> ReadCommandAsync(Stream channel)
-    {
-        var line = new StringBuilder();
-        var b = new byte[1];
-        while (true)
-        {
-            await channel.ReadExactlyAsync(b);
-            if (b[0] == '\n' && line.Length > 0 && line[^1] == '\r')
-            {
-                var command = line.ToString(0, line.Length - 1);
-                if (command != "ADDP")
-                    return command;
-                line.Clear();
-                continue;
-            }
-            line.Append((char)b[0]);
-        }
     }
 }
