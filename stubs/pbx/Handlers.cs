@@ -1,6 +1,8 @@
 // PBX stand-in: the MyPhone web service requests it answers, one handler per message id (the
-// GenericMessage id of the request). Add a request type with one line in ById; a type not listed
-// gets an error acknowledge. Login (100) is answered before this table, as it needs no session.
+// GenericMessage id of the request, as GmExtensions.ToGm sets it). Add a request type with one line
+// in ById, e.g. `[103] = Store,` for one that only sets state, which a later handler reads back
+// from call.Pbx.Sent[103]. A type not listed gets an error acknowledge. Login (100) is answered
+// before this table (Program.cs), as it needs no session.
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
 
