@@ -32,13 +32,12 @@ public class PbxStandInSmokeTests(PbxStandIn pbx) : IClassFixture<PbxStandIn>
         var sessionId = session.GetProperty("SessionKey").GetString();
 
         using var client = new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance);
-        var myPhoneUrl = new Uri(pbx.BaseUrl, "myphone/MPWebService.asmx");
+        var urls = MyPhoneUrlUtils.CreateFromBaseUrl(pbx.BaseUrl);
         var provLink = await client
-            .CreateChannel(new Uri(pbx.BaseUrl, "myphone/a.MyPhoneAsyncHandler"), sessionId, session.GetProperty("Pass").GetString(),
-                TimeSpan.FromSeconds(40), null)
+            .CreateChannel(urls.ChannelUrl, sessionId, session.GetProperty("Pass").GetString(), TimeSpan.FromSeconds(40), null)
             .SelectMany(ev => ev is IChannelEvent.Message m
                 ? Observable.Return(m.gm)
-                : client.Request(myPhoneUrl, sessionId, new RequestMyInfo().ToGm(), null).Where(_ => false))
+                : client.Request(urls.MyPhoneUrl, sessionId, new RequestMyInfo().ToGm(), null).Where(_ => false))
             .Where(gm => gm.MyInfo != null)
             .Select(gm => gm.MyInfo.ProvLink)
             .Take(1)
