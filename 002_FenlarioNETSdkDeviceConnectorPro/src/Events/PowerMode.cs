@@ -11,6 +11,9 @@ namespace Fenlario.NET.Sdk.DeviceConnector.Protocol.Events
         [EnumMember(Value = "resume")]
         Resume,
 
+        [EnumMember(Value = "normal")]
+        Normal,
+
         [EnumMember(Value = "statuschange")]
         StatusChange,
 

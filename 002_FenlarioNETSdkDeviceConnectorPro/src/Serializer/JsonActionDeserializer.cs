@@ -19,6 +19,7 @@ internal class JsonActionDeserializer : SwitchDeserializer<ActionBase>
 	private static readonly Dictionary<string, Func<ActionBase>> ActionMakers = new()
 	{
 		{ ActionHidOutput.ActionKey, () => new ActionHidOutput() },
+		{ ActionGnpOutput.ActionKey, () => new ActionGnpOutput() },
 		{ ActionReleaseGnpLock.ActionKey, () => new ActionReleaseGnpLock() },
 		{ ActionReleaseCallLock.ActionKey, () => new ActionReleaseCallLock() },
 		{ ActionRequestCallLock.ActionKey, () => new ActionRequestCallLock() },

@@ -22,6 +22,7 @@ internal class JsonEventDeserializer : SwitchDeserializer<EventBase>
 		{ EventAttach.EventKey, () => new EventAttach() },
 		{ EventDetach.EventKey, () => new EventDetach() },
 		{ EventHidInput.EventKey, () => new EventHidInput() },
+		{ EventGnpInput.EventKey, () => new EventGnpInput() },
 		{ EventResponseCallLock.EventKey, () => new EventResponseCallLock() },
 		{ EventResponseGnpLock.EventKey, () => new EventResponseGnpLock() },
 		{ EventResponseHidFeature.EventKey, () => new EventResponseHidFeature() },
