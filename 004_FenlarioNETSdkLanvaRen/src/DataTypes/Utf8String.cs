@@ -20,6 +20,8 @@ namespace Fenlario.NET.Sdk.LanvaRen.DataTypes
             return new Utf8String(Encoding.UTF8.GetString(bytes, 0, length < 0 ? bytes.Length : length));
         }
 
+        public static Utf8String From(PacketData data) => From(data.GetBytes());
+
         protected override byte[] Serialize() => Encoding.UTF8.GetBytes(Value);
     }
 }

@@ -9,6 +9,9 @@ using Fenlario.NET.Sdk.GNP.Types;
 using Fenlario.NET.Sdk.LanvaRen;
 using Fenlario.NET.Sdk.Utilities;
 
+using NackException = Fenlario.NET.Sdk.LanvaRen.NackException;
+using NackSubcommand = Fenlario.NET.Sdk.LanvaRen.NackSubcommand;
+
 namespace Fenlario.NET.Sdk.ConnectionDetection;
 
 internal class ConnectionEventFactory(ILogger logger, ISerialNumberReader serialNumberService, IRetryStrategy retryStrategy) : IConnectionEventFactory

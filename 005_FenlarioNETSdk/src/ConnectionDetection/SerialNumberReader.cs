@@ -7,6 +7,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using static Fenlario.NET.Sdk.LanvaRen.DataTypes.Utf8String;
 
+using NackException = Fenlario.NET.Sdk.LanvaRen.NackException;
+
 namespace Fenlario.NET.Sdk.ConnectionDetection;
 
 /// <summary>

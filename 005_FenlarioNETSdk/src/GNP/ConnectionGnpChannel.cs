@@ -7,6 +7,8 @@ using Fenlario.NET.Sdk.GNP.Commands;
 using Fenlario.NET.Sdk.GNP.Types;
 using Fenlario.NET.Sdk.ToolsAndHelpers;
 using Address = Fenlario.NET.Sdk.LanvaRen.Address;
+using NackSubcommand = Fenlario.NET.Sdk.GNP.Types.NackSubcommand;
+using PacketType = Fenlario.NET.Sdk.GNP.Types.PacketType;
 
 namespace Fenlario.NET.Sdk.GNP;
 
@@ -54,7 +56,7 @@ internal class ConnectionGnpChannel : IConnectionGnpChannel
                 {
                     // Library timeout and nack exceptions are remapped to SDK types so callers
                     // catch those, as DeviceRebooter does.
-                    throw new NoReplyException(readWrite.Command, (GnpSubCommand)readWrite.SubCommand, ex.Timeout);
+                    throw new NoReplyException((GnpCommand)readWrite.Command, (GnpSubCommand)readWrite.SubCommand, ex.Timeout);
                 })
                 .Catch((LanvaRen.NackException ex) =>
                 {
@@ -79,7 +81,7 @@ internal class ConnectionGnpChannel : IConnectionGnpChannel
                 .ToObservable()
                 .Catch((ReplyTimeoutException ex) =>
                 {
-                    throw new NoReplyException(write.Command, (GnpSubCommand)write.SubCommand, ex.Timeout);
+                    throw new NoReplyException((GnpCommand)write.Command, (GnpSubCommand)write.SubCommand, ex.Timeout);
                 })
                 .Catch((LanvaRen.NackException ex) =>
                 {

@@ -1,5 +1,6 @@
 using Fenlario.NET.Sdk.Comm;
 using Fenlario.NET.Sdk.Configuration;
+using Fenlario.NET.Sdk.DeviceConnector.Protocol.Events;
 using Fenlario.NET.Sdk.ConnectionDetection;
 using Fenlario.NET.Sdk.GNP.Types;
 using Fenlario.NET.Sdk.LanvaRen;

@@ -11,6 +11,16 @@ namespace Fenlario.NET.Sdk.GNP
 {
     using MessageData = PacketData;
 
+    internal class GnpCommunicationChannelConfig
+    {
+        public GnpCommunicationChannelConfig(Address source)
+        {
+            Source = source;
+        }
+
+        public Address Source { get; }
+    }
+
     // Implements GNP by converting calls to Read/Write/SendEvent to GNP packets.
     // Packets are sent to the device using the provided packet dispatcher function.
     // Incoming event packages are filtered from the packet listener and
