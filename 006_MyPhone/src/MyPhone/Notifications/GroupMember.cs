@@ -85,14 +85,15 @@ namespace MyPhone.Notifications
         private bool? __pbn__IsDnd;
 
         [global::ProtoBuf.ProtoMember(8)]
-        public int CurrentProfile
+        [global::System.ComponentModel.DefaultValue("")]
+        public string CurrentProfile
         {
-            get => __pbn__CurrentProfile ?? default;
+            get => __pbn__CurrentProfile ?? "";
             set => __pbn__CurrentProfile = value;
         }
         public bool ShouldSerializeCurrentProfile() => __pbn__CurrentProfile != null;
         public void ResetCurrentProfile() => __pbn__CurrentProfile = null;
-        private int? __pbn__CurrentProfile;
+        private string __pbn__CurrentProfile;
 
         [global::ProtoBuf.ProtoMember(9)]
         [global::System.ComponentModel.DefaultValue("")]
@@ -204,14 +205,15 @@ namespace MyPhone.Notifications
         private bool? __pbn__StatusTemporarilyChanged;
 
         [global::ProtoBuf.ProtoMember(20)]
-        public int OverrideCurrentProfile
+        [global::System.ComponentModel.DefaultValue("")]
+        public string OverrideCurrentProfile
         {
-            get => __pbn__OverrideCurrentProfile ?? default;
+            get => __pbn__OverrideCurrentProfile ?? "";
             set => __pbn__OverrideCurrentProfile = value;
         }
         public bool ShouldSerializeOverrideCurrentProfile() => __pbn__OverrideCurrentProfile != null;
         public void ResetOverrideCurrentProfile() => __pbn__OverrideCurrentProfile = null;
-        private int? __pbn__OverrideCurrentProfile;
+        private string __pbn__OverrideCurrentProfile;
 
         [global::ProtoBuf.ProtoMember(21)]
         [global::System.ComponentModel.DefaultValue("")]
