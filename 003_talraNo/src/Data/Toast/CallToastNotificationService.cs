@@ -1,5 +1,5 @@
 using System.Reactive.Subjects;
-using CommunityToolkit.WinUI.Notifications;
+using Microsoft.Toolkit.Uwp.Notifications;
 using _talraNo.Data.Util;
 using ToastNotification = Windows.UI.Notifications.ToastNotification;
 using ToastNotificationManager = Windows.UI.Notifications.ToastNotificationManager;
