@@ -96,175 +96,11 @@ public partial class App : Application
     /// </summary>
     private readonly ServiceCollection _services = new();
     private readonly ServiceProvider _serviceProvider;
-    private readonly ILogger _logger;
-    private readonly ILoggerFactory _logFactory;
 
     /// <summary>
     /// Set once by the first ShutdownInternalAsync call and never cleared.
     /// </summary>
     private bool _shutdown;
-
-    public App()
-    {
-        InitializeComponent();
-
-        // Registration order matters only for services registered more than once, where the last
-        // one wins for single resolution. It also sets the enumeration order of the
-        // IStartupActions set.
-        RegisterSingletons(_services);
-        RegisterViewModels(_services);
-        RegisterDataSources(_services);
-        RegisterActivation(_services);
-        RegisterWindows(_services);
-        RegisterXapi(_services);
-
-        // Registered after all other services so that Microsoft.Extensions.Logging consumers write
-        // to the same Serilog logger. The ILoggerFactory resolved below is the LoggerFactoryImpl
-        // from RegisterSingletons, not the one AddLogging adds.
-        _services.AddLogging(builder => builder.AddSerilog(LoggerConfigurator.Instance.Logger));
-
-        // The provider is built from a snapshot of the collection, so registrations added to
-        // _services after this line are never resolvable.
-        _serviceProvider = _services.BuildServiceProvider();
-
-        // Resolved once the provider exists, so it is the same singleton the exception handlers
-        // close and flush.
-        _logFactory = GetService<ILoggerFactory>();
-        _logger = _logFactory.Get<App>();
-        
-        // This must follow BuildServiceProvider, because the static GetService reads
-        // _serviceProvider through Current. It also relies on Current already referring to this
-        // instance.
-        RegisterSharedViewModels();
-
-        var constantProvider = GetService<IConstantProvider>();
-        // The label carries its own trailing separator, so a beta build logs "START - Beta, OS:
-        // ..." and any other build logs "START - OS: ...".
-        var betaLabel = constantProvider.IsBeta ? "Beta, " : string.Empty;
-        // The OS and runtime versions are logged on every start, so each run's log records the
-        // environment it ran on.
-        _logger.Information("START - {BetaLabel}OS: {OsVersion}, Runtime version: {DotnetRuntime}", betaLabel,
-            Environment.OSVersion, Environment.Version);
-
-        // Beta builds let unhandled XAML and Rx errors end the process after logging. Other builds
-        // log them and keep running.
-        SetupExceptionHandlers(constantProvider.IsBeta);
-    }
-
-    private void SetupExceptionHandlers(bool crashAppOnException)
-    {
-        UnhandledException += (sender, e) =>
-        {
-            _logger.Fatal(e.Exception, "UNHANDLED EXCEPTION");
-
-            // Leaving Handled false lets the process terminate, so the logs are flushed first or
-            // the Fatal entry could be lost.
-            if (crashAppOnException)
-                _logFactory.CloseAndFlush();
-            else
-                e.Handled = true;
-        };
-
-        // This event cannot stop termination, so the logs are always flushed whatever IsBeta is.
-        AppDomain.CurrentDomain.UnhandledException += (sender, args) =>
-
-        {
-            // ExceptionObject need not be an Exception. When it isn't, it is destructured into the
-            // log through the @ operator instead.
-            if (args.ExceptionObject is Exception e)
-                _logger.Fatal(e, "UNHANDLED DOMAIN EXCEPTION - IsTerminating={IsTerminating}", args.IsTerminating);
-            else
-                _logger.Fatal("UNHANDLED DOMAIN EXCEPTION - IsTerminating:{IsTerminating}, exception object: {@ExceptionObject}", args.IsTerminating, args.ExceptionObject);
-
-            // Flushing here runs whether or not the runtime reports IsTerminating.
-            _logFactory.CloseAndFlush();
-        };
-
-        // Rx global exception handling
-        ReactiveUI.RxApp.DefaultExceptionHandler = System.Reactive.Observer.Create<Exception>(e =>
-        {
-            _logger.Fatal(e, "UNHANDLED RX ERROR");
-            if (crashAppOnException)
-            {
-                _logFactory.CloseAndFlush();
-                // The wrapper keeps the original Rx error as its inner exception.
-                throw new Exception("Unhandled rx error", e);
-            }
-        });
-
-        // Marking the exception observed keeps unawaited task faults from escalating. They are
-        // logged at Verbose only, so they do not show at normal log levels.
-        TaskScheduler.UnobservedTaskException += (sender, e) =>
-        {
-            _logger.Verbose(e.Exception, "Unobserved task exception (probably not a problem)");
-            // Without SetObserved the fault stays unobserved and can be reported again when the
-            // task is finalized.
-            e.SetObserved();
-        };
-    }
-
-    /// <summary>
-    /// Each chain lists the pages tied to one view model type in the shared storage. A page can
-    /// appear in several chains, as ChatMessagesPage does with SharedChatVm and SelectedChatVm.
-    /// These view models are registered as transient, so any sharing between pages comes from this
-    /// storage, not from the container.
-    /// </summary>
-    private static void RegisterSharedViewModels()
-    {
-        var storage = GetService<ISharedVmStorage>();
-
-        storage
-            .AssociateVm<SharedChatVm>()
-            .With<ChatListPage>()
-            .With<ChatMessagesPage>()
-            .With<ChatParticipantsPage>()
-            .With<ContactPage>()
-            .With<ChatSelectParticipantsPage>();
-
-        storage
-            .AssociateVm<SelectedChatVm>()
-            .With<ChatMessagesPage>()
-            .With<ChatParticipantsPage>()
-            .With<ContactPage>()
-            .With<ChatSelectParticipantsPage>();
-
-        storage
-            .AssociateVm<ParticipantsWizardVm>()
-            .With<ChatCreatePage>()
-            .With<ChatNamePage>();
-
-        storage
-            .AssociateVm<CallForwardingPageAccessSharedVm>()
-            .With<CallForwardingSettingsPage>()
-            .With<CallForwardingActiveStatusSettingsPage>()
-            .With<CallForwardingInactiveStatusSettingsPage>();
-
-        storage
-            .AssociateVm<SharedScheduleConfVm>()
-            .With<ScheduleConfPage>()
-            .With<AddConfParticipantsPage>();
-
-        storage
-            .AssociateVm<SharedConferenceVm>()
-            .With<ConferencePage>()
-            .With<AddConfParticipantsPage>();
-    }
-
-    /// <summary>
-    /// async void means an exception thrown after the await reaches the XAML UnhandledException
-    /// handler rather than a caller. Notification registration runs before activation starts.
-    /// </summary>
-    protected override async void OnLaunched(LaunchActivatedEventArgs args)
-    {
-        GetService<INotificationRegistrationManager>().Register();
-
-        // App activation
-        var activationService = _serviceProvider.GetService<IActivationService>();
-        // The null-tolerant GetService is used here, so a missing IActivationService silently
-        // skips activation instead of throwing.
-        if (activationService != null)
-            await activationService.InitializeAsync(_serviceProvider);
-    }
 
     /// <summary>
     /// ActivatorUtilities builds a new T on every call, even if T is registered as a singleton.
@@ -328,7 +164,7 @@ public partial class App : Application
     /// MainWindowVm, IGlobalDialogsVm and RecordingsSelectorVm are singletons and keep state across
     /// every resolve. All others are new per resolve.
     /// </summary>
-    private static void RegisterViewModels(IServiceCollection builder)
+    internal static void RegisterViewModels(IServiceCollection builder)
     {
         builder
             .AddSingleton<MainWindowVm>()
@@ -427,7 +263,7 @@ public partial class App : Application
     /// VoicemailListSource, ExtensionsItemSource and GroupFilterItemSource are shared singletons.
     /// The contact and chat sources are new per resolve.
     /// </summary>
-    private static void RegisterDataSources(IServiceCollection builder)
+    internal static void RegisterDataSources(IServiceCollection builder)
     {
         builder
             .AddSingleton<VoicemailListSource>()
@@ -444,9 +280,10 @@ public partial class App : Application
     /// entries forward to the ITapiManager and IRingtoneManager singletons, so they share one
     /// instance with those registrations instead of creating second copies.
     /// </summary>
-    private static void RegisterActivation(IServiceCollection builder)
+    internal static void RegisterActivation(IServiceCollection builder)
     {
         builder
+            .AddTransient<IStartupActions, InitFonts>()
             .AddTransient<IStartupActions, ActivateAutoStart>()
             .AddTransient<IStartupActions, ActivateServices>()
             .AddTransient<IStartupActions, ExternalApplicationRunnerImpl>()
@@ -457,37 +294,31 @@ public partial class App : Application
             .AddSingleton<IStartupActions, LaunchArgumentsHandler>();
     }
 
-    private static void RegisterWindows(IServiceCollection builder)
+    internal static void RegisterWindows(IServiceCollection builder)
     {
         builder
             .AddSingleton<IFileManager, FileManagerImpl>()
             .AddSingleton<IMonitorFileSystemManager, MonitorFileSystemManagerImpl>()
             .AddSingleton<ITapiManager, TapiManagerImpl>()
             .AddSingleton<INotificationRegistrationManager, NotificationRegistrationManagerImpl>()
+            .AddSingleton<ICallToastNotificationService, CallToastNotificationService>()
             .AddSingleton<INotificationManager, NotificationManagerImpl>();
     }
 
-    private static void RegisterXapi(IServiceCollection builder)
+    internal static void RegisterXapi(IServiceCollection builder)
     {
         builder
             .AddSingleton<IBaseXapiService, BaseXapiServiceImpl>()
             .AddSingleton<IMyUserApiService, MyUserApiServiceImpl>()
             .AddSingleton<ICustomPromptsApiService, CustomPromptsApiServiceImpl>();
     }
-
-    /// <summary>
-    /// Constructed outside the container when App's statics initialize, so it is not a registered
-    /// service and only one exists per process.
-    /// </summary>
-    public static WindowEx MainWindow { get; } = new MainWindow();
-
     /// <summary>
     /// Each interface here is registered once, so the order of the lines does not decide which
     /// implementation resolves. IPromptDialogFactory is the one transient among these singletons
     /// and is new per resolve. ILoggerFactory from this list is used in the constructor to obtain
     /// the App logger and to flush on fatal errors.
     /// </summary>
-    private static void RegisterSingletons(IServiceCollection builder)
+    internal static void RegisterSingletons(IServiceCollection builder)
     {
         builder
             .AddSingleton<IPanelDialogTracker, PanelDialogTracker>()
@@ -497,6 +328,7 @@ public partial class App : Application
             .AddSingleton<ISecureStorage, SecureStorageImpl>()
             .AddSingleton<IProtector, ProtectorImpl>()
             .AddSingleton<ISettingsStorageProvider, WindowsSettingsStorageProvider>()
+            .AddSingleton<ISettingStorage, WindowsSettingStorage>()
             .AddSingleton<WindowsAudioDeviceWatcher>()
             .AddSingleton<IMediaControl, WindowsMediaControl>()
             .AddSingleton<IImageResizer, WindowsImageResizer>()
@@ -515,6 +347,7 @@ public partial class App : Application
             .AddSingleton<IAudioCapturer, WindowsAudioCapturerImpl>()
             .AddSingleton<IMicrophoneService, WinMicrophoneServiceImpl>()
             .AddSingleton<IAudioDeviceSource, WindowsIAudioDeviceSourceImpl>()
+            .AddSingleton<IAudioDeviceSelector, AudioDeviceSelectorImpl>()
             .AddSingleton<ILanguageSelector, WindowsLanguageSelectorImpl>()
             .AddSingleton<IAutoStartupService, WindowsAutoStartupServiceImpl>()
             .AddSingleton<IExernalAppInputSanitizer, ExernalAppInputSanitizer>()
@@ -536,6 +369,7 @@ public partial class App : Application
             .AddSingleton<ICallMonitoringRepository, CallMonitoringRepository>()
             .AddSingleton<ICallMonitoringService, CallMonitoringService>()
             .AddSingleton<IQueueSettingsService, QueueSettingsService>()
+            .AddSingleton<IQueuesService, QueuesServiceImpl>()
             .AddSingleton<IPhoneDeviceSelector, PhoneDeviceSelectorImpl>()
             .AddSingleton<IRemoteCallsSource, RemoteCallsSourceImpl>()
             .AddSingleton<VceLogSink>()
@@ -563,6 +397,7 @@ public partial class App : Application
             .AddSingleton<IICalendarService, ICalendarServiceImpl>()
             .AddSingleton<IActiveConferenceService, ActiveConferenceServiceImpl>()
             .AddSingleton<IConferenceService, ConferenceServiceImpl>()
+            .AddSingleton<IRecordingFileManager, RecordingFileManagerImpl>()
             .AddSingleton<IRecordingService, RecordingServiceImpl>()
             .AddSingleton<ICallHistoryMissedCallManager, CallHistoryMissedCallManager>()
             .AddSingleton<ICallHistoryService, CallHistoryServiceImpl>()

@@ -219,30 +219,3 @@ public sealed partial class MainWindow : WindowEx
             Move(new WindowPosition(new PointInt32(threshold, window.Position.Y)));
     }
 }
-
-internal record struct WindowPosition(PointInt32 TopLeftCorner);
-
-public class MainWindowVm : ReactiveObject
-{
-    public MainWindowVm(
-        IGlobalDialogsVm globalDialogsVm,
-        IMyPhoneManager myPhoneManager,
-        ISchedulerProvider schedulerProvider)
-    {
-        // Only flips the flag; the MainWindow subscription applies on-top mode and moves the
-        // window.
-        TriggerAlwaysOnTop = ReactiveCommand.Create(() => { AlwaysOnTop = !AlwaysOnTop; });
-
-        // Each NotSupported state shows the outdated-server warning on the main scheduler.
-        myPhoneManager.StateStream
-            .Where(state => state == MyPhoneManagerState.NotSupported)
-            .SwitchMap(_ => globalDialogsVm.ErrorDialog.HandleOn(
-                new IErrorDialogSource.TranslationErrorSource("t_OutdatedPbxWarning/Text"),
-                schedulerProvider.Main))
-            .Subscribe();
-    }
-
-    [Reactive] public bool AlwaysOnTop { get; set; }
-
-    public ReactiveCommand<Unit, Unit> TriggerAlwaysOnTop { get; }
-}

@@ -1,4 +1,9 @@
+using System.Reactive;
+using System.Reactive.Linq;
+using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Shell;
+using _talraNo.Data.Shell.Dialogs;
+using _talraNo.Data.Util;
 using FontAwesome6;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
@@ -11,6 +16,25 @@ namespace _talraNo;
 /// </summary>
 public class MainWindowVm : ReactiveObject
 {
-    [Reactive]
-    public bool AlwaysOnTop { get; set; }
+    public MainWindowVm(
+        IGlobalDialogsVm globalDialogsVm,
+        IMyPhoneManager myPhoneManager,
+        ISchedulerProvider schedulerProvider)
+    {
+        // Only flips the flag; the MainWindow subscription applies on-top mode and moves the
+        // window.
+        TriggerAlwaysOnTop = ReactiveCommand.Create(() => { AlwaysOnTop = !AlwaysOnTop; });
+
+        // Each NotSupported state shows the outdated-server warning on the main scheduler.
+        myPhoneManager.StateStream
+            .Where(state => state == MyPhoneManagerState.NotSupported)
+            .SwitchMap(_ => globalDialogsVm.ErrorDialog.HandleOn(
+                new IErrorDialogSource.TranslationErrorSource("t_OutdatedPbxWarning/Text"),
+                schedulerProvider.Main))
+            .Subscribe();
+    }
+
+    [Reactive] public bool AlwaysOnTop { get; set; }
+
+    public ReactiveCommand<Unit, Unit> TriggerAlwaysOnTop { get; }
 }

@@ -2,7 +2,6 @@ using _talraNo.Data.Shell;
 using _talraNo.Data.Shell.UI;
 using _talraNo.Themes;
 using Microsoft.Extensions.DependencyInjection;
-using Microsoft.Extensions.Hosting;
 
 namespace _talraNo.Activation;
 
@@ -19,17 +18,17 @@ public class ActivationService : IActivationService
     /// Startup actions finish before the shell page is created. The theme is applied before
     /// Activate, so the window first appears with content and theme set.
     /// </summary>
-    public async Task InitializeAsync(object activationArgs, IHost host)
+    public async Task InitializeAsync(IServiceProvider services)
     {
         await StartSetupServicesAsync();
 
         // A missing registration throws here, which stops startup before the window is shown.
-        var vm = host.Services?.GetService<ShellVM>()
+        var vm = services.GetService<ShellVM>()
             ?? throw new InvalidDataException("ShellVm is not added to the DI container");
 
         App.MainWindow.Content = new ShellPage(vm);
 
-        var selector = host.Services?.GetService<IThemeSelector>()
+        var selector = services.GetService<IThemeSelector>()
             ?? throw new InvalidDataException("IThemeSelector is not added to the DI container");
 
         await selector.SetRequestedThemeAsync();

@@ -1,11 +1,9 @@
-using Microsoft.Extensions.Hosting;
-
 namespace _talraNo.Activation;
 
 internal interface IActivationService
 {
     /// <summary>
-    /// Receives the host so activation can resolve services after the host is built.
+    /// Receives the built service provider so activation can resolve services from it.
     /// </summary>
-    Task InitializeAsync(object activationArgs, IHost host);
+    Task InitializeAsync(IServiceProvider services);
 }

@@ -8,4 +8,9 @@ public interface INotificationManager
 {
     IObservable<Unit> BringWindowToFrontStrem { get; }
     IObservable<Unit> NavigateToDialer { get; }
+
+    /// <summary>
+    /// Clears what the notifications left on the shell, before the app's services are disposed.
+    /// </summary>
+    Task ShutdownAsync();
 }

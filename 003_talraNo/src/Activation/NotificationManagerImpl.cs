@@ -23,6 +23,7 @@ namespace _talraNo.Activation
     {
         private readonly ICallToastNotificationService _callToastNotificationService;
         private readonly IDialerModel _dialerModel;
+        private readonly ITaskBarIcon _taskBarIcon;
 
         private readonly Serilog.ILogger _log;
 
@@ -38,6 +39,7 @@ namespace _talraNo.Activation
         {
             _callToastNotificationService = callToastNotificationService;
             _dialerModel = dialerModel;
+            _taskBarIcon = taskBarIcon;
             _log = loggerFactory.Get<NotificationManagerImpl>();
 
             _dialerModel.CallsItemsStream.Select(x => x.Where(t => t.CanAnswer && t.ContactResolved))
@@ -122,6 +124,16 @@ namespace _talraNo.Activation
                 callToastNotificationService.BodyClickedStream.Select(x => Unit.Default),
                 callToastNotificationService.TextReplyClickedStream.Select(x => Unit.Default)
             ).ObserveOn(schedulerProvider.Main).Replay(1).RefCount();;
+        }
+
+        /// <summary>
+        /// Removes the counter from the task bar icon and the app's notifications from the
+        /// notification center, so none outlive the app.
+        /// </summary>
+        public async Task ShutdownAsync()
+        {
+            _taskBarIcon.CleanMessage();
+            await Microsoft.Windows.AppNotifications.AppNotificationManager.Default.RemoveAllAsync();
         }
     }
     

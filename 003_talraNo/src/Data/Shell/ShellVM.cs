@@ -83,15 +83,15 @@ namespace _talraNo.Data.Shell
         public readonly    IWindowFamilyManager  WindowFamilyManager;
         public readonly IThemeSelector ThemeSelector;
 
-        public readonly string ChatListPage = "chat";
-        public readonly string VoiceMailsPage = "voicemails";
-        public readonly string CallHistoryPage = "history";
-        public readonly string DialerPage = "dialer";
-        public readonly string ContactsPage = "contacts";
-        public readonly string TeamPage = "team";
-        public readonly string SettingsMenuPage = "settings";
-        public readonly string ManagerPanel = "manager";
-        public readonly string ConferenceMenuPage = "conference";
+        public readonly string ChatListPage = typeof(_talraNo.Data.Chats.UI.ChatListPage).FullName;
+        public readonly string VoiceMailsPage = typeof(_talraNo.Data.Voicemail.UI.VoiceMailsPage).FullName;
+        public readonly string CallHistoryPage = typeof(_talraNo.Data.CallHistory.UI.CallHistoryPage).FullName;
+        public readonly string DialerPage = typeof(_talraNo.Data.Dialer.UI.DialerPage).FullName;
+        public readonly string ContactsPage = typeof(_talraNo.Data.Contacts.UI.ContactsPage).FullName;
+        public readonly string TeamPage = typeof(_talraNo.Data.Extensions.UI.TeamPage).FullName;
+        public readonly string SettingsMenuPage = typeof(_talraNo.Data.Settings.UI.SettingsMenuPage).FullName;
+        public readonly string ManagerPanel = typeof(_talraNo.Data.Panel.UI.ManagerPanel).FullName;
+        public readonly string ConferenceMenuPage = typeof(_talraNo.Data.Conferences.UI.ConferenceMenuPage).FullName;
 
         public ReadOnlyObservableCollection<BindingCallItem> IncomingCallListViewItems;
 
@@ -611,6 +611,10 @@ namespace _talraNo.Data.Shell
             ShowWindow = ReactiveCommand.Create(() => AppWindowManager.ShowWindow(AppWindowsId.MainWindow));
 
             HideWindow = ReactiveCommand.Create(() => AppWindowManager.HideWindow(AppWindowsId.MainWindow));
+
+            OpenWindow = ReactiveCommand.CreateFromTask<string, bool>(NavigationService.PopupAsync);
+
+            NavigateToGreetings = ReactiveCommand.Create(NavigationService.NavigateToGreetingsPage);
 
             // Empty files are ignored. Read and add failures are only logged, and nothing is shown
             // to the user. The dialer is opened before the profile is added.

@@ -6,7 +6,7 @@ namespace Microsoft.Windows.ApplicationModel.WindowsAppRuntime.Common
         /// Runs once when this assembly's module loads, before any other code in it, so the Windows
         /// App SDK runtime is ready before the app touches it.
         /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
+        [global::System.Runtime.CompilerServices.ModuleInitializer]
         internal static void InitializeWindowsAppSDK()
         {
             Microsoft.Windows.ApplicationModel.WindowsAppRuntime.DeploymentManagerCS.AutoInitialize.AccessWindowsAppSDK();

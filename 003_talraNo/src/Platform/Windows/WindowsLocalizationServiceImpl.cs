@@ -1,13 +1,12 @@
 using System.Runtime.CompilerServices;
 using _talraNo.Data.Util;
-using _talraNo.Library;
 using H.NotifyIcon.EfficiencyMode;
 using Microsoft.UI.Xaml.Controls;
 using Windows.ApplicationModel.Resources;
 using Windows.ApplicationModel.Resources.Core;
 using Path = System.IO.Path;
 
-namespace _talraNo.Platfrom.Windows;
+namespace _talraNo.Platform.Windows;
 
 /// <summary>
 /// Looks up text first in the translated Resources subtree, then in the Untranslatable subtree.

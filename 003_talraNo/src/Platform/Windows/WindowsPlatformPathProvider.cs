@@ -1,9 +1,6 @@
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using _talraNo.Logging;
-using _talraNo.Utils;
-using _talraNo.View;
 using Destructurama.Attributed;
 using Windows.ApplicationModel;
 using Windows.Storage;
@@ -14,7 +11,7 @@ using Windows.ApplicationModel.Resources;
 using Windows.ApplicationModel.Resources.Core;
 using WinRT.Interop;
 
-namespace _talraNo.Platfrom.Windows;
+namespace _talraNo.Platform.Windows;
 
 internal class WindowsPlatformPathProvider : IPlatformPathProvider {
     public Task<string> GetInternalAppDirPathAsync() {

@@ -1,11 +1,10 @@
 using System;
 using System.Threading.Tasks;
-using _talraNo.Data.Database;
 using _talraNo.Data.Settings;
 using Windows.Globalization;
 using Windows.Storage;
 
-namespace _talraNo.Platfrom.Windows;
+namespace _talraNo.Platform.Windows;
 
 /// <summary>
 /// Maps the app language enum to the Windows primary language override and back.

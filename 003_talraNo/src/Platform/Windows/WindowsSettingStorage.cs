@@ -6,7 +6,7 @@ using H.NotifyIcon.EfficiencyMode;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 
-namespace _talraNo.Platfrom.Windows;
+namespace _talraNo.Platform.Windows;
 
 public class WindowsSettingStorage : ISettingStorage {
     private readonly ApplicationDataContainer _localSettings = ApplicationData.Current.LocalSettings;
