@@ -338,7 +338,8 @@ namespace _talraNo.Data.Shell
 
         public ShellVM
         (
-            IMainWindowManager             mainWindowManager,
+            MainWindowVm                   mainWindowVm,
+            IThemeSelector                 themeSelector,
             IProfileRegistry               profileRegistry,
             IFwProfilesService             fwProfilesService,
             IQueueSettingsService          queueSettingsService,
@@ -375,12 +376,9 @@ namespace _talraNo.Data.Shell
         )
         {
             _fwProfilesService = fwProfilesService;
-            // The public ProfileRegistry comes from the current main window's view model, while
-            // _profileRegistry is the injected instance. Every stream in this class uses the
-            // injected one.
-            ProfileRegistry = mainWindowManager.CurrentMainWindow.ViewModel!.ProfileRegistry;
+            ProfileRegistry = profileRegistry;
             NavigationViewService = navigationViewService;
-            ThemeSelector = mainWindowManager.CurrentMainWindow.ViewModel!.ThemeSelector;
+            ThemeSelector = themeSelector;
             SchedulerProvider = schedulerProvider;
             _schedulerProvider = schedulerProvider;
             _profileRegistry = profileRegistry;
@@ -402,7 +400,7 @@ namespace _talraNo.Data.Shell
             _broadcastProvisioning = broadcastProvisioning;
             NotificationManager = notificationManager;
 
-            MainWindowVm = mainWindowManager.CurrentMainWindow.ViewModel;
+            MainWindowVm = mainWindowVm;
 
             IncomingCallListViewItems = new ReadOnlyObservableCollection<BindingCallItem>(_incomingCallListViewTarget);
 
@@ -608,9 +606,9 @@ namespace _talraNo.Data.Shell
 
             TrayBarIconTooltip = localizationService.GetAccessibilityText("main_nav_bar_icon");
 
-            ShowWindow = ReactiveCommand.Create(() => AppWindowManager.ShowWindow(AppWindowsId.MainWindow));
+            ShowWindow = ReactiveCommand.Create(AppWindowManager.BringToFrontActive);
 
-            HideWindow = ReactiveCommand.Create(() => AppWindowManager.HideWindow(AppWindowsId.MainWindow));
+            HideWindow = ReactiveCommand.Create(AppWindowManager.Hide);
 
             OpenWindow = ReactiveCommand.CreateFromTask<string, bool>(NavigationService.PopupAsync);
 
