@@ -9,6 +9,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
 using _talraNo.Constants;
+using _talraNo.Convertors;
 using _talraNo.Data.SessionDataServices;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
@@ -48,7 +49,7 @@ public class QrCodeDialogVm : BaseReactiveActivatableVm
         SettingsDataService settingsDataService,
         string guid)
     {
-        TranslateConvertor t = TranslateConvertor.Instance;
+        TranslatorConvertor t = TranslatorConvertor.Instance;
 
         Install3CXMobileAppsText = t.Convert(nameof(Translations.Install3CXMobileApps), null, null, null) as string
             ?? string.Empty;
@@ -57,7 +58,7 @@ public class QrCodeDialogVm : BaseReactiveActivatableVm
         _qrCodeData ??= QrCodeData.Empty;
         _qrCodeUri = settingsDataService.RunningSiPhone.PhoneInfo.Value.QrCodeUrl;
         // When the phone has no QR URL, the Android manual link is used.
-        _qrCodeUri ??= TranslateConvertor.Instance
+        _qrCodeUri ??= TranslatorConvertor.Instance
             .Convert(nameof(Translations.AndroidManualUri), null, null, null) as string
             ?? string.Empty;
 

@@ -12,6 +12,11 @@ public partial class TranslatorConvertor : IValueConverter
     private static readonly ILocalizationService _localizationService = App.GetService<ILocalizationService>();
 
     /// <summary>
+    /// One shared converter for code that translates outside a binding.
+    /// </summary>
+    public static TranslatorConvertor Instance { get; } = new();
+
+    /// <summary>
     /// Null gives empty text without a lookup.
     /// </summary>
     public static string ConvertBool(bool? value, string trueKey, string falseKey)
@@ -47,6 +52,32 @@ public partial class TranslatorConvertor : IValueConverter
         }
 
         return _localizationService.GetString(res);
+    }
+
+    /// <summary>
+    /// Only QueueLoginStatus and CommunicationType are recognised; other enums give an empty id.
+    /// </summary>
+    private static string GetLocalizationIdByEnum<T>(T parameter) where T : Enum
+    {
+        return parameter is _talraNo.Data.Queues.QueueLoginStatus queueLogin
+            ? GetId(queueLogin)
+            : parameter is _talraNo.Data.Contacts.CommunicationType commType
+                ? GetId(commType)
+                : string.Empty;
+    }
+
+    /// <summary>
+    /// The label names the action to take, so LoggedIn shows the logout text and LoggedOut the
+    /// login text.
+    /// </summary>
+    private static string GetId(_talraNo.Data.Queues.QueueLoginStatus arg)
+    {
+        return arg switch
+        {
+            _talraNo.Data.Queues.QueueLoginStatus.LoggedIn => "t_LogoutFromQueue/Text",
+            _talraNo.Data.Queues.QueueLoginStatus.LoggedOut => "t_LoginToQueue/Text",
+            _ => throw new NotImplementedException(),
+        };
     }
 
     /// <summary>
