@@ -328,7 +328,6 @@ public partial class App : Application
             .AddSingleton<ISecureStorage, SecureStorageImpl>()
             .AddSingleton<IProtector, ProtectorImpl>()
             .AddSingleton<ISettingsStorageProvider, WindowsSettingsStorageProvider>()
-            .AddSingleton<ISettingStorage, WindowsSettingStorage>()
             .AddSingleton<WindowsAudioDeviceWatcher>()
             .AddSingleton<IMediaControl, WindowsMediaControl>()
             .AddSingleton<IImageResizer, WindowsImageResizer>()

@@ -1,7 +1,7 @@
 namespace _talraNo.Platform;
 
 /// <summary>
-/// A HID device found by IHidDevicesService; SerialNumber is null when the device could not be
-/// queried.
+/// One HID device interface found for a vendor: its interface id, product name and USB serial
+/// number (null when the device gives none).
 /// </summary>
-public record HidDeviceInfo(string Id, int VendorId, string Product, string? SerialNumber);
+public sealed record HidDeviceInfo(string Id, int VendorId, string Product, string? SerialNumber);
