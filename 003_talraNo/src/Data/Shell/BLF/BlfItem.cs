@@ -4,7 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 
-using _talraNo.Data.Audio;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
