@@ -150,6 +150,18 @@ static void log_line(Engine *engine, int level, const char *fmt, ...) {
   if (engine && engine->sink && engine->sink->write) engine->sink->write(level, buf);
 }
 
+/* A log line made under the lock and written once it is released. */
+typedef struct { LogSink *sink; int level; char text[512]; } Pending;
+static void pending_line(Pending *p, Engine *engine, int level, const char *fmt, ...) {
+  va_list ap;
+  va_start(ap, fmt);
+  vsnprintf(p->text, sizeof p->text, fmt, ap);
+  va_end(ap);
+  p->sink = engine ? engine->sink : NULL;
+  p->level = level;
+}
+static void write_pending(Pending *p) { if (p->sink && p->sink->write) p->sink->write(p->level, p->text); }
+
 static int account_ok(const char *user, const char *password) {
   for (int i = 0; i < account_count; i++)
     if (!strcmp(accounts[i].user, user)) return !strcmp(accounts[i].password, password);
@@ -167,8 +179,10 @@ static void run_event(Event *e) {
     int ok = connected && account_ok(line->cfg.auth_user, line->cfg.auth_password);
     int reg = e->kind == EV_LINE_REGISTER && ok;
     line->registered = reg;
-    log_line(line->engine, LL_INFO, "Line %s: connected=%d registered=%d", line->cfg.extension, connected, reg);
+    Pending msg;
+    pending_line(&msg, line->engine, LL_INFO, "Line %s: connected=%d registered=%d", line->cfg.extension, connected, reg);
     pthread_mutex_unlock(&mu);
+    write_pending(&msg);
     if (e->kind == EV_LINE_REGISTER && l.on_connection_state) l.on_connection_state(connected);
     if (e->kind == EV_LINE_REGISTER && connected && !ok) { if (l.on_invalid_credentials) l.on_invalid_credentials(); }
     else if (l.on_registration_state) l.on_registration_state(reg);
@@ -181,11 +195,12 @@ static void run_event(Event *e) {
     pthread_mutex_lock(&mu);
   } else {
     Call *call = o;
+    Pending msg = {0};
     if (e->kind == EV_CALL_STATE) {
       if (call->state.status == CS_DISCONNECTED) return;
       if (e->arg >= 0) call->state.status = e->arg;
       if (call->state.status == CS_DISCONNECTED) call->state.is_transferring = 0;
-      log_line(call->engine, LL_DEBUG, "Call %d (%s): status=%d muted=%d", call->id, call->number,
+      pending_line(&msg, call->engine, LL_DEBUG, "Call %d (%s): status=%d muted=%d", call->id, call->number,
                call->state.status, call->state.is_muted);
     }
     CallListener l = call->listener ? *call->listener : (CallListener){0};
@@ -194,6 +209,7 @@ static void run_event(Event *e) {
     SipDialogInfo dialog = { dup_or_empty(call->dialog.call_id), dup_or_empty(call->dialog.from_tag), dup_or_empty(call->dialog.to_tag) };
     info.sip_dialog_info = &dialog;
     pthread_mutex_unlock(&mu);
+    write_pending(&msg);
     if (e->kind == EV_CALL_STATE && l.on_state_change) l.on_state_change(&st);
     if (e->kind == EV_CALL_INFO && l.on_info_change) l.on_info_change(&info);
     free(info.number); free(info.name); free(dialog.call_id); free(dialog.from_tag); free(dialog.to_tag);
@@ -425,7 +441,7 @@ EXPORT void CSharp_delete_Line(Line *l) {
 }
 EXPORT void CSharp_Line_SetRegistration(Line *l, unsigned int enabled) {
   pthread_mutex_lock(&mu);
-  post(0, enabled ? EV_LINE_REGISTER : EV_LINE_UNREGISTER, l->id, 0);
+  post(10, enabled ? EV_LINE_REGISTER : EV_LINE_UNREGISTER, l->id, 0);   /* the PBX answers after a moment */
   pthread_mutex_unlock(&mu);
 }
 EXPORT void CSharp_Line_DetachListener(Line *l) {

@@ -97,7 +97,6 @@ public class CoreCallImpl : CallListener, ICoreCall
         // The counter is released together with the other subscriptions on Dispose.
         _instanceCounter.DisposeWith(_subscriptions);
 
-        _vceCall = initCall(this);
         _line = line;
         InitData = initData;
 
@@ -105,6 +104,8 @@ public class CoreCallImpl : CallListener, ICoreCall
         // Seeded with the dialled number and name; the SIP dialog stays null until the engine
         // reports info.
         _infoSubject = new BehaviorSubject<CoreCallInfo>(new CoreCallInfo(_direction, initData.Number, initData.Name, null));
+        // Made once the info subject exists: the engine may report info as soon as the call starts.
+        _vceCall = initCall(this);
 
         _callStateStream = CreateCallStateStream();
         _actionProcessingStream = CreateActionProcessingStream();

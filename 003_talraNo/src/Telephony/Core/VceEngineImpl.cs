@@ -22,6 +22,7 @@ public class VceEngineImpl : IVceEngine
     private readonly BehaviorSubject<LineImpl> _lineSubj = new(null);
 
     private Vce.Engine _engine;
+    private ILine.Config _lineConfig;
 
     public VceEngineImpl(ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory, IAsserts asserts, VceLogSink logSink)
     {
@@ -71,7 +72,12 @@ public class VceEngineImpl : IVceEngine
 
     public void SetupLine(ILine.Config lineConfig) => OnVce(() =>
     {
+        // The same config again (CoreImpl's Start and SelectLine both hand it over) keeps the line.
+        if (_lineSubj.Value != null && Equals(lineConfig, _lineConfig))
+            return;
+
         DropLine();
+        _lineConfig = lineConfig;
         if (lineConfig == null || _engine == null)
             return;
 
