@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Util.Settings;
 using System;
 using _talraNo.Data.Util;
 using _talraNo.Telephony;

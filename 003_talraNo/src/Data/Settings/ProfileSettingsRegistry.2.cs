@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Util.Settings;
 using System.Collections.Immutable;
 using _talraNo.Data.Contacts;
 using _talraNo.View;

@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Platform;
 using System.Reactive.Subjects;
 
 namespace _talraNo.Data.Settings;

@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Platform;
 using System.Security.Cryptography;
 using Windows.Security.Cryptography;
 using Windows.Security.Cryptography.DataProtection;

@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Platform;
 using System;
 using System.IO;
 using System.Runtime.InteropServices.WindowsRuntime;

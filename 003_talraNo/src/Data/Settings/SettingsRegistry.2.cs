@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Util.Settings;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;

@@ -21,8 +21,8 @@ public record AgentStat(int TotalTimesDialed,
     int TotalCallsEscalated,
     TimeSpan TotalTalkTime,
     TimeSpan TotalLoggedInTime,
-    DateTime? LastLogInUtc,
-    DateTime? LastLogOutUtc);
+    System.DateTime? LastLogInUtc,
+    System.DateTime? LastLogOutUtc);
 
 /// <summary>
 /// An Agent who is logged in to the queue, as manifested by the information propagated by the update
@@ -216,7 +216,7 @@ internal class Agent : IAgent
         return TimeSpan.Zero;
     }
 
-    private static DateTime? TicksToDateTime(string ticksDateTime)
+    private static System.DateTime? TicksToDateTime(string ticksDateTime)
     {
         if (ticksDateTime.IsNotEmpty() &&
             long.TryParse(ticksDateTime, out long dateTime))

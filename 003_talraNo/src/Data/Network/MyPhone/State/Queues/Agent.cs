@@ -212,7 +212,7 @@ internal sealed class Agent : IAgent
     /// <summary>
     /// Read as DateTime ticks with Kind Utc. Empty or non-numeric text gives null.
     /// </summary>
-    private static DateTime? TicksToDateTime(string? ticksDateTime)
+    private static System.DateTime? TicksToDateTime(string? ticksDateTime)
     {
         if (ticksDateTime.IsNotEmpty() && long.TryParse(ticksDateTime, out var ticks))
         {
