@@ -24,12 +24,12 @@ public record GroupInfo(int GroupId, string GroupName, string BridgeName, Overri
     {
         return groupHoursMode switch
         {
-            GroupHoursMode.Closed => OverridingModeType.Closed,
-            GroupHoursMode.Holiday => OverridingModeType.Holiday,
-            GroupHoursMode.Default => OverridingModeType.Default,
-            GroupHoursMode.CustomOperator => OverridingModeType.CustomOperator,
-            GroupHoursMode.Break => OverridingModeType.Break,
-            GroupHoursMode.Opened => OverridingModeType.Opened,
+            GroupHoursMode.GHMForceClosed => OverridingModeType.Closed,
+            GroupHoursMode.GHMForceHoliday => OverridingModeType.Holiday,
+            GroupHoursMode.GHMDefault => OverridingModeType.Default,
+            GroupHoursMode.GHMForceCustomOperator => OverridingModeType.CustomOperator,
+            GroupHoursMode.GHMForceBreak => OverridingModeType.Break,
+            GroupHoursMode.GHMForceOpened => OverridingModeType.Opened,
             _ => throw new ArgumentOutOfRangeException(nameof(groupHoursMode), groupHoursMode, null)
         };
     }
@@ -42,12 +42,12 @@ public record GroupInfo(int GroupId, string GroupName, string BridgeName, Overri
     {
         return overridingModeType switch
         {
-            OverridingModeType.Default => GroupHoursMode.Default,
-            OverridingModeType.Opened => GroupHoursMode.Opened,
-            OverridingModeType.Closed => GroupHoursMode.Closed,
-            OverridingModeType.Break => GroupHoursMode.Break,
-            OverridingModeType.Holiday => GroupHoursMode.Holiday,
-            OverridingModeType.CustomOperator => GroupHoursMode.CustomOperator,
+            OverridingModeType.Default => GroupHoursMode.GHMDefault,
+            OverridingModeType.Opened => GroupHoursMode.GHMForceOpened,
+            OverridingModeType.Closed => GroupHoursMode.GHMForceClosed,
+            OverridingModeType.Break => GroupHoursMode.GHMForceBreak,
+            OverridingModeType.Holiday => GroupHoursMode.GHMForceHoliday,
+            OverridingModeType.CustomOperator => GroupHoursMode.GHMForceCustomOperator,
             _ => throw new ArgumentOutOfRangeException(nameof(overridingModeType), overridingModeType, null)
         };
     }
