@@ -20,7 +20,7 @@ namespace _talraNo.Data.Network.MyPhone.State
     internal sealed class ConnectionsRegistry
     {
         /// <summary>
-        /// These flags stay false until a ResetData arrives for their category. Until then
+        /// These flags stay false until a FullUpdate arrives for their category. Until then
         /// incremental updates are ignored, because there is no baseline to apply them to.
         /// </summary>
         private bool _hasParkingState;
@@ -101,13 +101,13 @@ namespace _talraNo.Data.Network.MyPhone.State
 
         private void ProcessGroupChanges(ISourceUpdater<LocalConnection, int> updater, Groups groups)
         {
-            // Groups not from the local PBX are skipped entirely, ResetData included.
+            // Groups not from the local PBX are skipped entirely, FullUpdate included.
             if (!groups.FromLocalPbx)
             {
                 return;
             }
 
-            if (groups.Action == ActionType.ResetData)
+            if (groups.Action == ActionType.FullUpdate)
             {
                 _hasGroupsState = true;
                 _groupsLc.Clear();
@@ -125,7 +125,7 @@ namespace _talraNo.Data.Network.MyPhone.State
 
             foreach (var grp in groups.Items)
             {
-                if (grp.Action == ActionType.Delete)
+                if (grp.Action == ActionType.Deleted)
                 {
                     DeleteGroupConnections(updater, grp.Id);
                 }
@@ -134,7 +134,7 @@ namespace _talraNo.Data.Network.MyPhone.State
                 {
                     // Drops every connection of the group. The members listed below then rebuild
                     // its entry from scratch.
-                    if (grp.Members.Action == ActionType.Delete)
+                    if (grp.Members.Action == ActionType.Deleted)
                     {
                         DeleteGroupConnections(updater, grp.Id);
                     }
@@ -161,9 +161,9 @@ namespace _talraNo.Data.Network.MyPhone.State
                 return;
             }
             var conns = grpMemberConns.GetValueOrDefault(member.Id);
-            // A ResetData or a first sighting of the member discards its previous ids before the
+            // A FullUpdate or a first sighting of the member discards its previous ids before the
             // listed connections are applied.
-            if (member.Connections.Action == ActionType.ResetData || conns is null)
+            if (member.Connections.Action == ActionType.FullUpdate || conns is null)
             {
                 if (conns is not null)
                 {
@@ -194,7 +194,7 @@ namespace _talraNo.Data.Network.MyPhone.State
         private void ProcessParkingChanges(ISourceUpdater<LocalConnection, int> updater, Parkings parkings)
         {
             asserts.AssertSingleThread();
-            if (parkings.Action == ActionType.ResetData)
+            if (parkings.Action == ActionType.FullUpdate)
             {
                 _hasParkingState = true;
                 // SelectMany is lazy. RemoveKeys must enumerate it before Clear, or it would see
@@ -216,9 +216,9 @@ namespace _talraNo.Data.Network.MyPhone.State
 
             foreach (var parkingInfo in parkings.Items)
             {
-                // A per-parking ResetData removes the old waiting calls and then re-adds the new
+                // A per-parking FullUpdate removes the old waiting calls and then re-adds the new
                 // ones below. Delete only removes, and Update keeps what is there.
-                if (parkingInfo.Action is ActionType.ResetData or ActionType.Delete)
+                if (parkingInfo.Action is ActionType.FullUpdate or ActionType.Deleted)
                 {
                     var oldParking = _parkingLc.GetValueOrDefault(parkingInfo.Id);
                     if (oldParking is not null)
@@ -229,7 +229,7 @@ namespace _talraNo.Data.Network.MyPhone.State
                 }
 
                 // An Update for an unknown parking starts an empty set for it.
-                if (parkingInfo.Action is ActionType.ResetData or ActionType.Update)
+                if (parkingInfo.Action is ActionType.FullUpdate or ActionType.Updated)
                 {
                     var newParking = _parkingLc.GetValueOrDefault(parkingInfo.Id);
                     if (newParking is null)
@@ -246,7 +246,7 @@ namespace _talraNo.Data.Network.MyPhone.State
 
         private void ProcessIvrChanges(ISourceUpdater<LocalConnection, int> updater, IVRs ivrs)
         {
-            if (ivrs.Action == ActionType.ResetData)
+            if (ivrs.Action == ActionType.FullUpdate)
             {
                 _hasIvrsState = true;
                 var ivrLcs = _ivrLc.Values.SelectMany(ids => ids);
@@ -266,9 +266,9 @@ namespace _talraNo.Data.Network.MyPhone.State
 
             foreach (var ivrInfo in ivrs.Items)
             {
-                // Same per-item rules as parking: ResetData replaces, Delete removes, Update
+                // Same per-item rules as parking: FullUpdate replaces, Delete removes, Update
                 // amends.
-                if (ivrInfo.Action is ActionType.ResetData or ActionType.Delete)
+                if (ivrInfo.Action is ActionType.FullUpdate or ActionType.Deleted)
                 {
                     var oldIvr = _ivrLc.GetValueOrDefault(ivrInfo.Id);
                     if (oldIvr is not null)
@@ -278,7 +278,7 @@ namespace _talraNo.Data.Network.MyPhone.State
                     }
                 }
 
-                if (ivrInfo.Action is ActionType.ResetData or ActionType.Update)
+                if (ivrInfo.Action is ActionType.FullUpdate or ActionType.Updated)
                 {
                     var newIvrLcIds = _ivrLc.GetValueOrDefault(ivrInfo.Id);
                     if (newIvrLcIds is null)
@@ -296,7 +296,7 @@ namespace _talraNo.Data.Network.MyPhone.State
         private void ProcessMyInfoChanges(ISourceUpdater<LocalConnection, int> updater, MyExtensionInfo myInfo)
         {
             // A my-info reset removes all my connections before the new list is applied.
-            if (myInfo.Action == ActionType.ResetData)
+            if (myInfo.Action == ActionType.FullUpdate)
             {
                 _hasMyInfoState = true;
                 updater.RemoveKeys(_myLc);
@@ -329,26 +329,26 @@ namespace _talraNo.Data.Network.MyPhone.State
         }
 
         /// <summary>
-        /// ResetData carries a full record and replaces it. Delete removes it. Update is merged
+        /// FullUpdate carries a full record and replaces it. Delete removes it. Update is merged
         /// into the cached record and dropped if none exists, since there is nothing to merge into.
         /// Any other action is ignored.
         /// </summary>
         private static void OnAddOrUpdate(ISourceUpdater<LocalConnection, int> updater, LocalConnection lc,
             in HashSet<int> lcIds)
         {
-            if (lc.Action == ActionType.ResetData)
+            if (lc.Action == ActionType.FullUpdate)
             {
                 updater.AddOrUpdate(lc);
                 lcIds.Add(lc.Id);
             }
 
-            else if (lc.Action == ActionType.Delete)
+            else if (lc.Action == ActionType.Deleted)
             {
                 updater.RemoveKey(lc.Id);
                 lcIds.Remove(lc.Id);
             }
 
-            else if (lc.Action == ActionType.Update)
+            else if (lc.Action == ActionType.Updated)
             {
                 var cachedLc = updater.Lookup(lc.Id);
                 if (cachedLc.HasValue)

@@ -111,19 +111,19 @@ public sealed class GroupsRegistry
 
         var id = msg.BridgeNumber;
         var bridge = _bridges.GetValueOrDefault(id);
-        // Post or Delete for a bridge that was never Put is dropped without raising an update.
-        if (bridge == null && msg.Action != ActionType.Put) return;
-        if (msg.Action == ActionType.Put)
+        // Updated or Deleted for a bridge that never had a FullUpdate is dropped without raising an update.
+        if (bridge == null && msg.Action != ActionType.FullUpdate) return;
+        if (msg.Action == ActionType.FullUpdate)
         {
-            // Put replaces the whole bridge snapshot. Post merges into the stored one.
+            // FullUpdate replaces the whole bridge snapshot. Updated merges into the stored one.
             _bridges[id] = msg;
         }
-        else if (msg.Action == ActionType.Post && bridge != null)
+        else if (msg.Action == ActionType.Updated && bridge != null)
         {
             var merged = bridge.Merge(msg);
             _bridges[id] = merged;
         }
-        else if (msg.Action == ActionType.Delete && bridge != null)
+        else if (msg.Action == ActionType.Deleted && bridge != null)
         {
             _bridges.Remove(msg.BridgeNumber);
         }

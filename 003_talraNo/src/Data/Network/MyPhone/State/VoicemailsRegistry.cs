@@ -81,7 +81,7 @@ public sealed class VoicemailsRegistry: IDisposable
                 case ActionType.Add:
                     editor.AddOrUpdate(updateItem);
                     break;
-                case ActionType.Update:
+                case ActionType.Updated:
                     Optional<VoiceMail> maybeNote = editor.Lookup(updateItem.Id);
                     if (maybeNote.HasValue)
                     {
@@ -95,7 +95,7 @@ public sealed class VoicemailsRegistry: IDisposable
                     }
 
                     break;
-                case ActionType.Delete:
+                case ActionType.Deleted:
                     editor.RemoveKey(updateItem.Id);
                     break;
                 default:

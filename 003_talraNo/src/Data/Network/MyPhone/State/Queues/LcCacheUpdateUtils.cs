@@ -29,14 +29,14 @@ internal static class LcCacheUpdateUtils
                 updater.AddOrUpdate(lc);
                 break;
             // An update for an id not in the cache is ignored, as are unknown action types.
-            case ActionType.Update:
+            case ActionType.Updated:
                 var target = updater.Lookup(lc.Id);
                 if (target.HasValue)
                 {
                     updater.AddOrUpdate(target.Value.Merge(lc));
                 }
                 break;
-            case ActionType.Delete:
+            case ActionType.Deleted:
                 updater.RemoveKey(lc.Id);
                 break;
             default:
