@@ -114,8 +114,7 @@ namespace MyPhone.Notifications
         ConferenceWithPinDoesNotExist = 0,
         ErrPermissionDenied = 1,
         NumberCannotBeBlocked = 2,
-        BlockedCountryCode = 3,
-        CountryCodeIsBlocked = BlockedCountryCode,
+        CountryCodeIsBlocked = 3,
     }
 
     [global::ProtoBuf.ProtoContract()]
