@@ -3,7 +3,7 @@
 //       this.RaiseAndSetIfChanged(ref <backing field>, value, "Name");
 // - an [ObservableAsProperty] auto-property gets a field "$Name" (ObservableAsPropertyHelper<T>), which
 //   ToPropertyEx fills, and its getter becomes
-//       return this.$Name != null ? this.$Name.Value : <backing field>;
+//       return this.$Name != null ? this.$Name.Value : <backing field, or default for a computed getter>;
 using System.Collections.Generic;
 using System.Linq;
 using Fody;
@@ -51,14 +51,14 @@ public class ModuleWeaver : BaseModuleWeaver
                     continue;
                 }
                 var backingField = type.Fields.FirstOrDefault(f => f.Name == $"<{property.Name}>k__BackingField");
-                if (backingField == null)
-                {
-                    WriteError($"{type.FullName}.{property.Name}: only auto-properties can be woven");
-                    continue;
-                }
                 var self = type.HasGenericParameters ? type.MakeGenericInstanceType(type.GenericParameters.ToArray()) : (TypeReference)type;
-                var backingRef = new FieldReference(backingField.Name, backingField.FieldType, self);
-                if (reactive)
+                var backingRef = backingField == null ? null : new FieldReference(backingField.Name, backingField.FieldType, self);
+                if (reactive && backingField == null)
+                {
+                    // A setter written out by hand (it raises the change itself) is left as it is.
+                    WriteWarning($"{type.FullName}.{property.Name}: [Reactive] on a property with a setter of its own is left as written");
+                }
+                else if (reactive)
                 {
                     WeaveSetter(property, self, backingRef, raiseAndSet);
                 }
@@ -121,7 +121,19 @@ public class ModuleWeaver : BaseModuleWeaver
         il.Emit(OpCodes.Callvirt, getValue);
         il.Emit(OpCodes.Ret);
         il.Append(fallback);
-        il.Emit(OpCodes.Ldfld, backingField);
+        if (backingField != null)
+        {
+            il.Emit(OpCodes.Ldfld, backingField);
+        }
+        else
+        {
+            il.Emit(OpCodes.Pop);
+            var value = new VariableDefinition(property.PropertyType);
+            body.Variables.Add(value);
+            il.Emit(OpCodes.Ldloca, value);
+            il.Emit(OpCodes.Initobj, property.PropertyType);
+            il.Emit(OpCodes.Ldloc, value);
+        }
         il.Emit(OpCodes.Ret);
     }
 
