@@ -24,6 +24,7 @@ namespace _talraNo.Telephony
         Ringing,
         Activation,
         Active,
+        Transferring,
         OnHold,
         Held,
         OnHoldAndHeld,

@@ -1,4 +1,3 @@
-using _talraNo.Platform.TrayNotification;
 using _talraNo.Telephony.Core;
 using System;
 using System.Reactive;
@@ -46,6 +45,11 @@ namespace _talraNo.Telephony
         IObservable<DateTime?> ActivationTimeStream { get; }
 
         IObservable<SignalLevel?> SignalLevelStream { get; }
+
+        /// <summary>
+        /// First step of attended transfer. CommitAttTransfer completes it.
+        /// </summary>
+        void SelectForAttTransfer(ICall call);
 
         void CommitAttTransfer();
 

@@ -33,6 +33,13 @@ namespace _talraNo.Telephony
 
         IObservable<Unit> SetCaptureDevice(MediaDeviceDescriptor audioCaptureDev);
 
+        /// <summary>
+        /// Devices are picked by setting guid string (MediaDevice.SettingGuid). The Unit stream only signals completion.
+        /// </summary>
+        IObservable<Unit> SetPlaybackDevice(string guid);
+
+        IObservable<Unit> SetCaptureDevice(string guid);
+
         void ForceUpdateDevicesList();
 
         /// <summary>

@@ -7,4 +7,6 @@ public record MediaDevice(string Guid, string Name, MediaDeviceDirection Directi
 	/// are saved by type name rather than by GUID.
 	/// </summary>
 	public string SettingGuid => Type != default ? Type.ToString() : Guid;
+
+	public MediaDeviceDescriptor Descriptor => MediaDeviceDescriptor.FromSettingGuid(SettingGuid);
 }

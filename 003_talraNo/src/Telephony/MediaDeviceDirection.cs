@@ -5,7 +5,6 @@ using _talraNo.Data.Dialer;
 using _talraNo.Data;
 using _talraNo.Telephony;
 using _talraNo.Platform;
-using _talraNo.Loggers;
 
 namespace _talraNo.Telephony
 {
