@@ -1,6 +1,9 @@
+using _talraNo.Data.Contacts;
 using System.Reactive.Subjects;
 
 namespace _talraNo.Telephony;
+
+public record AddedCallContact(string CallId, Contact Contact);
 
 /// <summary>
 /// Subscribers only receive requests sent after they subscribe.

@@ -46,11 +46,6 @@ namespace _talraNo.Telephony
 
         IObservable<SignalLevel?> SignalLevelStream { get; }
 
-        /// <summary>
-        /// First step of attended transfer. CommitAttTransfer completes it.
-        /// </summary>
-        void SelectForAttTransfer(ICall call);
-
         void CommitAttTransfer();
 
         void ToggleRecord();

@@ -14,6 +14,9 @@ public sealed record MediaDeviceDescriptor(VceMediaDevGuid Guid, MediaDeviceType
     {
     }
 
+    [System.Text.Json.Serialization.JsonIgnore]
+    public string VceGuid => Guid.Value;
+
     /// <summary>
     /// Reads a MediaDevice.SettingGuid: a role's name, or else a device guid.
     /// </summary>
