@@ -1,3 +1,5 @@
+using _talraNo.Platform;
+
 namespace _talraNo.Telephony;
 
 public record MediaDevice(string Guid, string Name, MediaDeviceDirection Direction, MediaDeviceType Type)

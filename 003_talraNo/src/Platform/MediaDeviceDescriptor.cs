@@ -1,4 +1,6 @@
-namespace _talraNo.Telephony;
+using _talraNo.Telephony;
+
+namespace _talraNo.Platform;
 
 /// <summary>
 /// The saved choice of an audio device: the system Default or Communication role, or one device by
