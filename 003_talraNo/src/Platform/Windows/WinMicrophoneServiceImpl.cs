@@ -6,32 +6,33 @@ using Windows.Security.Authorization.AppCapabilityAccess;
 namespace _talraNo.Platform.Windows;
 
 /// <summary>
-/// Microphone status from Windows: NotPermitted while the privacy settings deny the app the
-/// microphone capability, NotAvailable while no audio capture device is present, else Available.
+/// A microphone is available when a capture device exists and the user lets the app use it; the
+/// stream checks again each time that permission changes.
 /// </summary>
-internal sealed class WinMicrophoneServiceImpl : IMicrophoneService
+public class WinMicrophoneServiceImpl : IMicrophoneService
 {
     private readonly AppCapability _capability = AppCapability.Create("microphone");
 
     public async Task<MicrophoneStatus> GetStatusAsync()
     {
-        if (_capability.CheckAccess() is AppCapabilityAccessStatus.DeniedBySystem or AppCapabilityAccessStatus.DeniedByUser)
-        {
-            return MicrophoneStatus.NotPermitted;
-        }
-
         var devices = await DeviceInformation.FindAllAsync(DeviceClass.AudioCapture);
-        return devices.Count == 0 ? MicrophoneStatus.NotAvailable : MicrophoneStatus.Available;
+        if (devices.Count == 0)
+        {
+            return MicrophoneStatus.NotAvailable;
+        }
+        return _capability.CheckAccess() == AppCapabilityAccessStatus.Allowed
+            ? MicrophoneStatus.Available
+            : MicrophoneStatus.NotPermitted;
     }
 
-    /// <summary>
-    /// The status now, then again whenever the user changes the microphone permission.
-    /// </summary>
-    public IObservable<MicrophoneStatus> GetStatusStream() =>
-        Observable.FromEventPattern<TypedEventHandler<AppCapability, AppCapabilityAccessChangedEventArgs>, AppCapability, AppCapabilityAccessChangedEventArgs>(
-                h => _capability.AccessChanged += h, h => _capability.AccessChanged -= h)
-            .Select(_ => System.Reactive.Unit.Default)
-            .StartWith(System.Reactive.Unit.Default)
-            .SelectMany(_ => Observable.FromAsync(GetStatusAsync))
+    public IObservable<MicrophoneStatus> GetStatusStream()
+    {
+        return Observable.FromEvent<TypedEventHandler<AppCapability, AppCapabilityAccessChangedEventArgs>, object>(
+                onNext => (_, args) => onNext(args),
+                handler => _capability.AccessChanged += handler,
+                handler => _capability.AccessChanged -= handler)
+            .StartWith(new object())
+            .SelectMany(_ => GetStatusAsync())
             .DistinctUntilChanged();
+    }
 }
