@@ -10,6 +10,8 @@ using _talraNo.Telephony.Core;
 using _talraNo.Telephony.Merging;
 using _talraNo.Telephony.Phones;
 using MyPhone.Notifications;
+using Contact = _talraNo.Data.Contacts.Contact;
+using DateTime = System.DateTime;
 using Serilog;
 
 namespace _talraNo.Telephony;

@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 
 using Data.Util;
 
-using EasySIPCSLib;
 
 using Microsoft.Extensions.DependencyInjection;
 
@@ -14,7 +13,6 @@ using Serilog;
 
 using Telephony.Core;
 
-using Ui.PopupWindow;
 
 internal static class CallManagerExt
 {

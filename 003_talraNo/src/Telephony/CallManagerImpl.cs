@@ -4,6 +4,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _talraNo.Data.Settings;
+using _talraNo.Platform;
 using _talraNo.Data.Util;
 using _talraNo.Telephony.Core;
 using _talraNo.Telephony.Phones;

@@ -5,11 +5,9 @@ using System.Reactive.Subjects;
 using _talraNo.Telephony.Core;
 using _talraNo.Data.Util;
 using _talraNo.Telephony.Phones;
-using _talraNo.PhoneGUI;
 using _talraNo.Data.Network;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Recordings;
-using _talraNo.Data.Network.LocalConnection;
 using System.Reactive.Disposables;
 
 namespace _talraNo.Telephony

@@ -2,9 +2,7 @@
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Conferences;
 using _talraNo.Data.Dialer;
-using _talraNo.Data.Logging;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.ServiceAbs;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DynamicDataExt;
 using _talraNo.Telephony.Core;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using _talraNo.Data.Dialer;
-using _talraNo.Data.Models;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
 using _talraNo.Telephony.Core;
