@@ -80,7 +80,7 @@ public partial class PhoneControlServiceImpl : IPhoneControlService
 		// removed.
 		string version = RemoveVersion(device.UserAgent);
 		var (name, type) = GetNameAndType(version);
-		return new PhoneDevice(profileGuid, device.Id, version, device.Contact, isSideBySide, isSelf, name, type);
+		return new PhoneDevice(profileGuid, device.Id, version, device.Contact, device.SourceAddress, isSideBySide, isSelf, name, type);
 	}
 
 	/// <summary>
