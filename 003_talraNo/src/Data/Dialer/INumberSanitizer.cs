@@ -36,4 +36,6 @@ public interface INumberSanitizer
     (NumberValidationError? validationError, string sanitizedNumber) ValidateAndSanitizeNumberOnSuccess(string number);
     string StripNonDigitsExceptLeadingPlus(string number);
     string StripNonDigitsExceptAllPluses(string number);
+    (NumberValidationError?, string) CanSendSms(string number);
+    string StripNonDigitsExceptPlus(string number);
 }

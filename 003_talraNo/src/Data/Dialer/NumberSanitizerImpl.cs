@@ -190,7 +190,7 @@ public partial class NumberSanitizerImpl : INumberSanitizer
         return true;
     }
 
-    public (NumberValidationError?, string?) ValidateAndSanitizeNumberOnSuccess(string number)
+    public (NumberValidationError? validationError, string sanitizedNumber) ValidateAndSanitizeNumberOnSuccess(string number)
     {
         if(!IsValidPhoneNumber().IsMatch(number))
         {
@@ -236,6 +236,61 @@ public partial class NumberSanitizerImpl : INumberSanitizer
     {
         // Every plus is kept wherever it appears, so "1+2+3" stays "1+2+3".
         return ExceptPlusAndDigits().Replace(number, string.Empty);
+    }
+
+    public (NumberValidationError?, string) CanSendSms(string number)
+    {
+        // This check runs on the raw input, so display characters such as spaces count towards the
+        // 16.
+        if(number.Length > 16)
+        {
+            return (NumberValidationError.TooLong, null);
+        }
+
+        if(!IsValidPhoneNumber().IsMatch(number))
+        {
+            return (NumberValidationError.Invalid, null);
+        }
+
+        // Strip chars only valid for display purposes, they shouldn't affect validity checks or the target
+        var stripped = ExceptPlusAndDigits().Replace(number, string.Empty);
+
+        // Minimum length after sanitising, counting the plus sign when present
+        var min = stripped.StartsWith('+') ? 5 : 4;
+
+        if(stripped.Length < min)
+        {
+            return (NumberValidationError.Invalid, null);
+        }
+
+        // First character should either be numeric or the plus sign
+        if(!char.IsAsciiDigit(stripped[0]) && stripped[0] != '+')
+        {
+            return (NumberValidationError.Invalid, null);
+        }
+
+        // All other characters should be numeric
+        if(!stripped.Skip(1).All(char.IsAsciiDigit))
+        {
+            return (NumberValidationError.Invalid, null);
+        }
+
+        return (null, stripped);
+    }
+
+    public string StripNonDigitsExceptPlus(string number)
+    {
+        // The plus is kept only if it is the first non-whitespace character; a plus elsewhere is
+        // dropped with the other non-digits, so " +44 (0)1" becomes "+4401".
+        var hasPlus = number.AsSpan().TrimStart().Length > 0 && number.AsSpan().TrimStart()[0] == '+';
+        var stripped = ExceptDigitsOnly().Replace(number, string.Empty);
+
+        if(hasPlus)
+        {
+            return "+" + stripped;
+        }
+
+        return stripped;
     }
 
     [GeneratedRegex("[^0-9\\+]")]
