@@ -34,4 +34,6 @@ public enum ContactType
     /// External phone number or address.
     /// </summary>
     External,
+
+    Crm,
 }

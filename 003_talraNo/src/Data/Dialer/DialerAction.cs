@@ -14,5 +14,6 @@ public enum DialerAction
     PerformAllowedConferenceAction,
 
     Cancel,
-    Commit
+    Commit,
+    Conference
 }

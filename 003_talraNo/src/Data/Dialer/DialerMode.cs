@@ -17,5 +17,5 @@ public enum DialerMode
     Transfer,
     DirectConference,
     ConsultativeConference,
-
+    Conference
 }
