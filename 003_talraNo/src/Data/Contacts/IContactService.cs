@@ -1,7 +1,6 @@
 using System.Collections.Immutable;
 using System.Reactive;
 using Serilog;
-using _talraNo.Data.Localization;
 using MyPhone.Notifications;
 
 namespace _talraNo.Data.Contacts;
