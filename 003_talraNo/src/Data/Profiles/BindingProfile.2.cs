@@ -1,4 +1,5 @@
 using _talraNo.Data.Util;
+using _talraNo.Data.Util.DynamicDataExt;
 using _talraNo.Telephony.Core;
 using System.Collections.Immutable;
 using System.ComponentModel;

@@ -4,8 +4,6 @@ using _talraNo.Data.Extensions;
 
 namespace _talraNo.Data.Settings;
 
-using StringSettingDescriptor = _BRIVOLIA.Client.Util.Settings.StringSettingDescriptor;
-using BoolSettingDescriptor = _BRIVOLIA.Client.Util.Settings.BoolSettingDescriptor;
 
 /// <summary>
 /// Keys under the "profile." prefix, kept separately for each profile. Changing a key string stops

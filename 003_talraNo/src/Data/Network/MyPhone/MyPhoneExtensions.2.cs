@@ -4,7 +4,6 @@ using System.IO;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using _talraNo.Data.Logging;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 

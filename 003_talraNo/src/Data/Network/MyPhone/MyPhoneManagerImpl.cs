@@ -211,7 +211,7 @@ public sealed class MyPhoneManagerImpl : IMyPhoneManager
                 if (refreshToken.IsNullOrEmpty())
                     throw new WrongCredentialsException("Saved refresh token is invalid");
 
-                var connParams = new ConnectionParameters(profileParams.ProfileGuid, profileParams.Urls, string.Empty, string.Empty, refreshToken, jwtToken: true);
+                var connParams = new ConnectionParameters(profileParams.ProfileGuid, profileParams.Urls, string.Empty, string.Empty, refreshToken, UseJwtAuth: true);
 
                 return _jwtAuthenticator.OpenSession(connParams).SwitchMap<AuthData, IMyPhoneSession>(authData =>
                 {

@@ -7,7 +7,6 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Security.Authentication;
-using _talraNo.Data.Factories;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using MyPhone.Notifications.Extensions;

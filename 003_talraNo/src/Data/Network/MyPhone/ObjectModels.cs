@@ -1,4 +1,5 @@
 using _talraNo.Data.Contacts;
+using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Util;
 using MyPhone.Notifications;
 
