@@ -33,12 +33,12 @@ public static class DownloadManagerExt {
   /// True while the download is still queued or running.
   /// </summary>
   public static bool IsPending(this DownloadStatus Status)
-    => Status == DownloadStatus.Pending || Status == DownloadStatus.InProgress;
+    => Status == DownloadStatus.Scheduled || Status == DownloadStatus.Downloading;
 
   /// <summary>
   /// True for any final outcome, failed and cancelled included; no status counts as both pending
   /// and completed.
   /// </summary>
   public static bool IsCompleted(this DownloadStatus status)
-    => status == DownloadStatus.Success || status == DownloadStatus.Failed || status == DownloadStatus.Cancelled;
+    => status == DownloadStatus.Finished || status == DownloadStatus.Error || status == DownloadStatus.Cancelled;
 }
