@@ -1,0 +1,60 @@
+using System.Reactive.Linq;
+using _BRIVOLIA.Client.Platform;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Data.Profiles;
+using _talraNo.Data.Util;
+using _talraNo.Data.Util.DebugTools;
+using Microsoft.Extensions.Logging.Abstractions;
+using Serilog;
+using talraNo.Tests.Pbx;
+using Xunit;
+
+namespace talraNo.Tests.Network;
+
+/// <summary>
+/// Job 5 (provisioning from a file): the provisioning file the PBX serves goes through the app's
+/// ProfileRegistryImpl and ProfileParserImpl (as App.xaml.cs registers them, over 006's
+/// SecureSettingsService) and becomes the active profile; a second provisioning replaces its settings.
+/// </summary>
+public class ProvisioningTests
+{
+    private sealed class MemorySecureStorage : ISecureStorage
+    {
+        public string Data = string.Empty;
+        public Task<string> LoadAsync() => Task.FromResult(Data);
+        public Task SaveAsync(string data) { Data = data; return Task.CompletedTask; }
+    }
+
+    private sealed class SerilogFactory : ILoggerFactory
+    {
+        private readonly ILogger _log = new LoggerConfiguration().CreateLogger();
+        public ILogger Get<T>() => _log;
+        public ILogger GetForInstance<T>(InstanceCounter<T> instanceCounter) where T : class => _log;
+        public ILogger GetForNative() => _log;
+        public void CloseAndFlush() { }
+    }
+
+    [Fact]
+    public async Task ProvisioningFileAddsActiveProfileAndReprovisioningReplacesItsSettings()
+    {
+        using var pbx = new PbxStandIn("--Pbx:ProvisioningKey=provkey");
+        using var http = new HttpClient { BaseAddress = pbx.BaseUrl };
+        var link = $"provisioning/provkey/{PbxStandIn.Extension}.xml";
+        var storage = new MemorySecureStorage();
+        var registry = new ProfileRegistryImpl(new ProfileParserImpl(),
+            new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, storage),
+            new SchedulerProviderImpl(), new SerilogFactory());
+
+        registry.AddProfile(await http.GetStringAsync(link), activateProfile: true);
+        var first = await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+        Assert.Equal(PbxStandIn.Extension, first.Number);
+        Assert.Equal(PbxStandIn.AuthPass, first.AuthPassword);
+        Assert.Equal(new Uri(pbx.BaseUrl, "myphone/MPWebService.asmx").ToString(), first.MyPhoneUrls[0]);
+
+        registry.AddProfile(await http.GetStringAsync(link), activateProfile: false);
+        var profiles = await registry.GetProfilesStream().Where(ps => ps[0].TunnelPwd != first.TunnelPwd).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+        Assert.Single(profiles);
+        Assert.Equal(first.Guid, profiles[0].Guid);
+        Assert.True(profiles[0].IsActive);
+    }
+}
