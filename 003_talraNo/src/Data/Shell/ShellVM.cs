@@ -83,15 +83,15 @@ namespace _talraNo.Data.Shell
         public readonly    IWindowFamilyManager  WindowFamilyManager;
         public readonly IThemeSelector ThemeSelector;
 
-        public readonly string ChatListPage = "chat";
-        public readonly string VoiceMailsPage = "voicemails";
-        public readonly string CallHistoryPage = "history";
-        public readonly string DialerPage = "dialer";
-        public readonly string ContactsPage = "contacts";
-        public readonly string TeamPage = "team";
-        public readonly string SettingsMenuPage = "settings";
-        public readonly string ManagerPanel = "manager";
-        public readonly string ConferenceMenuPage = "conference";
+        public readonly string ChatListPage = typeof(_talraNo.Data.Chats.UI.ChatListPage).FullName;
+        public readonly string VoiceMailsPage = typeof(_talraNo.Data.Voicemail.UI.VoiceMailsPage).FullName;
+        public readonly string CallHistoryPage = typeof(_talraNo.Data.CallHistory.UI.CallHistoryPage).FullName;
+        public readonly string DialerPage = typeof(_talraNo.Data.Dialer.UI.DialerPage).FullName;
+        public readonly string ContactsPage = typeof(_talraNo.Data.Contacts.UI.ContactsPage).FullName;
+        public readonly string TeamPage = typeof(_talraNo.Data.Extensions.UI.TeamPage).FullName;
+        public readonly string SettingsMenuPage = typeof(_talraNo.Data.Settings.UI.SettingsMenuPage).FullName;
+        public readonly string ManagerPanel = typeof(_talraNo.Data.Panel.UI.ManagerPanel).FullName;
+        public readonly string ConferenceMenuPage = typeof(_talraNo.Data.Conferences.UI.ConferenceMenuPage).FullName;
 
         public ReadOnlyObservableCollection<BindingCallItem> IncomingCallListViewItems;
 
@@ -338,7 +338,8 @@ namespace _talraNo.Data.Shell
 
         public ShellVM
         (
-            IMainWindowManager             mainWindowManager,
+            MainWindowVm                   mainWindowVm,
+            IThemeSelector                 themeSelector,
             IProfileRegistry               profileRegistry,
             IFwProfilesService             fwProfilesService,
             IQueueSettingsService          queueSettingsService,
@@ -375,12 +376,9 @@ namespace _talraNo.Data.Shell
         )
         {
             _fwProfilesService = fwProfilesService;
-            // The public ProfileRegistry comes from the current main window's view model, while
-            // _profileRegistry is the injected instance. Every stream in this class uses the
-            // injected one.
-            ProfileRegistry = mainWindowManager.CurrentMainWindow.ViewModel!.ProfileRegistry;
+            ProfileRegistry = profileRegistry;
             NavigationViewService = navigationViewService;
-            ThemeSelector = mainWindowManager.CurrentMainWindow.ViewModel!.ThemeSelector;
+            ThemeSelector = themeSelector;
             SchedulerProvider = schedulerProvider;
             _schedulerProvider = schedulerProvider;
             _profileRegistry = profileRegistry;
@@ -402,7 +400,7 @@ namespace _talraNo.Data.Shell
             _broadcastProvisioning = broadcastProvisioning;
             NotificationManager = notificationManager;
 
-            MainWindowVm = mainWindowManager.CurrentMainWindow.ViewModel;
+            MainWindowVm = mainWindowVm;
 
             IncomingCallListViewItems = new ReadOnlyObservableCollection<BindingCallItem>(_incomingCallListViewTarget);
 
@@ -608,9 +606,13 @@ namespace _talraNo.Data.Shell
 
             TrayBarIconTooltip = localizationService.GetAccessibilityText("main_nav_bar_icon");
 
-            ShowWindow = ReactiveCommand.Create(() => AppWindowManager.ShowWindow(AppWindowsId.MainWindow));
+            ShowWindow = ReactiveCommand.Create(AppWindowManager.BringToFrontActive);
 
-            HideWindow = ReactiveCommand.Create(() => AppWindowManager.HideWindow(AppWindowsId.MainWindow));
+            HideWindow = ReactiveCommand.Create(AppWindowManager.Hide);
+
+            OpenWindow = ReactiveCommand.CreateFromTask<string, bool>(NavigationService.PopupAsync);
+
+            NavigateToGreetings = ReactiveCommand.Create(NavigationService.NavigateToGreetingsPage);
 
             // Empty files are ignored. Read and add failures are only logged, and nothing is shown
             // to the user. The dialer is opened before the profile is added.
