@@ -34,16 +34,18 @@ public class ProvisioningTests
         public void CloseAndFlush() { }
     }
 
+    private static ProfileRegistryImpl NewRegistry() => new(new ProfileParserImpl(),
+        new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, new MemorySecureStorage()),
+        new SchedulerProviderImpl(), new SerilogFactory());
+
     [Fact]
     public async Task ProvisioningFileAddsActiveProfileAndReprovisioningReplacesItsSettings()
     {
         using var pbx = new PbxStandIn("--Pbx:ProvisioningKey=provkey");
         using var http = new HttpClient { BaseAddress = pbx.BaseUrl };
         var link = $"provisioning/provkey/{PbxStandIn.Extension}.xml";
-        var storage = new MemorySecureStorage();
-        var registry = new ProfileRegistryImpl(new ProfileParserImpl(),
-            new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, storage),
-            new SchedulerProviderImpl(), new SerilogFactory());
+        var registry = NewRegistry();
+        await registry.GetProfilesStream().FirstAsync().Timeout(TimeSpan.FromSeconds(10));
 
         registry.AddProfile(await http.GetStringAsync(link), activateProfile: true);
         var first = await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
@@ -56,5 +58,22 @@ public class ProvisioningTests
         Assert.Single(profiles);
         Assert.Equal(first.Guid, profiles[0].Guid);
         Assert.True(profiles[0].IsActive);
+    }
+
+    /// <summary>One active profile at a time: a second profile added as active takes over, and toggling switches back.</summary>
+    [Fact]
+    public async Task OnlyOneProfileIsActive()
+    {
+        var registry = NewRegistry();
+        string Xml(string guid) => $"<tconfig><EXTGUID>{guid}</EXTGUID><Extension>{guid}</Extension><MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>";
+        await registry.GetProfilesStream().FirstAsync().Timeout(TimeSpan.FromSeconds(10)); // the stored list is loaded first
+        registry.AddProfile(Xml("100"), activateProfile: true);
+        registry.AddProfile(Xml("200"), activateProfile: true);
+        await registry.GetActiveProfileStream().Where(p => p?.Guid == "200").FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+        Assert.Equal(2, (await registry.GetProfilesStream().FirstAsync()).Count);
+
+        registry.ToggleActiveProfile("100");
+        var profiles = await registry.GetProfilesStream().Where(ps => ps.Any(p => p.Guid == "100" && p.IsActive)).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+        Assert.Single(profiles, p => p.IsActive);
     }
 }
