@@ -1,5 +1,4 @@
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.DynamicDataExt;
 using _talraNo.Telephony.Core;
 using System.Collections.Immutable;
 using System.ComponentModel;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using _talraNo.Data.Logging;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 

@@ -1,5 +1,4 @@
 using _talraNo.Data.Contacts;
-using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Util;
 using MyPhone.Notifications;
 

@@ -7,7 +7,6 @@ using ReactiveUI;
 using _talraNo.Data.Util;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
-using DateTime = System.DateTime;
 
 namespace _talraNo.Data.Network.MyPhone.State.Queues;
 
