@@ -72,7 +72,7 @@ internal sealed class ChatServiceActionsImpl : IChatServiceActions
         var gm = new RequestBlacklistAnonymous
         {
             ForMinutes = minutes,
-            Reason = "Blocked by extension " + myNumber + " from Webclient: $" + reason,
+            Reason = "Blocked by extension " + myNumber + " from Webclient: " + reason,
             MemberGid = memberGuid,
         }.ToGm();
         return Request(gm);

@@ -16,12 +16,6 @@ using _talraNo.Data.Util.DebugTools;
 
 namespace _talraNo.Data.Chats.Messages;
 
-public interface IChatMessagesSource
-{
-    public IObservableCache<IChatMessage, ChatMsgId> Messages { get; }
-    public void LoadMore();
-}
-
 public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
 {
     private interface ICmd

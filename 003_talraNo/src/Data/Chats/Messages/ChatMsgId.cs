@@ -6,6 +6,11 @@ namespace _talraNo.Data.Chats.Messages;
 /// Ids order by their integer value alone.
 /// </summary>
 public record struct ChatMsgId(int Value) : IComparable, IComparable<ChatMsgId> {
+    /// <summary>
+    /// Stands for a draft shown as a chat's last message; no server message has it.
+    /// </summary>
+    public static readonly ChatMsgId DraftId = new(-1);
+
     public int CompareTo(object? value) {
         if(value is ChatMsgId id)
             return Value.CompareTo(id.Value);

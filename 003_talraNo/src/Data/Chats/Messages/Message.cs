@@ -11,7 +11,8 @@ public record Message(
   bool        IsNew,
   MessageType Type,
   MessageFile File,
-  ReadOnlyList<Recipient> Recipients)
+  ReadOnlyList<Recipient> Recipients,
+  string      Param = null)
 {
   /// <summary>
   /// A message counts as deleted only when it was edited and its text is now empty; an unedited
