@@ -489,11 +489,11 @@ internal sealed class ChatDownloadManagerImpl : IChatDownloadManager
             return _myPhoneManager
                 .ConnectedSessionOrErrorStream(profileGuid)
                 .SwitchMap(session => _chatService
-                    .GetUploadLink(profileGuid, chatId, originalFileName)
+                    .GetUploadLink(profileGuid, chatId, originalFileName, string.Empty, null)
                     .SwitchMap(fileMsg =>
                     {
                         _logger.Debug("Got upload link");
-                        var upload = session.UploadFile(GetUploadUrl(fileMsg.Link), filePath);
+                        var upload = session.UploadFile(GetUploadUrl(fileMsg.Item2), filePath);
                         return upload
                             .Do(
                                 progress => _logger.Verbose(

@@ -1,3 +1,4 @@
+using DynamicData;
 using System.Reactive.Linq;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DynamicDataExt;

@@ -135,10 +135,8 @@ namespace _talraNo.Data.Chats.UI
                                                     Logger.Error(e, "Failed to block chat member {MemberGuid}", memberGuid);
                                                 });
 
-            TransferChat = ReactiveCommand.CreateFromObservable(TransferChatInternal);
-
-            IObservable<Unit> TransferChatInternal(ChatId chatId) =>
-                Observable.Throw<Unit>(new Exception());
+            // The transfer page picks the colleague and sends the transfer.
+            TransferChat = ReactiveCommand.Create((ChatInfo chatInfo) => navigationService.NavigateToChatTransferPage(chatInfo));
 
             // This runs synchronously and only navigates, so nothing here goes to the error
             // stream.

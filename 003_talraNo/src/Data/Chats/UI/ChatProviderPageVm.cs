@@ -100,7 +100,7 @@ namespace _talraNo.Data.Chats.UI
 
             CreateChat = ReactiveUI.ReactiveCommand.CreateFromObservable((ChatProvider provider) => _argsStream
                 .SwitchMap(args => chatService
-                    .CreateChatConversation(args.ProfileGuid, provider.CreateChatParty(args.Number), content: "")
+                    .CreateChatConversation(args.ProfileGuid, provider.CreateChatParty(args.Number), publicName: "")
                     .Do(x => { navigationService.NavigateToChatPage(args.ProfileGuid, x.Id, animated: false); })
                     .SelectUnit()).OnErrorComplete(ex => {
                     ExceptionDispatchHelper.NotifyOnChatCreationException(ex, _errorMessageSubject, _localizationService, _asserts);
