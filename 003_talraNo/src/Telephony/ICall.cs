@@ -1,4 +1,3 @@
-using _talraNo.Platform.TrayNotification;
 using _talraNo.Telephony.Core;
 using System;
 using System.Reactive;

@@ -1,3 +1,5 @@
+using _talraNo.Platform;
+
 namespace _talraNo.Telephony;
 
 public record MediaDevice(string Guid, string Name, MediaDeviceDirection Direction, MediaDeviceType Type)
@@ -7,4 +9,6 @@ public record MediaDevice(string Guid, string Name, MediaDeviceDirection Directi
 	/// are saved by type name rather than by GUID.
 	/// </summary>
 	public string SettingGuid => Type != default ? Type.ToString() : Guid;
+
+	public MediaDeviceDescriptor Descriptor => MediaDeviceDescriptor.FromSettingGuid(SettingGuid);
 }
