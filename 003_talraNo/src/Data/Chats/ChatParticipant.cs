@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using MyPhone.Notifications;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Util;
 

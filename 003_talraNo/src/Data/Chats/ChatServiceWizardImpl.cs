@@ -5,7 +5,6 @@ using _talraNo.Data.Chats.Messages;
 using MyPhone.Notifications;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Profiles;
-using _talraNo.Data.UiStates;
 using _talraNo.Data.Util;
 
 namespace _talraNo.Data.Chats;

@@ -1,17 +1,15 @@
 using System.Collections.Immutable;
 using _talraNo.Data.Chats.Messages;
-using _talraNo.Data.Chats.Api;
 using _talraNo.Data.Chats.Chats;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Network.MyPhone.State;
-using _talraNo.Data.UiStates;
 using MyPhone.Notifications;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using DynamicData;
 using DynamicData.Aggregation;
 using DynamicData.Kernel;
-using _talraNo.Data.UiStates.Pagination;
 
 namespace _talraNo.Data.Chats;
 
