@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using _talraNo.Data.Chats.Events;
 using MyPhone.Notifications;
 
 namespace _talraNo.Data.Chats.Messages
