@@ -8,5 +8,10 @@ namespace _talraNo.Data.Dialer;
 /// </summary>
 public class PhoneDeviceItem : DynamicSelectorItem
 {
+    public PhoneDeviceItem(PhoneDevice device, bool isSelected) : base(device.Name, isSelected)
+    {
+        Device = device;
+    }
+
     public PhoneDevice Device { get; }
 }
