@@ -41,6 +41,20 @@ public class CallHistoryServiceImpl : ICallHistoryService
             : GetRegularCalls(profileGuid, searchText, type, offset, pageSize);
     }
 
+    public IObservable<int> GetMissedCallsCounterStream(string profileGuid)
+    {
+        // Treats an absent profile info as zero missed calls, so the badge clears while
+        // disconnected.
+        return _myPhoneManager.MyInfoOrNullStream(profileGuid)
+            .Select(myInfo => myInfo?.MissedCallsCount ?? 0);
+    }
+
+    public IObservable<Unit> ResetMissedCallsCounter(string profileGuid)
+    {
+        var request = new RequestResetMyMissedCalls();
+        return _myPhoneManager.Request(profileGuid, request.ToGm()).Select(_ => Unit.Default);
+    }
+
     public IObservable<OperationResult> UpdateQueueDealStatus(string profileGuid, int id, string queueNumber,
         QueueCallDealStatus dealStatus)
     {

@@ -5,16 +5,16 @@ using _talraNo.Data.Contacts;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Notifications;
-using _talraNo.Data.Network.MyPhone.Notifications.Extensions;
+using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
 using _talraNo.Data.Util;
 using _talraNo.Telephony;
 using Microsoft.Extensions.Logging;
 using static System.String;
-using GenericMessage = _talraNo.Data.Network.MyPhone.Notifications.GenericMessage;
+using GenericMessage = MyPhone.Notifications.GenericMessage;
 using LConConference = _talraNo.Telephony.LocConnection.Conference;
 
-using ConfExtensions = _talraNo.Data.Network.MyPhone.Notifications.Extensions.ConferenceExtensions;
+using ConfExtensions = MyPhone.Notifications.Extensions.ConferenceExtensions;
 
 namespace _talraNo.Data.Conferences;
 

@@ -7,17 +7,22 @@ public sealed record RecordingDownloadRequest : DownloadRequest
 	private const string RelativeUrlPattern = "/MyPhone/downloadRecording/{0}";
 	private const string FileNamePattern = "{0}({1}).wav";
 
-	public string Domain { get; }
+	public RecordingDownloadRequest( RecordingProfileInfo profileInfo, int recordingId, DateTime recordingStartDate, string localPath ) :
+		base( profileInfo.Guid, GetRelativeUrl( recordingId ), GetFileName( recordingId, recordingStartDate ), DownloadSecureType.MyPhoneAuthSession,
+			localPath, profileInfo.Domain, profileInfo.ExtensionNumber, new RecordingDownloadTag() )
+	{
+	}
 
-	public string ExtensionNumber { get; }
-
-	public RecordingDownloadRequest( RecordingProfileInfo profileInfo, int recordingId, DateTime recordingStartDate ) :
-		base( profileInfo.Guid, GetRelativeUrl( recordingId ), GetFileName( recordingId, recordingStartDate ), DownloadType.Recordings )
+	/// <summary>
+	/// The path provider names the recording's local file, so the file name is the one it gives.
+	/// </summary>
+	public static RecordingDownloadRequest Create( RecordingProfileInfo profileInfo, int recordingId, IPathProvider pathProvider )
 	{
 		ArgumentNullException.ThrowIfNull( profileInfo );
+		ArgumentNullException.ThrowIfNull( pathProvider );
 
-		Domain = profileInfo.Domain;
-		ExtensionNumber = profileInfo.ExtensionNumber;
+		var localPath = pathProvider.GetRecordingDownloadsPath( profileInfo.ExtensionNumber, profileInfo.Domain, recordingId ).Value;
+		return new RecordingDownloadRequest( profileInfo, recordingId, default, localPath ) { Filename = Path.GetFileName( localPath ) };
 	}
 
 	/// <summary>

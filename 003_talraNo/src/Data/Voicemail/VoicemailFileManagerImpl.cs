@@ -4,7 +4,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Notifications.Extensions;
+using MyPhone.Notifications.Extensions;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;

@@ -44,6 +44,156 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
     private bool _isViewAccessDenied;
     private ObservableAsPropertyHelper<bool>? _isDeleteAllAllowed;
 
+    public CallHistoryPageVm(
+        ISchedulerProvider schedulerProvider,
+        ILoggerFactory loggerFactory,
+        IAsserts asserts,
+        ILocalizationService localizationService,
+        IProfileRegistry profileRegistry,
+        ICallHistoryService callHistoryService,
+        ICallHistoryMissedCallManager callHistoryMissedCallManager,
+        IContactService contactService,
+        INameFormatService nameFormatService,
+        IUserPictureService userPictureService,
+        IExtensionsService extensionsService,
+        CommunicationMenuFactory communicationMenuFactory,
+        INavigationService navigationService,
+        ICreateChatService createChatService,
+        CallHistoryFilterSelectorVm callHistoryFilterSelector,
+        BlockNumberVm blockNumberVm,
+        ExtensionActionsVm extensionActionsVm
+    ) : base(schedulerProvider, loggerFactory.Get<CallHistoryPageVm>(), asserts)
+    {
+        _localizationService = localizationService;
+        _profileRegistry = profileRegistry;
+        _callHistoryService = callHistoryService;
+        _callHistoryMissedCallManager = callHistoryMissedCallManager;
+        CallHistoryFilterSelector = callHistoryFilterSelector;
+        BlockNumberVm = blockNumberVm;
+        ExtensionActionsVm = extensionActionsVm;
+        Activator = base.Activator;
+        ErrorMessageStream = _errorSubject.Select(e => e switch
+        {
+            LocalizedException localizedException => localizedException.GetLocalizedMessage(localizationService),
+            _ => localizationService.GetString("t_ServerInternalError/Text")
+        });
+
+        LoadMore = ReactiveCommand.Create(() => { });
+
+        // Rebuilt whenever the active profile changes; SwitchMap drops the previous profile's
+        // pipeline, so records from two profiles are never mixed.
+        _profileRegistry.GetActiveProfileStream()
+            .DistinctUntilChanged(p => (p?.Guid, p?.Number, p?.VoicemailNumber))
+            .SwitchMap(profile =>
+            {
+                // With no active profile the list is cleared by an empty change set instead of
+                // querying the service.
+                if (profile is null)
+                {
+                    return Observable.Return<IChangeSet<CallHistoryItem>>(new ChangeSet<CallHistoryItem>());
+                }
+
+                var guid = profile.Guid;
+                var canModifyCompanyBookStream = contactService.CanModifyCompanyPhonebookStream(guid).Replay(1).RefCount();
+                var famNameFirst = nameFormatService.IsFamilyNameFirstStream.Replay(1).RefCount();
+                var blockNumberEnabled = blockNumberVm.CanBlockNumberStream.Replay(1).RefCount();
+
+                // Waits for 300 ms of quiet typing, so each pause triggers at most one query.
+                var searchTextStream = this.WhenValueChanged(x => x.SearchText)
+                    .Throttle(TimeSpan.FromMilliseconds(300), SchedulerProvider.Main)
+                    .DistinctUntilChanged();
+
+                // Every LoadMore adds one page; each new query starts again at page 0.
+                var pageStream = LoadMore.Scan(0, (acc, _) => acc + 1).StartWith(0);
+
+                return CallHistoryFilterSelector.GetSelectedItemTypeStream()
+                    .CombineLatest(searchTextStream, _reloadSubject.StartWith(Unit.Default),
+                        (type, searchText, _) => (type, searchText))
+                    .SwitchMap(query => pageStream
+                        .ConcatMap(page => _callHistoryService
+                            .GetPage(guid, query.searchText ?? string.Empty, query.type, page * 30, 30)
+                            .Select(result =>
+                            {
+                                if (result.IsSuccess())
+                                {
+                                    IsViewAccessDenied = false;
+                                    return new PageData<CallHistoryRecord>(page == 0, result.Value.Records);
+                                }
+
+                                if (IsNoPermission(result.Error))
+                                {
+                                    DenyViewAccess(page);
+                                }
+                                else
+                                {
+                                    _errorSubject.OnNext(result.Error);
+                                    Logger.Error(result.Error, "Failed to get the page");
+                                }
+
+                                return new PageData<CallHistoryRecord>(page == 0, Array.Empty<CallHistoryRecord>());
+                            })))
+                    .ToPaginatedChangeSetStream()
+                    .Transform(recent => new CallHistoryItem(guid, localizationService, userPictureService,
+                        extensionsService, recent, communicationMenuFactory, famNameFirst, canModifyCompanyBookStream,
+                        blockNumberEnabled, profile.Number, profile.VoicemailNumber))
+                    .DisposeMany();
+            })
+            .ObserveOn(SchedulerProvider.Main)
+            .Do(_ => Asserts.AssertMainThread(), e => Asserts.NeverHappens(e, "Items stream failed"))
+            .Bind(out _items)
+            .Subscribe();
+
+        this.WhenActivated(subscriptions =>
+        {
+            ObserveMissedCalls(subscriptions);
+            ReflectSelectedFilterItemChanges(subscriptions);
+            HandleMarkingMissedCallsAsSeen(subscriptions);
+        });
+
+        // The parameter is a (number, name) pair; both are passed to the dialer unchanged.
+        MakeCall = ReactiveCommand.Create<(string, string)>(numberAndName =>
+        {
+            var (number, name) = numberAndName;
+            navigationService.NavigateToDialer(number, name);
+        });
+        Dial = ReactiveCommand.Create<(string profileGuid, string number)>(args =>
+        {
+            navigationService.NavigateToDialer(args.number);
+        });
+        LeaveVoiceMail = ReactiveCommand.Create<(string, string)>(numberAndName =>
+        {
+            var (number, name) = numberAndName;
+            navigationService.NavigateToDialer(number, name, true);
+        });
+        CreateContact = ReactiveCommand.CreateFromObservable<string, Unit>(number =>
+            _profileRegistry.GetActiveProfileGuidStream()
+                .Take(1)
+                .Where(guid => !string.IsNullOrEmpty(guid))
+                .Select(guid =>
+                {
+                    navigationService.NavigateToCreateContactPage(guid, number);
+                    return Unit.Default;
+                }));
+        ViewContact = ReactiveCommand.Create<Contact>(navigationService.NavigateToViewContactPage);
+        EditContact = ReactiveCommand.Create<Contact>(navigationService.NavigateToEditContactPage);
+        SendEmail = ExtensionActionsVm.SendEmail;
+        CopyNumber = ReactiveCommand.Create<string>(contactService.CopyNumber);
+        CreateChat = ReactiveCommand.CreateFromObservable((CreateChatParameters chatParameters) => createChatService
+            .CreateChat(chatParameters)
+            .OnErrorComplete(e => Logger.Error(e, "Failed to create a chat conversation")));
+        MarkAsNotDealt = CreateQueueDealStatusUpdateCommand(QueueCallDealStatus.NotDealt);
+        MarkAsDealing = CreateQueueDealStatusUpdateCommand(QueueCallDealStatus.Dealing);
+        MarkAsDealt = CreateQueueDealStatusUpdateCommand(QueueCallDealStatus.Dealt);
+        Delete = ReactiveCommand.CreateFromObservable<CallHistoryItem, Unit>(ProcessDeleteCommand);
+        DeleteAll = ReactiveCommand.CreateFromObservable(DeleteAllCommand);
+        // A record carries its quality report id; the dialog shows the report for it.
+        RequestReport = ReactiveCommand.CreateFromObservable<CallHistoryItem, Unit>(item =>
+            _showQualityReportInteraction
+                .HandleOn(new CallQualityReportArgs(item.ProfileGuid, item.Id), SchedulerProvider.Main)
+                .SelectUnit());
+        _isInitialized = true;
+    }
+
     public void RefreshData()
     {
         _refreshSubject.OnNext(Unit.Default);

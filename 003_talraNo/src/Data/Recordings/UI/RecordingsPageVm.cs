@@ -13,7 +13,7 @@ using _talraNo.Data.FileManager;
 using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Notifications;
+using MyPhone.Notifications;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Shell;
