@@ -10,6 +10,7 @@ using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Data.Util.Wrappers;
+using _talraNo.Platform;
 using DynamicData;
 using DynamicData.Binding;
 using MyPhone.Notifications;
@@ -58,6 +59,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
         IExtensionsService extensionsService,
         CommunicationMenuFactory communicationMenuFactory,
         INavigationService navigationService,
+        IExplorerService explorerService,
         ICreateChatService createChatService,
         CallHistoryFilterSelectorVm callHistoryFilterSelector,
         BlockNumberVm blockNumberVm,
@@ -72,11 +74,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
         BlockNumberVm = blockNumberVm;
         ExtensionActionsVm = extensionActionsVm;
         Activator = base.Activator;
-        ErrorMessageStream = _errorSubject.Select(e => e switch
-        {
-            LocalizedException localizedException => localizedException.GetLocalizedMessage(localizationService),
-            _ => localizationService.GetString("t_ServerInternalError/Text")
-        });
+        ErrorMessageStream = _errorSubject.Select(localizationService.GetErrorText);
 
         LoadMore = ReactiveCommand.Create(() => { });
 
@@ -168,16 +166,14 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
         CreateContact = ReactiveCommand.CreateFromObservable<string, Unit>(number =>
             _profileRegistry.GetActiveProfileGuidStream()
                 .Take(1)
-                .Where(guid => !string.IsNullOrEmpty(guid))
-                .Select(guid =>
-                {
-                    navigationService.NavigateToCreateContactPage(guid, number);
-                    return Unit.Default;
-                }));
-        ViewContact = ReactiveCommand.Create<Contact>(navigationService.NavigateToViewContactPage);
-        EditContact = ReactiveCommand.Create<Contact>(navigationService.NavigateToEditContactPage);
+                .SwitchMap(guid => string.IsNullOrEmpty(guid)
+                    ? Observable.Return(Unit.Default)
+                    : RxExtensions.EmptyFromAction(() => navigationService.NavigateToEditContactPage(guid, number)))
+                .OnErrorComplete(e => Logger.Error(e, "Failed navigate to edit contact")));
+        ViewContact = ReactiveCommand.Create<Contact>(contact => navigationService.NavigateToEditContactPage(contact));
+        EditContact = ViewContact;
         SendEmail = ExtensionActionsVm.SendEmail;
-        CopyNumber = ReactiveCommand.Create<string>(contactService.CopyNumber);
+        CopyNumber = CommandExt.CreateFromObject(explorerService.Copy);
         CreateChat = ReactiveCommand.CreateFromObservable((CreateChatParameters chatParameters) => createChatService
             .CreateChat(chatParameters)
             .OnErrorComplete(e => Logger.Error(e, "Failed to create a chat conversation")));

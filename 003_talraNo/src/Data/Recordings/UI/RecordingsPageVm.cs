@@ -273,8 +273,10 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         CommunicationMenuFactory communicationMenuFactory,
         RecordingsSelectorVm recordingsSelectorVm,
         IExtensionsService extensionsService,
-        IPathProvider pathProvider
-    ) : base(nameof(RecordingsPageVm), schedulerProvider)
+        IPathProvider pathProvider,
+        ILoggerFactory loggerFactory,
+        IAsserts asserts
+    ) : base(schedulerProvider, loggerFactory.Get<RecordingsPageVm>(), asserts)
     {
         RecordingsSelectorVm = recordingsSelectorVm;
         _recordingService = recordingService;
