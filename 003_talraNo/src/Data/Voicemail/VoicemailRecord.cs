@@ -11,7 +11,7 @@ namespace _talraNo.Data.Voicemail
         string[] SearchHeap,
         string CallerId,
         Contact? Contact,
-        DateTime ReceivedAt,
+        System.DateTime ReceivedAt,
         TimeSpan Duration,
         bool IsNew,
         string Transcription,
