@@ -14,7 +14,6 @@ using static System.String;
 using GenericMessage = MyPhone.Notifications.GenericMessage;
 using LConConference = _talraNo.Telephony.LocConnection.Conference;
 
-using ConfExtensions = MyPhone.Notifications.Extensions.ConferenceExtensions;
 
 namespace _talraNo.Data.Conferences;
 
