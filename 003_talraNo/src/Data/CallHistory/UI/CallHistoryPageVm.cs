@@ -80,7 +80,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
 
         // Rebuilt whenever the active profile changes; SwitchMap drops the previous profile's
         // pipeline, so records from two profiles are never mixed.
-        _profileRegistry.GetActiveProfileStream()
+        var itemsStream = _profileRegistry.GetActiveProfileStream()
             .DistinctUntilChanged(p => (p?.Guid, p?.Number, p?.VoicemailNumber))
             .SwitchMap(profile =>
             {
@@ -138,11 +138,12 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
             })
             .ObserveOn(SchedulerProvider.Main)
             .Do(_ => Asserts.AssertMainThread(), e => Asserts.NeverHappens(e, "Items stream failed"))
-            .Bind(out _items)
-            .Subscribe();
+            .Bind(out _items);
 
+        // Subscribing here is what runs the page loads; nothing is requested before activation.
         this.WhenActivated(subscriptions =>
         {
+            itemsStream.Subscribe().DisposeWith(subscriptions);
             ObserveMissedCalls(subscriptions);
             ReflectSelectedFilterItemChanges(subscriptions);
             HandleMarkingMissedCallsAsSeen(subscriptions);
