@@ -1,5 +1,6 @@
 using _talraNo.Data.Contacts;
 using MyPhone.Notifications;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.CallHistory
 {

@@ -1,5 +1,6 @@
 using _talraNo.Data.Contacts;
 using MyPhone.Notifications;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Util;
 
 namespace _talraNo.Data.Voicemail
