@@ -1,5 +1,6 @@
 using _talraNo.Data.Contacts;
 using MyPhone.Notifications;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Util;
 
 namespace _talraNo.Data.Voicemail
@@ -11,7 +12,7 @@ namespace _talraNo.Data.Voicemail
         string[] SearchHeap,
         string CallerId,
         Contact? Contact,
-        DateTime ReceivedAt,
+        System.DateTime ReceivedAt,
         TimeSpan Duration,
         bool IsNew,
         string Transcription,

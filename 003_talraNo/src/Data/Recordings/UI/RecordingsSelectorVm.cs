@@ -25,7 +25,7 @@ namespace _talraNo.Data.Recordings.UI
 
             // Every time the active profile changes, the filter goes back to the first entry, so
             // the new profile starts on the same view.
-            profileRegistry.GetActiveProfileStreamGuid().Select(_ => {
+            profileRegistry.GetActiveProfileGuidStream().Select(_ => {
                 return SelectedFilter = FiltersItemSource[0];
             }).Subscribe();
         }
