@@ -1,4 +1,3 @@
-using _talraNo.Data.Telemetry;
 using _talraNo.Data.Util;
 using System;
 using System.Reactive;
