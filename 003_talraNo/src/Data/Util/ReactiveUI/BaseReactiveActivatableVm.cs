@@ -88,7 +88,7 @@ public class BaseReactiveActivatableVm
         // Reuses the Unit overload for cleanup; exceptions from a task whose subscription was
         // already cut are not rethrown.
         return CreateDisposableCommand(() => Observable.FromAsync(createCommandStreamFunc,
-            new TaskObservationOptions(scheduler, ignoreExceptionWhenDisposed: true)), canExecute);
+            new TaskObservationOptions(scheduler, ignoreExceptionsAfterUnsubscribe: true)), canExecute);
     }
 
     protected void InitInstanceCounter<T>(T self) where T : BaseReactiveActivatableVm

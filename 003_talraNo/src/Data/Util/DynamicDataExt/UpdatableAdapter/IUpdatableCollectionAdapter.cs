@@ -24,7 +24,7 @@ public interface IDisposableExt : IDisposable
 /// <typeparam name="TObject">e.g. type of data/dll class used for state management</typeparam>
 /// <typeparam name="TKey">associated key</typeparam>
 /// <typeparam name="TItem">observableCollection item, usually bound to a ui-element</typeparam>
-public interface IUpdatableCollectionAdapter<TObject, in TKey, TItem>
+public interface IUpdatableCollectionAdapter<TObject, TKey, TItem>
     where TObject : notnull
     where TItem : IUpdatableItem<TObject, TKey>
 {
