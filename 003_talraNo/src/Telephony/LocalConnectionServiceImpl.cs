@@ -54,13 +54,13 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
         LocConnection.Party? originator = null;
         // The originator is built only when at least one originator field is present; otherwise it
         // stays null.
-        if (lc.OriginatorDn.IsNotEmpty() || lc.OriginatorName.IsNotEmpty() || lc.OriginatorType != MyPhone.Notifications.DnType.Unknown)
+        if (lc.OriginatorDn.IsNotEmpty() || lc.OriginatorName.IsNotEmpty() || lc.OriginatorType != MyPhone.Notifications.DnType.None)
         {
             originator = new LocConnection.Party(lc.OriginatorName, lc.OriginatorDn, lc.OriginatorType.ToNumberType(), lc.OriginatorDn);
         }
 
         LocConnection.Conference? conference = null;
-        if (lc.ConferenceType != LocalConnectionConferenceType.NotAConference)
+        if (lc.ConferenceType != LocalConnectionConferenceType.LCCTNotAConference)
         {
             var conferenceId = new ConferenceId(lc.ConferenceStateID);
             conference = new LocConnection.Conference(lc.ConferenceName, lc.ConferenceOwner, Convert(lc.ConferenceType), conferenceId);
@@ -83,18 +83,18 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
             CallId: lc.CallId,
             LegId: lc.LegId,
             IsIncoming: lc.ShouldSerializeIsIncoming() ? lc.IsIncoming : null,
-            SLAWarning: lc.SLABreach,
-            Status: Convert(lc.State),
+            IsBreached: lc.SLABreach,
+            ConnectionStatus: Convert(lc.State),
             Owner: owner,
-            OtherParty: otherParty,
+            Other: otherParty,
             Originator: originator,
             CapabilitiesSet: Convert(lc.CallCapabilitiesMask),
             RecStatus: Convert(lc.Recording, lc.RecordingPaused),
-            Conference: conference,
-            CrmPartyUrl: lc.CrmContactUrl.ToUri(UriKind.Absolute),
-            CallScreening: lc.CallScreening,
-            StartedAt: lc.StartedAt != null ? (lc.StartedAt?.ToDateTime() ?? default) : default(DateTime),
-            AnsweredAt: lc.AnsweredAt != null ? lc.AnsweredAt?.ToDateTime() ?? default : (DateTime?)null,
+            Conf: conference,
+            CrmUrl: lc.CrmContactUrl.ToUri(UriKind.Absolute),
+            Screening: lc.CallScreening,
+            StartedAt: lc.StartedAt != null ? (lc.StartedAt?.ToDateTime() ?? default) : default(System.DateTime),
+            AnsweredAt: lc.AnsweredAt != null ? lc.AnsweredAt?.ToDateTime() ?? default : (System.DateTime?)null,
             SipDialog: sipDialog
         );
     }
@@ -115,10 +115,10 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
         // error.
         return conferenceType switch
         {
-            LocalConnectionConferenceType.NotAConference => ConferenceCategory.NotAConference,
-            LocalConnectionConferenceType.AdHocPublic => ConferenceCategory.AdHocPublic,
-            LocalConnectionConferenceType.AdHocPrivate => ConferenceCategory.AdHocPrivate,
-            LocalConnectionConferenceType.Scheduled => ConferenceCategory.Scheduled,
+            LocalConnectionConferenceType.LCCTNotAConference => ConferenceCategory.NotAConference,
+            LocalConnectionConferenceType.LCCTAdHocPublic => ConferenceCategory.AdHocPublic,
+            LocalConnectionConferenceType.LCCTAdHocPrivate => ConferenceCategory.AdHocPrivate,
+            LocalConnectionConferenceType.LCCTScheduled => ConferenceCategory.Scheduled,
             _ => throw new ArgumentOutOfRangeException(nameof(conferenceType), conferenceType, "Unknown conference type")
         };
     }
@@ -128,7 +128,7 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
         // A state added on the server side throws here and errors any stream converting it.
         return state switch
         {
-            LocalConnectionState.Unknown => LocConnection.Status.Unknown,
+            LocalConnectionState.UnknownState => LocConnection.Status.Unknown,
             LocalConnectionState.Ringing => LocConnection.Status.Ringing,
             LocalConnectionState.Dialing => LocConnection.Status.Dialing,
             LocalConnectionState.Connected => LocConnection.Status.Connected,
@@ -289,7 +289,7 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
                     // From Off, start sends Start; from Paused it sends UnPause. Stopping always
                     // pauses rather than ending the recording.
                     var action = start
-                        ? (lc.RecStatus == LocConnection.RecordingStatus.Off ? RecordingAction.Start : RecordingAction.UnPause)
+                        ? (lc.RecStatus == LocConnection.RecordingStatus.Off ? RecordingAction.Start : RecordingAction.Resume)
                         : RecordingAction.Pause;
 
                     var request = new RequestControlCallRecording

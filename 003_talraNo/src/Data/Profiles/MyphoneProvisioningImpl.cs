@@ -28,7 +28,7 @@ public class MyphoneProvisioningImpl(IMyPhoneHttpClient client, ITokenService to
                 .SwitchMap(ev => ev switch
                 {
                     IChannelEvent.Start => client.Request(urlSet.MyPhoneUrl, authData.SessionId, new RequestMyInfo().ToGm(), schedulerProvider.Main).Where(_ => false),
-                    IChannelEvent.Message e => Observable.Return(e.Gm),
+                    IChannelEvent.Message e => Observable.Return(e.gm),
                     _ => throw new InvalidDataException("Unknown event type")
                 })
             )

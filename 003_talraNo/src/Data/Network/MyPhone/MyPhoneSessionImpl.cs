@@ -68,7 +68,7 @@ namespace _talraNo.Data.Network.MyPhone
                     .ConcatMap(ev => ev switch
                     {
                         IChannelEvent.Start => RequestUnsafe(new RequestMyInfo().ToGm()).IgnoreElements(),
-                        IChannelEvent.Message m => Observable.Return(m.Gm),
+                        IChannelEvent.Message m => Observable.Return(m.gm),
                         _ => throw new InvalidDataException("Unknown event type")
                     })
                     .Do(

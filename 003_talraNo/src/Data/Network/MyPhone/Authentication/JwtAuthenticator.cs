@@ -106,7 +106,7 @@ public class JwtAuthenticator(
 
         /* Else try to connect to all urlSets at once and take the first one that succeeds */
         IObservable<Result> checkDevice(UrlSet urlSet) => client
-            .PerformRequest(new Request(urlSet.BaseUrl, Request.HttpMethod.GET, Request.NoHeaders), schedulerProvider.Main)
+            .PerformRequest(new Request(urlSet.BaseUrl, Request.HttpMethod.Get, Request.NoHeaders), schedulerProvider.Main)
             .Select(_ => urlSet)
             .ToResult();
 

@@ -174,7 +174,7 @@ namespace _talraNo.Data.Network.MyPhone.Authentication {
             // GET_ACCESS_TOKEN_ENDPOINT has no leading slash, so it is appended to baseUrl's last
             // path segment; baseUrl should end with "/" if it has a path.
             if (!Uri.TryCreate(baseUrl, GET_ACCESS_TOKEN_ENDPOINT, out Uri accessTokenUri))
-                return new Exception("Url is incorrect").Error<WebClientAuthorization>();
+                return RxExtensions.Error<WebClientAuthorization>(new Exception("Url is incorrect"));
 
             Request request = new(accessTokenUri, Request.HttpMethod.Post,
                 Request.NoHeaders, payload);
@@ -199,14 +199,14 @@ namespace _talraNo.Data.Network.MyPhone.Authentication {
                         deserialized.TwoFactorAuth != null);
                 }).Do(_ => _log.Debug("UpdateAccessToken - success"),
                     e => _log.Error(e, "UpdateAccessToken - failed"))
-                .Catch<WebClientAuthorization, Exception>(RethrowMappedException);
+                .Catch<WebClientAuthorization, Exception>(RethrowMappedException<WebClientAuthorization>);
         }
 
         public IObservable<AccessToken> UpdateAccessToken(Uri baseUrl, RefreshToken refreshToken) {
             // Fails before any request is made, so an empty refresh token never reaches the
             // server.
             if (refreshToken.IsEmpty())
-                return new InvalidCredentialException("refresh token must not be empty").Error<AccessToken>();
+                return RxExtensions.Error<AccessToken>(new InvalidCredentialException("refresh token must not be empty"));
             // Standard OAuth refresh-token grant sent as form data, with a fixed client id and
             // scope.
             IPayload.FormData payload = new([
@@ -231,7 +231,7 @@ namespace _talraNo.Data.Network.MyPhone.Authentication {
                 })
                 .Do(_ => _log.Debug("UpdateAccessToken - success"),
                     e => _log.Error(e, "UpdateAccessToken - failed"))
-                .Catch<AccessToken, Exception>(RethrowMappedException);
+                .Catch<AccessToken, Exception>(RethrowMappedException<AccessToken>);
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace _talraNo.Data.Network.MyPhone.Authentication {
                 AuthenticationJsonContext.Default.SessionRequest));
             // Sent with the access token's auth header; a 401 here maps to
             // WrongCredentialsException like the login calls.
-            Request request = new(new Uri(baseUrl, CREATE_SESSION_ENDPOINT).AbsoluteUri,
+            Request request = new(new Uri(baseUrl, CREATE_SESSION_ENDPOINT),
                 Request.HttpMethod.Post, headers, payload);
             return _httpClient.PerformRequest(request, _schedulerProvider.Main)
                 .Select(response_ => {
@@ -321,7 +321,7 @@ namespace _talraNo.Data.Network.MyPhone.Authentication {
                 })
                 .Do(sessionInfo => _log.Debug("CreateMyPhoneSession - success"),
                     ex => _log.Debug(ex, "CreateMyPhoneSession - failed"))
-                .Catch<SessionInfo, Exception>(RethrowMappedException);
+                .Catch<SessionInfo, Exception>(RethrowMappedException<SessionInfo>);
         }
 
         private static IObservable<T> RethrowMappedException<T>(Exception ex) {

@@ -19,7 +19,7 @@ internal static class DumpProtoEx
             return;
         }
 
-        var proto = _talraNo.Data.Util.ProtobufExtensions.ToJson(protobuf, indent: false);
+        var proto = _talraNo.Data.Util.ProtobufExtensions.ToJson(protobuf, prettyPrint: false);
         
         logger.Write(logLevel, "{ProtoDumpMsg} - {ProtoMsgJson}", message, proto);
     }

@@ -2,6 +2,7 @@ using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Util;
 using _talraNo.Telephony;
 using DynamicData;
+using DynamicData.Kernel;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
 using System;

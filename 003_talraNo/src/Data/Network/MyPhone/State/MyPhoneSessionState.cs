@@ -59,7 +59,7 @@ public sealed class MyPhoneSessionState: IDisposable
         // accumulated state. Replay(1) hands the latest merged info to late subscribers.
         var myInfoStream = updatesStream.Where(gm => gm.MyInfo != null).Select(gm => gm.MyInfo!)
                                     .Scan((MyExtensionInfo?)null, (state, update) =>
-                                              state is null && update.Action != ActionType.Full ? null : (state ?? new MyExtensionInfo()).Merge(update))
+                                              state is null && update.Action != ActionType.FullUpdate ? null : (state ?? new MyExtensionInfo()).Merge(update))
                                     .WhereNotNull()
                                     .Do(myInfo =>
                                     {
@@ -207,7 +207,7 @@ public sealed class MyPhoneSessionState: IDisposable
 
         // Emits one ScheduleId for each conference item in a partial update that changes only its
         // schedule. The source stays subscribed only while there is at least one subscriber.
-        ConfScheduleUpdateStream = updatesStream.Where(gm => gm.ActiveConferences?.Items != null && gm.ActiveConferences.Action == ActionType.PartialUpdate)
+        ConfScheduleUpdateStream = updatesStream.Where(gm => gm.ActiveConferences?.Items != null && gm.ActiveConferences.Action == ActionType.Updated)
                                                 .SelectMany(gm => gm.ActiveConferences!.Items.Where(IsScheduleUpdate)
                                                                     .Select(conf => new ScheduleId(conf.ScheduleID)))
                                                 .Publish()
@@ -283,7 +283,7 @@ public sealed class MyPhoneSessionState: IDisposable
     /// </summary>
     private static bool IsScheduleUpdate(ConferenceState confStateUpdate)
     {
-        return confStateUpdate.Action == ActionType.PartialUpdate &&
+        return confStateUpdate.Action == ActionType.Updated &&
             confStateUpdate.ShouldSerializeScheduleID() &&
             !confStateUpdate.ShouldSerializeCancelled() &&
             !confStateUpdate.ShouldSerializeDescription() &&

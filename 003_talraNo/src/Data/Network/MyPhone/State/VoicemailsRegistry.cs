@@ -23,12 +23,12 @@ public sealed class VoicemailsRegistry: IDisposable
     public void Update(MyExtensionInfo myInfo)
     {
         // A message that is neither a full refresh nor a mailbox change leaves the list untouched.
-        if (myInfo.Action != ActionType.Refresh && myInfo.VoiceMailBox == null)
+        if (myInfo.Action != ActionType.FullUpdate && myInfo.VoiceMailBox == null)
         {
             return;
         }
 
-        if (myInfo.Action == ActionType.Refresh)
+        if (myInfo.Action == ActionType.FullUpdate)
         {
             _gotFullMyInfoUpdate = true;
         }
@@ -43,7 +43,7 @@ public sealed class VoicemailsRegistry: IDisposable
         // A single Edit, so subscribers see a clear followed by a reload as one change set.
         _voicemails.Edit(editor =>
         {
-            if (myInfo.Action == ActionType.Refresh)
+            if (myInfo.Action == ActionType.FullUpdate)
             {
                 editor.Clear();
             }
@@ -55,7 +55,7 @@ public sealed class VoicemailsRegistry: IDisposable
 
             // A mailbox-level refresh also clears the list, even when the outer message is not a
             // refresh.
-            if (myInfo.VoiceMailBox.Action == ActionType.Refresh)
+            if (myInfo.VoiceMailBox.Action == ActionType.FullUpdate)
             {
                 editor.Clear();
             }
@@ -77,8 +77,8 @@ public sealed class VoicemailsRegistry: IDisposable
             switch (updateItem.Action)
             {
                 // Refresh items are handled like Add and are inserted or replaced whole.
-                case ActionType.Refresh:
-                case ActionType.Add:
+                case ActionType.FullUpdate:
+                case ActionType.Inserted:
                     editor.AddOrUpdate(updateItem);
                     break;
                 case ActionType.Updated:

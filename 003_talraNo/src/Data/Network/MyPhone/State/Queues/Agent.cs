@@ -20,8 +20,8 @@ public record AgentStat(
     int TotalCallsEscalated, 
     TimeSpan TotalTalkTime, 
     TimeSpan TotalLoggedInTime,
-    DateTime? LastLogInUtc, 
-    DateTime? LastLogOutUtc);
+    System.DateTime? LastLogInUtc, 
+    System.DateTime? LastLogOutUtc);
 
 /// <summary>
 /// Holds one agent's state in one queue. Details and statistics are exposed as replayed streams,
@@ -75,8 +75,8 @@ internal sealed class Agent : IAgent
     {
         switch (agent.Action)
         {
-            case ActionType.Refresh:
-            case ActionType.Add:
+            case ActionType.FullUpdate:
+            case ActionType.Inserted:
                 // An Add or Refresh replaces everything, including the connections. ActiveCalls
                 // from the same message are applied after the switch.
                 _connections.Clear();
@@ -89,7 +89,7 @@ internal sealed class Agent : IAgent
                 NotifyInfoChanged();
                 _statsSubj.OnNext(agent.Stat);
                 break;
-            case ActionType.Update:
+            case ActionType.Updated:
                 // An Update before any Add or Refresh is dropped. The return also skips its
                 // ActiveCalls.
                 if (_infoSubj.Value == null)
@@ -106,7 +106,7 @@ internal sealed class Agent : IAgent
                 {
                     // A stat refresh, or a missing previous stat, replaces the value whole.
                     // Otherwise the partial fields are merged into the last value.
-                    if (agent.Stat.Action == ActionType.Refresh || _statsSubj.Value == null)
+                    if (agent.Stat.Action == ActionType.FullUpdate || _statsSubj.Value == null)
                     {
                         _statsSubj.OnNext(agent.Stat);
                     }
@@ -216,7 +216,7 @@ internal sealed class Agent : IAgent
     {
         if (ticksDateTime.IsNotEmpty() && long.TryParse(ticksDateTime, out var ticks))
         {
-            return new DateTime(ticks, DateTimeKind.Utc);
+            return new System.DateTime(ticks, DateTimeKind.Utc);
         }
         return null;
     }

@@ -1,6 +1,6 @@
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using _talraNo.Data.Network.MyPhone.State.Connections;
+using _talraNo.Telephony;
 using _talraNo.Data.Util;
 using DynamicData;
 using MyPhone.Notifications;
@@ -38,6 +38,7 @@ internal sealed class QueueImpl : IQueue
         // Merges every agent's connections with the queue's waiting calls into one cache keyed by
         // connection Id.
         AllConnections = _agents
+            .Connect()
             .MergeManyChangeSets(agent => agent.Connections.Connect())
             .MergeChangeSets(_waitingQueues.Connect())
             .Transform(Telephony.LocalConnectionServiceImpl.Convert)
@@ -60,7 +61,7 @@ internal sealed class QueueImpl : IQueue
         // Only Full and PartialUpdate change state; any other action is ignored here.
         switch (stat.Action)
         {
-            case ActionType.Full:
+            case ActionType.FullUpdate:
                 _nameSubj.OnNext(stat.Name);
                 _availableSubj.OnNext(stat.Available);
                 _statisticSubj.OnNext(stat.Stat);
@@ -72,7 +73,7 @@ internal sealed class QueueImpl : IQueue
                     _waitingQueues.Edit(updater =>
                     {
                         updater.Clear();
-                        updater.ApplyUpdate(stat.WaitingCalls!.Items);
+                        LcCacheUpdateUtils.ApplyUpdate(updater, stat.WaitingCalls!.Items);
                     });
                 }
                 else
@@ -94,7 +95,7 @@ internal sealed class QueueImpl : IQueue
                 }
 
                 break;
-            case ActionType.PartialUpdate:
+            case ActionType.Updated:
                 // The ShouldSerialize flags report whether a field came in the partial message.
                 // Absent fields keep their value.
                 if (stat.ShouldSerializeName())
@@ -113,7 +114,7 @@ internal sealed class QueueImpl : IQueue
                 {
                     _waitingQueues.Edit(updater =>
                     {
-                        updater.ApplyUpdate(stat.WaitingCalls!.Items);
+                        LcCacheUpdateUtils.ApplyUpdate(updater, stat.WaitingCalls!.Items);
                     });
                 }
 
@@ -157,8 +158,8 @@ internal sealed class QueueImpl : IQueue
         {
             switch (queueAgent.Action)
             {
-                case ActionType.Full:
-                case ActionType.New:
+                case ActionType.FullUpdate:
+                case ActionType.Inserted:
                     var old = updater.Lookup(queueAgent.Id);
                     if (old.HasValue)
                     {
@@ -169,14 +170,14 @@ internal sealed class QueueImpl : IQueue
                         updater.AddOrUpdate(new Agent(Id, queueAgent));
                     }
                     break;
-                case ActionType.PartialUpdate:
+                case ActionType.Updated:
                     var current = updater.Lookup(queueAgent.Id);
                     if (current.HasValue)
                     {
                         current.Value.Update(queueAgent);
                     }
                     break;
-                case ActionType.Remove:
+                case ActionType.Deleted:
                     updater.RemoveKey(queueAgent.Id);
                     break;
             }
