@@ -14,6 +14,7 @@ using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using ReactiveUI.Validation.Extensions;
 using ReactiveUI.Validation.Helpers;
+using ReactiveUI.Validation.States;
 using Serilog;
 
 namespace _talraNo.Data.Profiles.UI;
