@@ -66,7 +66,7 @@ public sealed class PbxStandIn : IDisposable
 
     private async Task PostAsync(string path)
     {
-        using var client = new HttpClient();
+        using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         (await client.PostAsync(new Uri(BaseUrl, path), null)).EnsureSuccessStatusCode();
     }
 
@@ -74,7 +74,7 @@ public sealed class PbxStandIn : IDisposable
     {
         if (!_process.HasExited)
             _process.Kill(entireProcessTree: true);
-        _process.WaitForExit();
+        _process.WaitForExit(TimeSpan.FromSeconds(10));
         _process.Dispose();
     }
 
