@@ -28,7 +28,7 @@ public class SignInTests
         public Task SaveAsync(string data) { _data = data; return Task.CompletedTask; }
     }
 
-    private sealed class SerilogFactory : ILoggerFactory
+    internal sealed class SerilogFactory : ILoggerFactory
     {
         private readonly ILogger _log = new LoggerConfiguration().CreateLogger();
         public ILogger Get<T>() => _log;
@@ -52,14 +52,14 @@ public class SignInTests
         public int MaxUserInputLength => 255;
     }
 
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
+    internal static readonly TimeSpan Wait = TimeSpan.FromSeconds(30);
 
     /// <summary>TokenService is internal: made by type as App.xaml.cs registers it for ITokenService.</summary>
-    private static ITokenService NewTokenService(ProfileRegistryImpl registry) => (ITokenService)Activator.CreateInstance(
+    internal static ITokenService NewTokenService(ProfileRegistryImpl registry) => (ITokenService)Activator.CreateInstance(
         typeof(ITokenService).Assembly.GetType("_talraNo.Data.Network.MyPhone.Authentication.TokenService")!,
         new HttpClientCore(), new Constants(), new SerilogFactory(), new SchedulerProviderImpl(), null, registry)!;
 
-    private static ProfileRegistryImpl NewRegistry() => new(new ProfileParserImpl(),
+    internal static ProfileRegistryImpl NewRegistry() => new(new ProfileParserImpl(),
         new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, new MemorySecureStorage()),
         new SchedulerProviderImpl(), new SerilogFactory());
 
