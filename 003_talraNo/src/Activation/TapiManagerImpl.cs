@@ -2,11 +2,14 @@ using System.Collections.Immutable;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Settings;
-using _talraNo.Data.UI.ConfigWizard;
+using _BRIVOLIA.Client.Util.Settings;
+using System.Reactive.Linq;
+using Serilog;
 using _talraNo.Data.Util;
 using _talraNo.Integrations.TAPI;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
+using _talraNo.Telephony.Tapi;
 
 namespace _talraNo.Activation;
 
@@ -303,11 +306,11 @@ public class TapiManagerImpl : ITapiManager, IStartupActions
     // The profile is the first party on outgoing calls and the second party on incoming ones.
     if (tapiCall.CallInfo.Direction == Direction.Outgoing)
     {
-      message.SetPartiesInfo(tapiCall.Number, tapiCall.Name, tapiCall.CallInfo?.Number, tapiCall.CallInfo?.Name);
+      message.SetPartiesInfo(tapiCall.Number, tapiCall.Name, tapiCall.CallInfo?.Number, tapiCall.CallInfo?.ResolvedName);
     }
     else
     {
-      message.SetPartiesInfo(tapiCall.CallInfo?.Number, tapiCall.CallInfo?.Name, tapiCall.Number, tapiCall.Name);
+      message.SetPartiesInfo(tapiCall.CallInfo?.Number, tapiCall.CallInfo?.ResolvedName, tapiCall.Number, tapiCall.Name);
     }
   }
 }

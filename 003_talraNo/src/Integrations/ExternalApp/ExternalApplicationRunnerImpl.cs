@@ -196,9 +196,9 @@ public partial class ExternalApplicationRunnerImpl : IStartupActions
         {
             SelectedNotifyWhenCallStateOptions.Ringing =>
                 (prev is null or { Status: not CallStatus.Ringing } && curr.Status == CallStatus.Ringing)
-                || (prev is null && curr.Status is CallStatus.Busy or CallStatus.Active or CallStatus.OnHold or CallStatus.OnHoldAndHeld),
+                || (prev is null && curr.Status is CallStatus.Active or CallStatus.Held or CallStatus.OnHold or CallStatus.OnHoldAndHeld),
             SelectedNotifyWhenCallStateOptions.Connected =>
-                curr.Direction == Direction.Outbound &&
+                curr.Direction == Direction.Outgoing &&
                 curr.Status == CallStatus.Active &&
                 (prev?.Status is not (CallStatus.Active or CallStatus.OnHold or CallStatus.OnHoldAndHeld)),
             _ => throw new InvalidEnumArgumentException(nameof(notifyWhen), (int)notifyWhen, typeof(SelectedNotifyWhenCallStateOptions))
@@ -220,7 +220,7 @@ public partial class ExternalApplicationRunnerImpl : IStartupActions
             var parameters = CommandLineParser.SplitCommandLine(runConfig.AppParameters)
                 .Select(arg => ExpandPlaceholders(arg, name, number));
             var expandedParameters = ImmutableArray.ToImmutableArray(parameters);
-            appLauncher.LaunchExternalApp(runConfig.AppPath, expandedParameters);
+            appLauncher.LaunchExternalApp(runConfig.AppPath, string.Join(" ", expandedParameters.Select(arg => arg.Contains(' ') ? $"\"{arg}\"" : arg)));
             _logger.Information("Run app [{AppPath}] with [{@AppParameters}]", runConfig.AppPath, expandedParameters);
         }
         catch (Exception ex)
