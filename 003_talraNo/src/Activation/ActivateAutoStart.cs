@@ -1,3 +1,4 @@
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using System.Reactive;
 using System.Reactive.Linq;

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using _talraNo.Data.Logging;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using Serilog;
