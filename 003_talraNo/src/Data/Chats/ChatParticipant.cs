@@ -4,6 +4,7 @@ using MyPhone.Notifications;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
 using Contact = _talraNo.Data.Contacts.Contact;
+using ContactType = _talraNo.Data.Contacts.ContactType;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Util;
 
@@ -24,9 +25,8 @@ public record ChatParticipant(ParticipantId Id, bool IsAgent, ChatRecipientType 
     /// </summary>
     public string GetDisplayName(bool isFamilyNameFirst, bool allowNumber = false)
     {
-        // Bridge extension contacts are asked for their name with the third flag off.
         return Contact?.Type == ContactType.BridgetExtension
-            ? Contact.GetDisplayName(isFamilyNameFirst, allowNumber, false)
+            ? Contact.GetDisplayName(isFamilyNameFirst, allowNumber)
             : Contact?.GetDisplayName(isFamilyNameFirst, allowNumber) ?? DisplayName ?? string.Empty;
     }
 
