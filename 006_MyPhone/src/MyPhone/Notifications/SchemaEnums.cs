@@ -50,6 +50,11 @@ namespace MyPhone.Notifications
         CRTExternal = 1,
         CRTAnonymous = 2,
         CRTSystem = 3,
+        Agent = 4,
+        Extension = 5,
+        Bridge = 6,
+        OutsideLine = 7,
+        Visitor = 8,
     }
 
     [global::ProtoBuf.ProtoContract()]
