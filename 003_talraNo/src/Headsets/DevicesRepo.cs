@@ -52,7 +52,7 @@ public class DevicesRepoImpl : IDevicesRepo
         // vendor appears once.
         _deviceRepos = GetYealinkManager(yealinkManager) switch
         {
-            YealinkManager yealinkManager => [fenlarioService, yealinkManager, plantronicsManager],
+            YealinkManager available => [fenlarioService, available, plantronicsManager],
             _ => [fenlarioService, plantronicsManager]
         };
 

@@ -242,7 +242,7 @@ namespace _talraNo.Headsets.Fenlario
                 this._schedulerProvider,
                 this._asserts);
 
-            var incomings = new Incomings(mcc, ongoing, this._loggerFactory, _schedulerProvider, this._callManager);
+            var incomings = new Incomings(mcc, ongoing, this._loggerFactory, _schedulerProvider, this._callManager, this._asserts);
             var watcher = new WatcherListener(incomings, ongoing);
             // The watcher owns the live link; disposing it in Disconnect is what tears the
             // connection down.
@@ -400,19 +400,15 @@ namespace _talraNo.Headsets.Fenlario
         {
             switch (callStatus)
             {
-                case CallStatus.Connecting:
-                case CallStatus.Talking:
+                case CallStatus.Activation:
+                case CallStatus.Active:
                 case CallStatus.OnHold:
                 case CallStatus.OnHoldAndHeld:
                 case CallStatus.Ringing:
                     return true;
                 case CallStatus.Held:
-                case CallStatus.ParkedCallError:
                 case CallStatus.Dialing:
-                case CallStatus.Finished:
-                case CallStatus.Failed:
-                case CallStatus.Busy:
-                case CallStatus.Unknown:
+                case CallStatus.Disconnected:
                 default:
                     return false;
             }

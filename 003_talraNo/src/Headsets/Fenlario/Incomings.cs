@@ -47,7 +47,7 @@ internal sealed class Incomings : IDisposable
                 _calls.AddLast(new Call(callId));
                 // FromAsync is cold, so processing starts only when Concat subscribes. That
                 // happens after the previous call has completed.
-                return Observable.FromAsync(() => OperationResult.ExecuteSafelyAsync(() => ProcessIncomingCallsAsync(callId), forceAsync: true), schedulerProvider.Main)
+                return Observable.FromAsync(() => OperationResult.ExecuteSafelyAsync(() => ProcessIncomingCallsAsync(callId)), schedulerProvider.Main)
                     .Do(result =>
                     {
                         if (result.IsSuccess())

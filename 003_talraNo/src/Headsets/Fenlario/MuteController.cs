@@ -52,7 +52,7 @@ namespace _talraNo.Headsets.Fenlario
                     var isMute = call.GetCallStateStream().Select(state => state.IsMuted).DistinctUntilChanged();
                     var holding = mcc.HoldState
                                      .PrevAndCurrent()
-                                     .Where(x => x.Item1 == HoldState.OnHold && x.Item2 == HoldState.NotOnHold);
+                                     .Where(x => x.Item1 == HoldState.HELD && x.Item2 == HoldState.RESUMED);
                     // Emits nothing until a hold-to-resume transition has been seen. After that,
                     // each mute change or resume re-sends the call's latest mute state.
                     return isMute.CombineLatest(holding, (mute, _) => mute);

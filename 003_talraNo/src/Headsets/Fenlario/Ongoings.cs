@@ -52,10 +52,10 @@ internal sealed class Ongoings : IIncomingEvents, IDisposable
         // matched.
         _calls.AddRange(ongoingCallIds);
 
-        new MuteController(mcc, callSelector, schedulerProvider, loggerFactory)
+        new MuteController(mcc, callSelector, schedulerProvider, loggerFactory, asserts)
         .DisposeWith(_subscriptions);
 
-        new HoldController(mcc, callSelector, schedulerProvider, loggerFactory)
+        new HoldController(mcc, callSelector, schedulerProvider, loggerFactory, asserts)
         .DisposeWith(_subscriptions);
 
         _mcc.OngoingCalls
@@ -139,7 +139,7 @@ internal sealed class Ongoings : IIncomingEvents, IDisposable
             return;
         }
 
-        var lastRedial = await _profileSettingsService.Load(profile.GUID, ProfileSettingsRegistry.LastDialedNumber).Take(1);
+        var lastRedial = await _profileSettingsService.Load(profile.Guid, ProfileSettingsRegistry.LastDialedNumber).Take(1);
         if (lastRedial.IsEmpty())
         {
             _log.Debug("OnRedialByHeadsetAsync - cancelled, no saved number");

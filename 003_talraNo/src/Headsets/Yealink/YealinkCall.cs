@@ -282,7 +282,7 @@ internal sealed class YealinkCall : IDisposable
                 // An incoming call becoming active is answered on the headset only while it still
                 // shows Incoming. In every other case, including an outgoing call being picked up,
                 // the headset is told to resume.
-                if (info.Direction == CallDirection.Incoming && _yealinkCallStateSubj.Value == YealinkCallState.Incoming)
+                if (info.Direction == Direction.Incoming && _yealinkCallStateSubj.Value == YealinkCallState.Incoming)
                 {
                     AnswerCall();
                 }
