@@ -19,6 +19,7 @@ namespace talraNo.Tests.HeadsetSdk;
 /// here the stand-in under stubs/deviceconnector; the test drives the stand-in's headset through
 /// its control port.
 /// </summary>
+[Collection("Fenlario connector")]
 public sealed class SdkOverStandInConnectorTests : IDisposable
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
