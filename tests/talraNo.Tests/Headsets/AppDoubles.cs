@@ -40,6 +40,7 @@ internal sealed class AppDoubles
     public AppDoubles()
     {
         CallManager.CallsStream.Returns(Calls);
+        CallManager.AllCallInfoStream.Returns(Observable.Return(ReadOnlyList<AllCallInfo>.Empty));
         Selector.SelectedCallStream.Returns(Calls.Select(calls => calls.LastOrDefault()).DistinctUntilChanged());
     }
 
