@@ -26,6 +26,8 @@ public static class DateTimeUtils
     private const string GoogleCalendarFormat = "yyyyMMddTHHmmssZ";
 
 
+    public static long ToEpoch(this DateTime dateTime) => new DateTimeOffset(dateTime).ToUnixTimeMilliseconds();
+
     public static string FormatTime(this DateTime dateTime)
     {
         return dateTime.ToString(ShortTimeFormat);
