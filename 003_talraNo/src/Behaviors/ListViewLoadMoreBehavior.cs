@@ -71,7 +71,7 @@ public sealed class ListViewLoadMoreBehavior : CommunityToolkit.WinUI.Behaviors.
             if (command is null)
                 return;
             
-            command.CheckAndExecute();
+            command.CheckAndExecute(null);
         }
 
         _isInLoadMoreZone = isInLoadMoreZone;
