@@ -125,7 +125,7 @@ public sealed class RemoteCall : ICall
         var creationData = _initCallDataSubj
             .DistinctUntilChanged()
             .Select(initData => initData != null
-                ? new CoreCallInfo(Direction.Outgoing, initData.Number, initData.Name)
+                ? new CoreCallInfo(Direction.Outgoing, initData.Number, initData.Name, null)
                 : null);
 
         _infoStream = callInfoService
@@ -188,7 +188,7 @@ public sealed class RemoteCall : ICall
             .DisposeWith(_subscriptions);
 
         _capabilitiesStream = callInfoService
-            .CreateCallCapabilitiesStream(ProfileGuid, _mergeModeSubject, _lcStream, _stateStream, isDirectCall: true)
+            .CreateCallCapabilitiesStream(ProfileGuid, _mergeModeSubject, _lcStream, _stateStream, isRemoteCall: true)
             .Do(capabilities => _logger.Debug("Capabilities - {RemoteCallCapabilities}", capabilities))
             .Replay(1);
 
@@ -525,12 +525,12 @@ public sealed class RemoteCall : ICall
             {
                 if (disconnected)
                 {
-                    return Observable.Return(new CallState(CallStatus.Disconnected));
+                    return Observable.Return(new CallState(CallStatus.Disconnected, false, false, false));
                 }
 
                 return lcDataStream.Select(conn2lc =>
                     conn2lc.Lc == null 
-                        ? new CallState(CallStatus.Initialization)
+                        ? new CallState(CallStatus.Initialization, false, false, false)
                         : ToCallState(conn2lc.Lc));
             });
     }
@@ -572,7 +572,7 @@ public sealed class RemoteCall : ICall
             _ => throw new Exception($"Unknown lc status {lc.ConnectionStatus}")
         };
 
-        return new CallState(ctrlStatus);
+        return new CallState(ctrlStatus, false, false, false);
     }
 
     private IObservable<Unit> HandleDisconnect(ConnState connState)

@@ -58,7 +58,7 @@ namespace _talraNo.Telephony.Phones {
 
                     // A missing connection list counts as empty.
                     var lcStream = session.State.MyInfoStream
-                        .Select(myInfo => myInfo.Connections?.Items ?? ReadOnlyList<LocalConnection>.Empty)
+                        .Select(myInfo => (IEnumerable<LocalConnection>)myInfo.Connections?.Items ?? ReadOnlyList<LocalConnection>.Empty)
                         .DistinctUntilChanged();
                     
                     var callsStream = _core.GetCallsStream()
@@ -82,7 +82,7 @@ namespace _talraNo.Telephony.Phones {
 
                     return lcStream
                         .ToAddRemStream(lc => lc.Id)
-                        .CombineLatest(selectedDeviceStream, callsStream, (AddRemChange<LocalConnection> x, PhoneDevice? y, ReadOnlyList<SipCall> z) => new IEvent.DataUpdate(x.Items, y, z, x.Removed))
+                        .CombineLatest(selectedDeviceStream, callsStream, (RxExtensions.AddRemChange<LocalConnection> x, PhoneDevice? y, ReadOnlyList<SipCall> z) => new IEvent.DataUpdate(x.Items, y, z, x.Removed))
                         .Scan(
                             new MyCalls(ImmutableList<MyCall>.Empty, false),
                             (myCalls, upd) => upd is IEvent.DataUpdate(var lcs, var device, var sipCalls, var removed)
