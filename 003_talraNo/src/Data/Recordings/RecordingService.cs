@@ -171,7 +171,7 @@ public sealed class RecordingServiceImpl(
             ? Observable.Return<IList<RecordingParticipantRecord>>([])
             : recordingParticipants
                 .Select(participant => (participant.CallerContact == null
-                        ? Observable.Return<Contact?>(null)
+                        ? Observable.Return<_talraNo.Data.Contacts.Contact?>(null)
                         : contactService.Convert(profileGuid, participant.CallerContact).Take(1)
                     ).Select(contact => new RecordingParticipantRecord(
                         participant.Dn, participant.DNName, participant.DNType, participant.CallerId, contact
