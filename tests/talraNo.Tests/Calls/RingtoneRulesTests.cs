@@ -26,22 +26,7 @@ public class RingtoneRulesTests
         public void Play(PlayerAction action) => Actions.Add(action);
     }
 
-    private sealed class MemoryStorage : ISettingStorage
-    {
-        private readonly Dictionary<string, object> _values = [];
-        public bool Contains(string key) => _values.ContainsKey(key);
-        public object Get(string key) => _values.GetValueOrDefault(key);
-        public void Set(string key, object value) => _values[key] = value;
-        public void Dispose() { }
-    }
 
-    private sealed class MemoryStorageProvider : ISettingsStorageProvider
-    {
-        private readonly MemoryStorage _common = new();
-        public ISettingStorage GetCommonStorage() => _common;
-        public ISettingStorage GetStorage(string key) => _common;
-        public void RemoveStorage(string key) { }
-    }
 
     /// <summary>Answers the members a test names; any other member throws.</summary>
     public class Fake : DispatchProxy

@@ -11,14 +11,6 @@ namespace talraNo.Tests.Contacts;
 
 public class NumberSanitizerTests
 {
-    private sealed class MemoryStorage : ISettingStorage
-    {
-        private readonly Dictionary<string, object> _values = [];
-        public bool Contains(string key) => _values.ContainsKey(key);
-        public object Get(string key) => _values.GetValueOrDefault(key);
-        public void Set(string key, object value) => _values[key] = value;
-        public void Dispose() { }
-    }
 
     /// <summary>The app reads MaxUserInputLength from its XAML resources; here it is fixed.</summary>
     private sealed class Constants : IConstantProvider

@@ -10,22 +10,7 @@ namespace talraNo.Tests.Integrations;
 /// <summary>The app's SettingsService over memory, its internal SettingsRegistry, and a silent logger factory.</summary>
 internal static class Harness
 {
-    private sealed class MemoryStorage : ISettingStorage
-    {
-        private readonly Dictionary<string, object> _values = [];
-        public bool Contains(string key) => _values.ContainsKey(key);
-        public object Get(string key) => _values.GetValueOrDefault(key);
-        public void Set(string key, object value) => _values[key] = value;
-        public void Dispose() { }
-    }
 
-    private sealed class MemoryStorageProvider : ISettingsStorageProvider
-    {
-        private readonly MemoryStorage _common = new();
-        public ISettingStorage GetCommonStorage() => _common;
-        public ISettingStorage GetStorage(string key) => _common;
-        public void RemoveStorage(string key) { }
-    }
 
     public static SettingsService Settings() => new(new MemoryStorageProvider());
 

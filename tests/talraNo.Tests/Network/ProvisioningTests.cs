@@ -18,21 +18,7 @@ namespace talraNo.Tests.Network;
 /// </summary>
 public class ProvisioningTests
 {
-    private sealed class MemorySecureStorage : ISecureStorage
-    {
-        public string Data = string.Empty;
-        public Task<string> LoadAsync() => Task.FromResult(Data);
-        public Task SaveAsync(string data) { Data = data; return Task.CompletedTask; }
-    }
 
-    private sealed class SerilogFactory : ILoggerFactory
-    {
-        private readonly ILogger _log = new LoggerConfiguration().CreateLogger();
-        public ILogger Get<T>() => _log;
-        public ILogger GetForInstance<T>(InstanceCounter<T> instanceCounter) where T : class => _log;
-        public ILogger GetForNative() => _log;
-        public void CloseAndFlush() { }
-    }
 
     private static ProfileRegistryImpl NewRegistry() => new(new ProfileParserImpl(),
         new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, new MemorySecureStorage()),

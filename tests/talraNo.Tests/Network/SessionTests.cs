@@ -24,7 +24,7 @@ public class SessionTests
         using var pbx = new PbxStandIn();
         var registry = SignInTests.NewRegistry();
         var tokens = SignInTests.NewTokenService(registry);
-        var log = new SignInTests.SerilogFactory();
+        var log = new SerilogFactory();
         var scheduler = new SchedulerProviderImpl();
         var auth = await tokens.WebClientLogin(pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
 

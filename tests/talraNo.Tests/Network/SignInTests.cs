@@ -21,21 +21,7 @@ namespace talraNo.Tests.Network;
 /// </summary>
 public class SignInTests
 {
-    private sealed class MemorySecureStorage : ISecureStorage
-    {
-        private string _data = string.Empty;
-        public Task<string> LoadAsync() => Task.FromResult(_data);
-        public Task SaveAsync(string data) { _data = data; return Task.CompletedTask; }
-    }
 
-    internal sealed class SerilogFactory : ILoggerFactory
-    {
-        private readonly ILogger _log = new LoggerConfiguration().CreateLogger();
-        public ILogger Get<T>() => _log;
-        public ILogger GetForInstance<T>(InstanceCounter<T> instanceCounter) where T : class => _log;
-        public ILogger GetForNative() => _log;
-        public void CloseAndFlush() { }
-    }
 
     /// <summary>ConstantProviderImpl reads the version from the Windows package, which Linux lacks.</summary>
     private sealed class Constants : IConstantProvider
