@@ -3,7 +3,6 @@ using _talraNo.Data.Extensions.Enums;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Disposables;
 using _BRIVOLIA.Client.Util.Settings;
 using DynamicData;
 using DynamicData.Binding;

@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using DynamicData.Binding;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Shared;
-using _talraNo.Data.Util.Disposables;
 using _BRIVOLIA.Client.Util.Settings;
 using ReactiveUI;
 

@@ -4,7 +4,6 @@ using DynamicData.Binding;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using System.Reactive.Linq;
-using _talraNo.Data.Util.Disposables;
 using Disposable = System.Reactive.Disposables.Disposable;
 
 namespace _talraNo.Controls.Selectors;

@@ -10,7 +10,6 @@ using _talraNo.Data.Conferences;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Extensions;
 using _talraNo.Data.Util.Interactions;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Data.Util.Wrappers;

@@ -13,7 +13,6 @@ using Serilog;
 using _talraNo.Data.Conferences.Factories;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Persistence;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;

@@ -1,6 +1,7 @@
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Network.MyPhone.State.Queues;
 using _talraNo.Data.Profiles;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using _talraNo.Resources;

@@ -9,6 +9,7 @@ using System.Reactive.Linq;
 using DynamicData;
 using DynamicData.Kernel;
 using MyPhone.Notifications;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Network.MyPhone.State.Queues;

@@ -1,4 +1,5 @@
 using _talraNo.Data.Panel.UI;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.UI;
 using _talraNo.Data.Util;

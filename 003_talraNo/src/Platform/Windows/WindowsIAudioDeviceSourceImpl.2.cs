@@ -18,6 +18,7 @@ using System.Text;
 using Windows.UI.Composition;
 using System.Collections.Immutable;
 using _talraNo.Data.Util;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using WinUI = Microsoft.UI;
 using System.Collections.Frozen;

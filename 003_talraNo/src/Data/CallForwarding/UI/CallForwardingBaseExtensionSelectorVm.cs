@@ -7,6 +7,7 @@ using _talraNo.Data.Contacts.Helpers;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Util;

@@ -2,6 +2,7 @@ using System.Reactive.Linq;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Util;

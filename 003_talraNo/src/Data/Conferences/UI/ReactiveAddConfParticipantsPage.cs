@@ -1,7 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
 using Windows.System;
-using _talraNo.Data.Persistence;
-using _talraNo.Data.Persistence.Theme;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 

@@ -10,6 +10,7 @@ using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Queues;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Util;

@@ -10,7 +10,6 @@ using _talraNo.Data.Panel.UI.Dialogs;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Extensions;
 using _talraNo.Data.Util.Interactions;
 using _talraNo.Util;
 using DynamicData;

@@ -8,6 +8,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Activation;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Shell;

@@ -12,6 +12,7 @@ using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Queues;
+using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.SharedParkings;
 using _talraNo.Data.Util;
