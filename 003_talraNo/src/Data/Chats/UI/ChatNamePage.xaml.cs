@@ -7,8 +7,6 @@ using ReactiveUI;
 
 namespace _talraNo.Data.Chats.UI;
 
-public record NameChatPageReactiveArgs(string ProfileGuid);
-
 /// <summary>
 /// Non-generic base so XAML can name the page's root type; XAML cannot declare a generic
 /// ReactivePage directly.

@@ -13,8 +13,3 @@ public class ChatProviderPageReactive : ReactivePage<ChatProviderPageVm>
     {
     }
 }
-
-/// <summary>
-/// Arguments used when navigating to the chat page.
-/// </summary>
-public record ChatProviderPageArgs(string ProfileGuid, string Number);

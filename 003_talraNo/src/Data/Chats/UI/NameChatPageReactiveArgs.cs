@@ -1,0 +1,3 @@
+namespace _talraNo.Data.Chats.UI;
+
+public record NameChatPageReactiveArgs(string ProfileGuid);
