@@ -184,7 +184,7 @@ namespace _talraNo.Data.Profiles
 
         public IObservable<string> GetProvTextFromUrls(IEnumerable<Uri> urls) =>
             urls.Distinct()
-                .Select(url => _httpClient.PerformRequest(new Request(url.ToString()), _schedulerProvider.Main))
+                .Select(url => _httpClient.PerformRequest(new Request(url, Request.HttpMethod.Get, Request.NoHeaders), _schedulerProvider.Main))
                 .ToList()
                 .Race()
                 .SwitchMap(

@@ -195,7 +195,7 @@ internal sealed class DownloadItem : IDisposable
                     .LoadOrFetchAndSaveAccessToken(ProfileGuid, endpoint.Domain)
                     .Select(token => token.GetAuthHeader())
                 : Observable.Return(Request.NoHeaders))
-            .Select(headers => new Request(endpoint.Url, Request.HttpMethod.GET, headers, null, false))
+            .Select(headers => new Request(endpoint.Url, Request.HttpMethod.Get, headers, null, false))
             .ObserveOn(_schedulerProvider.Main)
             .SwitchMap(request =>
             {

@@ -137,6 +137,15 @@ namespace _talraNo.Data.Network.Downloads
                 .Take(1);
         }
 
+        /// <summary>
+        /// The local file when it is on disk, else null; starts no download.
+        /// </summary>
+        public IObservable<string> GetDownloaded(DownloadRequest downloadRequest)
+        {
+            ArgumentNullException.ThrowIfNull(downloadRequest);
+            return Observable.Return(File.Exists(downloadRequest.LocalPath) ? downloadRequest.LocalPath : null);
+        }
+
         private async Task AddDownloadItemAsync(Request request)
         {
             _asserts.AssertMainThread();
@@ -186,7 +195,7 @@ namespace _talraNo.Data.Network.Downloads
         {
             // Failed and cancelled items restart when requested again. Pending items are left
             // running.
-            if (existingDownloadItem.Status is DownloadStatus.Error or DownloadStatus.Canceled)
+            if (existingDownloadItem.Status is DownloadStatus.Error or DownloadStatus.Cancelled)
                 return true;
 
             if (existingDownloadItem.Status == DownloadStatus.Finished)
@@ -438,6 +447,12 @@ namespace _talraNo.Data.Network.Downloads
                 _allItems.Remove(key);
             }
         }
+
+        private interface IEvent
+        {
+        }
+
+        private sealed record DownloadingResult(string? LocalFileAbsolutePath, bool IsCompleted);
 
         private sealed record Request(int Id, DownloadRequest DownloadRequest) : IEvent;
 

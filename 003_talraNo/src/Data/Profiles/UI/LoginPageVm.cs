@@ -40,7 +40,7 @@ public class LoginPageVm : ReactiveValidationObject, IActivatableViewModel
 
         // SignIn is enabled only while every validation rule passes. The rules are added on
         // activation.
-        SignIn = ReactiveCommand.CreateFromObservable(SignInExec, this.IsValid());
+        SignIn = ReactiveCommand.CreateFromObservable<Unit, Result<string>>(SignInExec, this.IsValid());
 
         var loginErrorStream = SignIn
             .Where(result => result.IsFailure())
