@@ -1,3 +1,4 @@
+using System.Text;
 using _BRIVOLIA.Client.Platform;
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Util;
@@ -31,6 +32,16 @@ internal sealed class MemorySecureStorage : ISecureStorage
     private string _data = string.Empty;
     public Task<string> LoadAsync() => Task.FromResult(_data);
     public Task SaveAsync(string data) { _data = data; return Task.CompletedTask; }
+}
+
+/// <summary>Reversible stand-in for the platform protector: XOR then base64.</summary>
+internal sealed class XorProtector : IProtector
+{
+    private static byte[] Xor(byte[] data) => data.Select(b => (byte)(b ^ 0x5A)).ToArray();
+    public Task<byte[]> ProtectAsync(string text) => Task.FromResult(Xor(Encoding.UTF8.GetBytes(text)));
+    public Task<string> UnprotectAsync(byte[] encryptedData) => Task.FromResult(Encoding.UTF8.GetString(Xor(encryptedData)));
+    public async Task<string> EncryptBase64Async(string text) => Convert.ToBase64String(await ProtectAsync(text));
+    public Task<string> DecryptBase64Async(string encryptedText) => UnprotectAsync(Convert.FromBase64String(encryptedText));
 }
 
 /// <summary>The app's logger factory over one plain Serilog logger.</summary>

@@ -26,16 +26,6 @@ public class SettingsTests
         public void RemoveStorage(string key) => Storages.Remove(key);
     }
 
-    /// <summary>Reversible stand-in for the platform protector: XOR then base64.</summary>
-    private sealed class XorProtector : IProtector
-    {
-        private static byte[] Xor(byte[] data) => data.Select(b => (byte)(b ^ 0x5A)).ToArray();
-        public Task<byte[]> ProtectAsync(string text) => Task.FromResult(Xor(Encoding.UTF8.GetBytes(text)));
-        public Task<string> UnprotectAsync(byte[] encryptedData) => Task.FromResult(Encoding.UTF8.GetString(Xor(encryptedData)));
-        public async Task<string> EncryptBase64Async(string text) => Convert.ToBase64String(await ProtectAsync(text));
-        public Task<string> DecryptBase64Async(string encryptedText) => UnprotectAsync(Convert.FromBase64String(encryptedText));
-    }
-
     [Fact]
     public void SavedSettingIsReadBackAndRestoreDefaultClearsIt()
     {

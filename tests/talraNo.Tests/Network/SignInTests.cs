@@ -24,7 +24,7 @@ public class SignInTests
 
 
     /// <summary>ConstantProviderImpl reads the version from the Windows package, which Linux lacks.</summary>
-    private sealed class Constants : IConstantProvider
+    internal sealed class Constants : IConstantProvider
     {
         public string AppName => "talraNo";
         public string AppDisplayName => AppName;
