@@ -11,6 +11,7 @@ using _talraNo.Controls;
 using _talraNo.Data.CallForwarding.UI.Helpers;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Monitoring;
 using _talraNo.Data.Shared;

@@ -4,6 +4,7 @@ using System.Reactive.Linq;
 using _talraNo.Data.Chats.Messages;
 using MyPhone.Notifications;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 

@@ -2,6 +2,7 @@ using System.Collections.Immutable;
 using System.Reactive;
 using System.Reactive.Linq;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.MyPhone;

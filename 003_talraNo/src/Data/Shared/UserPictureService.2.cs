@@ -4,6 +4,7 @@ using _talraNo.Controls;
 using _talraNo.Convertors;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Network.MyPhone;

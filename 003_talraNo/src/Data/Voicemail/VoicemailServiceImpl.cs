@@ -6,6 +6,7 @@ using DynamicData.Aggregation;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
 
