@@ -44,9 +44,9 @@ public static class ConfExtensions
     {
         return type switch
         {
-            MeetingType.AudioMeeting => ConfType.Audio,
+            MeetingType.AudioConference => ConfType.Audio,
             MeetingType.WebMeeting => ConfType.WebMeeting,
-            MeetingType.MixedModeMeeting => ConfType.Mixed,
+            MeetingType.Mixed => ConfType.Mixed,
             _ => throw new ArgumentOutOfRangeException(nameof(type), type, "Unknown conference type")
         };
     }
@@ -79,15 +79,15 @@ public static class ConfExtensions
     };
 
     /// <summary>
-    /// Unlike the server overload, unlisted values such as Disconnected fall to the default arm and
-    /// throw instead of returning false.
+    /// Unlike the server overload, a value not listed here falls to the default arm and throws
+    /// instead of returning false.
     /// </summary>
     public static bool IsActive(this ConfParticipantStatus status) => status switch
     {
-        ConfParticipantStatus.Unknown => false,
+        ConfParticipantStatus.Disconnected => false,
         ConfParticipantStatus.FailedToReach => false,
         ConfParticipantStatus.Joining => true,
-        ConfParticipantStatus.HeldByMe => true,
+        ConfParticipantStatus.HeldByParticipant => true,
         ConfParticipantStatus.HeldByConference => true,
         ConfParticipantStatus.Muted => true,
         ConfParticipantStatus.Connected => true,
@@ -99,10 +99,10 @@ public static class ConfExtensions
     /// </summary>
     public static bool IsJoined(this ConfParticipantStatus status) => status switch
     {
-        ConfParticipantStatus.Unknown => false,
+        ConfParticipantStatus.Disconnected => false,
         ConfParticipantStatus.FailedToReach => false,
         ConfParticipantStatus.Joining => false,
-        ConfParticipantStatus.HeldByMe => true,
+        ConfParticipantStatus.HeldByParticipant => true,
         ConfParticipantStatus.HeldByConference => true,
         ConfParticipantStatus.Muted => true,
         ConfParticipantStatus.Connected => true,

@@ -13,6 +13,8 @@ using Microsoft.Extensions.Logging;
 using static System.String;
 using GenericMessage = MyPhone.Notifications.GenericMessage;
 using LConConference = _talraNo.Telephony.LocConnection.Conference;
+using Contact = _talraNo.Data.Contacts.Contact;
+using ContactType = _talraNo.Data.Contacts.ContactType;
 
 
 namespace _talraNo.Data.Conferences;
@@ -61,9 +63,9 @@ internal sealed class ConferenceServiceImpl(
 
 	public IObservable<string> GetName(string profileGuid, LConConference conf)
 	{
-		// Undefined conferences get an empty title. Scheduled ones use their stored name and need
+		// Calls that are not conferences get an empty title. Scheduled ones use their stored name and need
 		// no session.
-		if (conf.Category == ConferenceCategory.Undefined) return Observable.Return(Empty);
+		if (conf.Category == ConferenceCategory.NotAConference) return Observable.Return(Empty);
 		if (conf.Category == ConferenceCategory.Scheduled) return Observable.Return(_locService.GetString("t_ScheduledConfTitle/Text", conf.ConfName));
 		return _myPhoneManager.ConnectedSessionOrNullStream(profileGuid)
 			.SwitchMap(session =>
@@ -89,7 +91,7 @@ internal sealed class ConferenceServiceImpl(
 								_nameFormatService.CreateIsFamilyFirstStream(profileGuid).Take(1)
 									.Select(isFamilyNameFirst =>
 									{
-										string? nameOrNumber = contact?.GetDisplayName(isFamilyNameFirst, false, true);
+										string? nameOrNumber = contact?.GetDisplayName(isFamilyNameFirst, false);
 										// Falls back to the owner extension when the contact is
 										// unknown or has no display name.
 										string name = IsNullOrEmpty(nameOrNumber) ? conf.OwnerExtension : nameOrNumber;
@@ -161,7 +163,7 @@ internal sealed class ConferenceServiceImpl(
 		{
 			// An active conference is ended by its pin alone; the schedule id and type are not
 			// used.
-			return _activeConferenceService.FinishConf(profileGuid, pin);
+			return _activeConferenceService.FinishConf(profileGuid, pin, false);
 		}
 		// The schedule is fetched before deleting, so a schedule that cannot be fetched is never
 		// deleted.
@@ -401,7 +403,7 @@ internal sealed class ConferenceServiceImpl(
 				{
 					Action = ActionType.AddOrUpdate,
 					Participants = participantsGm,
-					MeetingProfile = WebMeetingProfile.Normal,
+					MeetingProfile = WebMeetingProfile.Webmeeting,
 					CalendarType = calendarType.Convert(),
 					StartAtUTC = DateTimeUtils.ToMyPhoneTimestamp(request.StartTime),
 					Duration = duration,
@@ -544,16 +546,16 @@ internal sealed class ConferenceServiceImpl(
 	private IObservable<Unit> DeleteScheduledConference(string profileGuid, ConfType type, ScheduleId scheduleId, ConferencePin pin)
 	{
 		// An unknown type throws when this method is called, before anything is sent. Web meetings
-		// and interpretations are deleted by the schedule id.
+		// and mixed meetings are deleted by the schedule id.
 		GenericMessage gm = type switch
 		{
-			ConfType.Scheduled => new RequestUpsertScheduledConference
+			ConfType.Audio => new RequestUpsertScheduledConference
 			{
 				Id = scheduleId.Value,
 				ConferencePIN = pin.Value,
 				DeleteSchedule = true
 			}.ToGm(),
-			ConfType.WebMeeting or ConfType.Interpretation => new WebMeetingState
+			ConfType.WebMeeting or ConfType.Mixed => new WebMeetingState
 			{
 				Action = ActionType.Delete,
 				Id = scheduleId.Value
@@ -633,7 +635,7 @@ internal sealed class ConferenceServiceImpl(
 			CreateParticipants(request.CallToExternalNumbers),
 			emails,
 			request.DisableUserInteractions,
-			request.CalendarType.Convert() ?? CalendarType.Yealink,
+			request.CalendarType.Convert() ?? CalendarType.Google,
 			request.EmailBody,
 			joinUri
 		);
@@ -705,7 +707,7 @@ internal sealed class ConferenceServiceImpl(
 					{
 						// A missing schedule becomes a null emission rather than an error, so
 						// subscribers see the deletion. Any other error ends the stream.
-						if (e is ServerException { ErrorType: GenericError.ConferenceScheduleNotFound })
+						if (e is ServerException { ErrorType: ErrorCodes.ConferenceWithPinDoesNotExist })
 							return Observable.Return((ConfSchedule?)null);
 						throw e;
 					}));

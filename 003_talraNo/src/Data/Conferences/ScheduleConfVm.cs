@@ -299,12 +299,3 @@ public class ScheduleConfVm : BaseReactiveActivatableVm
             _navigationService.NavigateToAddConfParticipantsPage(new AddConfParticipantsVmArgs(false)));
     }
 }
-
-/// <summary>
-/// Id prefers the contact's UniqueId. Without a contact it comes from the first communication item,
-/// so Items must not be empty in that case, or the indexer throws.
-/// </summary>
-public record SelectedParticipant(Contact? Contact, ReadOnlyList<CommunicationItem> Items)
-{
-    public string Id { get; } = Contact?.UniqueId ?? CommunicationItemHelpers.GetId(Items[0]);
-}

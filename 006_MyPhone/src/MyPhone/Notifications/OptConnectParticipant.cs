@@ -13,6 +13,12 @@ namespace MyPhone.Notifications
         [global::ProtoBuf.ProtoEnum(Name = @"OTHER_CONNECTION")]
         OtherConnection = 2,
         [global::ProtoBuf.ProtoEnum(Name = @"BOTH_CONNECTIONS")]
-        BothConnections = 3
+        BothConnections = 3,
+        /// <summary>How a private conference joins its calls: the first as the conference's own
+        /// participant, the rest as ad hoc participants.</summary>
+        [global::ProtoBuf.ProtoEnum(Name = @"CONFERENCE_PARTICIPANT")]
+        ConferenceParticipant = 4,
+        [global::ProtoBuf.ProtoEnum(Name = @"ADHOC_CONFERENCE_PARTICIPANT")]
+        AdHocConferenceParticipant = 5
     }
 }

@@ -15,6 +15,10 @@ namespace MyPhone.Notifications
         Inserted = 2,
         Updated = 3,
         Deleted = 4,
+        /// <summary>The names the conference requests use.</summary>
+        AddOrUpdate = Updated,
+        Update = Updated,
+        Delete = Deleted,
     }
 
     [global::ProtoBuf.ProtoContract()]

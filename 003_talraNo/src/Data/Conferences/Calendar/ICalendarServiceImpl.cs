@@ -64,7 +64,7 @@ public class ICalendarServiceImpl(IConstantProvider constantProvider) : IICalend
             
             Attendee a = new Attendee
             {
-                CommonName = participant.Contact?.GetDisplayName(false, false, true) ?? string.Empty,
+                CommonName = participant.Contact?.GetDisplayName(false, false) ?? string.Empty,
                 Rsvp = true,
                 Value = uri,
             };
