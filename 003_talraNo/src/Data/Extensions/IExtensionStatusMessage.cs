@@ -14,12 +14,12 @@ public interface IExtensionStatusMessage
     ) : IExtensionStatusMessage
     {
         /// <summary>
-        /// Logout and Offline show only the status; other types prefix the number, so number 201
-        /// with status Away gives "201, Away".
+        /// Unknown (offline) and Dnd show only the status; other types prefix the number, so number
+        /// 201 with status Away gives "201, Away".
         /// </summary>
         public string StatusText => ExtensionStatusType switch
         {
-            ExtensionStatusType.Logout or ExtensionStatusType.Offline => Status,
+            ExtensionStatusType.Unknown or ExtensionStatusType.Dnd => Status,
             _ => $"{Number}, {Status}"
         };
     }
