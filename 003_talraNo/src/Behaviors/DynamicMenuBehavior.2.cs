@@ -314,7 +314,7 @@ internal sealed class ItemsViewLoadMoreBehavior : BehaviorBase<ItemsView>
         // again.
         if (isInLoadMoreZone && !_isInLoadMoreZone)
         {
-            Command.CheckAndExecute();
+            Command.CheckAndExecute(null);
         }
 
         _isInLoadMoreZone = isInLoadMoreZone;

@@ -116,8 +116,8 @@ public sealed class DynamicSelectorVm<TDynamicSelectorItem> : ReactiveObject
             .ToChangeSetStream(selectorItem => selectorItem.GetHashCode())
             .DisposeMany()
             .Do(_ => _asserts.AssertMainThread())
-            .BindWithOptionalSort(_items, comparer: comparer)
-            .QueryWhenChanged(query =>
+            .BindWithOptionalSort(_items, useReplaceForUpdates: true, comparer: comparer)
+            .QueryWhenChanged().Do(query =>
             {
                 // Selection follows the first item marked selected, or becomes null when none is.
                 SelectedItem = query.Items.FirstOrDefault(selectorItem => selectorItem.IsSelected);
