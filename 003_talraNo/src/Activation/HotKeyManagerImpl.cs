@@ -25,6 +25,84 @@ public class HotKeyManagerImpl : IStartupActions
     private readonly IClipboard _clipboard;
     private readonly INumberSanitizer _numberSanitizer;
 
+    public HotKeyManagerImpl(ISettingsService settingsService, ILoggerFactory loggerFactory,
+        INavigationService navigationService, IDialerModel dialerModel, IGlobalHotKeyRegistration globalHotKeyRegistration,
+        IInCallButtonsModel inCallButtonsModel, IClipboard clipboard, INumberSanitizer numberSanitizer)
+    {
+        _log = loggerFactory.Get<HotKeyManagerImpl>();
+        _settingsService = settingsService;
+        _globalHotKeyRegistration = globalHotKeyRegistration;
+        _navigationService = navigationService;
+        _dialerModel = dialerModel;
+        _inCallButtonsModel = inCallButtonsModel;
+        _clipboard = clipboard;
+        _numberSanitizer = numberSanitizer;
+
+        var hotKeySettings = new[]
+        {
+            SettingsRegistry.HotKeyOpenDialpad,
+            SettingsRegistry.HotKeyAnswerCall,
+            SettingsRegistry.HotKeyBlindTransfer,
+            SettingsRegistry.HotKeyAttendedTransfer,
+            SettingsRegistry.HotKeyHoldResume,
+            SettingsRegistry.HotKeyDivertToVm,
+            SettingsRegistry.HotKeyDecline,
+            SettingsRegistry.CopyFromClipboard,
+            SettingsRegistry.HotKeyToggleBlacklistingEmulation
+        };
+
+        // Turning hotkeys on registers every saved key; turning them off unregisters them.
+        settingsService.Get(SettingsRegistry.HotKeyEnabled)
+            .WeakPrevAndCurrent()
+            .SwitchMap(enabledState => hotKeySettings
+                .Select(settingsService.Get)
+                .CombineLatest()
+                .Take(1)
+                .Select(hotKeys => (enabledState, hotKeys)))
+            .Subscribe(hotKeysSetting =>
+            {
+                foreach (var hotKey in hotKeysSetting.hotKeys)
+                {
+                    if (hotKeysSetting.enabledState.Item2)
+                    {
+                        RegisterHotKey(hotKey);
+                    }
+                    else if (hotKeysSetting.enabledState.Item1)
+                    {
+                        RegisterHotKey(null, hotKey);
+                    }
+                }
+            }, error => _log.Error(error, "Hotkey init failed"));
+
+        // A changed shortcut replaces the one saved before it.
+        hotKeySettings
+            .Select(settingsService.Get)
+            .Select(x => x.PrevAndCurrent())
+            .Merge()
+            .Subscribe(hotCombination => RegisterHotKey(hotCombination.Item2, hotCombination.Item1),
+                error => _log.Error(error, "Hotkey listener failed"));
+
+        // Presses are handled one after another, while hotkeys are enabled.
+        settingsService.Get(SettingsRegistry.HotKeyEnabled)
+            .SwitchMap(enabled => enabled ? _globalHotKeyRegistration.HotKeyPressedStream : Observable.Empty<HotKeyOptionType>())
+            .Do(type => _log.Verbose("Command {Command} has been called", type))
+            .Select(type => type switch
+            {
+                HotKeyOptionType.OpenDialpad => Observable.Start(() => OpenDialpad()),
+                HotKeyOptionType.AnswerCall => AnswerFirstCall(),
+                HotKeyOptionType.BlindTransfer => Transfer(),
+                HotKeyOptionType.AttendedTransfer => Transfer(true),
+                HotKeyOptionType.HoldResume => HoldAndResume(),
+                HotKeyOptionType.DeclineCall => DeclineFirstCall(),
+                HotKeyOptionType.DivertToVM => DivertFirstCall(),
+                HotKeyOptionType.CopyFromClipboard => Observable.FromAsync(CopyFromClipboardAsync),
+                HotKeyOptionType.EmulateBlacklisting => Observable.FromAsync(ToggleBlacklistingEmulationAsync),
+                _ => Observable.Throw<Unit>(new NotImplementedException($"Action is not implemented {type}"))
+            })
+            .Concat()
+            .Subscribe(_ => { }, error => _log.Error(error, "Hotkey subscription failed"));
+    }
+
     private async Task ToggleBlacklistingEmulationAsync()
     {
         // Take(1) reads the current value once; awaiting an observable waits for it to complete,
@@ -107,7 +185,7 @@ public class HotKeyManagerImpl : IStartupActions
             .Take(1)
             .Select(mode =>
             {
-                if (mode != DialerMode.None)
+                if (mode != DialerMode.NoCalls)
                 {
                     _inCallButtonsModel.PerformAction(InCallAction.ToggleHold);
                 }
@@ -123,7 +201,7 @@ public class HotKeyManagerImpl : IStartupActions
             .Take(1)
             .SelectMany(async mode =>
             {
-                if (mode == DialerMode.None)
+                if (mode == DialerMode.NoCalls)
                 {
                     return Unit.Default;
                 }
@@ -131,7 +209,7 @@ public class HotKeyManagerImpl : IStartupActions
                 // The dialpad opens before the transfer action is set.
                 OpenDialpad();
 
-                await _dialerModel.SetDialerAction(attendedTransfer ? DialerAction.AttendedTransfer : DialerAction.Transfer);
+                await _dialerModel.SetDialerAction(attendedTransfer ? DialerAction.AttTransfer : DialerAction.Transfer);
                 return Unit.Default;
             });
     }

@@ -76,11 +76,11 @@ namespace _talraNo.Activation
             IObservable<int> chats = chatNotificationsManager.UnreadConversationsCounterStream;
             
             IObservable<int> missedCallsObservable = profileRegistry.GetActiveProfileStream().SwitchMap(profile =>
-                        profile != null ? callHistoryService.GetMissedCallsCounterStream(profile.GUID) : Observable.Return(0))
+                        profile != null ? callHistoryService.GetMissedCallsCounterStream(profile.Guid) : Observable.Return(0))
                     .DistinctUntilChanged();
             
             IObservable<int> newVoiceMailCallsObservable = profileRegistry.GetActiveProfileStream().SwitchMap(profile =>
-                    profile == null ? Observable.Return(0) : voicemailService.GetVoicemailsStream(profile.GUID, string.Empty).Select(
+                    profile == null ? Observable.Return(0) : voicemailService.CreateVMailRecordStream(profile.Guid).ToCollection().Select(
                         vmails => vmails.Where(x => x.IsNew).Count()))
                 .DistinctUntilChanged();
 

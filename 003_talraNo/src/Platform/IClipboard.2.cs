@@ -11,6 +11,8 @@ public interface IClipboard
 
     Task<string> GetTextAsync();
 
+    Task InvokeCopyAsync();
+
     /// <summary>
     /// The argument is a nullable EventArgs, so handlers must not rely on it.
     /// </summary>

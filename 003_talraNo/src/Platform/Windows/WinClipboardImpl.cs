@@ -52,6 +52,16 @@ public class WinClipboardImpl : IClipboard
             : null;
     }
 
+    /// <summary>
+    /// Sends Ctrl+Insert to the focused window, then gives it a moment to place its selection on
+    /// the clipboard.
+    /// </summary>
+    public Task InvokeCopyAsync()
+    {
+        KeyPressEmulator.EmulateCopyToClipboardHotKey();
+        return Task.Delay(TimeSpan.FromMilliseconds(100));
+    }
+
     public event EventHandler<EventArgs>? ClipboardContentChanged
     {
         add
