@@ -22,7 +22,8 @@ namespace talraNo.Tests.Integrations;
 /// </summary>
 public class TapiPipeTests
 {
-    private static readonly Profile Me = new("g", "Me", "201", "", "", ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, "", 0,
+    // The pipe is named after the number: one per test process, as other test runs on the machine use the same name.
+    private static readonly Profile Me = new("g", "Me", "2" + Environment.ProcessId, "", "", ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, "", 0,
         ReadOnlyList<string>.Empty, default, ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, true, "", "");
 
     [Fact]
@@ -52,7 +53,7 @@ public class TapiPipeTests
         infos.OnNext(ReadOnlyList<AllCallInfo>.Create(new AllCallInfo(call, new CallInfo(Direction.Outgoing, "300", true),
             new CallState(CallStatus.Dialing, false, false, false))));
         var ringBack = await server.ReadAsync(timeout.Token);
-        Assert.Equal(("RINGBACK", "5", "201", "300"), (ringBack["cmd"], ringBack["callid"], ringBack["originator"], ringBack["called_number"]));
+        Assert.Equal(("RINGBACK", "5", Me.Number, "300"), (ringBack["cmd"], ringBack["callid"], ringBack["originator"], ringBack["called_number"]));
 
         calls.OnNext([]);
         var ended = await server.ReadAsync(timeout.Token);
