@@ -1,4 +1,3 @@
-using _talraNo.Data.Chats.IdentifierValues;
 using _talraNo.Data.Chats.Messages;
 
 namespace _talraNo.Data.Chats;

@@ -6,6 +6,7 @@ using MyPhone.Notifications;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.Chats;
 

@@ -14,6 +14,7 @@ using System.Runtime.InteropServices;
 using System.Reactive.Threading.Tasks;
 using DynamicData;
 using ReactiveUI;
+using Serilog;
 
 namespace _talraNo.Data.Chats.Files;
 

@@ -307,7 +307,7 @@ internal sealed class ChatAdapter : ISortedChangeSetAdaptor<IChatMessage, ChatMs
             type = MessageActionType.StartDownloading;
         else if (fileMsg.FileInfo.Status is ChatFileStatus.Downloading)
             type = MessageActionType.CancelDownloading;
-        else if (fileMsg.FileInfo.Status is ChatFileStatus.FileMessage or ChatFileStatus.Local)
+        else if (fileMsg.FileInfo.Status is ChatFileStatus.Local)
             type = MessageActionType.Open;
 
         if (type is null)

@@ -1,3 +1,12 @@
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using _talraNo.Data.Network.Downloads;
+using _talraNo.Data.Util;
+using _talraNo.Data.Util.DebugTools;
+using DynamicData.Binding;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace _talraNo.Data.Chats.UI;
 
 /// <summary>
