@@ -7,8 +7,10 @@ using _talraNo.Controls;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Dialer;
+using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
+using ReactiveUI;
 using Serilog;
 using ChatMessage = MyPhone.Notifications.ChatMessage;
 using Message = _talraNo.Data.Chats.Messages.Message;
@@ -25,14 +27,16 @@ internal sealed class ChatServiceImpl : IChatService
     private readonly IMyPhoneManager _myPhoneManager;
     private readonly ISchedulerProvider _schedulerProvider;
     private readonly INumberSanitizer _numberSanitizer;
+    private readonly IAvatarsRepository _avatarsRepository;
     private readonly ILogger _logger;
 
     public ChatServiceImpl(IMyPhoneManager myPhoneManager, ISchedulerProvider schedulerProvider,
-        INumberSanitizer numberSanitizer, ILoggerFactory loggerFactory)
+        INumberSanitizer numberSanitizer, IAvatarsRepository avatarsRepository, ILoggerFactory loggerFactory)
     {
         _myPhoneManager = myPhoneManager;
         _schedulerProvider = schedulerProvider;
         _numberSanitizer = numberSanitizer;
+        _avatarsRepository = avatarsRepository;
         _logger = loggerFactory.Get<ChatServiceImpl>();
     }
 
@@ -114,7 +118,7 @@ internal sealed class ChatServiceImpl : IChatService
     /// A page of count messages before fromMsg (the newest page when fromMsg is 0).
     /// </summary>
     public IObservable<ReadOnlyList<Message>> GetChatMessages(string profileGuid, ChatId chatId, ChatMsgId fromMsg, int count) =>
-        Request(profileGuid, new RequestGetMyMessages
+        Request(profileGuid, new RequestGetMyLastMessages
             {
                 IdConversation = chatId.Value,
                 StartFromId = fromMsg.Value,
@@ -171,9 +175,13 @@ internal sealed class ChatServiceImpl : IChatService
             .Select(providers => providers.FirstOrDefault(p => chatProvider is IChatProvider.BridgeChatProvider bridge
                 ? p.Bridge == bridge.Bridge
                 : chatProvider is IChatProvider.TrunkChatProvider trunk && p.Number == trunk.ExternalNumber))
-            .Select(provider => string.IsNullOrEmpty(provider?.IconUrl)
-                ? DrawableSourceFactory.Create()
-                : DrawableSourceFactory.Create(provider.IconUrl, string.Empty));
+            .Select(provider => provider?.IconUrl.ToUri())
+            .DistinctUntilChanged()
+            .Select(iconUrl => iconUrl == null
+                ? Observable.Return<IDrawableSource>(null)
+                : _avatarsRepository.GetAvatar(profileGuid, iconUrl, true)
+                    .Select(path => string.IsNullOrEmpty(path) ? null : (IDrawableSource)new IDrawableSource.FilePath(path)))
+            .Switch();
 
     public IObservable<Unit> MarkAsRead(string profileGuid, ChatId chatId, IEnumerable<ChatMsgId> msgId) =>
         Request(profileGuid, new RequestSetChatReceived { Items = msgId.Select(id => id.Value).ToArray() }.ToGm())
@@ -273,7 +281,7 @@ internal sealed class ChatServiceImpl : IChatService
         new ChatMsgId(m.Id),
         new ChatId(m.IdConversation),
         m.Message ?? string.Empty,
-        m.Time == null || m.Time.IsEmpty() ? DateTime.UtcNow : m.Time.ToDateTime(),
+        m.Time == null || m.Time.IsEmpty() ? System.DateTime.UtcNow : m.Time.ToDateTime(),
         m.EditedAt == null || m.EditedAt.IsEmpty() ? null : m.EditedAt.ToDateTime(),
         m.IsNew,
         m.MessageType.ToMessageType(),

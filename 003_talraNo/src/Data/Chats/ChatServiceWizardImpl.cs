@@ -7,7 +7,7 @@ using _talraNo.Data.Contacts;
 using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
-using Contact = _talraNo.Data.Contacts.Contact;
+using ContactType = _talraNo.Data.Contacts.ContactType;
 
 namespace _talraNo.Data.Chats;
 
@@ -86,7 +86,7 @@ public class ChatServiceWizardImpl : IChatServiceWizard
     public IObservable<IChatNavigation> SelectExt(IReadOnlyList<Contact> contacts) {
         // Every contact must be an extension type. This check runs first, so an empty list gets
         // past it and fails the count check below.
-        var invalidContact = contacts.FirstOrDefault(contact => contact.Type != ContactType.Extension && contact.Type != ContactType.BridgetExtension);
+        var invalidContact = contacts.FirstOrDefault(contact => contact.Type != ContactType.LocalExtension && contact.Type != ContactType.BridgetExtension);
         if (invalidContact != null) {
             throw new ArgumentException($"Invalid contact type: {invalidContact}");
         }

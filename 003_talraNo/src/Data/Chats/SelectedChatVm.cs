@@ -126,7 +126,7 @@ public class SelectedChatVm : ReactiveObject, IActivatableViewModel
     // Emits when user leaves the chat (profile change, chat delete), navigates the user to dialer page.
     private IObservable<Unit> HandleChatExit(string profileGuid, ChatId chatId, IObservable<ChatInfo> chatInfoStream)
     {
-        var profileChanged = _profileRegistry.GetActiveProfileStreamGuid()
+        var profileChanged = _profileRegistry.GetActiveProfileGuidStream()
             .Select(currentProfileGuid => currentProfileGuid != profileGuid)
             .Where(shouldLeave => shouldLeave)
             .Take(1)

@@ -78,7 +78,7 @@ public sealed class ChatListItemsSource : IDisposable
         // inner streams of the previous one. A null profile, disallowed chat or null session
         // clears the list.
         profileRegistry
-            .GetActiveProfileStreamGuid()
+            .GetActiveProfileGuidStream()
             .ObserveOn(schedulerProvider.Single)
             .SwitchMap(profileGuid =>
             {
@@ -159,7 +159,7 @@ public sealed class ChatListItemsSource : IDisposable
             .TransformOnObservable(chat =>
             {
                 return profileRegistry
-                    .GetActiveProfileStreamGuid()
+                    .GetActiveProfileGuidStream()
                     .ObserveOn(_schedulerProvider.Single)
                     .SwitchMap(guid => !string.IsNullOrEmpty(guid) ? _chatService.GetChatInfoStream(guid, chat) : Observable.Return(chat))
                     .OnErrorComplete(e =>

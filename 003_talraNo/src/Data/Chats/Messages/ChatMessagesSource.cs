@@ -246,7 +246,7 @@ public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
         // display name is preferred over the participant name.
         var senderName = senderParticipant?.IsMe == true
             ? string.Empty
-            : senderParticipant?.Contact?.GetDisplayName() ?? senderParticipant?.Name ?? string.Empty;
+            : senderParticipant?.Contact?.GetDisplayName(false) ?? senderParticipant?.Name ?? string.Empty;
 
         var msgInfo = new MessageInfo(
             msg.Id,

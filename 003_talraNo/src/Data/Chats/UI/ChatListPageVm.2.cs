@@ -77,7 +77,7 @@ public class ChatListPageVm : ReactiveObject, IActivatableViewModel
                 
             // SwitchMap drops the previous profile's stream when the active profile changes. With
             // no profile, the page never navigates to the dialer.
-            profileRegistry.GetActiveProfileStreamGuid()
+            profileRegistry.GetActiveProfileGuidStream()
                 .SwitchMap(profileGuid =>
                 {
                     if (profileGuid.IsNullOrEmpty())
@@ -89,7 +89,7 @@ public class ChatListPageVm : ReactiveObject, IActivatableViewModel
                 .Subscribe(_ => navigationService.NavigateToDialer())
                 .DisposeWith(subscriptions);
 
-            profileRegistry.GetActiveProfileStreamGuid()
+            profileRegistry.GetActiveProfileGuidStream()
                 .SwitchMap(profileGuid =>
                 {
                     // With no active profile, HasProviders reports false.
@@ -113,7 +113,7 @@ public class ChatListPageVm : ReactiveObject, IActivatableViewModel
 
         // Uses only the current profile. A null or empty guid completes the command without
         // navigating.
-        NavigateToCreateChat = ReactiveCommand.CreateFromObservable<int, Unit>(chatType => profileRegistry.GetActiveProfileStreamGuid()
+        NavigateToCreateChat = ReactiveCommand.CreateFromObservable<int, Unit>(chatType => profileRegistry.GetActiveProfileGuidStream()
             .Take(1)
             .TakeWhile(x => !string.IsNullOrEmpty(x))
             .WhereNotNull()

@@ -45,7 +45,7 @@ namespace _talraNo.Data.Chats.UI
             IChatServiceWizard chatServiceWizard,
             INavigationService navigationService)
 		{
-			_log = loggerFactory.Get<ChatCreatePageVm>();
+			_log = loggerFactory.Get<ChatProviderPageVm>();
 			_asserts = asserts;
 			_localizationService = localizationService;
 
@@ -81,7 +81,7 @@ namespace _talraNo.Data.Chats.UI
                         .DisposeMany();
                 })
                 .SwitchChangeSet()
-                .Filter(searchFilterStream, waitForInitialEvaluation:true)
+                .Filter(searchFilterStream)
                 .SortBy(item => item.Provider.Name)
                 .ObserveOn(schedulerProvider.Main)
                 .Bind(out _items);
