@@ -1,4 +1,5 @@
 using _talraNo.Data.Contacts;
+using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Util;
 using Xunit;
 
@@ -9,7 +10,7 @@ public class ContactRulesTests
     private static Contact Make(string first, string last, string company = "", ContactSource source = ContactSource.Sollavex,
         ContactType type = ContactType.Personal, NumberType? extType = null, params CommunicationItem[] items) =>
         new("guid", 1, "1-2", first, last, company, "", "", null, null, source, type,
-            extType is { } t ? new ExtensionInfo(false, t, "800", "", "800", "") : null, items.ToReadOnlyList());
+            extType is { } t ? new ExtensionInfo(new UniqueExtensionId("", 2), false, t, "800", "", "800", "") : null, items.ToReadOnlyList(), true);
 
     public static TheoryData<Contact, bool, string, string> Names => new()
     {

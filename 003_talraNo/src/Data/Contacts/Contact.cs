@@ -33,7 +33,7 @@ public sealed record Contact(
 
   public ReadOnlyList<CommunicationItem> GetSmsCommunicationItems() {
     return CommunicationItems.Where(item => item.Type switch {
-      CommunicationType.Mobile or CommunicationType.Business or CommunicationType.BusinessFax or CommunicationType.Other or CommunicationType.OtherFax => true,
+      CommunicationType.Mobile or CommunicationType.Business or CommunicationType.BusinessFax or CommunicationType.Other => true,
       _ => false
     }).ToReadOnlyList();
   }
@@ -89,7 +89,7 @@ public sealed record Contact(
 
     return Type switch {
       ContactType.Company when canModifyCompany => true,
-      ContactType.Personal or ContactType.Temporary => true,
+      ContactType.Personal => true,
       _ => false
     };
   }
@@ -220,13 +220,13 @@ public sealed record Contact(
     ExtensionInfo? extensionInfo = null;
 
     if (myPhoneContact.ContactType.IsExtension()) {
-      string bridgeNumber = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgetExtension ?
+      string bridgeNumber = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgeExtension ?
           myPhoneContact.AddressNumberOrData9 :
           string.Empty;
-      string extension = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgetExtension ?
+      string extension = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgeExtension ?
           myPhoneContact.AddressNumberOrData8 :
           myPhoneContact.ExtensionNumber;
-      string fullExtension = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgetExtension ?
+      string fullExtension = myPhoneContact.ContactType == MyPhone.Notifications.ContactType.BridgeExtension ?
           myPhoneContact.AddressNumberOrData7 :
           myPhoneContact.Number;
       var id = new UniqueExtensionId(bridgeNumber, myPhoneContact.Id);
@@ -300,8 +300,8 @@ public sealed record Contact(
 
   private static bool IsRegularContactLayout(MyPhone.Notifications.ContactType type) {
     return type is
-        MyPhone.Notifications.ContactType.Personal or MyPhone.Notifications.ContactType.Temporary or
-        MyPhone.Notifications.ContactType.Company or MyPhone.Notifications.ContactType.Crm;
+        MyPhone.Notifications.ContactType.PersonalPhonebook or MyPhone.Notifications.ContactType.CompanyPhonebook or
+        MyPhone.Notifications.ContactType.ExternalContact;
   }
 
   public static Contact CreateNewContact(string guid) {

@@ -372,10 +372,10 @@ public class ContactServiceImpl : IContactService
                 // the request and the contact.
                 var request = new RequestUpdateContact
                 {
-                    Action = ActionType.Delete,
+                    Action = ActionType.Deleted,
                     NewContact = new Notifications.Contact
                     {
-                        Action = ActionType.Delete,
+                        Action = ActionType.Deleted,
                         Id = contactId
                     }
                 };
@@ -392,7 +392,7 @@ public class ContactServiceImpl : IContactService
 
                 var request = new RequestUpdateContact
                 {
-                    Action = contactParameters.Contact.Id > 0 ? ActionType.Modify : ActionType.Add,
+                    Action = contactParameters.Contact.Id > 0 ? ActionType.Updated : ActionType.Inserted,
                     NewContact = contactParameters.Contact.ToMyPhoneContact(supportTitleAndDepartment),
                 };
 
@@ -417,10 +417,10 @@ public class ContactServiceImpl : IContactService
             {
                 var request = new RequestUpdateContact
                 {
-                    Action = ActionType.Modify,
+                    Action = ActionType.Updated,
                     NewContact = new Notifications.Contact
                     {
-                        Action = ActionType.Modify,
+                        Action = ActionType.Updated,
                         Id = contactId
                     },
                     ImageContent = pictureBytesArray
@@ -606,11 +606,11 @@ public class ContactServiceImpl : IContactService
     /// MustHaveMobile is satisfied by any of these phone-like types, not only Mobile.
     /// </summary>
     private static bool IsCallableNumber(Contact contact)
-        => contact.CommunicationItems.Any(ci => ci.Type is CommunicationType.Personal
+        => contact.CommunicationItems.Any(ci => ci.Type is CommunicationType.Home
             or CommunicationType.Mobile
-            or CommunicationType.Office
-            or CommunicationType.Fax
-            or CommunicationType.Custom
+            or CommunicationType.Business
+            or CommunicationType.BusinessFax
+            or CommunicationType.Other
             or CommunicationType.Pager);
 
     /// <summary>

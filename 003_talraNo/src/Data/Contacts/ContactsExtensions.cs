@@ -12,45 +12,44 @@ public static class ContactsExtensions {
     /// Local and bridged extensions count as extensions; every other MyPhone contact type does not.
     /// </summary>
     public static bool IsExtension(this MyPhone.Notifications.ContactType type) =>
-        type is MyPhone.Notifications.ContactType.LocalExtension or MyPhone.Notifications.ContactType.BridgetExtension;
+        type is MyPhone.Notifications.ContactType.LocalUser or MyPhone.Notifications.ContactType.BridgeExtension;
 
     /// <summary>
-    /// Only the listed DnType values are accepted. Any other value, including DisplayGroup,
-    /// MainHuntGroup, AlarmTool and Paging, throws. Keypad becomes SpecialMenu.
+    /// Only the listed DnType values are accepted; any other value throws.
     /// </summary>
     public static NumberType ToNumberType(this DnType type) => type switch {
-        DnType.Unknown => NumberType.None,
+        DnType.None => NumberType.None,
         DnType.Extension => NumberType.Extension,
         DnType.Queue => NumberType.Queue,
         DnType.RingGroup => NumberType.RingGroup,
-        DnType.IVR => NumberType.IVR,
+        DnType.Ivr => NumberType.IVR,
         DnType.Fax => NumberType.Fax,
         DnType.Conference => NumberType.Conference,
         DnType.Parking => NumberType.Parking,
         DnType.ExternalLine => NumberType.ExternalLine,
-        DnType.Keypad => NumberType.SpecialMenu,
+        DnType.SpecialMenu => NumberType.SpecialMenu,
         DnType.Service => NumberType.Service,
         _ => throw new ArgumentOutOfRangeException(nameof(type), type, "Unknown dn type")
     };
 
     public static ContactType ToContactType(this MyPhone.Notifications.ContactType contactType) => contactType switch {
-        MyPhone.Notifications.ContactType.LocalExtension => ContactType.LocalExtension,
-        MyPhone.Notifications.ContactType.Company => ContactType.Company,
-        MyPhone.Notifications.ContactType.Personal => ContactType.Personal,
-        MyPhone.Notifications.ContactType.BridgetExtension => ContactType.BridgetExtension,
-        MyPhone.Notifications.ContactType.External => ContactType.External,
-        MyPhone.Notifications.ContactType.Department => ContactType.Department,
+        MyPhone.Notifications.ContactType.LocalUser => ContactType.LocalExtension,
+        MyPhone.Notifications.ContactType.CompanyPhonebook => ContactType.Company,
+        MyPhone.Notifications.ContactType.PersonalPhonebook => ContactType.Personal,
+        MyPhone.Notifications.ContactType.BridgeExtension => ContactType.BridgetExtension,
+        MyPhone.Notifications.ContactType.ExternalContact => ContactType.External,
+        MyPhone.Notifications.ContactType.GroupPhonebook => ContactType.Department,
         _ => throw new ArgumentOutOfRangeException(nameof(contactType), contactType, "Unknown myPhone contact type")
     };
 
     public static MyPhone.Notifications.ContactType ToMyPhoneContactType(this ContactType contactType) =>
         contactType switch {
-            ContactType.LocalExtension => MyPhone.Notifications.ContactType.LocalExtension,
-            ContactType.Company => MyPhone.Notifications.ContactType.Company,
-            ContactType.Personal => MyPhone.Notifications.ContactType.Personal,
-            ContactType.BridgetExtension => MyPhone.Notifications.ContactType.BridgetExtension,
-            ContactType.External => MyPhone.Notifications.ContactType.External,
-            ContactType.Department => MyPhone.Notifications.ContactType.Department,
+            ContactType.LocalExtension => MyPhone.Notifications.ContactType.LocalUser,
+            ContactType.Company => MyPhone.Notifications.ContactType.CompanyPhonebook,
+            ContactType.Personal => MyPhone.Notifications.ContactType.PersonalPhonebook,
+            ContactType.BridgetExtension => MyPhone.Notifications.ContactType.BridgeExtension,
+            ContactType.External => MyPhone.Notifications.ContactType.ExternalContact,
+            ContactType.Department => MyPhone.Notifications.ContactType.GroupPhonebook,
             _ => throw new ArgumentOutOfRangeException(nameof(contactType), contactType, "Unknown contact type")
         };
 
@@ -104,7 +103,7 @@ public static class ContactsExtensions {
     /// </summary>
     public static MyPhone.Notifications.Contact ToMyPhoneContact(this Contact contact, bool supportTitleAndDepartment) {
         var myPhoneContact = new MyPhone.Notifications.Contact {
-            Action = ActionType.Add,
+            Action = ActionType.Inserted,
             Id = contact.Id >= 0 ? contact.Id : 0,
             AddedBy = contact.ContactSource.ToMyPhoneAddedBy(),
             ContactType = contact.Type.ToMyPhoneContactType(),

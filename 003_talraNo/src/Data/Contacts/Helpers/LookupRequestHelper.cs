@@ -20,22 +20,22 @@ public static class LookupRequestHelper
     var contactOptionMask = 0;
     if (options.Source3CX)
     {
-      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.SourcePhonebook);
+      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.Co3cx);
     }
 
     if (options.SourceSyncCrm)
     {
-      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.SourceVtiger);
+      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.CoCrm);
     }
 
     if (options.SourceMicrosoft365)
     {
-      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.SourceMicrosoft365);
+      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.CoM365);
     }
 
     if (options.SourceGoogle)
     {
-      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.SourceGoogle);
+      contactOptionMask |= EnumExtensions.BitwiseOr(ContactOptionMask.CoGoogle);
     }
 
     var r = new RequestLookupContact

@@ -15,8 +15,8 @@ internal static class SortOrderHelpers
     {
       ItemSortOrder.NumberAscending => ContactsSortOrder.Number,
       ItemSortOrder.NameAscending => isFamilyNameFirst
-        ? ContactsSortOrder.NameFamilyFirst
-        : ContactsSortOrder.NameGivenFirst,
+        ? ContactsSortOrder.LastName
+        : ContactsSortOrder.FirstName,
       _ => throw new InvalidEnumArgumentException(
         nameof(sortOrder), (int)sortOrder,
         typeof(ItemSortOrder))
