@@ -161,9 +161,9 @@ public class CallSelectorImpl : ICallSelector
                 if (c.Id == callId)
                 {
                     var s = state.Status;
-                    // Calls that are still dialing or have no defined status are selected but not
+                    // Calls that are still initializing or dialing are selected but not
                     // activated.
-                    if (s != CallStatus.Undefined && s != CallStatus.Dialing)
+                    if (s != CallStatus.Initialization && s != CallStatus.Dialing)
                     {
                         c.Activate();
                     }

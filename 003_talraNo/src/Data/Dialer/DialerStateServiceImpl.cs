@@ -146,7 +146,7 @@ public class DialerStateServiceImpl: IDialerStateService
 
     private IObservable<IStateEvent> CreateInputUpdatesStream()
     {
-        var inputUpdatesStream = _profileRegistry.GetActiveProfileStreamGuid()
+        var inputUpdatesStream = _profileRegistry.GetActiveProfileGuidStream()
             .SwitchMap(profileGuid =>
             {
                 // null profileGuid means profile registry was cleared - go to zero state
@@ -173,7 +173,7 @@ public class DialerStateServiceImpl: IDialerStateService
 
                         // Each new input restarts this chain through the outer SwitchMap, so a
                         // stale lookup can never overwrite the result for newer input.
-                        var contactResolutionStream = _contactResolver.ResolveNumber(profileGuid, newInput, useCache: false)
+                        var contactResolutionStream = _contactResolver.ResolveNumber(profileGuid, newInput)
                             .Delay(TimeSpan.FromMilliseconds(500), _schedulerProvider.Main)
                             .Take(1)
                             .OnErrorReturnItem(null, e => { _log.Error(e, "Contact resolution for {Number} failed", newInput); })

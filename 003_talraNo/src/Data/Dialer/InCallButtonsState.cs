@@ -193,8 +193,8 @@ public class IncallButtonsModelImpl : IInCallButtonsModel
         // Hold is offered only for these four statuses, even when the capability allows toggling.
         // Any other status disables it.
         if(!(canToggleHold && status is
-               CallStatus.Incoming or
-               CallStatus.Connected or
+               CallStatus.Active or
+               CallStatus.Held or
                CallStatus.OnHold or
                CallStatus.OnHoldAndHeld))
         {
