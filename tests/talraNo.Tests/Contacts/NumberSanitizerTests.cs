@@ -13,7 +13,7 @@ public class NumberSanitizerTests
 {
 
     /// <summary>The app reads MaxUserInputLength from its XAML resources; here it is fixed.</summary>
-    private sealed class Constants : IConstantProvider
+    internal sealed class Constants : IConstantProvider
     {
         public string AppName => "talraNo";
         public string AppDisplayName => "talraNo";
