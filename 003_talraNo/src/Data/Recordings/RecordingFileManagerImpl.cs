@@ -88,8 +88,8 @@ public sealed class RecordingFileManagerImpl : IRecordingFileManager
     }
 
     public IObservable<OperationResult<(
-        string FileStorageFolderPath,
-        string Filename)>> DownloadAndFetchFileStorageFolderPath(RecordingDownloadRequest downloadRequest)
+        string folderPath,
+        string fileName)>> DownloadAndFetchFileStorageFolderPath(RecordingDownloadRequest downloadRequest)
     {
         ArgumentNullException.ThrowIfNull(downloadRequest);
 
@@ -215,8 +215,11 @@ public sealed class RecordingFileManagerImpl : IRecordingFileManager
                 File.Delete(publicStorageFilePath);
             }));
 
-    private OperationResult<string> GetPublicStorageFolderPath(RecordingDownloadRequest downloadRequest) => _pathProvider
-        .GetRecordingDownloadsPath(downloadRequest.ExtensionNumber, downloadRequest.Domain);
+    /// <summary>
+    /// The request's local path is the path provider's recordings path (RecordingDownloadRequest.Create).
+    /// </summary>
+    private OperationResult<string> GetPublicStorageFolderPath(RecordingDownloadRequest downloadRequest) =>
+        OperationResult<string>.ExecuteSafely(() => Path.GetDirectoryName(downloadRequest.LocalPath));
 
     private OperationResult<string> GetPublicStorageFilePath(RecordingDownloadRequest downloadRequest) => GetPublicStorageFolderPath(downloadRequest)
         .Map(publicStorageFolderPath => Path.Combine(publicStorageFolderPath, downloadRequest.Filename));

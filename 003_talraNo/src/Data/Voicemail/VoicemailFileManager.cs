@@ -12,6 +12,7 @@ using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
+using DynamicData;
 using MyPhone;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -240,7 +241,7 @@ public sealed class VoicemailFileManagerImpl : IVoicemailFileManager
     {
         var request = new RequestGetFile()
         {
-            Folder = UsersFolder.Voicemail
+            Folder = UsersFolder.VoiceMailFolder
         };
         // The session's capabilities decide whether the server looks up the recording by id or by
         // file name.

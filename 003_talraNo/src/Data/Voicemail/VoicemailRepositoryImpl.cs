@@ -24,7 +24,7 @@ public sealed class VoicemailRepositoryImpl : IVoicemailRepository
                 }
 
                 return voicemailService.CreateVMailRecordStream(profileGuid)
-                    .RetryWithBackOff((e, num) =>
+                    .RetryWithBackOff((Exception e, int num) =>
                     {
                         // The delay grows by 5 seconds per attempt: attempt 0 waits 5s, attempt 1
                         // waits 10s, and attempt 11 onward waits 60s.
