@@ -10,4 +10,6 @@ public record CallHistoryRequestResult(int LoadedRecords, ImmutableList<CallHist
     public int LoadedRecords { get; init; } = LoadedRecords;
 
     public ImmutableList<CallHistoryRecord> Records { get; init; } = Records;
+
+    public static CallHistoryRequestResult Empty() => new(0, ImmutableList<CallHistoryRecord>.Empty);
 }

@@ -8,6 +8,7 @@ using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.CallHistory;
 
@@ -80,7 +81,7 @@ public class CallHistoryServiceImpl : ICallHistoryService
         var req = new RequestDeleteCallHistory
         {
             IdLists = new[] {id},
-            Type = DeleteHistoryType.DeleteById
+            Type = DeleteHistoryType.IdList
         };
         return _myPhoneManager.Request(profileGuid, req.ToGm()).SelectUnit();
     }
@@ -104,11 +105,11 @@ public class CallHistoryServiceImpl : ICallHistoryService
     {
         ArgumentNullException.ThrowIfNull(profileGuid);
 
-        // No id list is set, so DeleteAll covers the whole regular history. Queue calls use
+        // No id list is set, so All covers the whole regular history. Queue calls use
         // RequestSetQueueCallData and are not part of this request.
         var req = new RequestDeleteCallHistory
         {
-            Type = DeleteHistoryType.DeleteAll
+            Type = DeleteHistoryType.All
         };
         return _myPhoneManager.Request(profileGuid, req.ToGm()).SelectUnit();
     }
@@ -315,7 +316,7 @@ public class CallHistoryServiceImpl : ICallHistoryService
     /// </summary>
     private static CallHistoryRecordType Convert(CallHistoryType callType) => callType switch
     {
-        CallHistoryType.Any => CallHistoryRecordType.Any,
+        CallHistoryType.AllCalls => CallHistoryRecordType.Any,
         CallHistoryType.Missed => CallHistoryRecordType.Missed,
         CallHistoryType.Received => CallHistoryRecordType.Received,
         CallHistoryType.Outgoing => CallHistoryRecordType.Outgoing,
@@ -324,7 +325,7 @@ public class CallHistoryServiceImpl : ICallHistoryService
 
     private static CallHistoryType Convert(CallHistoryRecordType type) => type switch
     {
-        CallHistoryRecordType.Any => CallHistoryType.Any,
+        CallHistoryRecordType.Any => CallHistoryType.AllCalls,
         CallHistoryRecordType.Missed => CallHistoryType.Missed,
         CallHistoryRecordType.Received => CallHistoryType.Received,
         CallHistoryRecordType.Outgoing => CallHistoryType.Outgoing,

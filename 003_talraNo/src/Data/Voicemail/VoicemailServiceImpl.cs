@@ -8,6 +8,7 @@ using MyPhone.Notifications.Extensions;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.Voicemail;
 

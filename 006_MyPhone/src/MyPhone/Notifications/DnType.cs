@@ -23,6 +23,9 @@ namespace MyPhone.Notifications
         Parking = 64,
         ExternalLine = 128,
         SpecialMenu = 256,
-        Service = 512
+        Service = 512,
+        /// <summary>The party types the call history names: a phone shows its DN name, a chat its caller id.</summary>
+        Phone = 1024,
+        Chat = 2048
     }
 }
