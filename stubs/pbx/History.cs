@@ -1,0 +1,100 @@
+// PBX stand-in: the call history and the queues' abandoned calls it keeps and answers (requests 106,
+// 145, 147, 148). It starts with a small call log (one call a minute from 2001 on, every third one
+// missed) and queue calls that nobody answered; pages, searches, deletes and deal states work on that log.
+using System.Runtime.CompilerServices;
+using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
+using MpDateTime = MyPhone.Notifications.DateTime;
+
+namespace Pbx;
+
+public static class History
+{
+    private static readonly object Gate = new();
+    private static readonly List<CallHistoryRecord> Calls = [];
+    private static readonly List<QueueCallRecord> QueueCalls = [];
+
+    [ModuleInitializer]
+    internal static void Register()
+    {
+        var start = new System.DateTime(2026, 12, 1, 9, 0, 0, DateTimeKind.Utc);
+        for (var i = 1; i <= 12; i++)
+        {
+            var at = start.AddMinutes(i);
+            var party = new CallHistoryParty
+            {
+                Id = 100 + i, PartyDN = (2000 + i).ToString(), PartyDNName = $"Caller {i}", PartyCallerId = (2000 + i).ToString(),
+                PartyDNType = DnType.ExternalLine, CallType = i % 3 == 0 ? CallHistoryType.Missed : CallHistoryType.Received,
+                StartTime = Mp(at), ConnectedAt = Mp(at), EndedAt = Mp(at.AddSeconds(30))
+            };
+            var record = new CallHistoryRecord { Id = i, Connections = new CallHistoryConnections() };
+            record.Connections.Parties.Add(party);
+            Calls.Add(record);
+        }
+        for (var i = 1; i <= 2; i++)
+            QueueCalls.Add(new QueueCallRecord
+            {
+                Id = 500 + i, QueueNumber = "800", FromUserPart = (3000 + i).ToString(), FromDisplayName = $"Waiting {i}",
+                TimeStart = Mp(start.AddMinutes(30 + i)), DealStatus = QueueCallDealStatus.NotDealt
+            });
+
+        Handlers.ById[106] = CallHistory;
+        Handlers.ById[145] = Abandoned;
+        Handlers.ById[147] = SetQueueCallData;
+        Handlers.ById[148] = Delete;
+    }
+
+    private static MpDateTime Mp(System.DateTime t) => new()
+        { Year = t.Year, Month = t.Month, Day = t.Day, Hour = t.Hour, Minute = t.Minute, Second = t.Second };
+
+    /// <summary>Newest first, narrowed by type and search text, then the asked page.</summary>
+    private static GenericMessage CallHistory(PbxRequest call)
+    {
+        var r = call.Request.GetCallHistory;
+        var reply = new ResponseCallHistory();
+        lock (Gate)
+            reply.Records.AddRange(Enumerable.Reverse(Calls)
+                .Where(c => c.Connections.Parties.Any(p =>
+                    (r.CallType == CallHistoryType.AllCalls || p.CallType == r.CallType)
+                    && (string.IsNullOrEmpty(r.Search) || p.PartyDN.Contains(r.Search) || p.PartyDNName.Contains(r.Search))))
+                .Skip(r.RecordOffset).Take(r.RecordLimit));
+        return reply.ToGm();
+    }
+
+    /// <summary>Visible queue calls, newest first.</summary>
+    private static GenericMessage Abandoned(PbxRequest call)
+    {
+        var r = call.Request.GetQueueCalls;
+        var reply = new ResponseQueueCalls();
+        lock (Gate)
+            reply.Records.AddRange(Enumerable.Reverse(QueueCalls)
+                .Where(q => string.IsNullOrEmpty(r.Search) || q.FromUserPart.Contains(r.Search))
+                .Skip(r.RecordOffset).Take(r.RecordLimit));
+        return reply.ToGm();
+    }
+
+    /// <summary>Sets a queue call's deal state, or hides it (IsVisible false) for good.</summary>
+    private static GenericMessage SetQueueCallData(PbxRequest call)
+    {
+        var r = call.Request.SetQueueCallData;
+        lock (Gate)
+        {
+            var q = QueueCalls.Find(x => x.Id == r.Id && x.QueueNumber == r.QueueNumber);
+            if (q == null) return Handlers.Ack(false, $"No queue call {r.Id}");
+            if (r.ShouldSerializeIsVisible() && !r.IsVisible) QueueCalls.Remove(q);
+            else q.DealStatus = r.DealStatus;
+        }
+        return Handlers.Ack(true);
+    }
+
+    private static GenericMessage Delete(PbxRequest call)
+    {
+        var r = call.Request.DeleteCallHistory;
+        lock (Gate)
+        {
+            if (r.Type == DeleteHistoryType.All) Calls.Clear();
+            else Calls.RemoveAll(c => r.IdLists?.Contains(c.Id) == true);
+        }
+        return Handlers.Ack(true);
+    }
+}
