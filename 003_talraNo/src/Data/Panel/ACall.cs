@@ -141,7 +141,7 @@ public sealed class ACall : ReactiveObject, IDisposable
             {
                 var status = lc.ConnectionStatus;
                 return
-                    status != LocConnection.Status.Disconnected &&
+                    status != LocConnection.Status.Unknown &&
                     status != LocConnection.Status.TryingToTransfer;
             }).OrderBy(lc => lc.LegId)
             .ToList();
@@ -171,7 +171,7 @@ public sealed class ACall : ReactiveObject, IDisposable
         bool callerIsOtherParty,
         IReadOnlyCollection<LocConnection> connections)
     {
-        if (lc.ConnectionStatus == LocConnection.Status.Disconnected)
+        if (lc.ConnectionStatus == LocConnection.Status.Unknown)
         {
             return Observable.Return(default(ActiveCallInfoItem));
         }
@@ -212,18 +212,18 @@ public sealed class ACall : ReactiveObject, IDisposable
                     // hold values from the most recent Convert.
                     _asserts.AssertSingleThread();
                     return new ActiveCallInfoItem(
-                        id: Id,
-                        profileGuid: ProfileGuid,
-                        presentation: presentation,
-                        number: number,
-                        originator: originator,
-                        isQueueCall: _isQueueCall,
-                        queueName: _queueName,
-                        since: lc.AnsweredAt ?? lc.StartedAt,
-                        displayedStatus: GetCallDetails(type, otherType, lc.Originator?.Type ?? NumberType.None, lc.ConnectionStatus, isWaitingInQueue)
+                        Id,
+                        ProfileGuid,
+                        presentation,
+                        number,
+                        originator,
+                        _isQueueCall,
+                        _queueName,
+                        lc.AnsweredAt ?? lc.StartedAt,
+                        GetCallDetails(type, otherType, lc.Originator?.Type ?? NumberType.None, lc.ConnectionStatus, isWaitingInQueue)
                             .Select(_localizationService.GetString).JoinToString(", "),
-                        state: GetState(lc.ConnectionStatus, otherType == NumberType.Queue, isWaitingInQueue, connections.Count == 1),
-                        isBreached: isWaitingInQueue);
+                        GetState(lc.ConnectionStatus, otherType == NumberType.Queue, isWaitingInQueue, connections.Count == 1),
+                        isWaitingInQueue);
                 });
     }
 
@@ -459,9 +459,9 @@ public sealed class ACall : ReactiveObject, IDisposable
             if (otherLeg != default &&
                 ((myNumber != otherLeg.Owner.Dn && myNumber != otherLeg.Other.Dn) || canControlOwnRec))
             {
-                // Uninitialized and Paused offer start and On offers stop. Any other status offers
+                // Off and Paused offer start and On offers stop. Any other status offers
                 // neither.
-                if (otherLeg.RecStatus is LocConnection.RecordingStatus.Uninitialized or LocConnection.RecordingStatus.Paused)
+                if (otherLeg.RecStatus is LocConnection.RecordingStatus.Off or LocConnection.RecordingStatus.Paused)
                 {
                     startRecording ??= new ActiveCallAction(
                         ProfileGuid,

@@ -1,6 +1,5 @@
 using _talraNo.Data.Util;
 using _talraNo.Telephony;
-using _BRIVOLIAVceBindingsDotNet;
 using System;
 
 namespace _talraNo.Data.Panel;

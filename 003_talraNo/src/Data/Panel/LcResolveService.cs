@@ -2,7 +2,7 @@ using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Util;
-using _talraNo.Telephony.LocConnection;
+using static _talraNo.Telephony.LocConnection;
 using Serilog;
 using System;
 using System.Linq;
