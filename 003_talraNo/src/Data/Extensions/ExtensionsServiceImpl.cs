@@ -19,11 +19,13 @@ public sealed class ExtensionsServiceImpl : IExtensionsService
 {
     private readonly IMyPhoneManager _myPhoneManager;
     private readonly ILocalizationService _localizationService;
+    private readonly IFwProfileParser _fwProfileParser;
 
-    public ExtensionsServiceImpl(IMyPhoneManager myPhoneManager, ILocalizationService localizationService)
+    public ExtensionsServiceImpl(IMyPhoneManager myPhoneManager, ILocalizationService localizationService, IFwProfileParser fwProfileParser)
     {
         _myPhoneManager = myPhoneManager;
         _localizationService = localizationService;
+        _fwProfileParser = fwProfileParser;
     }
 
     public IObservable<string> ResolveBridgePrefix(string profileGuid, string bridgeNumber)
@@ -105,12 +107,8 @@ public sealed class ExtensionsServiceImpl : IExtensionsService
             return customStatusText;
         }
 
-        return statusType switch
-        {
-            ExtensionStatusType.Available => systemAvailable,
-            ExtensionStatusType.Away => systemAway,
-            _ => customProfileName
-        };
+        // The system names stand for the custom profiles that have no own name.
+        return _fwProfileParser.GetDisplayName(type.Value, customProfileName, systemAvailable, systemAway);
     }
 
     public IObservable<ExtensionStatus> GetMyExtensionStatusStream(string profileGuid)
@@ -183,7 +181,6 @@ public sealed class ExtensionsServiceImpl : IExtensionsService
     private string GetStatusText(Extension ext)
     {
         return GetExtStatusText(ext.FwProfileType, ext.IsBusy, ext.IsRegistered, ext.IsRinging,
-            ext.CustomStatusText, ext.FwProfileName,
-            _localizationService.GetString("t_Available/Text"), _localizationService.GetString("t_Away/Text"));
+            ext.CustomStatusText, ext.FwProfileName, null, null);
     }
 }
