@@ -104,7 +104,7 @@ public sealed class BossSecretarySettingsService : IBossSecretarySettingsService
                                 {
                                     Update = new ForwardingProfiles
                                     {
-                                        Action = ActionType.Set,
+                                        Action = ActionType.Updated,
                                         BossSecretary = new BossSecretaryRule
                                         {
                                             Enabled = !currentUserInfo.MyProfiles.BossSecretary.Enabled

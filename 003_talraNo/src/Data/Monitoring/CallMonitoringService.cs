@@ -129,7 +129,7 @@ internal sealed class CallMonitoringService : ICallMonitoringService
 	}
 
 	/// <summary>
-	/// The Reverse values reuse the forward keys but insert the other party's number. The Pbx keys
+	/// The Party values reuse the You keys but insert the other party's number. The Pbx keys
 	/// take both numbers, this user's first. An unlisted value throws, and the report request then
 	/// fails.
 	/// </summary>
@@ -137,17 +137,17 @@ internal sealed class CallMonitoringService : ICallMonitoringService
 	{
 		return quality switch
 		       {
-			       Notifications.Quality.Unknown => _localizationService.GetString("t_CQSummaryUnknown/Text"),
+			       Notifications.Quality.UnknownQuality => _localizationService.GetString("t_CQSummaryUnknown/Text"),
 			       Notifications.Quality.AllGood => _localizationService.GetString("t_CQSummaryAllGood/Text"),
-			       Notifications.Quality.ToP1 => _localizationService.GetString("t_CQSummaryToP1/Text", me),
-			       Notifications.Quality.FromP1 => _localizationService.GetString("t_CQSummaryFromP1/Text", me),
-			       Notifications.Quality.P1AndPbx => _localizationService.GetString("t_CQSummaryP1andPbx/Text", me),
-			       Notifications.Quality.ReverseToP1 => _localizationService.GetString("t_CQSummaryToP1/Text", other),
-			       Notifications.Quality.ReverseFromP1 => _localizationService.GetString("t_CQSummaryFromP1/Text", other),
-			       Notifications.Quality.ReverseP1AndPbx => _localizationService.GetString("t_CQSummaryP1andPbx/Text", other),
-			       Notifications.Quality.ToPbx => _localizationService.GetString("t_CQSummaryToPbx/Text", me, other),
+			       Notifications.Quality.NetworkToYou => _localizationService.GetString("t_CQSummaryToP1/Text", me),
+			       Notifications.Quality.NetworkFromYou => _localizationService.GetString("t_CQSummaryFromP1/Text", me),
+			       Notifications.Quality.NetworkYouAndPbx => _localizationService.GetString("t_CQSummaryP1andPbx/Text", me),
+			       Notifications.Quality.NetworkToParty => _localizationService.GetString("t_CQSummaryToP1/Text", other),
+			       Notifications.Quality.NetworkFromParty => _localizationService.GetString("t_CQSummaryFromP1/Text", other),
+			       Notifications.Quality.NetworkPartyAndPbx => _localizationService.GetString("t_CQSummaryP1andPbx/Text", other),
+			       Notifications.Quality.ToPBx => _localizationService.GetString("t_CQSummaryToPbx/Text", me, other),
 			       Notifications.Quality.FromPbx => _localizationService.GetString("t_CQSummaryFromPbx/Text", me, other),
-			       Notifications.Quality.FromToPbX => _localizationService.GetString("t_CQSummaryFromToPbX/Text", me, other),
+			       Notifications.Quality.FromToPbx => _localizationService.GetString("t_CQSummaryFromToPbX/Text", me, other),
 			       _ => throw new ArgumentOutOfRangeException(nameof(quality),
 			                                                  quality,
 			                                                  "Unknown Quality enum value")

@@ -1,5 +1,4 @@
 using System;
-using _talraNo.Data.Call;
 using _talraNo.Data.Util;
 
 namespace _talraNo.Data.Panel;

@@ -86,12 +86,12 @@ public sealed class QueueStatisticManagerImpl : IQueueStatisticManager
         var sumOfCallsAnsw = queueStats.SumOrNull(stat => stat.Statistic?.TotalCallsServiced);
 
         return new QueueStatisticItem(
-            MaxWaitTime: queueStats.Max(x => x.Statistic?.LongestWaitingTime),
-            CallsOffered: queueStats.SumOrNull(stat => stat.Statistic?.TotalCallsServiced),
-            AverageWaitTime: AverageTime(queueStats.SumOrNull(x => x.Statistic?.TotalWaitingTime?.Ticks), sumOfCallsIn),
-            AverageAheadWaitTime: AverageTime(queueStats.SumOrNull(x => x.Statistic?.TotalServicingTime?.Ticks), sumOfCallsAnsw),
-            CallsAbandoned: queueStats.SumOrNull(stat => stat.Statistic?.TotalCallsAbandoned),
-            CallsInQueue: queueStats.SumOrNull(stat =>
+            queueStats.Max(x => x.Statistic?.LongestWaitingTime),
+            queueStats.SumOrNull(stat => stat.Statistic?.TotalCallsServiced),
+            AverageTime(queueStats.SumOrNull(x => x.Statistic?.TotalWaitingTime?.Ticks), sumOfCallsIn),
+            AverageTime(queueStats.SumOrNull(x => x.Statistic?.TotalServicingTime?.Ticks), sumOfCallsAnsw),
+            queueStats.SumOrNull(stat => stat.Statistic?.TotalCallsAbandoned),
+            queueStats.SumOrNull(stat =>
             {
                 var curCallsWaiting = stat.Statistic?.CurCallsWaiting;
                 var curCallsPolling = stat.Statistic?.CurCallsPolling;
