@@ -1,6 +1,8 @@
 // PBX stand-in, presence: the PBX's team (the signed-in user and the colleagues of its group) and
 // their statuses. After MyInfo the channel carries the team as a full Groups update, as the PBX
-// pushes it at the start of a session; favourites (RequestUpdateFavorites) are stored.
+// pushes it at the start of a session, with the colleagues' calls and the shared parkings; favourites
+// (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
+// (RequestConnectionAccessRights) follow the call's state.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -29,9 +31,44 @@ public static class Presence
         {
             var ack = myInfo(call);
             call.Session.Push(Team(call.Pbx).ToGm());
+            call.Session.Push(SharedParkings().ToGm());
             return ack;
         };
         Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
+        Handlers.ById[124] = AccessRights;   // RequestConnectionAccessRights
+    }
+
+    /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg.</summary>
+    private static readonly LocalConnection[] Calls =
+    [
+        new()
+        {
+            Action = ActionType.FullUpdate, Id = 21, CallId = 7, LegId = 1, State = LocalConnectionState.Connected,
+            OwnerType = DnType.Extension, OwnerDn = "1002", OwnerCallerId = "1002", OwnerDisplayName = "Ben Cole",
+            OtherPartyType = DnType.None, OtherPartyDn = "0123456789", OtherPartyCallerId = "0123456789", OtherPartyDisplayName = "Outside Caller",
+            IsIncoming = true
+        },
+    ];
+
+    /// <summary>
+    /// A ringing call may be picked up or diverted; a connected one dropped, transferred, barged in on
+    /// and reported on (the LocConnection.Capabilities bits).
+    /// </summary>
+    private static GenericMessage AccessRights(PbxRequest call)
+    {
+        var lc = Calls.FirstOrDefault(c => c.Id == call.Request.GetAccessRights.LocalConnectionId);
+        if (lc == null)
+            return Handlers.Ack(false, "No such connection");
+        var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
+        return new ResponseConnectionAccessRights { ConnectionCapabilities = mask }.ToGm();
+    }
+
+    /// <summary>The PBX's shared parkings (none with a waiting call), pushed with the team.</summary>
+    public static Parkings SharedParkings()
+    {
+        var parkings = new Parkings { Action = ActionType.FullUpdate };
+        parkings.Items.Add(new ParkingInfo { Action = ActionType.FullUpdate, Id = 1, Name = "Lobby", Number = "SP1" });
+        return parkings;
     }
 
     /// <summary>The local PBX's groups: one group with the user and the colleagues.</summary>
@@ -51,7 +88,15 @@ public static class Presence
         return groups;
     }
 
-    private static GroupMember Member(int id, string number, string first, string last, bool registered, bool busy, string profile) => new()
+    private static GroupMember Member(int id, string number, string first, string last, bool registered, bool busy, string profile)
+    {
+        var member = NewMember(id, number, first, last, registered, busy, profile);
+        member.Connections = new LocalConnections { Action = ActionType.FullUpdate };
+        member.Connections.Items.AddRange(Calls.Where(lc => lc.OwnerDn == number));
+        return member;
+    }
+
+    private static GroupMember NewMember(int id, string number, string first, string last, bool registered, bool busy, string profile) => new()
     {
         Action = ActionType.FullUpdate, Id = id, ExtensionNumber = number, FirstName = first, LastName = last,
         EmailAddress = $"{number}@pbx.test", IsRegistered = registered, IsBusy = busy,

@@ -1,0 +1,66 @@
+using System.Reactive.Linq;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Network.Http;
+using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Network.MyPhone.Authentication;
+using _talraNo.Data.Profiles;
+using _talraNo.Data.Util;
+using Microsoft.Extensions.Logging.Abstractions;
+using NSubstitute;
+using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+
+namespace talraNo.Tests.Presence;
+
+/// <summary>
+/// Signed in to stubs/pbx as the network tests do: the provisioned profile is the active one, its
+/// MyPhone session is connected, and a manager hands that session out (MyPhoneManagerImpl waits
+/// on the licence and settings services). The presence classes are made as App.xaml.cs registers them.
+/// </summary>
+internal sealed class PresenceHarness : IDisposable
+{
+    internal static readonly ILocalizationService Keys = KeyLocalization();
+
+    private static ILocalizationService KeyLocalization()
+    {
+        var loc = Substitute.For<ILocalizationService>();
+        loc.GetString(Arg.Any<string>()).Returns(call => call.Arg<string>());
+        loc.GetString(Arg.Any<string>(), Arg.Any<object[]>()).Returns(call => call.Arg<string>());
+        return loc;
+    }
+
+    public ProfileRegistryImpl Registry { get; private init; }
+    public string Profile { get; private init; }
+    public MyPhoneSessionImpl Session { get; private init; }
+    public IMyPhoneManager Manager { get; private init; }
+    public SchedulerProviderImpl Scheduler { get; } = new();
+    public SerilogFactory Log { get; } = new();
+    public IAsserts Asserts { get; private init; }
+    public ExtensionsServiceImpl Extensions => new(Manager, Keys, new FwProfileParserImpl(Keys));
+
+    internal static async Task<PresenceHarness> SignIn(PbxStandIn pbx)
+    {
+        var registry = SignInTests.NewRegistry();
+        var tokens = SignInTests.NewTokenService(registry);
+        var scheduler = new SchedulerProviderImpl();
+        var log = new SerilogFactory();
+        var auth = await tokens.WebClientLogin(pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
+        var client = new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance);
+        var provLink = await new MyphoneProvisioningImpl(client, tokens, scheduler).GetProvisionFileFromMyPhone(auth.Token, pbx.BaseUrl).Timeout(SignInTests.Wait);
+        using (var http = new HttpClient())
+            registry.AddProfile(await http.GetStringAsync(new Uri(pbx.BaseUrl, provLink)), true);
+        var profile = (await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(SignInTests.Wait)).Guid;
+
+        var authData = await new JwtAuthenticator(new HttpClientCore(), registry, null, tokens, log, scheduler)
+            .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
+        var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
+        var session = new MyPhoneSessionImpl(profile, authData, client, log, scheduler, new FwProfileParserImpl(Keys), asserts);
+        var manager = Substitute.For<IMyPhoneManager>();
+        manager.GetSession(profile).Returns(Observable.Return<IMyPhoneSession>(session));
+        await session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
+        return new PresenceHarness { Registry = registry, Profile = profile, Session = session, Manager = manager, Asserts = asserts };
+    }
+
+    public void Dispose() => Session.Dispose();
+}
