@@ -15,16 +15,8 @@ public sealed record GreetingDownloadRequest : DownloadRequest
     private const string RelativeUrlPattern = "xapi/v1/MyUser/DownloadGreeting/{0}";
 
     public GreetingDownloadRequest(string myNumber, string domain, string profileGuid, string fileName, string localPath)
-        : base(
-            profileGuid: profileGuid,
-            relativeUrl: GetRelativeUrl(fileName),
-            fileName: fileName,
-            secureType: DownloadSecureType.TokenHeader,
-            localPath: localPath,
-            domain: domain,
-            currentNumber: myNumber,
-            eTag: null,
-            endpointType: RelativeEndpointType.FQDN)
+        : base(profileGuid, GetRelativeUrl(fileName), fileName, DownloadSecureType.TokenHeader, localPath, domain, myNumber,
+            null, RelativeEndpointType.FQDN)
     {
     }
 

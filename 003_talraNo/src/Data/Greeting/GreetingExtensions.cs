@@ -7,7 +7,7 @@ public static class GreetingExtensions
     /// <summary>
     /// Make sure the file name always ends with '.wav' to avoid ambiguity dealing with a recordings id without the proper extension
     /// </summary>
-    public static string AddWavToFileName(string fileName)
+    public static string AddWavToFileName(this string fileName)
     {
         // The check ignores case, so "Hello.WAV" is kept as is; "hello" becomes "hello.wav".
         if (fileName.EndsWith(".wav", StringComparison.OrdinalIgnoreCase))

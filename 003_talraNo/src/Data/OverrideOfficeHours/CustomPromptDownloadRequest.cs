@@ -11,7 +11,7 @@ public sealed record CustomPromptDownloadRequest : DownloadRequest
 {
     public CustomPromptDownloadRequest(string profileGuid, string myNumber, string domain, string relativeUrl,
         string fileName, string localPath) : base(profileGuid, relativeUrl, fileName,
-        DownloadSecureType.TokenHeader, localPath, domain, myNumber, endpointType: RelativeEndpointType.FQDN)
+        DownloadSecureType.TokenHeader, localPath, domain, myNumber, EndpointType: RelativeEndpointType.FQDN)
     {
     }
 }

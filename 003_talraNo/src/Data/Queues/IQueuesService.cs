@@ -1,3 +1,5 @@
+using System.Reactive;
+
 namespace _talraNo.Data.Queues;
 
 /// <summary>

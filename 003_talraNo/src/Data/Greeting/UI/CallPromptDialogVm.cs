@@ -1,14 +1,14 @@
 using System;
 using System.Reactive;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
-using _talraNo.Data.Prompt;
+using _talraNo.Controls;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
-using Splat;
 
 namespace _talraNo.Data.Greeting.UI
 {
@@ -25,11 +25,13 @@ namespace _talraNo.Data.Greeting.UI
         [ObservableAsProperty] public string? ErrorText { get; }
 
         public CallPromptDialogVm(
-            IFileNameValidationVmFactory fileValidationVmFactory,
+            ISchedulerProvider schedulerProvider,
+            ILoggerFactory loggerFactory,
+            IAsserts asserts,
+            IPromptCallService promptCallService,
             IProfileRegistry profileRegistry,
-            IGreetingService greetingService,
             ILocalizationService localizationService,
-            ISchedulerProvider schedulerProvider)
+            FileNameValidationVm fileNameValidationVm) : base(schedulerProvider, loggerFactory.Get<CallPromptDialogVm>(), asserts)
         {
             // Take(1) turns the profile stream into a one-shot request, so later profile changes
             // do not trigger more calls.
@@ -38,7 +40,7 @@ namespace _talraNo.Data.Greeting.UI
                     .GetActiveProfileGuidStream()
                     .SwitchMap(guid => string.IsNullOrEmpty(guid)
                         ? Observable.Return(Unit.Default) // No active profile
-                        : greetingService.CallForGreeting(guid, fileName)
+                        : promptCallService.CallForPrompt(guid, fileName)
                 )
                 .Take(1)
                 .OnErrorComplete(e =>
@@ -48,19 +50,19 @@ namespace _talraNo.Data.Greeting.UI
                 })
             );
 
-            // The validation view model receives IsExecuting so it can react while a request runs.
-            FileValidationVm = fileValidationVmFactory.Create(CallForGreeting.IsExecuting);
+            FileValidationVm = fileNameValidationVm;
 
-            CloseDialogStream = CallForGreeting.CloseDialogStream();
+            CloseDialogStream = CallForGreeting;
 
-            _fileNameBase = localizationService["p_greeting_filename_base"];
+            _fileNameBase = localizationService.GetString("p_greeting_filename_base");
 
             this.WhenActivated(d =>
             {
                 // Bound only while activated; errors raised while inactive are not replayed,
                 // because a Subject keeps no history.
-                _errorStream.SelectMap(TextConverter.Convert)
-                    .ToPropertyEx(this, x => x.ErrorText, scheduler: schedulerProvider.Main);
+                _errorStream.Select(localizationService.GetErrorText)
+                    .ToPropertyEx(this, x => x.ErrorText, scheduler: schedulerProvider.Main)
+                    .DisposeWith(d);
             });
         }
     }

@@ -1,7 +1,4 @@
-using _talraNo.Audio;
-using _talraNo.Data.Network.SOLLAVEXManagement;
 using _talraNo.Data.Profiles;
-using _talraNo.Data.Shared;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using DynamicData;

@@ -2,6 +2,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive;
 using System.Reactive.Concurrency;
+using _talraNo.Controls;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Data.Util;
@@ -22,7 +23,7 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
 {
     public IObservable<bool> CloseDialogStream { get; }
     public readonly FileNameValidationVm FileValidationVm;
-    private readonly IGreetingService _greetingService;
+    private readonly IPromptUploadService _promptUploadService;
     private readonly IProfileRegistry _profileRegistry;
     private readonly ILocalizationService _localizationService;
     private readonly IObservable<IAudioCapturerState> _capturerStatusStream;
@@ -41,12 +42,12 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
         ILoggerFactory loggerFactory,
         IAsserts asserts,
         IAudioCapturer audioCapturer,
-        IGreetingService greetingService,
+        IPromptUploadService promptUploadService,
         IProfileRegistry profileRegistry,
         FileNameValidationVm fileNameValidationVm,
         PromptWizardVm promptWizardVm) : base(schedulerProvider, loggerFactory.Get<RecordPromptDialogVm>(), asserts)
     {
-        _greetingService = greetingService;
+        _promptUploadService = promptUploadService;
         _profileRegistry = profileRegistry;
         _localizationService = localizationService;
         FileValidationVm = fileNameValidationVm;
@@ -167,11 +168,8 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
                 return Observable.Return(false);
             }
 
-            var fileName = FileValidationVm.FileName.AddWavToFileName();
-            return _greetingService
-                .Upload(guid, stopStatus.filePath, fileName)
-                .Where(static result => result.Finished)
-                .SwitchMap(_ => _greetingService.UpdateGreeting(guid, ProfileType, fileName))
+            return _promptUploadService
+                .CreateUploadAndSaveStream(guid, stopStatus.filePath, FileValidationVm.FileName)
                 .Select(static _ => true)
                 .OnErrorReturnItem(
                     false,
@@ -221,9 +219,4 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
     public MediaPlaybackItem RecordingPath { get; }
     [ObservableAsProperty]
     public string ErrorMessage { get; }
-    /// <summary>
-    /// Read when the upload finishes, so the profile type at that moment is the one the greeting is
-    /// saved under.
-    /// </summary>
-    [Reactive] public GreetingProfileType ProfileType { get; set; }
 }

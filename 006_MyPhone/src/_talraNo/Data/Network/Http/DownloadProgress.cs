@@ -1,9 +1,10 @@
 namespace _talraNo.Data.Network.Http;
 
 /// <summary>
-/// Bytes moved so far and the total expected (0 when the server sends no length).
+/// Bytes moved so far and the total expected (0 when the server sends no length); Finished once
+/// the server has accepted an upload.
 /// </summary>
-public sealed record DownloadProgress(long Downloaded, long Total);
+public sealed record DownloadProgress(long Downloaded, long Total, bool Finished = false);
 
 /// <summary>
 /// Settings the HTTP client applies to every request.

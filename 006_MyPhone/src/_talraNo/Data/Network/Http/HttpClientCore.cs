@@ -112,7 +112,7 @@ public sealed class HttpClientCore : IHttpClient
             using HttpResponseMessage responseMsg = await _client.SendAsync(requestMsg, token).ConfigureAwait(false);
             EnsureSuccess(responseMsg);
 
-            observer.OnNext(new DownloadProgress(length, length));
+            observer.OnNext(new DownloadProgress(length, length, true));
             observer.OnCompleted();
         });
         return scheduler != null ? src.ObserveOn(scheduler) : src;
