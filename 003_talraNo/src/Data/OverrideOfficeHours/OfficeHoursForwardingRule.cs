@@ -1,6 +1,5 @@
 using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.OverrideOfficeHours.UI;
-using _talraNo.Data.Util.Extensions;
 
 namespace _talraNo.Data.OverrideOfficeHours;
 

@@ -1,5 +1,4 @@
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Extensions;
 using _talraNo.Data.Statuses.Extensions;
 using _talraNo.Data.Statuses.Models;
 using _talraNo.Data.Util.Wrappers;

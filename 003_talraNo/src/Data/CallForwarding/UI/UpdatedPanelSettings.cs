@@ -1,4 +1,3 @@
-using _talraNo.Data.PhoneBook;
 
 namespace _talraNo.Data.CallForwarding.UI
 {

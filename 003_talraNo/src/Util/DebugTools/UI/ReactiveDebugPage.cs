@@ -1,5 +1,4 @@
 using ReactiveUI;
-using _talraNo.Util.DebugTools.ViewModel;
 
 namespace _talraNo.Util.DebugTools.UI;
 

@@ -1,14 +1,12 @@
 using System;
 using _talraNo.Controls;
 using _talraNo.Data.CallForwarding.Enums;
-using _talraNo.Data.CallForwarding.Helpers;
 using _talraNo.Data.CallForwarding.UI.Helpers;
 using _talraNo.Data.CallForwarding.Models;
 using _talraNo.Data.Util;
 using _talraNo.UI;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
-using MyPhone.LogSanitizer;
 using ReactiveUI;
 
 namespace _talraNo.Data.CallForwarding.UI.Extensions
