@@ -13,11 +13,11 @@ public static class ForwardDestinationTypeExtensions
     /// </summary>
     /// <param name="destinationType">The forward destination type to evaluate.</param>
     /// <returns>
-    /// <c>true</c> if the <paramref name="destinationType"/> is <see cref="ForwardDestinationType.Extension"/>
-    /// or <see cref="ForwardDestinationType.MyPhone"/>; otherwise, <c>false</c>.
+    /// <c>true</c> if the <paramref name="destinationType"/> is <see cref="ForwardDestinationType.FDInternal"/>
+    /// or <see cref="ForwardDestinationType.FDVoiceMail"/>; otherwise, <c>false</c>.
     /// </returns>
     public static bool IsInternal(this ForwardDestinationType destinationType)
-        => destinationType is ForwardDestinationType.Extension or ForwardDestinationType.MyPhone;
+        => destinationType is ForwardDestinationType.FDInternal or ForwardDestinationType.FDVoiceMail;
 }
 
 /// <summary>
@@ -51,8 +51,8 @@ public static class FwProfileTypeExtensions
     /// <param name="profileType">The profile type to check.</param>
     /// <returns>
     /// <c>true</c> if the specified <paramref name="profileType"/> is <see cref="FwProfileType.CustomAvailable"/>
-    /// or <see cref="FwProfileType.CustomOffline"/>; otherwise, <c>false</c>.
+    /// or <see cref="FwProfileType.CustomAway"/>; otherwise, <c>false</c>.
     /// </returns>
     public static bool IsCustom(this FwProfileType profileType)
-        => profileType is FwProfileType.CustomAvailable or FwProfileType.CustomOffline;
+        => profileType is FwProfileType.CustomAvailable or FwProfileType.CustomAway;
 }

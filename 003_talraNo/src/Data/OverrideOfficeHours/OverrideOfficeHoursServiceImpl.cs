@@ -126,7 +126,7 @@ public class OverrideOfficeHoursServiceImpl(
                 {
                     IdGroup = forwardingRule.GroupId,
                     CurrentGroupHours = hoursMode,
-                    CustomOperator = new ForwardDestination { FwdType = ForwardDestinationType.FD_Disconnect },
+                    CustomOperator = new ForwardDestination { FwdType = ForwardDestinationType.FDDisconnect },
                     DisableCustomPrompt = true,
                     OverrideExpiresAt = overrideExpiresAt
                 };
@@ -135,7 +135,7 @@ public class OverrideOfficeHoursServiceImpl(
                 {
                     IdGroup = forwardingRule.GroupId,
                     CurrentGroupHours = hoursMode,
-                    CustomOperator = new ForwardDestination { FwdType = ForwardDestinationType.FD_Disconnect },
+                    CustomOperator = new ForwardDestination { FwdType = ForwardDestinationType.FDDisconnect },
                     DisableCustomPrompt = false,
                     CustomPrompt = prompt.FileName,
                     OverrideExpiresAt = overrideExpiresAt
@@ -151,8 +151,8 @@ public class OverrideOfficeHoursServiceImpl(
                     {
                         Number = dn.Number,
                         FwdType = dn.IsVoiceMail
-                            ? ForwardDestinationType.FD_VoiceMail
-                            : ForwardDestinationType.FD_Internal
+                            ? ForwardDestinationType.FDVoiceMail
+                            : ForwardDestinationType.FDInternal
                     },
                     DisableCustomPrompt = true,
                     OverrideExpiresAt = overrideExpiresAt

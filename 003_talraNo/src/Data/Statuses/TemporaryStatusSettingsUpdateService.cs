@@ -36,7 +36,7 @@ public sealed class TemporaryStatusSettingsUpdateService : ITemporaryStatusSetti
 		return new RequestChangeStatus
 		{
 			ProfileId = settings.ProfileId,
-			OverrideProfileAction = FPStatusOverrideAction.OverrideSetStatus,
+			OverrideProfileAction = FPStatusOverrideAction.FPOverrideSetAsOverrideProfile,
 			OverrideAttachedData = $"{settings.DurationType.ToMinutes()}",
 			OverrideExpiresSeconds = settings.DurationType.ToSeconds(),
 			CustomMessage = settings.CustomStatusMessage

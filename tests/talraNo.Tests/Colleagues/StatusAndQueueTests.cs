@@ -1,0 +1,65 @@
+using System.Reactive.Linq;
+using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Queues;
+using _talraNo.Data.Statuses;
+using _talraNo.Data.Statuses.Models;
+using _talraNo.Data.Statuses.UI.Enums;
+using _talraNo.Data.Util;
+using Xunit;
+using static talraNo.Tests.Colleagues.SignedIn;
+
+namespace talraNo.Tests.Colleagues;
+
+/// <summary>Jobs 3 and 5 against the PBX stand-in: own status, temporary status, queue login.</summary>
+public class StatusAndQueueTests
+{
+    // Formats a key with its arguments, so a test reads what the text was built from.
+    private sealed class KeyLocalization : ILocalizationService
+    {
+        public string GetString(string localizationKey) => localizationKey;
+        public string GetString(string localizationKey, params object[] formatParams) => $"{localizationKey}:{string.Join("|", formatParams)}";
+    }
+
+    private static IFwProfilesService FwProfiles(SignedIn pbx) => (IFwProfilesService)Activator.CreateInstance(
+        typeof(IFwProfilesService).Assembly.GetType("_talraNo.Data.FwProfiles.FwProfileServiceImpl")!, pbx.Manager, new FwProfileParserImpl(new KeyLocalization()))!;
+
+    [Fact]
+    public async Task PickAStatus_ThenATemporaryOneWithItsMessage()
+    {
+        using var pbx = await StartAsync();
+        var profiles = FwProfiles(pbx);
+
+        var away = (await profiles.GetFwProfilesStream(Profile).FirstAsync(l => l.Count > 0).Timeout(Wait)).Single(p => p.Type == FwProfileType.Away);
+        await profiles.SelectFwProfile(Profile, away.Id).Timeout(Wait); // the shell's status menu picks by id
+        var list = await Until(profiles.GetFwProfilesStream(Profile), l => l.Any(p => p.IsSelected && p.Type == FwProfileType.Away));
+        Assert.Equal(5, list.Count);
+
+        var dnd = list.Single(p => p.Type == FwProfileType.Dnd);
+        var update = await new TemporaryStatusSettingsUpdateService(pbx.Manager)
+            .Update(Profile, new TemporaryStatusSettings(dnd.Id, TemporaryStatusDurationType.OneHour, "back at three")).Timeout(Wait);
+        Assert.True(update.IsSuccess());
+
+        var statuses = new TemporaryStatusSettingsService(new KeyLocalization(), pbx.Manager, profiles);
+        var current = await Until(statuses.GetCurrentStatusStream(Profile), r => r.IsSuccess() && r.Value != null);
+        Assert.StartsWith("t_CurrentStatusUntilDate/Text:t_Dnd/Text|", current.Value);
+        var message = await statuses.GetCustomStatusMessage(Profile, FwProfileType.Dnd).Timeout(Wait);
+        Assert.Equal("back at three", message.Value);
+    }
+
+    [Fact]
+    public async Task LogOutOfAllQueues_AndAnAgentBackIntoOne()
+    {
+        using var pbx = await StartAsync();
+        var queues = new QueuesServiceImpl(pbx.Manager);
+        await Until(queues.IsLoggedInStream(Profile), s => s == QueueLoginStatus.LoggedIn);
+
+        await queues.SetLoginStatus(Profile, QueueLoginStatus.LoggedOut).Timeout(Wait);
+        await Until(queues.IsLoggedInStream(Profile), s => s == QueueLoginStatus.LoggedOut);
+        await queues.ToggleLoginStatus(Profile).Timeout(Wait);
+        await Until(new QueueSettingsService(pbx.Manager).GetSettingsStream(Profile), r => r.Value == new QueueStatusSettings(true, true));
+
+        var queue = (await pbx.Session.State.QueuesStream.FirstAsync()).Items.Single();
+        await queues.SetLoginStatus(Profile, queue.Id, queue.Agents.Items.Single().Id, QueueLoginStatus.LoggedOut).Timeout(Wait);
+        await Until(pbx.Session.State.QueuesStream, q => !q.Items.Single().Agents.Items.Single().QueueStatus);
+    }
+}
