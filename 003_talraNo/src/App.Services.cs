@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using _talraNo.Activation;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml;
+using WinUIEx;
 
 namespace _talraNo;
 
@@ -81,4 +82,22 @@ public partial class App : Application
         // Any static GetService call after this point resolves from a disposed provider and fails.
         await _serviceProvider.DisposeAsync();
     }
+
+    private static WindowEx _mainWindow;
+
+    /// <summary>
+    /// The XAML-built main window: App.Windows.cs makes it (CreateMainWindow); off Windows there is
+    /// none and this stays null.
+    /// </summary>
+    public static WindowEx MainWindow
+    {
+        get
+        {
+            if (_mainWindow == null)
+                CreateMainWindow(ref _mainWindow);
+            return _mainWindow;
+        }
+    }
+
+    static partial void CreateMainWindow(ref WindowEx window);
 }

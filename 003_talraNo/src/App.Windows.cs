@@ -260,12 +260,10 @@ public partial class App
             await activationService.InitializeAsync(_serviceProvider);
     }
 
-    private static WindowEx _mainWindow;
-
     /// <summary>
     /// Constructed outside the container on first use, which comes after the provider is built
     /// (its constructor resolves MainWindowVm), so it is not a registered service and only one
     /// exists per process.
     /// </summary>
-    public static WindowEx MainWindow => _mainWindow ??= new MainWindow();
+    static partial void CreateMainWindow(ref WindowEx window) => window = new MainWindow();
 }

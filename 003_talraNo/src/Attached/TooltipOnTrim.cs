@@ -7,7 +7,7 @@ namespace _talraNo.Attached;
 
 public sealed class TooltipOnTrim : DependencyObject
 {
-    private const string AddTooltipPropertyName = nameof(AddTooltip);
+    private const string AddTooltipPropertyName = "AddTooltip";
 
     /// <summary>
     /// Marks the tooltips created here, so one set by other code can be told apart.

@@ -84,9 +84,9 @@ sealed class ExtStatusToBrushConverter : IValueConverter
             ExtensionStatusType.Away => "AwayFwProfileBrush",
             ExtensionStatusType.Dnd => "DndFwProfileBrush",
             ExtensionStatusType.CustomAvailable => 
-                scheme == StatusColorScheme.Default ? "CustomAvailableProfileBrush" : "CustomAvailableProfileClassicBrush",
+                scheme == StatusColorScheme.Modern ? "CustomAvailableProfileBrush" : "CustomAvailableProfileClassicBrush",
             ExtensionStatusType.CustomAway =>
-                scheme == StatusColorScheme.Default ? "CustomAwayFwProfileBrush" : "CustomAwayFwProfileClassicBrush",
+                scheme == StatusColorScheme.Modern ? "CustomAwayFwProfileBrush" : "CustomAwayFwProfileClassicBrush",
             ExtensionStatusType.Busy => "BusyBrush",
             ExtensionStatusType.Ringing => "BlinkingRedBrush",
             _ => throw new InvalidEnumArgumentException(nameof(ExtensionStatusType)),

@@ -4,7 +4,7 @@ using _talraNo.Data.Util;
 using _talraNo.Helpers;
 using DynamicData.Kernel;
 using Microsoft.UI.Xaml.Controls;
-using static _talraNo.Data.IWebclientLinkRunner;
+using static _talraNo.Data.Shell.IWebclientLinkRunner;
 
 namespace _talraNo.Data.Shell;
 

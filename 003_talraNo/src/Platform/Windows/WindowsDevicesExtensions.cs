@@ -1,4 +1,4 @@
-using _talraNo.Platform.Core;
+using _talraNo.Platform;
 using _talraNo.Telephony;
 using Windows.Media.Devices;
 
@@ -8,7 +8,7 @@ internal static class WindowsDevicesExtensions
 {
     public static VceMediaDevGuid ToVceDevGuid( this MediaDeviceId devId ) => StripGuid( devId.Value );
 
-    public static VceMediaDevGuid StripGuid( string devGuid )
+    public static VceMediaDevGuid StripGuid( this string devGuid )
     {
         const string guidPrefix = @"\\?\SWD#MMDEVAPI#";
 

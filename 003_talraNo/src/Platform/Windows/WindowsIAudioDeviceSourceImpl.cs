@@ -10,7 +10,6 @@ using _talraNo.Data.Util;
 using _talraNo.Telephony;
 using Serilog;
 using Windows.Devices.Enumeration;
-using Settings = _talraNo.Data.Settings.Settings;
 using ILoggerFactory = _talraNo.Data.Util.ILoggerFactory;
 
 namespace _talraNo.Platform.Windows;

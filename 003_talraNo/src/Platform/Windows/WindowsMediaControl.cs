@@ -1,4 +1,4 @@
-using _talraNo.Platform.Interface;
+using _talraNo.Platform;
 
 namespace _talraNo.Platform.Windows;
 

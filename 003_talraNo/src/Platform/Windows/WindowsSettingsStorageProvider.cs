@@ -1,5 +1,5 @@
 using _BRIVOLIA.Client.Platform;
-using _talraNo.Platform.Interface;
+using _talraNo.Platform;
 
 namespace _talraNo.Platform.Windows;
 
