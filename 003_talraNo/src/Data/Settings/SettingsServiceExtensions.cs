@@ -95,19 +95,6 @@ public static partial class SettingsServiceExtensions {
 }
 #endregion
 
-#region TroubleshootingSettingsVm
-public static partial class SettingsServiceExtensions {
-    public static void BindProperty(this ISettingsService settingsService,
-        TroubleshootingSettingsVm source,
-        System.Reactive.Disposables.CompositeDisposable subscriptions,
-        BoolSettingDescriptor setting,
-        Expression<Func<TroubleshootingSettingsVm, bool>> propertyAccessor) {
-        settingsService.Get(setting).ToPropertyEx(source, propertyAccessor)
-            .DisposeWith(subscriptions);
-    }
-}
-#endregion
-
 #region GeneralOptionsSettingsVm
 public static partial class SettingsServiceExtensions {
     /// <summary>
@@ -301,25 +288,6 @@ public static partial class SettingsServiceExtensions {
         System.Reactive.Disposables.CompositeDisposable subscriptions,
         BoolSettingDescriptor setting,
         Expression<Func<BehaviorOptionsSettingsVm, bool>> propertyAccessor) {
-        settingsService.Get(setting).Take(1).BindTo(source, propertyAccessor)
-            .DisposeWith(subscriptions);
-
-        source
-            .WhenValueChanged(propertyAccessor)
-            .SwitchMap(value => settingsService.Save(setting, value))
-            .Subscribe()
-            .DisposeWith(subscriptions);
-    }
-}
-#endregion
-
-#region TroubleshootingSettingsVm
-public static partial class SettingsServiceExtensions {
-    public static void Handle(this ISettingsService settingsService,
-        TroubleshootingSettingsVm source,
-        System.Reactive.Disposables.CompositeDisposable subscriptions,
-        BoolSettingDescriptor setting,
-        Expression<Func<TroubleshootingSettingsVm, bool>> propertyAccessor) {
         settingsService.Get(setting).Take(1).BindTo(source, propertyAccessor)
             .DisposeWith(subscriptions);
 

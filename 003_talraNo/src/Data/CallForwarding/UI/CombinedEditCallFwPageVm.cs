@@ -9,7 +9,6 @@ using ReactiveUI.Fody.Helpers;
 using _talraNo.Controls.Selectors;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Logging;
 using _talraNo.Data.Util.ReactiveUI;
 using Unit = System.Reactive.Unit;
 
