@@ -1,5 +1,6 @@
 using System.Collections.Immutable;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using _BRIVOLIA.Client.Platform;
 using _BRIVOLIA.Client.Util.Settings;
@@ -22,16 +23,19 @@ namespace talraNo.Tests.Network;
 
 /// <summary>
 /// The network layer as App.xaml.cs registers it, over the PBX stand-in and memory settings. The test
-/// gives what has no Linux build yet: activation events and the broadcast listener (both quiet here),
+/// gives what has no Linux build yet: activation events (pushed by the test), the broadcast listener (quiet),
 /// and no forwarding-profile parser (it needs the Windows localisation service).
 /// </summary>
 internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, IBroadcastProvisioning
 {
-    public readonly PbxStandIn Pbx = new();
+    public readonly PbxStandIn Pbx;
+    /// <summary>What the platform hands on as the app is started by a link or a file (the last one, as the app keeps it).</summary>
+    public readonly ReplaySubject<IAppActivationEvent> Activations = new(1);
     private readonly ServiceProvider _provider;
 
-    public NetworkHarness()
+    public NetworkHarness(params string[] pbxSettings)
     {
+        Pbx = new PbxStandIn(pbxSettings);
         var app = typeof(IMyPhoneManager).Assembly;
         _provider = new ServiceCollection()
             .AddLogging()
@@ -82,7 +86,7 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
             .SelectMany(s => s.StatusStream.Where(st => st == SessionStatus.Connected).Select(_ => s))
             .FirstAsync().Timeout(wait ?? SignInTests.Wait).ToTask();
 
-    public IObservable<IAppActivationEvent> LastProtocolEventStream => Observable.Never<IAppActivationEvent>();
+    public IObservable<IAppActivationEvent> LastProtocolEventStream => Activations;
     public IObservable<IReadOnlyDictionary<string, string>> NotificationActivationStream => Observable.Never<IReadOnlyDictionary<string, string>>();
     public IObservable<Uri> UrlReceivedStream => Observable.Never<Uri>();
     public void Start() { }

@@ -1,6 +1,8 @@
 using System.Reactive.Linq;
 using _BRIVOLIA.Client.Platform;
 using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Data.License;
+using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
@@ -61,5 +63,31 @@ public class ProvisioningTests
         registry.ToggleActiveProfile("100");
         var profiles = await registry.GetProfilesStream().Where(ps => ps.Any(p => p.Guid == "100" && p.IsActive)).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
         Assert.Single(profiles, p => p.IsActive);
+    }
+
+    /// <summary>
+    /// ProvisioningEventHandlerImpl once the EULA is accepted: a provisioning file the app is opened with
+    /// adds the active profile, and a provisioning link re-provisions it in place.
+    /// </summary>
+    [Fact]
+    public async Task FileAndLinkActivationsProvisionTheProfile()
+    {
+        using var net = new NetworkHarness("--Pbx:ProvisioningKey=provkey");
+        var registry = net.Get<IProfileRegistry>();
+        var link = new Uri(net.Pbx.BaseUrl, $"provisioning/provkey/{PbxStandIn.Extension}.xml");
+        var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.3cxconfig");
+        using var http = new HttpClient();
+        await File.WriteAllTextAsync(file, await http.GetStringAsync(link));
+        net.Get<IMyPhoneManager>(); // started with the app; it starts the provisioning handler
+        await net.Get<ILicenseService>().AcceptLicense();
+
+        net.Activations.OnNext(new IAppActivationEvent.File([file]));
+        var first = await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(SignInTests.Wait);
+        Assert.Equal(PbxStandIn.Extension, first.Number);
+
+        net.Activations.OnNext(new IAppActivationEvent.ProvisioningUrl(link));
+        var profiles = await registry.GetProfilesStream().Where(ps => ps[0].TunnelPwd != first.TunnelPwd).FirstAsync().Timeout(SignInTests.Wait);
+        Assert.Equal(first.Guid, Assert.Single(profiles).Guid);
+        File.Delete(file);
     }
 }
