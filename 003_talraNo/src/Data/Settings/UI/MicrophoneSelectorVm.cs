@@ -41,9 +41,7 @@ public sealed class MicrophoneSelectorVm : ReactiveObject, IDisposable
 
     private void ReflectSelectedItemChanges()
     {
-        // Null selections are passed through, so the mapping below depends on an item being
-        // selected whenever a value arrives.
-        DynamicSelector.GetSelectedItemStream(skipNullables: false)
+        DynamicSelector.GetSelectedItemStream(false)
         .Select(selectedItem =>
         {
             return selectedItem.Descriptor;
