@@ -57,7 +57,7 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
             .AddSingleton<IProfileSettingsService, ProfileSettingsService>()
             .AddSingleton<ISecureSettingsService, SecureSettingsService>()
             .AddSingleton<ISettingsService, SettingsService>()
-            .AddSingleton<IFwProfileParser>(_ => null)
+            .AddSingleton<IFwProfileParser>(new FwProfileParserImpl(null))
             .AddSingleton<TokenUpdater>()
             .AddSingleton<IMyPhoneProvisioning, MyphoneProvisioningImpl>()
             .AddSingleton<IProvisioningEventHandler, ProvisioningEventHandlerImpl>()

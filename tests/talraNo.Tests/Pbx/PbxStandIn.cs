@@ -34,6 +34,7 @@ public sealed class PbxStandIn : IDisposable
                      $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
                  }.Concat(settings))
             info.ArgumentList.Add(arg);
+        info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false"; // no file watcher per stand-in
         _process = Process.Start(info)!;
 
         var started = new TaskCompletionSource();
