@@ -1,6 +1,7 @@
 // PBX stand-in, presence: the PBX's team (the signed-in user and the colleagues of its group) and
 // their statuses. After MyInfo the channel carries the team as a full Groups update, as the PBX
-// pushes it at the start of a session, with the colleagues' calls and the shared parkings; favourites
+// pushes it at the start of a session, with the colleagues' calls, the shared parkings and the
+// call queue; favourites
 // (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
 // (RequestConnectionAccessRights) follow the call's state.
 using System.Runtime.CompilerServices;
@@ -32,6 +33,7 @@ public static class Presence
             var ack = myInfo(call);
             call.Session.Push(Team(call.Pbx).ToGm());
             call.Session.Push(SharedParkings().ToGm());
+            call.Session.Push(Queues().ToGm());
             return ack;
         };
         Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
@@ -61,6 +63,33 @@ public static class Presence
             return Handlers.Ack(false, "No such connection");
         var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
         return new ResponseConnectionAccessRights { ConnectionCapabilities = mask }.ToGm();
+    }
+
+    public const int QueueId = 5;
+
+    /// <summary>The PBX's call queue: 1001 is its logged-in agent, an outside caller waits in it.</summary>
+    public static Queues Queues()
+    {
+        var queue = new QueueStat
+        {
+            Action = ActionType.FullUpdate, Id = QueueId, Number = "800", Name = "Support",
+            Agents = new QueueAgents { Action = ActionType.FullUpdate },
+            WaitingCalls = new LocalConnections { Action = ActionType.FullUpdate }
+        };
+        queue.Agents.Items.Add(new QueueAgent
+        {
+            Action = ActionType.FullUpdate, Id = 2, Number = "1001", FirstName = "Anna", LastName = "Berg", QueueStatus = true, Available = true
+        });
+        queue.WaitingCalls.Items.Add(new LocalConnection
+        {
+            Action = ActionType.FullUpdate, Id = 31, CallId = 9, LegId = 1, State = LocalConnectionState.Connected,
+            OwnerType = DnType.Queue, OwnerDn = "800", OwnerCallerId = "800", OwnerDisplayName = "Support",
+            OtherPartyType = DnType.None, OtherPartyDn = "0987654321", OtherPartyCallerId = "0987654321", OtherPartyDisplayName = "Waiting Caller",
+            IsIncoming = true
+        });
+        var queues = new Queues { Action = ActionType.FullUpdate };
+        queues.Items.Add(queue);
+        return queues;
     }
 
     /// <summary>The PBX's shared parkings (none with a waiting call), pushed with the team.</summary>
