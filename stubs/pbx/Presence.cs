@@ -24,9 +24,12 @@ public static class Presence
         ("1004", "Dan", "Eck", false, false, "Available"),
     ];
 
+    /// <summary>Started with --Pbx:Team=on the stand-in plays a PBX with a team; else the user is alone.</summary>
     [ModuleInitializer]
     internal static void Register()
     {
+        if (!Environment.GetCommandLineArgs().Contains("--Pbx:Team=on"))
+            return;
         var myInfo = Handlers.ById[102];
         Handlers.ById[102] = call =>
         {

@@ -21,7 +21,7 @@ public class ManagerPanelTests
     [Fact]
     public async Task ViewsFillFromTheSession()
     {
-        using var pbx = new PbxStandIn();
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
         using var settings = new SettingsService(new MemoryStorageProvider());
         var keys = PresenceHarness.Keys;

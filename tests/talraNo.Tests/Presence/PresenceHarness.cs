@@ -20,6 +20,9 @@ namespace talraNo.Tests.Presence;
 /// </summary>
 internal sealed class PresenceHarness : IDisposable
 {
+    /// <summary>The stand-in's setting for a PBX with a team, its calls, parkings and queue (stubs/pbx/Presence.cs).</summary>
+    internal const string Team = "--Pbx:Team=on";
+
     internal static readonly ILocalizationService Keys = KeyLocalization();
 
     private static ILocalizationService KeyLocalization()

@@ -22,7 +22,7 @@ public class PresenceTests
     [Fact]
     public async Task TeamShowsTheColleaguesWithTheirPresence()
     {
-        using var pbx = new PbxStandIn();
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
         var (extensions, profile) = (app.Extensions, app.Profile);
 
@@ -44,7 +44,7 @@ public class PresenceTests
     [Fact]
     public async Task ColleaguesCallOffersTheActionsThePbxAllows()
     {
-        using var pbx = new PbxStandIn();
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
         var names = Substitute.For<INameFormatService>();
         names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
