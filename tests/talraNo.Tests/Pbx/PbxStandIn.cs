@@ -28,6 +28,8 @@ public sealed class PbxStandIn : IDisposable
         listener.Stop();
 
         var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+        // No file watcher on its settings: each one takes an inotify instance, of which a user has few.
+        info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false";
         foreach (var arg in new[]
                  {
                      StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
