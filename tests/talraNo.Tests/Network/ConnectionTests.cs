@@ -23,8 +23,8 @@ namespace talraNo.Tests.Network;
 
 /// <summary>
 /// The network layer as App.xaml.cs registers it, over the PBX stand-in and memory settings. The test
-/// gives what has no Linux build yet: activation events (pushed by the test), the broadcast listener (quiet),
-/// and no forwarding-profile parser (it needs the Windows localisation service).
+/// gives what has no Linux build yet: activation events (pushed by the test), the broadcast listener (quiet)
+/// and the localisation service (resource keys).
 /// </summary>
 internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, IBroadcastProvisioning
 {
@@ -57,7 +57,8 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
             .AddSingleton<IProfileSettingsService, ProfileSettingsService>()
             .AddSingleton<ISecureSettingsService, SecureSettingsService>()
             .AddSingleton<ISettingsService, SettingsService>()
-            .AddSingleton<IFwProfileParser>(_ => null)
+            .AddSingleton(Presence.PresenceHarness.Keys)
+            .AddSingleton<IFwProfileParser, FwProfileParserImpl>()
             .AddSingleton<TokenUpdater>()
             .AddSingleton<IMyPhoneProvisioning, MyphoneProvisioningImpl>()
             .AddSingleton<IProvisioningEventHandler, ProvisioningEventHandlerImpl>()

@@ -32,7 +32,7 @@ public class SessionTests
             .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
         using var client = new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance);
         var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
-        using var session = new MyPhoneSessionImpl("profile", authData, client, log, scheduler, null, asserts);
+        using var session = new MyPhoneSessionImpl("profile", authData, client, log, scheduler, new _talraNo.Data.FwProfiles.FwProfileParserImpl(Presence.PresenceHarness.Keys), asserts);
 
         var myInfo = await session.ChannelStream.Where(gm => gm.MyInfo != null).FirstAsync().Timeout(SignInTests.Wait);
         Assert.Equal(PbxStandIn.Extension, myInfo.MyInfo.Number);
