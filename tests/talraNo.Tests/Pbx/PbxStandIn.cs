@@ -28,13 +28,14 @@ public sealed class PbxStandIn : IDisposable
         listener.Stop();
 
         var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+        // No file watcher on its settings: each one takes an inotify instance, of which a user has few.
+        info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false";
         foreach (var arg in new[]
                  {
                      StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
                      $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
                  }.Concat(settings))
             info.ArgumentList.Add(arg);
-        info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false"; // no file watcher per stand-in
         _process = Process.Start(info)!;
 
         var started = new TaskCompletionSource();
