@@ -11,6 +11,8 @@ using _talraNo.Telephony.Merging;
 using _talraNo.Telephony.Phones;
 using MyPhone.Notifications;
 using Contact = _talraNo.Data.Contacts.Contact;
+using ContactType = _talraNo.Data.Contacts.ContactType;
+using _talraNo.Utility;
 using DateTime = System.DateTime;
 using Serilog;
 
@@ -140,7 +142,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 
 	private IObservable<string> CreateMyNumberStream(string profileGuid)
 	{
-		return myPhoneManager.MyPhoneExtensions().MyInfoOrNullStream(profileGuid)
+		return myPhoneManager.MyInfoOrNullStream(profileGuid)
 			.Select(myInfo => myInfo?.Number ?? string.Empty)
 			.DistinctUntilChanged();
 	}
@@ -177,7 +179,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 		return confCallStream
 			.SwitchMap(call =>
 			{
-				return myPhoneManager.MyPhoneExtensions().MyInfoOrError(profileGuid)
+				return myPhoneManager.MyInfoOrError(profileGuid)
 					.Select(myInfo => myInfo.Number)
 					.Take(1)
 					.SwitchMap(myNumber => call.GetCallStateStream()
@@ -272,7 +274,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 							return Observable.Empty<Unit>();
 						}
 
-						var diverted = lcService.Divert(profileGuid, lc.Id, number);
+						var diverted = lcService.Divert(profileGuid, lc.Id, number, false);
 						var logError = ((Action<Exception>)((e) => logger.Error(e, "DivertProcessing - failed")));
 						return diverted.OnErrorComplete(logError);
 					});
@@ -299,7 +301,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 
 		IObservable<bool> isConsultativeConferenceModeEnabled = mergeModeStream.Select(mergeMode => mergeMode.ConsultativeConferenceCall is not null);
 
-		IObservable<MyInfo?> myInfo = myPhoneManager.MyPhoneExtensions().ConnectedSessionOrNullStream(profileGuid)
+		IObservable<MyInfo?> myInfo = myPhoneManager.ConnectedSessionOrNullStream(profileGuid)
 			.SwitchMap(session =>
 			{
 				if (session is null)
@@ -360,7 +362,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 				// past Initiated or Dialing.
 				if (canTransfer)
 				{
-					bool isPending = state.Status is CallStatus.Initiated or CallStatus.Dialing;
+					bool isPending = state.Status is CallStatus.Initialization or CallStatus.Dialing;
 					if (hasActivePrivateConf)
 					{
 						// Private conferences should be always available and there is no need to wait
@@ -427,9 +429,9 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 			return false;
 		}
 		
-		// The Transfer flag is required, and the call must be in Dialing, Active, Transferred or
-		// Merged and not recovering.
-		return callState.Status is CallStatus.Dialing or CallStatus.Active or CallStatus.Transferred or CallStatus.Merged 
+		// The Transfer flag is required, and the call must be in Dialing, Active or Transferring and
+		// not recovering.
+		return callState.Status is CallStatus.Dialing or CallStatus.Active or CallStatus.Transferring 
 		       && capabilitiesSet.HasFlag(LocConnection.Capabilities.Transfer);
 	}
 
@@ -446,7 +448,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 			return false;
 		}
 
-		return callState.Status is CallStatus.Dialing or CallStatus.Active or CallStatus.Transferred or CallStatus.Merged;
+		return callState.Status is CallStatus.Dialing or CallStatus.Active or CallStatus.Transferring;
 	}
 
 	private static bool IsMyConference(LocConnection? lc, ReadOnlyList<ConferenceId> confIds)
@@ -469,7 +471,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 			return Observable.Return<(Uri? absUri, string picsPath)>((null, string.Empty));
 		}
 
-		return myPhoneManager.MyPhoneExtensions().GetAbsoluteUri(profileGuid, contact.PictureUrl)
+		return myPhoneManager.GetAbsoluteUri(profileGuid, contact.PictureUrl)
 			.SwitchMap(absUri => avatarsRepository.GetAvatar(profileGuid, contact.PictureUrl)
 				.OnErrorReturnItem(string.Empty, e => logger.Error(e, "Failed to get avatar"))
 				.StartWith(string.Empty)
@@ -502,13 +504,13 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 				number, resolved, "", name,
 				display, display, "", picturePath, false, pictureUrl,
 				lcCallInfo?.IsExternalLineCall ?? false,
-				recCrmSend: false,
-				recCrmEdit: false,
-				crmLocalData: lcCallInfo?.CrmUrl,
-				crmScreening: lcCallInfo?.Screening,
-				conferenceId: null,
-				lcId: lcCallInfo?.LcId,
-				lcCallId: lcCallInfo?.LcCallId);
+				IsCrmContact: false,
+				IsPhoneBookContact: false,
+				CrmUrl: lcCallInfo?.CrmUrl,
+				Screening: lcCallInfo?.Screening,
+				ConferenceId: null,
+				LcId: lcCallInfo?.LcId,
+				LcCallId: lcCallInfo?.LcCallId);
 		}
 
 		if (confInfo is not null)
@@ -517,12 +519,12 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 				direction,
 				number, resolved, "", "",
 				confInfo.Name, confInfo.Name, "", picturePath, false, pictureUrl,
-				lcCallInfo?.IsExternalLineCall ?? false, recCrmSend: false, recCrmEdit: false,
-				crmLocalData: lcCallInfo?.CrmUrl,
-				crmScreening: lcCallInfo?.Screening,
-				conferenceId: confInfo.Id,
-				lcId: lcCallInfo?.LcId,
-				lcCallId: lcCallInfo?.LcCallId);
+				lcCallInfo?.IsExternalLineCall ?? false, IsCrmContact: false, IsPhoneBookContact: false,
+				CrmUrl: lcCallInfo?.CrmUrl,
+				Screening: lcCallInfo?.Screening,
+				ConferenceId: confInfo.Id,
+				LcId: lcCallInfo?.LcId,
+				LcCallId: lcCallInfo?.LcCallId);
 		}
 		else if (contact is not null)
 		{
@@ -561,11 +563,11 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 				lcCallInfo?.IsExternalLineCall ?? false,
 				isCrmContactFound,
 				isEditableContactType,
-				crmLocalData: lcCallInfo?.CrmUrl ?? contact.CrmContactData,
-				crmScreening: lcCallInfo?.Screening,
-				conferenceId: null,
-				lcId: lcCallInfo?.LcId,
-				lcCallId: lcCallInfo?.LcCallId);
+				CrmUrl: lcCallInfo?.CrmUrl ?? contact.CrmContactData,
+				Screening: lcCallInfo?.Screening,
+				ConferenceId: null,
+				LcId: lcCallInfo?.LcId,
+				LcCallId: lcCallInfo?.LcCallId);
 		}
 		else
 		{
@@ -574,20 +576,20 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 				number, resolved, "", name,
 				display, display, "", picturePath, false, pictureUrl,
 				lcCallInfo?.IsExternalLineCall ?? false,
-				recCrmSend: false,
-				recCrmEdit: false,
-				crmLocalData: lcCallInfo?.CrmUrl,
-				crmScreening: lcCallInfo?.Screening,
-				conferenceId: null,
-				lcId: lcCallInfo?.LcId,
-				lcCallId: lcCallInfo?.LcCallId);
+				IsCrmContact: false,
+				IsPhoneBookContact: false,
+				CrmUrl: lcCallInfo?.CrmUrl,
+				Screening: lcCallInfo?.Screening,
+				ConferenceId: null,
+				LcId: lcCallInfo?.LcId,
+				LcCallId: lcCallInfo?.LcCallId);
 		}
 	}
 
 	private IObservable<bool> CreateFistLastSettingStream(string profileGuid)
 	{
 		// Without a connected session the setting falls back to false.
-		return myPhoneManager.MyPhoneExtensions().ConnectedSessionOrNullStream(profileGuid)
+		return myPhoneManager.ConnectedSessionOrNullStream(profileGuid)
 			.SwitchMap(session => session is not null
 				? session.State.SystemParametersStream.Select(sysParam => sysParam.IsLastFirst)
 				: Observable.Return(false))
@@ -596,7 +598,7 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 	
 	public IObservable<bool> CreateAppendPrependSettingStream(string profileGuid)
 	{
-		return myPhoneManager.MyPhoneExtensions().ConnectedSessionOrNullStream(profileGuid)
+		return myPhoneManager.ConnectedSessionOrNullStream(profileGuid)
 			.SwitchMap(session => session != null ? session.State.SystemParametersStream.Select(sysParam => sysParam.PrependNameToCID) : Observable.Return(false))
 			.DistinctUntilChanged();
 	}

@@ -12,7 +12,10 @@ namespace talraNo.Tests.Calls;
 /// <summary>
 /// The call jobs through ICallManager (CallManagerImpl, CallsStorage, CallImpl) over CoreImpl on
 /// stubs/vce. Each test uses its own extension: the stand-in's lines are shared by the process.
+/// They run apart from the other tests, so the engine tests' timing is left as it was.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
+[CollectionDefinition(nameof(CallJobsTests), DisableParallelization = true)]
 public class CallJobsTests
 {
     [Fact]
