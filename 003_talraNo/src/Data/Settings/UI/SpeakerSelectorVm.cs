@@ -2,7 +2,6 @@ using _talraNo.Attributes;
 using _talraNo.Controls.Selectors;
 using _talraNo.Data.Settings.Extensions;
 using _talraNo.Data.Util;
-using _talraNo.Logging;
 using _talraNo.Platform;
 using _talraNo.Telephony;
 using ReactiveUI;
