@@ -103,24 +103,24 @@ public class CallJobsTests
     }
 
     [Fact]
-    public async Task SpeakerChosenInTheSettingsIsSaved()
+    public void SpeakerChosenInTheSettingsIsSaved()
     {
         using var h = new CallsHarness();
         h.DefaultDevices.OnNext(ReadOnlyList<MediaDevice>.Create(
             new MediaDevice("spk", "Speakers", MediaDeviceDirection.Playback, MediaDeviceType.Default),
             new MediaDevice("hs-out", "Headset", MediaDeviceDirection.Playback, MediaDeviceType.Communication)));
-        // The view model's main thread: the test runner's own main scheduler runs inline, which the
-        // view model's delayed binding does not expect.
+        // The view model lives on a main thread of its own, as on the dispatcher: the test runner's
+        // main scheduler runs inline, which the view model's delayed binding does not expect.
         using var ui = new System.Reactive.Concurrency.EventLoopScheduler();
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(ui);
-        using var vm = new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Engine);
+        using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Engine), ui).Wait();
         var selector = vm.DynamicSelector;
         SpinWait.SpinUntil(() => selector.SelectedItem != null, TimeSpan.FromSeconds(5));
         Assert.Equal(["Speakers", "Headset"], selector.ItemSource.Select(i => i.Name));
         Assert.Equal("Speakers", selector.SelectedItem.Name);
 
-        selector.SelectedItem = selector.ItemSource.Single(i => i.Name == "Headset");
+        Observable.Start(() => selector.SelectedItem = selector.ItemSource.Single(i => i.Name == "Headset"), ui).Wait();
 
         SpinWait.SpinUntil(() => h.Audio.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SavePlaybackDevice"), TimeSpan.FromSeconds(5));
         h.Audio.Received(1).SavePlaybackDevice(Arg.Is<MediaDeviceDescriptor>(d => d.Type == MediaDeviceType.Communication));
