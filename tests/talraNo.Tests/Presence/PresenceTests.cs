@@ -1,0 +1,79 @@
+using System.Reactive.Linq;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Contacts;
+using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Panel;
+using _talraNo.Data.Util;
+using _talraNo.Telephony;
+using NSubstitute;
+using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+using Xunit;
+
+namespace talraNo.Tests.Presence;
+
+/// <summary>
+/// Presence of the colleagues as ExtensionsServiceImpl (App: IExtensionsService) reads it from a
+/// session signed in to stubs/pbx, which pushes its team after MyInfo.
+/// </summary>
+public class PresenceTests
+{
+    [Fact]
+    public async Task TeamShowsTheColleaguesWithTheirPresence()
+    {
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
+        var (extensions, profile) = (app.Extensions, app.Profile);
+
+        var team = await extensions.GetExtensionsStream(profile).FirstAsync(list => list.Count == 5).Timeout(SignInTests.Wait);
+        Assert.Equal(["1000", "1001", "1002", "1003", "1004"], team.Select(ext => ext.FullNumber).Order());
+        Assert.Equal(ExtensionStatusType.Busy, extensions.GetExtStatusType(team.Single(ext => ext.Number == "1002")));
+
+        var away = await extensions.GetExtensionStatusStream(profile, "1003").FirstAsync(status => status != null).Timeout(SignInTests.Wait);
+        Assert.Equal(ExtensionStatusType.Dnd, away.Type);
+        Assert.Equal("t_Dnd/Text", away.Message.StatusText);
+        var offline = await extensions.GetExtensionStatusStream(profile, "1004", string.Empty).FirstAsync(status => status != null).Timeout(SignInTests.Wait);
+        Assert.Equal(ExtensionStatusType.Unknown, offline.Type);
+        var mine = await extensions.GetMyExtensionStatusStream(profile).FirstAsync(status => status != null).Timeout(SignInTests.Wait);
+        Assert.Equal(("1000, t_Available/Text", ExtensionStatusType.Available), (mine.Message.StatusText, mine.Type));
+
+        await extensions.MarkAsFavorite(profile, "1001", true).Timeout(SignInTests.Wait);
+    }
+
+    [Fact]
+    public async Task ColleaguesCallOffersTheActionsThePbxAllows()
+    {
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
+        var names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        var calls = Substitute.For<ICallManager>();
+        calls.AllCallInfoStream.Returns(Observable.Return(ReadOnlyList<AllCallInfo>.Empty));
+        using var handler = new ExtensionsActiveCallsHandler(app.Registry, app.Manager, PresenceHarness.Keys, app.Scheduler,
+            new LcResolveService(names, PresenceHarness.Keys, app.Manager), app.Asserts, app.Log, calls);
+
+        // Ben (1002) talks to an outside caller: call 7 on the stand-in.
+        ActiveCallActions actions = null;
+        for (var tries = 0; actions == null && tries < 100; tries++)
+            actions = await handler.GetActiveCallActions(app.Profile, new ACallId(7, null)).Delay(TimeSpan.FromMilliseconds(100)).Timeout(SignInTests.Wait);
+
+        Assert.NotNull(actions);
+        Assert.Null(actions.Pickup);
+        Assert.Equal(["Ben Cole", "Outside Caller"], new[] { actions.Drop, actions.BargeIn }.Select(a => a.Lc.Owner.DisplayName).Append(actions.Transfer.Single().Lc.Other.DisplayName).Distinct().Order());
+        Assert.NotNull(actions.Listen);
+        Assert.NotNull(actions.QualityReport);
+    }
+
+    [Theory]
+    [InlineData(FwProfileType.Dnd, true, false, true, ExtensionStatusType.Unknown)]
+    [InlineData(FwProfileType.Dnd, true, true, true, ExtensionStatusType.Ringing)]
+    [InlineData(FwProfileType.Dnd, true, true, false, ExtensionStatusType.Busy)]
+    [InlineData(FwProfileType.CustomAway, false, true, false, ExtensionStatusType.CustomAway)]
+    [InlineData(null, false, true, false, ExtensionStatusType.Unknown)]
+    public void StatusTypeRanksRegistrationRingingBusyThenProfile(FwProfileType? profile, bool busy, bool registered, bool ringing, ExtensionStatusType expected)
+    {
+        var extensions = new ExtensionsServiceImpl(Substitute.For<IMyPhoneManager>(), PresenceHarness.Keys, new FwProfileParserImpl(PresenceHarness.Keys));
+        Assert.Equal(expected, extensions.GetExtStatusType(profile, busy, registered, ringing));
+    }
+}
