@@ -12,7 +12,10 @@ namespace talraNo.Tests.Calls;
 /// <summary>
 /// The call jobs through ICallManager (CallManagerImpl, CallsStorage, CallImpl) over CoreImpl on
 /// stubs/vce. Each test uses its own extension: the stand-in's lines are shared by the process.
+/// They run apart from the other tests, so the engine tests' timing is left as it was.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
+[CollectionDefinition(nameof(CallJobsTests), DisableParallelization = true)]
 public class CallJobsTests
 {
     [Fact]
@@ -97,5 +100,29 @@ public class CallJobsTests
 
         h.Manager.SetPlaybackDevice(MediaDeviceType.Default.ToString());
         h.Audio.Received().SavePlaybackDevice(MediaDeviceDescriptor.Default);
+    }
+
+    [Fact]
+    public void SpeakerChosenInTheSettingsIsSaved()
+    {
+        using var h = new CallsHarness();
+        h.DefaultDevices.OnNext(ReadOnlyList<MediaDevice>.Create(
+            new MediaDevice("spk", "Speakers", MediaDeviceDirection.Playback, MediaDeviceType.Default),
+            new MediaDevice("hs-out", "Headset", MediaDeviceDirection.Playback, MediaDeviceType.Communication)));
+        // The view model lives on a main thread of its own, as on the dispatcher: the test runner's
+        // main scheduler runs inline, which the view model's delayed binding does not expect.
+        using var ui = new System.Reactive.Concurrency.EventLoopScheduler();
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(ui);
+        using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Engine), ui).Wait();
+        var selector = vm.DynamicSelector;
+        SpinWait.SpinUntil(() => selector.SelectedItem != null, TimeSpan.FromSeconds(5));
+        Assert.Equal(["Speakers", "Headset"], selector.ItemSource.Select(i => i.Name));
+        Assert.Equal("Speakers", selector.SelectedItem.Name);
+
+        Observable.Start(() => selector.SelectedItem = selector.ItemSource.Single(i => i.Name == "Headset"), ui).Wait();
+
+        SpinWait.SpinUntil(() => h.Audio.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SavePlaybackDevice"), TimeSpan.FromSeconds(5));
+        h.Audio.Received(1).SavePlaybackDevice(Arg.Is<MediaDeviceDescriptor>(d => d.Type == MediaDeviceType.Communication));
     }
 }
