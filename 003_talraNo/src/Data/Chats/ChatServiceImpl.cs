@@ -138,10 +138,10 @@ internal sealed class ChatServiceImpl : IChatService
 
     public IObservable<IChatMsgUpdate> GetMessageUpdatesStream(string profileGuid, ChatId chatId) =>
         Pushes(profileGuid)
-            .SelectMany(gm => gm.MyChatMessages?.Messages ?? Enumerable.Empty<ChatMessage>())
-            .Where(m => m.IdConversation == chatId.Value && !m.IsNew)
-            .Select(m => (IChatMsgUpdate)new IChatMsgUpdate.MessageChange(new ChatMsgId(m.Id), m.Message,
-                m.EditedAt == null || m.EditedAt.IsEmpty() ? null : m.EditedAt.ToDateTime()));
+            .Select(gm => gm.ChatMessageChanged)
+            .Where(c => c != null && c.IdConversation == chatId.Value)
+            .Select(c => (IChatMsgUpdate)new IChatMsgUpdate.MessageChange(new ChatMsgId(c.IdMessage), c.Message,
+                c.EditedAt == null || c.EditedAt.IsEmpty() ? null : c.EditedAt.ToDateTime()));
 
     public Message ApplyMsgUpdate(Message message, IChatMsgUpdate update) => update switch
     {
@@ -154,7 +154,7 @@ internal sealed class ChatServiceImpl : IChatService
     public IObservable<ImmutableList<Message>> GetNewMessagesStream(string profileGuid, ChatId chatId) =>
         Pushes(profileGuid)
             .Select(gm => (gm.MyChatMessages?.Messages ?? new List<ChatMessage>())
-                .Where(m => m.IdConversation == chatId.Value && m.IsNew)
+                .Where(m => m.IdConversation == chatId.Value)
                 .Select(ToMessage)
                 .ToImmutableList())
             .Where(list => list.Count > 0);
