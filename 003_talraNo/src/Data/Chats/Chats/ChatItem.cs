@@ -1,6 +1,7 @@
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using _talraNo.Controls;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;

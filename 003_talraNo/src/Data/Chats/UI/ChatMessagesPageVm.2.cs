@@ -14,7 +14,6 @@ using System.Windows.Input;
 using _talraNo.Controls;
 using _talraNo.Data.Chats.Files;
 using _talraNo.Data.Chats.Messages;
-using _talraNo.Data.Chats.UI.Models.Contacts;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network;
