@@ -46,7 +46,7 @@ namespace _talraNo.Data.Contacts.UI
             IAsserts asserts
             ) : base(schedulerProvider, loggerFactory.Get<BlockNumberVm>(), asserts)
         {
-            this.InitInstanceCounter();
+            this.InitInstanceCounter(this);
 
             _profileRegistry = profileRegistry;
             _contactService = contactService;

@@ -4,7 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
-using _talraNo.Data.Registry;
 using _talraNo.Data.Util;
 using DynamicData;
 using DynamicData.Binding;
@@ -68,8 +67,8 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
 
             // Subscribing starts the sorted binding into Items; until then Items stays empty.
             itemsStream
-                .SubscribeAsync(
-                    _ => Task.CompletedTask, 
+                .Subscribe(
+                    _ => { }, 
                     onError: e =>
                     {
                         log.Error(e, "Failed to update the list");
