@@ -1,6 +1,7 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Contacts;
+using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
@@ -93,6 +94,22 @@ public sealed class PhoneBookTests : IAsyncLifetime
         var result = await Save(Contact.CreateNewContact(Guid, "+4930333", null, null));
         Assert.Equal(ContactCreationStatus.Failure, result.Status);
         Assert.NotNull(result.Exception);
+    }
+
+    [Fact]
+    public async Task AFailedAddIsRetriedFromTheErrorDialog()
+    {
+        var failed = new ContactCreationResult(ContactCreationStatus.Failure,
+            new CreateContactParameters(Guid, Contact.CreateNewContact(Guid, "+4930444", "Cleo", null), null), new TimeoutException());
+        var dialog = new ContactAddErrorDialogVm(_contacts, new SerilogFactory());
+        dialog.SetErrors([failed]);
+        using var active = dialog.Activator.Activate();
+        Assert.Equal(ContactCreationStatus.Failure, Assert.Single(dialog.Items).Status);
+
+        var outcomes = await dialog.Retry.Execute(failed).ToList().Timeout(SignInTests.Wait);
+        Assert.Equal([ContactCreationStatus.Retrying, ContactCreationStatus.Success], outcomes.Select(o => Assert.Single(o).Status));
+        Assert.Equal(ContactCreationStatus.Success, Assert.Single(dialog.Items).Status);
+        Assert.Single(await Find("Cleo"));
     }
 
     [Fact]

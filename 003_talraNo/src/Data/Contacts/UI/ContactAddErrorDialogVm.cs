@@ -64,6 +64,10 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
             errorsStream
                 .Subscribe(_itemsCache.AddOrUpdate)
                 .DisposeWith(d);
+            // Retry results (Retrying, then the new outcome) replace the row they retried.
+            _retry
+                .Subscribe(_itemsCache.AddOrUpdate)
+                .DisposeWith(d);
 
             // Subscribing starts the sorted binding into Items; until then Items stays empty.
             itemsStream
