@@ -1,3 +1,4 @@
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Contacts;
@@ -8,6 +9,7 @@ using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Network.MyPhone.Authentication;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
+using _talraNo.Telephony;
 using Microsoft.Extensions.Logging.Abstractions;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
@@ -16,8 +18,9 @@ using Xunit;
 namespace talraNo.Tests.Contacts;
 
 /// <summary>
-/// Contacts jobs 1, 2, 4, 5 and 6 through ContactServiceImpl (the service the contact pages and the
-/// resolver use) on a session signed in to the PBX stand-in's phone book (stubs/pbx/PhoneBook.cs).
+/// Contacts jobs 1, 2, 4, 5 and 6 through ContactServiceImpl (the service the contact pages use), the
+/// add-error dialog's view model and ContactResolverImpl, on a session signed in to the PBX stand-in's
+/// phone book (stubs/pbx/PhoneBook.cs).
 /// </summary>
 public sealed class PhoneBookTests : IAsyncLifetime
 {
@@ -116,12 +119,17 @@ public sealed class PhoneBookTests : IAsyncLifetime
     public async Task NumbersResolveToContactsExactlyInBatchAndById()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
-        var ana = await _contacts.GetExactMatch(Guid, "+4930111", false, true).Timeout(SignInTests.Wait);
-        Assert.Equal("Ana", ana.FirstName);
-        Assert.Null(await _contacts.GetExactMatch(Guid, "+4930", false, true).Timeout(SignInTests.Wait));
+        var scheduler = new SchedulerProviderImpl();
+        var resolver = new ContactResolverImpl(new OneSession(_session), _contacts, SignInTests.NewRegistry(), new SerilogFactory(),
+            scheduler, new CallInfoRefresherImpl(), (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, new SerilogFactory())!);
+        var ana = await resolver.ResolveNumber(Guid, "+4930111", false, true, Scheduler.Default).Timeout(SignInTests.Wait);
+        Assert.Equal("Ana", ana.GetDisplayName(false));
+        Assert.Null(await resolver.ResolveNumber(Guid, "+4930", false, true, Scheduler.Default).Timeout(SignInTests.Wait));
 
-        var batch = await _contacts.GetBatchExactMatch(Guid, ["+4999", "+4930111"]).Timeout(SignInTests.Wait);
-        Assert.Equal([null, "Ana"], batch.Select(c => c?.FirstName));
+        var batch = await resolver.ResolveNumbers(Guid, ["+4999", "+4930111", "+4999"], Scheduler.Default).Timeout(SignInTests.Wait);
+        Assert.Equal(2, batch.Count);
+        Assert.Null(batch["+4999"]);
+        Assert.Equal(ana.UniqueId, batch["+4930111"].UniqueId);
 
         await _contacts.UpdateContactPicture(Guid, ana.Id, [1, 2, 3]).Timeout(SignInTests.Wait);
         var byId = await _contacts.GetContactById(ana.Id, ana.Type, Guid).FirstAsync().Timeout(SignInTests.Wait);

@@ -25,18 +25,18 @@ namespace _talraNo.Data.Contacts
         /// Email lookups search only the email field and leave out phonebook contacts.
         /// </summary>
         private static readonly LookupOptions _emailLookupOptions = new LookupOptions(
-            isActivated: true,
-            includeOnline: true,
-            includeAway: true,
-            includeDnD: true,
-            includeContacts: true,
-            includeStarredContacts: true,
-            includePersonalContacts: true,
-            includeSharedContacts: true,
-            includePhonebookContacts: false,
-            includeFederationContacts: true,
-            trimX: true,
-            sq: LookupOptions.SearchFields.Email,
+            IncludeExtensions: true,
+            SearchAtBridgedServers: true,
+            SearchPersonal: true,
+            SearchCompany: true,
+            Source3CX: true,
+            SourceSyncCrm: true,
+            SourceMicrosoft365: true,
+            SourceGoogle: true,
+            MustHaveMobile: false,
+            MustHaveEmail: true,
+            SearchGroup: true,
+            SearchBy: LookupOptions.SearchFields.Email,
             NumberType.None);
         private readonly IMyPhoneManager _myPhoneManager;
         private readonly IContactService _contactService;
@@ -108,7 +108,7 @@ namespace _talraNo.Data.Contacts
             {
                 var cacheKey = GetCacheKey(email, profileGuid);
                 var searchRequest = _contactService
-                    .GetSearchPage(profileGuid, email, searchPage: 1, ContactsSortOrder.NoSorting, _emailLookupOptions, _log)
+                    .GetSearchPage(profileGuid, email, count: 1, ContactsSortOrder.NoSorting, _emailLookupOptions, _log)
                     .Select(contacts =>
                     {
                         // Getting first exact match for the email.
@@ -121,7 +121,7 @@ namespace _talraNo.Data.Contacts
 
                 // Getting first non-null result
                 return Observable.FromAsync(
-                    () => _cache.GetOrSetValueAsync(cacheKey, async _ => await searchRequest.GetAwaiter()),
+                    () => _cache.GetOrSetValueAsync(cacheKey, async _ => await searchRequest.GetAwaiter(), true, CancellationToken.None),
                     GetObservationOptions(scheduler));
             })
             .Do(_ =>
@@ -167,7 +167,7 @@ namespace _talraNo.Data.Contacts
                     // number are cached separately.
                     var cacheKey = GetCacheKey(number, profileGuid, crm);
                     return _cache.GetOrSetValueAsync(cacheKey, async _ =>
-                        await _contactService.GetExactMatch(profileGuid, number, crm, searchPersonal));
+                        await _contactService.GetExactMatch(profileGuid, number, crm, searchPersonal), true, CancellationToken.None);
                 }, GetObservationOptions(scheduler))
                 .Do(_ =>
                 {
@@ -196,7 +196,7 @@ namespace _talraNo.Data.Contacts
         private IObservable<IReadOnlyDictionary<string, Contact?>> ResolveNumbersV18(string profileGuid, IEnumerable<string> numbers, IScheduler? scheduler)
         {
             return Observable
-                .Defer(() =>
+                .Defer<IReadOnlyDictionary<string, Contact?>>(() =>
                 {
                     if (numbers.None())
                     {
@@ -210,7 +210,7 @@ namespace _talraNo.Data.Contacts
                             {
                                 var cacheKey = GetCacheKey(number, profileGuid);
                                 return _cache.GetOrSetValueAsync(cacheKey,
-                                    async _ => await _contactService.GetExactMatch(profileGuid, number, crm: false, searchPersonal: true));
+                                    async _ => await _contactService.GetExactMatch(profileGuid, number, crm: false, searchPersonal: true), true, CancellationToken.None);
                             }, GetObservationOptions(scheduler))
                             .Select(contact => (number, contact)))
                         .Zip()
@@ -221,7 +221,7 @@ namespace _talraNo.Data.Contacts
         private IObservable<IReadOnlyDictionary<string, Contact?>> ResolveNumbersV20(string profileGuid, IEnumerable<string> numbers, IScheduler? scheduler)
         {
             return Observable
-                .Defer(() =>
+                .Defer<IReadOnlyDictionary<string, Contact?>>(() =>
                 {
                     // Removing duplicates first means each number is sent only once and gets a
                     // single slot in the positional response.
