@@ -4,15 +4,13 @@ using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Dialer;
-using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Authentication;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using _talraNo.Telephony;
-using Microsoft.Extensions.Logging.Abstractions;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.Contacts;
@@ -24,43 +22,24 @@ namespace talraNo.Tests.Contacts;
 /// </summary>
 public sealed class PhoneBookTests : IAsyncLifetime
 {
-    private const string Guid = "profile";
     private static readonly LookupOptions Options = new(false, false, true, true, true, false, false, false, false, false, false,
         LookupOptions.SearchFields.FirstName | LookupOptions.SearchFields.LastName | LookupOptions.SearchFields.OtherNumber, NumberType.None);
 
     private readonly PbxStandIn _pbx = new();
-    private MyPhoneSessionImpl _session;
+    private PresenceHarness _app;
     private ContactServiceImpl _contacts;
-
-    /// <summary>The app's manager keeps one session per profile; here it is the one signed in.</summary>
-    private sealed class OneSession(IMyPhoneSession session) : IMyPhoneManager
-    {
-        public void SetActivityState(bool active) { }
-        public void TriggerReconnectAttempt() { }
-        public IObservable<MyPhoneManagerState> StateStream => Observable.Never<MyPhoneManagerState>();
-        public IObservable<IMyPhoneSession> GetSession(string profileGuid) => Observable.Return(session);
-    }
+    private string Guid => _app.Profile;
 
     public async Task InitializeAsync()
     {
-        var registry = SignInTests.NewRegistry();
-        var tokens = SignInTests.NewTokenService(registry);
-        var log = new SerilogFactory();
-        var scheduler = new SchedulerProviderImpl();
-        var auth = await tokens.WebClientLogin(_pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
-        var authData = await new JwtAuthenticator(new HttpClientCore(), registry, null, tokens, log, scheduler)
-            .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(_pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
-        var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
-        _session = new MyPhoneSessionImpl(Guid, authData, new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance),
-            log, scheduler, null, asserts);
-        await _session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
-        _contacts = new ContactServiceImpl(new OneSession(_session), null, null,
+        _app = await PresenceHarness.SignIn(_pbx);
+        _contacts = new ContactServiceImpl(_app.Manager, null, PresenceHarness.Keys,
             new NumberSanitizerImpl(new SettingsServiceImpl(new MemoryStorage()), new NumberSanitizerTests.Constants()));
     }
 
     public Task DisposeAsync()
     {
-        _session?.Dispose();
+        _app?.Dispose();
         _pbx.Dispose();
         return Task.CompletedTask;
     }
@@ -119,9 +98,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
     public async Task NumbersResolveToContactsExactlyInBatchAndById()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
-        var scheduler = new SchedulerProviderImpl();
-        var resolver = new ContactResolverImpl(new OneSession(_session), _contacts, SignInTests.NewRegistry(), new SerilogFactory(),
-            scheduler, new CallInfoRefresherImpl(), (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, new SerilogFactory())!);
+        var resolver = new ContactResolverImpl(_app.Manager, _contacts, _app.Registry, _app.Log, _app.Scheduler, new CallInfoRefresherImpl(), _app.Asserts);
         var ana = await resolver.ResolveNumber(Guid, "+4930111", false, true, Scheduler.Default).Timeout(SignInTests.Wait);
         Assert.Equal("Ana", ana.GetDisplayName(false));
         Assert.Null(await resolver.ResolveNumber(Guid, "+4930", false, true, Scheduler.Default).Timeout(SignInTests.Wait));
