@@ -1,62 +1,45 @@
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Contacts;
+using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Dialer;
-using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Authentication;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
-using Microsoft.Extensions.Logging.Abstractions;
+using _talraNo.Telephony;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.Contacts;
 
 /// <summary>
-/// Contacts jobs 1, 2, 4, 5 and 6 through ContactServiceImpl (the service the contact pages and the
-/// resolver use) on a session signed in to the PBX stand-in's phone book (stubs/pbx/PhoneBook.cs).
+/// Contacts jobs 1, 2, 4, 5 and 6 through ContactServiceImpl (the service the contact pages use), the
+/// add-error dialog's view model and ContactResolverImpl, on a session signed in to the PBX stand-in's
+/// phone book (stubs/pbx/PhoneBook.cs).
 /// </summary>
 public sealed class PhoneBookTests : IAsyncLifetime
 {
-    private const string Guid = "profile";
     private static readonly LookupOptions Options = new(false, false, true, true, true, false, false, false, false, false, false,
         LookupOptions.SearchFields.FirstName | LookupOptions.SearchFields.LastName | LookupOptions.SearchFields.OtherNumber, NumberType.None);
 
     private readonly PbxStandIn _pbx = new();
-    private MyPhoneSessionImpl _session;
+    private PresenceHarness _app;
     private ContactServiceImpl _contacts;
-
-    /// <summary>The app's manager keeps one session per profile; here it is the one signed in.</summary>
-    private sealed class OneSession(IMyPhoneSession session) : IMyPhoneManager
-    {
-        public void SetActivityState(bool active) { }
-        public void TriggerReconnectAttempt() { }
-        public IObservable<MyPhoneManagerState> StateStream => Observable.Never<MyPhoneManagerState>();
-        public IObservable<IMyPhoneSession> GetSession(string profileGuid) => Observable.Return(session);
-    }
+    private string Guid => _app.Profile;
 
     public async Task InitializeAsync()
     {
-        var registry = SignInTests.NewRegistry();
-        var tokens = SignInTests.NewTokenService(registry);
-        var log = new SerilogFactory();
-        var scheduler = new SchedulerProviderImpl();
-        var auth = await tokens.WebClientLogin(_pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
-        var authData = await new JwtAuthenticator(new HttpClientCore(), registry, null, tokens, log, scheduler)
-            .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(_pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
-        var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
-        _session = new MyPhoneSessionImpl(Guid, authData, new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance),
-            log, scheduler, null, asserts);
-        await _session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
-        _contacts = new ContactServiceImpl(new OneSession(_session), null, null,
+        _app = await PresenceHarness.SignIn(_pbx);
+        _contacts = new ContactServiceImpl(_app.Manager, null, PresenceHarness.Keys,
             new NumberSanitizerImpl(new SettingsServiceImpl(new MemoryStorage()), new NumberSanitizerTests.Constants()));
     }
 
     public Task DisposeAsync()
     {
-        _session?.Dispose();
+        _app?.Dispose();
         _pbx.Dispose();
         return Task.CompletedTask;
     }
@@ -96,15 +79,34 @@ public sealed class PhoneBookTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task AFailedAddIsRetriedFromTheErrorDialog()
+    {
+        var failed = new ContactCreationResult(ContactCreationStatus.Failure,
+            new CreateContactParameters(Guid, Contact.CreateNewContact(Guid, "+4930444", "Cleo", null), null), new TimeoutException());
+        var dialog = new ContactAddErrorDialogVm(_contacts, new SerilogFactory());
+        dialog.SetErrors([failed]);
+        using var active = dialog.Activator.Activate();
+        Assert.Equal(ContactCreationStatus.Failure, Assert.Single(dialog.Items).Status);
+
+        var outcomes = await dialog.Retry.Execute(failed).ToList().Timeout(SignInTests.Wait);
+        Assert.Equal([ContactCreationStatus.Retrying, ContactCreationStatus.Success], outcomes.Select(o => Assert.Single(o).Status));
+        Assert.Equal(ContactCreationStatus.Success, Assert.Single(dialog.Items).Status);
+        Assert.Single(await Find("Cleo"));
+    }
+
+    [Fact]
     public async Task NumbersResolveToContactsExactlyInBatchAndById()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
-        var ana = await _contacts.GetExactMatch(Guid, "+4930111", false, true).Timeout(SignInTests.Wait);
-        Assert.Equal("Ana", ana.FirstName);
-        Assert.Null(await _contacts.GetExactMatch(Guid, "+4930", false, true).Timeout(SignInTests.Wait));
+        var resolver = new ContactResolverImpl(_app.Manager, _contacts, _app.Registry, _app.Log, _app.Scheduler, new CallInfoRefresherImpl(), _app.Asserts);
+        var ana = await resolver.ResolveNumber(Guid, "+4930111", false, true, Scheduler.Default).Timeout(SignInTests.Wait);
+        Assert.Equal("Ana", ana.GetDisplayName(false));
+        Assert.Null(await resolver.ResolveNumber(Guid, "+4930", false, true, Scheduler.Default).Timeout(SignInTests.Wait));
 
-        var batch = await _contacts.GetBatchExactMatch(Guid, ["+4999", "+4930111"]).Timeout(SignInTests.Wait);
-        Assert.Equal([null, "Ana"], batch.Select(c => c?.FirstName));
+        var batch = await resolver.ResolveNumbers(Guid, ["+4999", "+4930111", "+4999"], Scheduler.Default).Timeout(SignInTests.Wait);
+        Assert.Equal(2, batch.Count);
+        Assert.Null(batch["+4999"]);
+        Assert.Equal(ana.UniqueId, batch["+4930111"].UniqueId);
 
         await _contacts.UpdateContactPicture(Guid, ana.Id, [1, 2, 3]).Timeout(SignInTests.Wait);
         var byId = await _contacts.GetContactById(ana.Id, ana.Type, Guid).FirstAsync().Timeout(SignInTests.Wait);

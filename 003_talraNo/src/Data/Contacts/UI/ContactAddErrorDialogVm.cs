@@ -4,7 +4,6 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
-using _talraNo.Data.Registry;
 using _talraNo.Data.Util;
 using DynamicData;
 using DynamicData.Binding;
@@ -65,11 +64,15 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
             errorsStream
                 .Subscribe(_itemsCache.AddOrUpdate)
                 .DisposeWith(d);
+            // Retry results (Retrying, then the new outcome) replace the row they retried.
+            _retry
+                .Subscribe(_itemsCache.AddOrUpdate)
+                .DisposeWith(d);
 
             // Subscribing starts the sorted binding into Items; until then Items stays empty.
             itemsStream
-                .SubscribeAsync(
-                    _ => Task.CompletedTask, 
+                .Subscribe(
+                    _ => { }, 
                     onError: e =>
                     {
                         log.Error(e, "Failed to update the list");
