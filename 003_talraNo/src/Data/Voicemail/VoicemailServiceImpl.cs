@@ -9,7 +9,6 @@ using _talraNo.Data.Contacts;
 using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
-using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.Voicemail;
 
