@@ -1,13 +1,7 @@
 using System.Reactive.Linq;
 using _talraNo.Data.CallHistory;
-using _talraNo.Data.Network.Http;
-using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Authentication;
-using _talraNo.Data.Util;
-using Microsoft.Extensions.Logging.Abstractions;
 using MyPhone.Notifications;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.History;
@@ -19,41 +13,12 @@ namespace talraNo.Tests.History;
 /// </summary>
 public sealed class CallHistoryTests : IDisposable
 {
-    private const string Profile = "profile";
-    private readonly PbxStandIn _pbx = new();
-    private IMyPhoneSession _session;
-
-    /// <summary>Hands the one signed-in session out, as MyPhoneManagerImpl does for the active profile.</summary>
-    private sealed class OneSession(IMyPhoneSession session) : IMyPhoneManager
-    {
-        public void SetActivityState(bool active) { }
-        public void TriggerReconnectAttempt() { }
-        public IObservable<MyPhoneManagerState> StateStream => Observable.Never<MyPhoneManagerState>();
-        public IObservable<IMyPhoneSession> GetSession(string profileGuid) => Observable.Return(session);
-    }
-
-    private sealed class KeyLocalization : ILocalizationService
-    {
-        public string GetString(string localizationKey) => localizationKey;
-        public string GetString(string localizationKey, params object[] formatParams) => localizationKey;
-    }
+    private const string Profile = SignedInSession.Profile;
+    private readonly SignedInSession _signedIn = new();
 
     private async Task<ICallHistoryService> SignIn()
-    {
-        var registry = SignInTests.NewRegistry();
-        var tokens = SignInTests.NewTokenService(registry);
-        var log = new SerilogFactory();
-        var scheduler = new SchedulerProviderImpl();
-        var auth = await tokens.WebClientLogin(_pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
-        var authData = await new JwtAuthenticator(new HttpClientCore(), registry, null, tokens, log, scheduler)
-            .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(_pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
-        var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
-        _session = new MyPhoneSessionImpl(Profile, authData,
-            new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance), log, scheduler, null, asserts);
-        await _session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
         // The stand-in's log has no contacts, so the contact service is not asked.
-        return new CallHistoryServiceImpl(new OneSession(_session), new KeyLocalization(), null);
-    }
+        => new CallHistoryServiceImpl(await _signedIn.Manager(), new SignedInSession.KeyLocalization(), null);
 
     private static async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
     {
@@ -89,9 +54,5 @@ public sealed class CallHistoryTests : IDisposable
         Assert.Empty((await Page(history, CallHistoryRecordType.Any)).Records);
     }
 
-    public void Dispose()
-    {
-        (_session as IDisposable)?.Dispose();
-        _pbx.Dispose();
-    }
+    public void Dispose() => _signedIn.Dispose();
 }
