@@ -1,5 +1,4 @@
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Extensions;
 using _talraNo.Data.Statuses.Extensions;
 using _talraNo.Data.Statuses.Models;
 using _talraNo.Data.Util.Wrappers;
@@ -37,7 +36,7 @@ public sealed class TemporaryStatusSettingsUpdateService : ITemporaryStatusSetti
 		return new RequestChangeStatus
 		{
 			ProfileId = settings.ProfileId,
-			OverrideProfileAction = FPStatusOverrideAction.OverrideSetStatus,
+			OverrideProfileAction = FPStatusOverrideAction.FPOverrideSetAsOverrideProfile,
 			OverrideAttachedData = $"{settings.DurationType.ToMinutes()}",
 			OverrideExpiresSeconds = settings.DurationType.ToSeconds(),
 			CustomMessage = settings.CustomStatusMessage
