@@ -3,6 +3,8 @@ using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Conferences;
 using MyPhone.Notifications;
 using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
@@ -15,14 +17,16 @@ namespace talraNo.Tests.History;
 /// </summary>
 public sealed class ActiveConferenceTests : IDisposable
 {
-    private const string Profile = SignedInSession.Profile;
+    private readonly PbxStandIn _pbx = new();
+    private PresenceHarness _app;
+    private string Profile => _app.Profile;
     private static readonly ConferencePin Pin = new("4321");
-    private readonly SignedInSession _signedIn = new();
 
     [Fact]
     public async Task AddMuteAndDropAParticipant()
     {
-        var manager = await _signedIn.Manager();
+        _app = await PresenceHarness.SignIn(_pbx);
+        var manager = _app.Manager;
         var conferences = new ActiveConferenceServiceImpl(manager);
         var state = (await manager.GetSession(Profile).FirstAsync()).State.ConferencesStream;
         Task<ConferenceParticipant[]> Participants(Func<ConferenceParticipant[], bool> until) => state
@@ -42,5 +46,9 @@ public sealed class ActiveConferenceTests : IDisposable
         Assert.Equal(["1000"], (await Participants(ps => ps.All(p => p.Id != added.Id))).Select(p => p.Number));
     }
 
-    public void Dispose() => _signedIn.Dispose();
+    public void Dispose()
+    {
+        _app?.Dispose();
+        _pbx.Dispose();
+    }
 }

@@ -2,25 +2,31 @@ using System.Reactive.Linq;
 using _talraNo.Data.CallHistory;
 using MyPhone.Notifications;
 using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
 /// Job 1 through CallHistoryServiceImpl (what App.xaml.cs registers for ICallHistoryService) over a
-/// signed-in session with the PBX stand-in's call log (stubs/pbx/History.cs). CallHistoryPageVm,
+/// signed-in session (PresenceHarness) with the PBX stand-in's call log (stubs/pbx/History.cs). CallHistoryPageVm,
 /// which drives it, waits on the shared menus (Data/Shared).
 /// </summary>
 public sealed class CallHistoryTests : IDisposable
 {
-    private const string Profile = SignedInSession.Profile;
-    private readonly SignedInSession _signedIn = new();
+    private readonly PbxStandIn _pbx = new();
+    private PresenceHarness _app;
+    private string Profile => _app.Profile;
 
     private async Task<ICallHistoryService> SignIn()
+    {
+        _app = await PresenceHarness.SignIn(_pbx);
         // The stand-in's log has no contacts, so the contact service is not asked.
-        => new CallHistoryServiceImpl(await _signedIn.Manager(), new SignedInSession.KeyLocalization(), null);
+        return new CallHistoryServiceImpl(_app.Manager, PresenceHarness.Keys, null);
+    }
 
-    private static async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
+    private async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
     {
         var result = await history.GetPage(Profile, "", type, offset, 5).Timeout(SignInTests.Wait);
         Assert.True(result.IsSuccess(), result.IsSuccess() ? "" : result.Error.ToString());
@@ -54,5 +60,9 @@ public sealed class CallHistoryTests : IDisposable
         Assert.Empty((await Page(history, CallHistoryRecordType.Any)).Records);
     }
 
-    public void Dispose() => _signedIn.Dispose();
+    public void Dispose()
+    {
+        _app?.Dispose();
+        _pbx.Dispose();
+    }
 }

@@ -5,6 +5,8 @@ using _talraNo.Data.Util;
 using _talraNo.Data.Voicemail;
 using NSubstitute;
 using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
@@ -17,8 +19,9 @@ namespace talraNo.Tests.History;
 /// </summary>
 public sealed class VoicemailTests : IDisposable
 {
-    private const string Profile = SignedInSession.Profile;
-    private readonly SignedInSession _signedIn = new();
+    private readonly PbxStandIn _pbx = new();
+    private PresenceHarness _app;
+    private string Profile => _app.Profile;
 
     [Fact]
     public async Task PlayToggleHeardAndDeleteChangeTheNewCount_CallVoicemailDialsTheDialCode()
@@ -26,7 +29,8 @@ public sealed class VoicemailTests : IDisposable
         // The count batches on the main scheduler: the test host's would ask WinRT for the app lifecycle.
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(new System.Reactive.Concurrency.EventLoopScheduler());
-        var voicemail = new VoicemailServiceImpl(await _signedIn.Manager(), new SignedInSession.KeyLocalization(), null, schedulers);
+        _app = await PresenceHarness.SignIn(_pbx);
+        var voicemail = new VoicemailServiceImpl(_app.Manager, PresenceHarness.Keys, null, schedulers);
         var count = voicemail.CreateNewVoiceMailCountStream(Profile).Replay(1);
         using var connection = count.Connect();
         Task Count(int n) => count.FirstAsync(c => c == n).Timeout(SignInTests.Wait).ToTask();
@@ -44,5 +48,9 @@ public sealed class VoicemailTests : IDisposable
         Assert.Equal("9991000", await voicemail.GetVoicemailNumber(Profile, "1000").Timeout(SignInTests.Wait));
     }
 
-    public void Dispose() => _signedIn.Dispose();
+    public void Dispose()
+    {
+        _app?.Dispose();
+        _pbx.Dispose();
+    }
 }
