@@ -1,61 +1,32 @@
 using System.Reactive.Linq;
 using _talraNo.Data.CallHistory;
-using _talraNo.Data.Network.Http;
-using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Authentication;
-using _talraNo.Data.Util;
-using Microsoft.Extensions.Logging.Abstractions;
 using MyPhone.Notifications;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
 /// Job 1 through CallHistoryServiceImpl (what App.xaml.cs registers for ICallHistoryService) over a
-/// signed-in session with the PBX stand-in's call log (stubs/pbx/History.cs). CallHistoryPageVm,
+/// signed-in session (PresenceHarness) with the PBX stand-in's call log (stubs/pbx/History.cs). CallHistoryPageVm,
 /// which drives it, waits on the shared menus (Data/Shared).
 /// </summary>
 public sealed class CallHistoryTests : IDisposable
 {
-    private const string Profile = "profile";
     private readonly PbxStandIn _pbx = new();
-    private IMyPhoneSession _session;
-
-    /// <summary>Hands the one signed-in session out, as MyPhoneManagerImpl does for the active profile.</summary>
-    private sealed class OneSession(IMyPhoneSession session) : IMyPhoneManager
-    {
-        public void SetActivityState(bool active) { }
-        public void TriggerReconnectAttempt() { }
-        public IObservable<MyPhoneManagerState> StateStream => Observable.Never<MyPhoneManagerState>();
-        public IObservable<IMyPhoneSession> GetSession(string profileGuid) => Observable.Return(session);
-    }
-
-    private sealed class KeyLocalization : ILocalizationService
-    {
-        public string GetString(string localizationKey) => localizationKey;
-        public string GetString(string localizationKey, params object[] formatParams) => localizationKey;
-    }
+    private PresenceHarness _app;
+    private string Profile => _app.Profile;
 
     private async Task<ICallHistoryService> SignIn()
     {
-        var registry = SignInTests.NewRegistry();
-        var tokens = SignInTests.NewTokenService(registry);
-        var log = new SerilogFactory();
-        var scheduler = new SchedulerProviderImpl();
-        var auth = await tokens.WebClientLogin(_pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
-        var authData = await new JwtAuthenticator(new HttpClientCore(), registry, null, tokens, log, scheduler)
-            .CreateSession(MyPhoneUrlUtils.CreateFromBaseUrl(_pbx.BaseUrl), auth.Token).Timeout(SignInTests.Wait);
-        var asserts = (IAsserts)Activator.CreateInstance(typeof(IAsserts).Assembly.GetType("_talraNo.Data.Util.AssertsImpl")!, scheduler, log)!;
-        _session = new MyPhoneSessionImpl(Profile, authData,
-            new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance), log, scheduler, null, asserts);
-        await _session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
+        _app = await PresenceHarness.SignIn(_pbx);
         // The stand-in's log has no contacts, so the contact service is not asked.
-        return new CallHistoryServiceImpl(new OneSession(_session), new KeyLocalization(), null);
+        return new CallHistoryServiceImpl(_app.Manager, PresenceHarness.Keys, null);
     }
 
-    private static async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
+    private async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
     {
         var result = await history.GetPage(Profile, "", type, offset, 5).Timeout(SignInTests.Wait);
         Assert.True(result.IsSuccess(), result.IsSuccess() ? "" : result.Error.ToString());
@@ -91,7 +62,7 @@ public sealed class CallHistoryTests : IDisposable
 
     public void Dispose()
     {
-        (_session as IDisposable)?.Dispose();
+        _app?.Dispose();
         _pbx.Dispose();
     }
 }
