@@ -51,6 +51,7 @@ internal sealed class SignedIn : IDisposable
         var client = new MyPhoneHttpClient(new HttpClientCore(), NullLogger<MyPhoneHttpClient>.Instance);
         var session = new MyPhoneSessionImpl(Profile, authData, client, Log, Scheduler, new FwProfileParserImpl(null), Asserts);
         await session.State.MyInfoStream.FirstAsync(info => info?.MyProfiles != null).Timeout(Wait);
+        await session.StatusStream.FirstAsync(status => status == SessionStatus.Connected).Timeout(Wait);
         return new SignedIn(pbx, session, client);
     }
 
