@@ -1,5 +1,8 @@
 using System;
 using System.Reactive.Linq;
+using _talraNo.Controls;
+using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
@@ -27,6 +30,16 @@ public class FileNameValidationVm : ReactiveValidationObject, IActivatableViewMo
         validation.CombineLatest(this.WhenAnyValue(x => x.IsFormEdited),
                 (state, edited) => edited && !state.IsValid ? state.Text.ToSingleLine() : string.Empty)
             .ToPropertyEx(this, x => x.WarningText);
+    }
+
+    /// <summary>
+    /// The form PromptDialogFactory builds it in, beside the dialog's upload service; the rule needs
+    /// only the texts.
+    /// </summary>
+    public FileNameValidationVm(ISchedulerProvider schedulerProvider, IPromptUploadService uploadService, IMyPhoneManager myPhoneManager,
+        ILoggerFactory loggerFactory, IProfileRegistry profileRegistry, IAsserts asserts, ILocalizationService localizationService)
+        : this(localizationService)
+    {
     }
 
     public ViewModelActivator Activator { get; } = new();
