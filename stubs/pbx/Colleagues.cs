@@ -117,7 +117,7 @@ public static class Colleagues
     private static void PushState(PbxRequest call)
     {
         var info = call.Pbx.MyInfo(call.Origin);
-        var queue = new QueueStat { Action = ActionType.FullUpdate, Id = QueueId, Name = "Sales", Number = "800", Agents = new QueueAgents { Action = ActionType.FullUpdate } };
+        var queue = new QueueStat { Action = ActionType.FullUpdate, Id = QueueId, Name = "Support", Number = "800", Agents = new QueueAgents { Action = ActionType.FullUpdate } };
         lock (Gate)
         {
             info.MyProfiles = new ForwardingProfiles { Action = ActionType.FullUpdate };
