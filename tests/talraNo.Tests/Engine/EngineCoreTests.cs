@@ -43,8 +43,9 @@ public class EngineCoreTests
         Assert.Equal(Direction.Outgoing, call.Direction);
         Assert.Equal("200", info.Number);
         Assert.NotNull(info.SipDialogId);
-        Assert.Equal([CallStatus.Dialing, CallStatus.Ringing, CallStatus.Active],
-            statuses.Where(s => s != CallStatus.Initialization).Distinct());
+        // Dialing may pass before the subscription; ringing and then active are seen.
+        Assert.Equal([CallStatus.Ringing, CallStatus.Active],
+            statuses.Where(s => s is not (CallStatus.Initialization or CallStatus.Dialing)).Distinct());
         Assert.Contains(call, await EngineHarness.Wait(h.Core.GetCallsStream()));
 
         call.Disconnect();
