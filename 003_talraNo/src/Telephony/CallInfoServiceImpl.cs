@@ -548,17 +548,17 @@ internal sealed class CallInfoServiceImpl : ICallInfoService
 			else
 			{
 				header = DidNumberTools.OrderFirstLastName(number, callName, contact, isFamilyNameFirst);
-				extractedName = DidNumberTools.RemoveContactName(header, contact.FirstName, contact.LastName, contact.Company, display);
+				extractedName = DidNumberTools.RemoveContactName(header, contact.FirstName, contact.LastName);
 				
 				isCrmContactFound = contact.ContactSource == ContactSource.Crm;
 				isEditableContactType = 
 					contact.Type
-						is ContactType.Cisco or ContactType.Exchange or ContactType.Ldap or ContactType.Outlook or ContactType.Personal;
+						is ContactType.External or ContactType.Personal;
 			}
 
 			return new CallInfo(
 				direction,
-				number, resolved, contact.GetDisplayName(isFamilyNameFirst, shortFormat: false, includeCompanyName: true), extractedName,
+				number, resolved, contact.GetDisplayName(isFamilyNameFirst, allowNumber: false, allowCompany: true), extractedName,
 				header, display, contact.GetInitials(isFamilyNameFirst), picturePath, true, pictureUrl,
 				lcCallInfo?.IsExternalLineCall ?? false,
 				isCrmContactFound,

@@ -18,8 +18,8 @@ namespace talraNo.Tests.Calls;
 /// ICallManager as App.xaml.cs registers it (CallsFactory, CallsStorage, CallManagerImpl, the local
 /// connection, phone control and remote call services) over the engine core of EngineHarness on
 /// stubs/vce. Doubles: the session manager (no PBX session: the softphone calls need none), caller
-/// info (CallInfoServiceImpl waits on IConferenceService; the double passes the engine's number
-/// and name through), recordings, the Windows audio device source and the phone selector.
+/// info (CallerInfoTests has CallInfoServiceImpl; the double passes the engine's number and name
+/// through), recordings, the Windows audio device source and the phone selector.
 /// </summary>
 sealed class CallsHarness : IDisposable
 {
