@@ -18,7 +18,6 @@ using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Data.Util.ReactiveUI;
-using _talraNo.Framework;
 
 namespace _talraNo.Data.Conferences
 {

@@ -20,7 +20,7 @@ namespace _talraNo.Data.Shell;
 /// Extension methods that open each page by its type's full name. PageService registers pages under
 /// that same key, so a page opened here must also be configured there.
 /// </summary>
-public static class NavigationServiceExt
+public static partial class NavigationServiceExt
 {
     public static bool NavigateToDialer(this INavigationService navService, string? number = null, string? name = null, bool voicemail = false, bool dialOnly = false)
     {
@@ -33,11 +33,11 @@ public static class NavigationServiceExt
         }
         // The result of NavigateTo is passed back to the caller. The third argument is the slot
         // that NavigateToChatPage fills with its clearNavigation flag, and here it is false.
-        return navService.NavigateTo(typeof(DialerPage).FullName!, navigation, false);
+        return navService.NavigateTo(DialerPageKey, navigation, false);
     }
 
     public static void NavigateToContactPage(this INavigationService navService, Contact contact)
-        => navService.NavigateTo(typeof(ContactPage).FullName!, contact, false);
+        => navService.NavigateTo(ContactPageKey, contact, false);
 
     /// <summary>
     /// Adding and editing both use AddContactPage. The argument decides the mode: here it is a
@@ -45,16 +45,16 @@ public static class NavigationServiceExt
     /// prefilled contact.
     /// </summary>
     public static void NavigateToAddContactPage(this INavigationService navService, string guid)
-        => navService.NavigateTo(typeof(AddContactPage).FullName!, Contact.CreateNewContact(guid), false);
+        => navService.NavigateTo(AddContactPageKey, Contact.CreateNewContact(guid), false);
 
     public static void NavigateToProfilesListPage(this INavigationService navService)
-        => navService.NavigateTo(typeof(ProfileListPage).FullName!, null, false);
+        => navService.NavigateTo(ProfileListPageKey, null, false);
 
     public static void NavigateToGreetingsPage(this INavigationService navService)
-        => navService.NavigateTo(typeof(GreetingPage).FullName!, null, false);
+        => navService.NavigateTo(GreetingPageKey, null, false);
 
     public static void NavigateToEditContactPage(this INavigationService navService, Contact contact)
-        => navService.NavigateTo(typeof(AddContactPage).FullName!, contact, false);
+        => navService.NavigateTo(AddContactPageKey, contact, false);
 
     /// <summary>
     /// Builds a new contact prefilled with the number and the optional name and email. With compact
@@ -68,45 +68,42 @@ public static class NavigationServiceExt
         // The cast to object gives both branches of the conditional a common type.
         var arg = compact ? new CompactAddContactPageArgs(contact, callId) : (object)contact;
 
-        navService.NavigateTo(typeof(AddContactPage).FullName!, arg, false);
+        navService.NavigateTo(AddContactPageKey, arg, false);
     }
 
     public static void NavigateToLoginPage(this INavigationService navService)
-        => navService.NavigateTo(typeof(LoginPage).FullName!, null, false);
+        => navService.NavigateTo(LoginPageKey, null, false);
 
     public static void NavigateToCreditsPage(this INavigationService navService)
-        => navService.NavigateTo(typeof(CreditsPage).FullName!, null, false);
+        => navService.NavigateTo(CreditsPageKey, null, false);
 
     public static void NavigateToLicensePage(this INavigationService navService, string licenseText)
-        => navService.NavigateTo(typeof(LicensePage).FullName!, new LicensePageParams(licenseText), false);
+        => navService.NavigateTo(LicensePageKey, new LicensePageParams(licenseText), false);
 
     public static void NavigateToCreateChatPage(this INavigationService navService, string profileGuid, CreateChatType chatType = CreateChatType.ExtToExt)
-        => navService.NavigateTo(typeof(ChatCreatePage).FullName!, new ChatCreatePageArgs(profileGuid, chatType), false);
+        => navService.NavigateTo(ChatCreatePageKey, new ChatCreatePageArgs(profileGuid, chatType), false);
 
     /// <summary>
     /// The caller's clearNavigation is forwarded as NavigateTo's third argument.
     /// </summary>
     public static void NavigateToChatPage(this INavigationService navService, string profileGuid, ChatId chatId, bool clearNavigation = false)
-        => navService.NavigateTo(typeof(ChatMessagesPage).FullName!, new ChatMessagesPageArgs(profileGuid, chatId), clearNavigation);
+        => navService.NavigateTo(ChatMessagesPageKey, new ChatMessagesPageArgs(profileGuid, chatId), clearNavigation);
 
     public static void NavigateToChatListPage(this INavigationService navService, bool clearNavigation = false)
-        => navService.NavigateTo(typeof(ChatListPage).FullName!, null, true);
+        => navService.NavigateTo(ChatListPageKey, null, true);
 
     public static void NavigateToChatParticipantsPage(this INavigationService navService)
-        => navService.NavigateTo(typeof(ChatParticipantsPage).FullName!, null, false);
+        => navService.NavigateTo(ChatParticipantsPageKey, null, false);
 
     public static void NavigateToChatSelectParticipantsPage(this INavigationService navService, string profileGuid, ChatId chatId, ImmutableArray<Contact> contacts)
-        => navService.NavigateTo(typeof(ChatSelectParticipantsPage).FullName!, new ChatSelectParticipantsArgs(profileGuid, chatId, contacts), false);
+        => navService.NavigateTo(ChatSelectParticipantsPageKey, new Chats.UI.ChatSelectParticipantsArgs(profileGuid, chatId, contacts), false);
 
     /// <summary>
     /// The page receives only the chat's Guid and Id, not the ChatInfo itself, so later changes to
     /// chatInfo are not seen through the arguments.
     /// </summary>
     public static void NavigateToChatTransferPage(this INavigationService navService, ChatInfo chatInfo)
-        => navService.NavigateTo(typeof(ChatTransferPage).FullName!, new ChatTransferArgs(chatInfo.Guid, chatInfo.Id), false);
-
-    public static void NavigateToMessagesForwardPage(this INavigationService navService, IReadOnlyList<ChatMsgId> chatMsgIds, string prfileGuid)
-        => navService.NavigateTo(typeof(ChatMessagesFrowardPage).FullName!, new ChatMessagesFrowardPageArgs(chatMsgIds, prfileGuid), false);
+        => navService.NavigateTo(ChatTransferPageKey, new ChatTransferArgs(chatInfo.Guid, chatInfo.Id), false);
 
     /// <summary>
     /// The settings and call forwarding helpers reject a null service with ArgumentNullException.
@@ -117,97 +114,91 @@ public static class NavigationServiceExt
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(CallForwardingSettingsPage).FullName!);
+        navigationService.NavigateTo(CallForwardingSettingsPageKey);
     }
 
     public static void NavigateToActiveStatusCallForwardingSettingsPage(this INavigationService navigationService, CallForwardingStatusSettingsArgs args)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
-        navigationService.NavigateTo(typeof(CallForwardingActiveStatusSettingsPage).FullName!, args);
+        navigationService.NavigateTo(CallForwardingActiveStatusSettingsPageKey, args);
     }
 
     public static void NavigateToInactiveStatusCallForwardingSettingsPage(this INavigationService navigationService, CallForwardingStatusSettingsArgs args)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
-        navigationService.NavigateTo(typeof(CallForwardingInactiveStatusSettingsPage).FullName!, args);
-    }
-
-    public static void NavigateToCombinedCallForwardingPage(this INavigationService navigationService, CombinedEditCallFwPageVmArgs args)
-    {
-        ArgumentNullException.ThrowIfNull(navigationService);
-        navigationService.NavigateTo(typeof(CombinedEditCallFwPage).FullName!, args);
+        navigationService.NavigateTo(CallForwardingInactiveStatusSettingsPageKey, args);
     }
 
     public static void NavigateToConferenceListPage(this INavigationService navService, bool clearNavigation = false)
-        => navService.NavigateTo(typeof(ConfListPage).FullName!, clearNavigation);
+        => navService.NavigateTo(ConfListPageKey, clearNavigation);
 
     public static void NavigateToConferencePage(this INavigationService navService, Conference conference)
     {
         // Only the profile guid, id, schedule id and pin are copied from the conference into the
         // page arguments.
         var args = new ConferencePageArgs(conference.ProfileGuid, conference.Id, conference.ScheduleId, conference.Pin);
-        navService.NavigateTo(typeof(ConferencePage).FullName!, args);
+        navService.NavigateTo(ConferencePageKey, args);
     }
 
     public static void NavigateToScheduleConferencePage(this INavigationService navService)
-        => navService.NavigateTo(typeof(ScheduleConfPage).FullName!, null);
+        => navService.NavigateTo(ScheduleConfPageKey, null);
 
     public static void NavigateToAddConfParticipantsPage(this INavigationService navService, AddConfParticipantsVmArgs addConfParticipantsVmArgs)
-        => navService.NavigateTo(typeof(AddConfParticipantsPage).FullName!, addConfParticipantsVmArgs);
+        => navService.NavigateTo(AddConfParticipantsPageKey, addConfParticipantsVmArgs);
 
     public static void NavigateToSettingsMenuPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(SettingsMenuPage).FullName!);
+        navigationService.NavigateTo(SettingsMenuPageKey);
     }
 
     public static void NavigateToGeneralOptionsSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(GeneralOptionsSettingsPage).FullName!);
+        navigationService.NavigateTo(GeneralOptionsSettingsPageKey);
     }
 
     public static void NavigateToAudioOptionsSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(AudioOptionsSettingsPage).FullName!);
+        navigationService.NavigateTo(AudioOptionsSettingsPageKey);
     }
 
     public static void NavigateToIntegrationsSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(IntegrationsSettingsPage).FullName!);
+        navigationService.NavigateTo(IntegrationsSettingsPageKey);
     }
 
     public static void NavigateToHotkeysSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(HotkeysSettingsPage).FullName!);
+        navigationService.NavigateTo(HotkeysSettingsPageKey);
     }
 
     public static void NavigateToBehaviorOptionsSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(BehaviorOptionsSettingsPage).FullName!);
+        navigationService.NavigateTo(BehaviorOptionsSettingsPageKey);
     }
 
     public static void NavigateToTroubleshootingSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(TroubleshootingSettingsPage).FullName!);
+        navigationService.NavigateTo(TroubleshootingSettingsPageKey);
     }
 
     public static void NavigateToOverrideOfficeHoursSettingsPage(this INavigationService navigationService)
     {
         ArgumentNullException.ThrowIfNull(navigationService);
 
-        navigationService.NavigateTo(typeof(OverrideOfficeHoursSettingsPage).FullName!);
+        navigationService.NavigateTo(OverrideOfficeHoursSettingsPageKey);
     }
 }

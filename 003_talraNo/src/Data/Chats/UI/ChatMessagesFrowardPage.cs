@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using _talraNo.Data.Chats.Messages;
-using _talraNo.Framework;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Media.Animation;
