@@ -214,7 +214,7 @@ public class UserPictureService : IUserPictureService
         {
             // An empty avatar path maps to null, so Create can fall back to the initials.
             contactPic = avatarsRepository.GetAvatar(profileGuid, chatDestination.Contact.PictureUrl).Select(imagePath =>
-                imagePath.IsEmpty() ? null : new IDrawableSource.FilePath(imagePath));
+                imagePath.IsEmpty() ? null : (IDrawableSource)new IDrawableSource.FilePath(imagePath));
 
             initialText = nameFormatService.IsFamilyNameFirstStream.Select(isFamilyNameFirst =>
                 Name.FormatInitials(isFamilyNameFirst, chatDestination.Contact.FirstName,
