@@ -3,19 +3,13 @@ using System.Reactive.Subjects;
 using _talraNo.Data.Greeting.UI;
 using _talraNo.Data.Util;
 using ReactiveUI.Validation.Extensions;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.Colleagues;
 
 public class GreetingFileNameTests
 {
-    // Answers each text key with the key itself, so a test reads which message the rule chose.
-    private sealed class KeyLocalization : ILocalizationService
-    {
-        public string GetString(string localizationKey) => localizationKey;
-        public string GetString(string localizationKey, params object[] formatParams) => localizationKey;
-    }
-
     [Theory]
     [InlineData("", false, "t_FileNameIsRequired/Text")]
     [InlineData("hello?", false, "t_FileNameCannotContainFollowingCharacters/Text")]
@@ -24,7 +18,7 @@ public class GreetingFileNameTests
     public void RecordLocally_FileNameIsCheckedBeforeUpload(string name, bool valid, string warning)
     {
         var executing = new Subject<bool>();
-        var vm = new FileNameValidationVmFactory(new KeyLocalization()).Create(executing);
+        var vm = new FileNameValidationVmFactory(PresenceHarness.Keys).Create(executing);
 
         vm.FileName = name;
         executing.OnNext(true); // the upload command runs: the form counts as submitted
@@ -38,7 +32,7 @@ public class GreetingFileNameTests
     [Fact]
     public void UntouchedForm_ShowsNoWarningYet()
     {
-        var vm = new FileNameValidationVm(new KeyLocalization());
+        var vm = new FileNameValidationVm(PresenceHarness.Keys);
 
         Assert.False(vm.IsFormValid);
         Assert.False(vm.IsFormEdited);
