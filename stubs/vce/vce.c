@@ -475,7 +475,7 @@ static void *outgoing(Line *l, const char *number, const char *name, CallListene
   post(0, EV_CALL_STATE, c->id, CS_DIALING);
   post(0, EV_CALL_INFO, c->id, 0);
   post(20, EV_CALL_STATE, c->id, CS_RINGING);
-  post(60, EV_CALL_STATE, c->id, CS_ACTIVE);
+  post(500, EV_CALL_STATE, c->id, CS_ACTIVE);  /* the far end answers after half a second */
   pthread_mutex_unlock(&mu);
   return c;
 }
