@@ -11,14 +11,9 @@ using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Util;
-using _BRIVOLIAVceBindingsDotNet;
+using _BRIVOLIA.Vce.Bindings;
 
 namespace _talraNo.Data.Shell.Dialogs;
-
-public interface IGlobalDialogsVm {
-  IInteraction<string, ComplexContentDialogResult<string>> ToE164NumberDialog { get; }
-  IInteraction<IErrorDialogSource, SimpleDialogResult> ErrorDialog { get; }
-}
 
 public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
   private readonly IProfileRegistry _profileRegistry;
@@ -56,10 +51,10 @@ public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
   /// through formatted without a dialog.
   /// </summary>
   private IObservable<string> ShowSmsConfirmationDialogOnInvalidNumber(string profileGuid, string number) =>
-      _chatService.ValidateAndSanitizeNumber(profileGuid, number).SwitchMap(validationResult =>
-          !validationResult.IsValid
-              ? ShowConfirmationDialog(validationResult.FormattedPhoneNumber)
-              : Observable.Return(validationResult.FormattedPhoneNumber));
+      _chatService.CanSendSmsToNumber(profileGuid, number).SwitchMap(validationResult =>
+          !validationResult.Item1
+              ? ShowConfirmationDialog(validationResult.Item2)
+              : Observable.Return(validationResult.Item2));
 
 
   /// <summary>
