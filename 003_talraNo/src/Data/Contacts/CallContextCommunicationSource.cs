@@ -69,8 +69,8 @@ public record CallContextCommunicationSource(
 
     bool isMe = extension.FullNumber == myNumber;
     // Don't change this code to not use NumberType.
-    NumberType? numberType = extension.IsBridge ? NumberType.Bridge : NumberType.Extension;
-    // A bridge never allows voicemail, because CanLeaveVMail accepts only NumberType.Extension.
+    NumberType? numberType = extension.IsBridge ? null : NumberType.Extension;
+    // A bridge (no number type) never allows voicemail, because CanLeaveVMail accepts only NumberType.Extension.
     bool canLeaveVMail = CallContextCommunicationSource.CanLeaveVMail(isMe, extension.IsVoicemailEnabled, numberType);
     string voiceMailNumber = extension.FullNumber;
 

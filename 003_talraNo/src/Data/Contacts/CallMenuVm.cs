@@ -26,8 +26,8 @@ public sealed class CallMenuVm : ReactiveObject, IActivatableViewModel
     this.WhenActivated(subscriptions =>
     {
       this._counter.DisposeWith(subscriptions);
-      this.ToPropertyEx(callContextCommunicationStream
-        .Select(ctx => CreateCallMenuItem(localizationService, ctx.CommunicationItems, ctx.Name ?? string.Empty, ctx.BridgePrefix)),
+      callContextCommunicationStream
+        .Select(ctx => CreateCallMenuItem(localizationService, ctx.CommunicationItems, ctx.Name ?? string.Empty, ctx.BridgePrefix)).ToPropertyEx(this,
         vm => vm.CallMenuItems)
           .DisposeWith(subscriptions);
 
@@ -50,24 +50,22 @@ public sealed class CallMenuVm : ReactiveObject, IActivatableViewModel
         .Replay(1)
         .RefCount();
 
-      this.ToPropertyEx(numberOfNonMeNumbersStream.Select(ciCount => ciCount == 1), vm => vm.HasSingleNumberToCall)
+      numberOfNonMeNumbersStream.Select(ciCount => ciCount == 1).ToPropertyEx(this, vm => vm.HasSingleNumberToCall)
         .DisposeWith(subscriptions);
 
-      this.ToPropertyEx(numberOfNonMeNumbersStream.Select(ciCount => ciCount > 1), vm => vm.HasMultipleNumbersToCall)
+      numberOfNonMeNumbersStream.Select(ciCount => ciCount > 1).ToPropertyEx(this, vm => vm.HasMultipleNumbersToCall)
         .DisposeWith(subscriptions);
 
       // This forces false for the user's own number, whatever flag the source carries.
-      this.ToPropertyEx(
-        callContextCommunicationStream.Select(source => source.IsMe ? false : source.CanLeaveVoicemail),
+      callContextCommunicationStream.Select(source => source.IsMe ? false : source.CanLeaveVoicemail).ToPropertyEx(this,
         vm => vm.CanLeaveVoicemail)
           .DisposeWith(subscriptions);
 
-      this.ToPropertyEx(callContextCommunicationStream.Select(source => source.VoiceMailNumber),
+      callContextCommunicationStream.Select(source => source.VoiceMailNumber).ToPropertyEx(this,
         vm => vm.VoiceMailNumber)
           .DisposeWith(subscriptions);
 
-      this.ToPropertyEx(
-        callContextCommunicationStream.Select(source => source.CommunicationItems.FirstOrDefault(x => x.Type == CommunicationType.Email)?.Value ?? string.Empty),
+      callContextCommunicationStream.Select(source => source.CommunicationItems.FirstOrDefault(x => x.Type == CommunicationType.Email)?.Value ?? string.Empty).ToPropertyEx(this,
         vm => vm.Email)
           .DisposeWith(subscriptions);
     });

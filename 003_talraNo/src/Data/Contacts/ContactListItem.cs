@@ -1,19 +1,15 @@
 using _talraNo.Controls;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Util;
-using _talraNo.Data.Analytics;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Shared;
 using _talraNo.UI;
-using _talraNo.UI.Controls;
 using _talraNo.Data.Util.DebugTools;
 using System;
 using System.ComponentModel;
 using DynamicData.Binding;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
-using _talraNo.Data.Markdown;
-using static _talraNo.Data.Contacts.IContactCardService;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
@@ -78,7 +74,7 @@ public sealed class ContactListItem: ReactiveObject, IDisposable
         // Only SIP and phone types can be edited before a call; an empty value disables both copy
         // and edit.
         var canEdit = !string.IsNullOrEmpty(number?.Value) &&
-                      number.Type is CommunicationType.SipUri or CommunicationType.OfficePhone or CommunicationType.PrivatePhone or CommunicationType.MobilePhone or CommunicationType.OtherPhone;
+                      number.Type is CommunicationType.Extension or CommunicationType.Business or CommunicationType.Business2 or CommunicationType.Home or CommunicationType.Home2 or CommunicationType.Mobile or CommunicationType.Mobile2 or CommunicationType.Other;
 
         return new SelectedDisplayNumber(numberString, canCopy, canEdit);
     }

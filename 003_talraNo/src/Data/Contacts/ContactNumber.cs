@@ -16,10 +16,10 @@ public record ContactNumber(string ProfileGuid, string Name, string Initials, st
     {
         var displayName = contact.GetDisplayName(isFamilyNameFirst);
         var initials = contact.GetInitials(isFamilyNameFirst);
-        // Numbers whose type is not regular are skipped. IsLocal is true only for Outlook and
+        // Numbers whose type is not regular are skipped. IsLocal is true only for Office 365 and
         // this-device contacts.
         return contact.CommunicationItems.Where(ci => ci.Type.IsRegularNumber())
-            .SelectMany(ci =>
+            .SelectMany<CommunicationItem, ContactNumber>(ci =>
             {
                 var entry = new ContactNumber(
                     profileGuid,
@@ -31,7 +31,7 @@ public record ContactNumber(string ProfileGuid, string Name, string Initials, st
                     ci.Type,
                     contact.ExtensionInfo?.Extension ?? string.Empty,
                     contact.ExtensionInfo?.NumberType,
-                    contact.ContactSource is ContactSource.Outlook or ContactSource.ThisDevice,
+                    contact.ContactSource is ContactSource.Office365 or ContactSource.ThisDevice,
                     false
                 );
 
@@ -69,7 +69,7 @@ public record ContactNumber(string ProfileGuid, string Name, string Initials, st
                     communicationItem.Type,
                     contact.ExtensionInfo!.Extension,
                     contact.ExtensionInfo.NumberType,
-                    contact.ContactSource is ContactSource.Outlook or ContactSource.ThisDevice,
+                    contact.ContactSource is ContactSource.Office365 or ContactSource.ThisDevice,
                     false
                 )
             );

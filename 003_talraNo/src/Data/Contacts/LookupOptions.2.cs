@@ -3,20 +3,6 @@ using _talraNo.Data.Extensions.Extensions;
 
 namespace _talraNo.Data.Contacts;
 
-public static class NumberTypeOptions
-{
-    public static readonly NumberType AllDns = NumberType.Extension | NumberType.Queue |
-                                               NumberType.RingGroup | NumberType.IVR | NumberType.Fax |
-                                               NumberType.Conference | NumberType.Parking | NumberType.ExternalLine |
-                                               NumberType.SpecialMenu | NumberType.Service;
-
-    /// <summary>
-    /// XOR clears ExternalLine only because AllDns contains it; if it were missing from AllDns, XOR
-    /// would add it instead.
-    /// </summary>
-    public static readonly NumberType AllDnsExceptExternalLine = AllDns ^ NumberType.ExternalLine;
-}
-
 public static class RequestLookupContext
 {
     /// <summary>

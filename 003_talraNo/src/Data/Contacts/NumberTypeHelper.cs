@@ -1,15 +1,10 @@
-using _talraNo.Data.Core;
-
 namespace _talraNo.Data.Contacts;
 
 public static class NumberTypeHelper {
     /// <summary>
-    /// An int mask combining Keypad, DisplayGroup, MainHuntGroup, AlarmTool and Paging.
-    /// ToNumberType throws for all of these except Keypad.
+    /// Every number type but external lines, as the int DN type mask of a lookup request.
     /// </summary>
-    public static readonly int AllDnTypesExceptExternalLineMask = (int)(
-        DnType.Keypad
-                | DnType.DisplayGroup | DnType.MainHuntGroup | DnType.AlarmTool | DnType.Paging);
+    public static readonly int AllDnTypesExceptExternalLineMask = (int)NumberTypeOptions.AllDnsExceptExternalLine;
 
     /// <summary>
     /// Parking and Service are left out by default. The two wider masks below add Service, then
