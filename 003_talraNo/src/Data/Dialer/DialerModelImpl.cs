@@ -19,6 +19,7 @@ using _talraNo.Telephony.Phones;
 using Serilog;
 using DynamicData;
 using static _talraNo.Data.Util.RxExtensions;
+using Unit = System.Reactive.Unit;
 
 // ReSharper disable InvertIf
 
@@ -441,100 +442,18 @@ namespace _talraNo.Data.Dialer
                                         call.SignalLevelStream,
                                         call.GetCallCapabilities(),
                                         (info, state, activationTime, signalStrength, capabilities) =>
-                                        {
                                             // Selection compares call ids case-insensitively.
-                                            // Answering and declining match ids exactly.
-                                            var isSelected = selectedCall != null &&
-                                                             call.Id.Equals(selectedCall.Id,
-                                                                 StringComparison.OrdinalIgnoreCase);
-                                            var allowedTransferTargets = capabilities.AllowedTransferTargets;
-
-                                            // Set dial buttons availability
-                                            var isVoiceMailCall = info.Guid == _voicemailService.GetVoicemailCallId(call.ProfileGuid);
-
-                                            var callEstablished = state.Status is not (CallStatus.Initialization or CallStatus.Dialing);
-                                            var canChangeDialPad = !isVoiceMailCall &&
-                                                                  callEstablished; // cannot change dial pad when call has not been established - will result in server error
-                                            var canChangeVoicemailPrompts =
-                                                isVoiceMailCall && callEstablished; // same as dial pad
-                                            var canChangeHoldStatus =
-                                                callEstablished && state.Status != CallStatus.Dialing;
-                                            var canDropCall = call.IsDroppable();
-                                            var canTransferCall = capabilities.CanTransfer;
-                                            var transferTargetType = capabilities.TransferTargetType;
-
-                                            // Set call names and details
-                                            var description = LocalizeStatus(state.Status, state.IsRecovering);
-                                            // The video-calling text is shown only while the call
-                                            // is in Initialization. In every other status, Action
-                                            // is empty.
-                                            var hasVideoCalling = state.Status == CallStatus.Initialization;
-                                            var callDescription = hasVideoCalling
-                                                ? _localizationService.GetString("t_VideoCalling/Text")
-                                                : string.Empty;
-
-                                            // Computed when the item is built, against the current
-                                            // UTC clock. It changes only when one of the combined
-                                            // streams emits, not on a timer here. It stays zero
-                                            // until the call has an active start time.
-                                            var timeStr = state.ActiveStatusStartTime is { } t
-                                                ? DateTime.UtcNow - t
-                                                : TimeSpan.Zero;
-
-                                            // Over one hour uses h:mm:ss, otherwise mm:ss. For
-                                            // example, 45 min 7 s gives "45:07", and 1 h 30 min 5
-                                            // s gives "1:30:05".
-                                            string durTime = timeStr is { TotalHours: > 1 }
-                                                ? $@"{timeStr:h\:mm\:ss}"
-                                                : $@"{timeStr:mm\:ss}";
-
-                                            var allowAdd = capabilities.CanAdd;
-
-                                            var isConfCall = state.CallType == CallType.Conference;
-
-                                            // Conference calls show the localized conference label
-                                            // instead of the display name. SignalLevel is filled
-                                            // only for Mobile calls, and IsRecording needs a call
-                                            // that is both recordable and Active.
-                                            return new CallItem(
-                                                Id: info.Guid,
-                                                Type: state.ConferenceType,
-                                                CallType: state.CallType,
-                                                Status: state.Status,
-                                                Description: description,
-                                                Action: callDescription,
-                                                Name: state.CallType == CallType.Conference
-                                                        ? _localizationService.GetString("t_ConferenceCall/Text")
-                                                        : info.DisplayName,
-                                                IsSecure: info.IsSecure,
-                                                IsSelected: isSelected,
-                                                IsConference: isConfCall,
-                                                CanDrop: canDropCall,
-                                                CanTransfer: canTransferCall,
-                                                CanUnhold: canChangeHoldStatus && state.CanUnhold,
-                                                CanHold: canChangeHoldStatus && state.CanHold,
-                                                CanChangeDialPad: canChangeDialPad,
-                                                IsRecording: state.IsRecordable &&
-                                                             state.Status == CallStatus.Active,
-                                                CanSwitchTo: !isSelected && state.Status != CallStatus.Dialing,
-                                                PeerInfo: info.Peer.IfNotEmpty(),
-                                                HasVideo: info.HasVideo,
-                                                ActivationTime: state.ActiveStatusStartTime,
-                                                TimeStr: timeStr,
-                                                Duration: durTime,
-                                                SignalLevel: state.CallType == CallType.Mobile
-                                                    ? signalStrength
-                                                    : null,
-                                                CanChangeVoicemailPrompts: canChangeVoicemailPrompts,
-                                                IsRecovering: state.IsRecovering,
-                                                TransferTargetType: transferTargetType,
-                                                AllowedTransferTargets: allowedTransferTargets,
-                                                Number: call.Number,
-                                                ProfileGuid: call.ProfileGuid,
-                                                ConferenceId: info.ConferenceId,
-                                                CanMerge: capabilities.AllowedConfAction is AllowedConfAction.MergeToPrivateConf,
-                                                AllowAdd: allowAdd);
-                                        }
+                                            // The signal level shows only for a connected call.
+                                            new CallItem(call.Id, info.Number, info.DisplayName, info.ResolvedName,
+                                                info.LcName, info.Initials, info.Facilities.Replace(':', '\n'),
+                                                info.ContactResolved, info.PicturePath, info.PictureUrl, info.IsCrmContact,
+                                                info.IsPhoneBookContact, info.ConferenceId != null, info.Screening ?? string.Empty,
+                                                info.CrmUrl, LocalizeStatus(state.Status, state.IsRecovering),
+                                                state.Status == CallStatus.Ringing,
+                                                state.Status == CallStatus.Ringing && capabilities.CanAnswer, info.HasContact,
+                                                selectedCall != null && call.Id.Equals(selectedCall.Id, StringComparison.OrdinalIgnoreCase),
+                                                info.IsExternalLineCall, call.CreatedTime, activationTime, signalStrength,
+                                                signalStrength.HasValue && state.Status is CallStatus.Active or CallStatus.OnHold or CallStatus.OnHoldAndHeld or CallStatus.Held)
                                     )
                                     .DistinctUntilChanged()).ToList();
 
