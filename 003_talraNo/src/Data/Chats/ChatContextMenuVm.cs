@@ -84,7 +84,7 @@ public class ChatContextMenuVm : ReactiveObject, IActivatableViewModel
             .Where(cc => cc.Type.IsChatNumber(hasProviders))
             .Select(cci =>
             {
-                var chatTypeTranslation = localizationService.GetString(cci.Type.GetId());
+                var chatTypeTranslation = localizationService.GetString(TranslatorConvertor.GetId(cci.Type));
 
                 return new DynamicMenuFlyoutItem
                 {

@@ -6,7 +6,7 @@ using _talraNo.Data.Shell;
 
 namespace _talraNo.Data.Chats
 {
-    public static class ChatNavigationServiceExt
+    public static partial class ChatNavigationServiceExt
     {
         /// <summary>
         /// Each wizard step maps to exactly one page; an unknown navigation type throws rather than
@@ -17,11 +17,11 @@ namespace _talraNo.Data.Chats
             if(chatNavigation is IChatNavigation.NavigateToChatMessagesPage m)
                 navService.NavigateToChatPage(m.ProfileGuid, m.Id);
             else if(chatNavigation is IChatNavigation.NavigateToNumberSelectPage s)
-                navService.NavigateTo(typeof(ChatCommunicationItemPage).FullName,  new ChatCommunicationItemPageArgs(s.ProfileGuid, s.CommuncationItems));
+                navService.NavigateTo(ChatCommunicationItemPageKey,  new ChatCommunicationItemPageArgs(s.ProfileGuid, s.CommuncationItems));
             else if(chatNavigation is IChatNavigation.NavigateToProviderSelectPage p)
-                navService.NavigateTo(typeof(ChatProviderPage).FullName,  new ChatProviderPageArgs(p.ProfileGuid, p.ValidNumber));
+                navService.NavigateTo(ChatProviderPageKey,  new ChatProviderPageArgs(p.ProfileGuid, p.ValidNumber));
             else if(chatNavigation is IChatNavigation.NavigateToChatNamePage n)
-                navService.NavigateTo(typeof(ChatNamePage).FullName,  new NameChatPageReactiveArgs(n.ProfileGuid));
+                navService.NavigateTo(ChatNamePageKey,  new NameChatPageReactiveArgs(n.ProfileGuid));
             else
                 throw new Exception("Unexpected chat navigation");
 

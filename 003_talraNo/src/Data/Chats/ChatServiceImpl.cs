@@ -261,7 +261,7 @@ internal sealed class ChatServiceImpl : IChatService
     /// <summary>
     /// An SMS goes through a provider: true with the sanitized number when the profile has one.
     /// </summary>
-    public IObservable<(bool, string)> CanSendSmsToNumber(string profileGuid, string number) =>
+    public IObservable<(bool IsValid, string FormattedPhoneNumber)> CanSendSmsToNumber(string profileGuid, string number) =>
         GetChatProvidersStream(profileGuid)
             .Take(1)
             .Select(providers => (providers.Count > 0, _numberSanitizer.SanitizeNumber(number)));

@@ -1,3 +1,5 @@
+using System.Reactive;
+using System.Reactive.Linq;
 using _talraNo.Data.Chats.Chats;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Shell.Dialogs;
@@ -22,8 +24,19 @@ public class CreateChatServiceImpl : ICreateChatService
         this._navigationService = _navigationService;
         this._schedulerProvider = _schedulerProvider;
     }
-    
-    
+
+    /// <summary>
+    /// An extension is reached directly; any other number is sanitized and goes through the
+    /// provider selection. The wizard's step is then navigated to on the main scheduler.
+    /// </summary>
+    public IObservable<Unit> CreateChat(CreateChatParameters chatCommandParameters)
+        => (chatCommandParameters.ComminicationType == CommunicationType.Extension
+                ? _chatServiceWizard.SelectExt(chatCommandParameters.ProfileGuid, chatCommandParameters.Party)
+                : SanitazeAndSelectProvider(chatCommandParameters.Party, chatCommandParameters.ProfileGuid))
+            .ObserveOn(_schedulerProvider.Main)
+            .Do(_navigationService.NavigateInChatWizzard)
+            .Select(_ => Unit.Default);
+
     /// <summary>
     /// Shows the SMS confirmation dialog, then selects a provider for the cleaned number. If the
     /// dialog emits again, SwitchMap drops the unfinished provider selection, so only the latest

@@ -73,6 +73,6 @@ public interface IChatService
     /// <summary>
     /// Returns a flag paired with a string along with it.
     /// </summary>
-    IObservable<(bool, string)> CanSendSmsToNumber(string profileGuid, string number);
+    IObservable<(bool IsValid, string FormattedPhoneNumber)> CanSendSmsToNumber(string profileGuid, string number);
     IObservable<Unit> ForwardMessages(string profileGuid, ChatId chatId, IEnumerable<ChatMsgId> chatMsgIds);
 }

@@ -11,13 +11,13 @@ using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Util;
-using _BRIVOLIAVceBindingsDotNet;
 
 namespace _talraNo.Data.Shell.Dialogs;
 
 public interface IGlobalDialogsVm {
   IInteraction<string, ComplexContentDialogResult<string>> ToE164NumberDialog { get; }
   IInteraction<IErrorDialogSource, SimpleDialogResult> ErrorDialog { get; }
+  IObservable<string> ShowSmsConfirmationDialogAndSanitizeInputNumber(string number);
 }
 
 public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
@@ -56,7 +56,7 @@ public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
   /// through formatted without a dialog.
   /// </summary>
   private IObservable<string> ShowSmsConfirmationDialogOnInvalidNumber(string profileGuid, string number) =>
-      _chatService.ValidateAndSanitizeNumber(profileGuid, number).SwitchMap(validationResult =>
+      _chatService.CanSendSmsToNumber(profileGuid, number).SwitchMap(validationResult =>
           !validationResult.IsValid
               ? ShowConfirmationDialog(validationResult.FormattedPhoneNumber)
               : Observable.Return(validationResult.FormattedPhoneNumber));
