@@ -15,6 +15,7 @@ using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Data.Chats.Messages;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 // ReSharper disable AccessToDisposedClosure. In rx every observable either completes prematurely, or runs until the end of app.
 
@@ -245,18 +246,18 @@ internal sealed class PartyInfoRepository : IPartyInfoRepository
                         // Only recipients that carry a contact and are users, remote users or have
                         // a nonzero id are watched for updates.
                         var condition = recipient.Recipient.Contact != null &&
-                                        (recipient.Recipient.Contact.ContactType is ContactType.User or ContactType.RemoteUser 
+                                        (recipient.Recipient.Contact.ContactType is MyPhone.Notifications.ContactType.LocalUser or MyPhone.Notifications.ContactType.BridgeExtension 
                                          || recipient.Recipient.Contact.Id != 0);
 
                         return condition
                             ? Contact.Convert(recipient.Recipient.Contact!, profileGuid, titleAndDepartmentSupport,
-                                useVoicemailAvailability, my: myNumber)
+                                useVoicemailAvailability, myNumber: myNumber)
                             : null;
                     })
                     .Where(contact => contact != null)
                     .Select(contact => contact!)
                     .Distinct()
-                select _contactService.ContactUpdateStream(appContact, autoFetch: false)
+                select _contactService.ContactUpdateStream(appContact, fetchOnStart: false)
                     .Select(_ => chatResponseKeyValue.Key))
             .SelectMany(x => x);
     }
