@@ -68,7 +68,7 @@ public sealed class AddConfParticipantsItem : ReactiveObject, IDisposable
     [ObservableAsProperty]
     public bool ShowArrow { get; }
 
-    private readonly DebugTools.InstanceCounter<AddConfParticipantsItem> _counter = new();
+    private readonly InstanceCounter<AddConfParticipantsItem> _counter = new();
 
     private readonly CompositeDisposable _subscriptions = new();
 
@@ -90,8 +90,3 @@ public sealed class AddConfParticipantsItem : ReactiveObject, IDisposable
         NumberItems.DisposeAll();
     }
 }
-
-public record ContactSelectionSettings(
-    ReadOnlyList<SelectedParticipant> Preselected,
-    bool PreselectedEnabled,
-    ContactFiltrationMode Mode);

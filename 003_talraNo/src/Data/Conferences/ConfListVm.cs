@@ -34,6 +34,37 @@ public class ConfListVm : BaseReactiveActivatableVm
     public ICommand Open { get; }
     public ICommand Delete { get; }
 
+    public ConfListVm(
+        IConferenceService conferenceService,
+        IProfileRegistry profileRegistry,
+        INavigationService navigationService,
+        ISchedulerProvider schedulerProvider,
+        ILoggerFactory loggerFactory,
+        IAsserts asserts) : base(schedulerProvider, loggerFactory.Get<ConfListVm>(), asserts)
+    {
+        this.InitInstanceCounter(this);
+
+        _conferenceService = conferenceService;
+        _profileRegistry = profileRegistry;
+        _navigationService = navigationService;
+        _sortAndBindOptions = new SortAndBindOptions { UseReplaceForUpdates = false, Scheduler = schedulerProvider.Main };
+        DeleteConfirmation = new Interaction<Unit, InteractionResult>();
+
+        var itemsCache = new SourceCache<Conference, ConferenceId>(conf => conf.Id);
+        itemsCache.Connect()
+            .SortAndBind(out _items, new ConfComparer(), _sortAndBindOptions)
+            .Subscribe();
+
+        Schedule = ReactiveCommand.Create(() => _navigationService.NavigateToScheduleConferencePage());
+        Open = ReactiveCommand.Create<Conference>(conf => _navigationService.NavigateToConferencePage(conf));
+        Delete = CreateDeleteCommand();
+
+        this.WhenActivated(subscriptions =>
+        {
+            PopulateItemsInto(itemsCache).DisposeWith(subscriptions);
+        });
+    }
+
     /// <summary>
     /// The service call runs only when the user confirms; a decline completes without deleting.
     /// Errors are shown in a dialog and the stream completes, so the command stays usable.

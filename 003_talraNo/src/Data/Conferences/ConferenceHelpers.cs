@@ -23,7 +23,7 @@ public class ConferenceHelpers
         return scheduleId.Value == 0 && myExtNumber == ownedBy && !IsMyPrivateConf(pin, myExtNumber);
     }
 
-    public static DateTimeOffset GetRecommendedStartTime(DateTimeOffset? templateStartTime)
+    public static DateTimeOffset GetRecommendedStartTime(DateTimeOffset? templateStartTime = null)
     {
         // Without a template, the rounding starts from the current local time.
         var now = templateStartTime ?? DateTimeOffset.Now;

@@ -5,12 +5,10 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
-using _talraNo.Core.Extensions;
 using _talraNo.Data.Conferences;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Interactions;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
@@ -200,15 +198,14 @@ public class ConferenceVm : BaseReactiveActivatableVm
                                 _navigationService.NavigateToDialer(number: navigate.Number);
                             }),
 
-                        JoinResult.OpenUrl c => c.Url
-                            .Let(_appLauncher.OpenUriInDefaultAppAsync)
+                        JoinResult.OpenUrl c => _appLauncher.OpenUriInDefaultAppAsync(c.Url)
                             .ToObservable()
                             .ToOperationResultWithValue(),
 
                         _ => throw new Exception("Unknown JoinResult")
                     }
                 ))
-                .OnErrorShowDialogAndComplete(vm: this, context: "Join");
+                .OnErrorShowDialogAndComplete(vm: this, streamName: "Join");
         });
     }
     
@@ -260,8 +257,8 @@ public class ConferenceVm : BaseReactiveActivatableVm
     {
         return ReactiveCommand.Create(() =>
         {
-            // Participants are picked with no-call mode, so picking contacts does not dial them.
-            _navigationService.NavigateToAddConfParticipantsPage(new AddConfParticipantsVmArgs(IsNoCallMode: true));
+            // Participants are added to the running conference.
+            _navigationService.NavigateToAddConfParticipantsPage(new AddConfParticipantsVmArgs(ExistingConference: true));
         });
     }
     

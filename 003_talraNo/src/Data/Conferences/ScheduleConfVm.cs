@@ -208,7 +208,7 @@ public class ScheduleConfVm : BaseReactiveActivatableVm
         
         // An error from opening the folder is rethrown so the caller's error dialog reports it;
         // the file has already been written by then.
-        _explorerService.OpenFolderAndSelectFile(icsFilePath)
+        _explorerService.OpenFolderAndSelectFile(Path.GetDirectoryName(icsFilePath), Path.GetFileName(icsFilePath))
             .OnFailure(error => throw error);
     }
 

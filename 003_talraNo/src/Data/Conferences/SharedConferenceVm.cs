@@ -324,8 +324,8 @@ public class SharedConferenceVm : ReactiveObject, IActivatableViewModel, IConfPa
                         participants,
                         false,
                         IsActive || !IsVideo && serverCallsToParticipants
-                            ? ContactFiltrationMode.ShowAll
-                            : ContactFiltrationMode.HideCall
+                            ? ContactFiltrationMode.NumbersOrEmails
+                            : ContactFiltrationMode.EmailsOnly
                     );
                 return null;
             });

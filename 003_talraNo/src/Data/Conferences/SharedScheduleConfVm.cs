@@ -239,8 +239,8 @@ namespace _talraNo.Data.Conferences
                 SelectedParticipants.Items.ToReadOnlyList(),
                 true,
                 CanAddEmailsOnly
-                    ? ContactFiltrationMode.OnlyEmails
-                    : ContactFiltrationMode.EmailAndTelephony));
+                    ? ContactFiltrationMode.EmailsOnly
+                    : ContactFiltrationMode.NumbersOrEmails));
         }
 
         public IObservable<Unit> ApplyChange(

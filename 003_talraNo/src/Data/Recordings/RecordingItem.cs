@@ -14,6 +14,7 @@ using _talraNo.Data.Shared;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Telephony;
+using ReactiveUI.Fody.Helpers;
 using DynamicData.Binding;
 using ReactiveUI;
 using Serilog;

@@ -36,6 +36,11 @@ internal static class FileUtils
         }
     }
 
+    public static string RemoveInvalidCharsFromFilename(string fileName)
+    {
+        return string.Concat(fileName.Where(c => !Path.GetInvalidFileNameChars().Contains(c)));
+    }
+
     public static long GetFileSize(string filePath)
     {
         var fileInfo = new FileInfo(filePath);

@@ -41,7 +41,7 @@ public sealed class CallHistoryFilterSelectorVm : ReactiveObject
     /// </summary>
     public void SelectItem(CallHistoryRecordType recordType)
     {
-        recordType.ThrowIfOutOfRange();
+        EnumHelper.ThrowIfOutOfRange(recordType);
         SelectedItem = ItemSource.Single(item => item.Type == recordType);
     }
 

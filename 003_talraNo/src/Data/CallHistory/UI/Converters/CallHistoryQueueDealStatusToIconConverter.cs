@@ -19,9 +19,9 @@ public sealed class CallHistoryQueueDealStatusToIconConverter : IValueConverter
         // Any status beyond these three throws, so a new enum member needs its own icon here.
         return queueCallDealStatus switch
         {
-            QueueCallDealStatus.Init => EFontAwesomeIcon.Solid_CircleMinus,
-            QueueCallDealStatus.Waiting => EFontAwesomeIcon.Solid_HourglassStart,
-            QueueCallDealStatus.Answered => EFontAwesomeIcon.Solid_Check,
+            QueueCallDealStatus.NotDealt => EFontAwesomeIcon.Solid_CircleMinus,
+            QueueCallDealStatus.Dealing => EFontAwesomeIcon.Solid_HourglassStart,
+            QueueCallDealStatus.Dealt => EFontAwesomeIcon.Solid_Check,
             _ => throw new ArgumentOutOfRangeException(nameof(value))
         };
     }
