@@ -1,5 +1,5 @@
 // PBX stand-in: the call history and the queues' abandoned calls it keeps and answers (requests 106,
-// 145, 147, 148). It starts with a small call log (one call a minute from 2001 on, every third one
+// 145, 147, 148), and the quality report of a call that was connected (558). It starts with a small call log (one call a minute from 2001 on, every third one
 // missed) and queue calls that nobody answered; pages, searches, deletes and deal states work on that log.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -27,7 +27,7 @@ public static class History
                 PartyDNType = DnType.ExternalLine, CallType = i % 3 == 0 ? CallHistoryType.Missed : CallHistoryType.Received,
                 StartTime = Mp(at), ConnectedAt = Mp(at), EndedAt = Mp(at.AddSeconds(30))
             };
-            var record = new CallHistoryRecord { Id = i, Connections = new CallHistoryConnections() };
+            var record = new CallHistoryRecord { Id = i, Connections = new CallHistoryConnections(), HasQualityRecords = party.CallType != CallHistoryType.Missed };
             record.Connections.Parties.Add(party);
             Calls.Add(record);
         }
@@ -42,6 +42,7 @@ public static class History
         Handlers.ById[145] = Abandoned;
         Handlers.ById[147] = SetQueueCallData;
         Handlers.ById[148] = Delete;
+        Handlers.ById[558] = QualityReport;
     }
 
     private static MpDateTime Mp(System.DateTime t) => new()
@@ -96,5 +97,24 @@ public static class History
             else Calls.RemoveAll(c => r.IdLists?.Contains(c.Id) == true);
         }
         return Handlers.Ack(true);
+    }
+
+    /// <summary>A connected call's last report: good both ways between the user and the party; none for others.</summary>
+    private static GenericMessage QualityReport(PbxRequest call)
+    {
+        var id = call.Request.GetCallQualityReport.CallId;
+        var reply = new ResponseCallQualityReport();
+        lock (Gate)
+        {
+            var record = Calls.Find(c => c.Id == id);
+            if (record?.HasQualityRecords == true)
+                reply.Qualities.Add(new QualityReport
+                {
+                    CallID = id, Summary = Quality.AllGood, Mos = 4.3f,
+                    Party1 = new QualityReport.LegReport { Number = call.Pbx.Options.Extension },
+                    Party2 = new QualityReport.LegReport { Number = record.Connections.Parties[0].PartyDN }
+                });
+        }
+        return reply.ToGm();
     }
 }
