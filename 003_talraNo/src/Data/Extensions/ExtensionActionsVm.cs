@@ -40,7 +40,7 @@ namespace _talraNo.Data.Extensions
                 loggerFactory.Get<ExtensionActionsVm>(),
                 asserts)
         {
-            this.InitInstanceCounter();
+            this.InitInstanceCounter(this);
             _localizationService = localizationService;
             _navigationService = navigationService;
             _extensionService = extensionService;
@@ -91,8 +91,8 @@ namespace _talraNo.Data.Extensions
         {
             return ReactiveCommand.Create<(string, string)>(numberAndName => {
                 var (number, name) = numberAndName;
-                // Differs from Dial only by passing callEnabled: false.
-                _navigationService.NavigateToDialer(number, name, callEnabled: false);
+                // Differs from Dial only by passing dialOnly: true.
+                _navigationService.NavigateToDialer(number, name, dialOnly: true);
             }).DisposeWith(_subscriptions);
         }
 
@@ -132,7 +132,7 @@ namespace _talraNo.Data.Extensions
             return ReactiveCommand.Create<(string, string)>(numberAndName => {
                 var (number, name) = numberAndName;
                 // Opens the dialer in voicemail mode with calling disabled.
-                _navigationService.NavigateToDialer(number, name, isVoicemail: true, callEnabled: false);
+                _navigationService.NavigateToDialer(number, name, voicemail: true, dialOnly: true);
             }).DisposeWith(_subscriptions);
         }
 

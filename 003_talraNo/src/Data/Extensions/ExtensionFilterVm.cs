@@ -92,7 +92,7 @@ public sealed class ExtensionFilterVm : ReactiveObject
 
         IObservable<IImmutableList<GroupFilterItem>> items = _profileRegistry
                                                             .GetActiveProfileGuidStream()
-                                                            .SwitchMap(profileGuid =>
+                                                            .SwitchMap<string, IImmutableList<GroupFilterItem>>(profileGuid =>
                                                                        {
                                                                            if (profileGuid is null)
                                                                                return Observable.Return<IImmutableList<GroupFilterItem>>(defaultItems);
@@ -124,7 +124,7 @@ public sealed class ExtensionFilterVm : ReactiveObject
 
                                                                                                                                 return new GroupFilterItem(f, selectionType);
                                                                                                                             })
-                                                                                                                 .ToImmutableArray();
+                                                                                                                 .ToImmutableList();
                                                                                                 });
                                                                        })
                                                             .ObserveOn(_schedulerProvider.Main);

@@ -11,9 +11,10 @@ using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.AbstractChain;
+using _talraNo.Data.Extensions.Helpers;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Data.Util.DynamicDataExt;
+using _talraNo.Data.Util.DynamicDataExt.UpdatableAdapter;
 
 namespace _talraNo.Data.Extensions;
 
@@ -21,11 +22,12 @@ namespace _talraNo.Data.Extensions;
 /// Wraps one extension for list display; Update pushes new snapshots and every derived property
 /// follows them until Dispose.
 /// </summary>
-public sealed class ExtensionItem : ReactiveObject, UpdatableAdapter.IDisposableExt
+public sealed class ExtensionItem : ReactiveObject, IDisposableExt
 {
     private readonly InstanceCounter<ExtensionItem> _counter = new();
     private readonly BehaviorSubject<Network.MyPhone.State.Extension> _extSubj;
     private readonly CompositeDisposable _subscriptions = new();
+    private readonly bool _isMyExtension;
 
     public ExtensionItem(string profileGuid,
         Network.MyPhone.State.Extension extension,
@@ -41,7 +43,7 @@ public sealed class ExtensionItem : ReactiveObject, UpdatableAdapter.IDisposable
 
         // Computed once at construction; later updates to the extension never change whether it is
         // the user's own or a bridge.
-        var isMyExtension = myNumber == extension.FullNumber;
+        var isMyExtension = _isMyExtension = myNumber == extension.FullNumber;
         var isBridge = extension.IsBridge;
 
         ProfileGuid = profileGuid;
@@ -66,6 +68,12 @@ public sealed class ExtensionItem : ReactiveObject, UpdatableAdapter.IDisposable
                 extensionService.GetExtStatusText(ext.FwProfileType, ext.IsBusy, ext.IsRegistered, ext.IsRinging,
                     ext.CustomStatusText, ext.FwProfileName, fwProfileNames.CustomName1, fwProfileNames.CustomName2)))
             .ToPropertyEx(this, item => item.StatusText)
+            .DisposeWith(_subscriptions);
+
+        // The search fields the team filters read (ExtensionItemHelper) follow each snapshot.
+        _extSubj.Select(ext => new ExtensionFilterInfo(ext.FirstName, ext.LastName, $"{ext.FirstName} {ext.LastName}",
+                $"{ext.LastName} {ext.FirstName}", ext.FullNumber, ext.MobileNumber, ext.Email, ext.IsRegistered, ext.IsBusy, ext.BridgeInfo))
+            .ToPropertyEx(this, item => item.FilterInfo)
             .DisposeWith(_subscriptions);
 
         // The IsFavorite property is a binding to the IsFavorite property of the underlying Extension.
@@ -131,6 +139,7 @@ public sealed class ExtensionItem : ReactiveObject, UpdatableAdapter.IDisposable
 #pragma warning disable CS8618
     [ObservableAsProperty] public string StatusText { get; }
     [ObservableAsProperty] public bool IsFavorite { get; }
+    [ObservableAsProperty] public ExtensionFilterInfo FilterInfo { get; }
     [ObservableAsProperty] public bool CanAddToFavorites { get; }
     [ObservableAsProperty] public bool CanRemoveFromFavorites { get; }
 #pragma warning restore CS8618
@@ -169,6 +178,9 @@ public sealed class ExtensionItem : ReactiveObject, UpdatableAdapter.IDisposable
         // The subject itself is not disposed; only the subscriptions are released.
         IsDisposed = true;
     }
+
+    /// <summary>The contact card's contact for the latest snapshot (it stands in no phone book).</summary>
+    public Contact CreateFakeContact() => Contact.CreateNewContact(_extSubj.Value, _isMyExtension, ProfileGuid);
 
     public override string ToString()=> $"{Number} {FirstName} {LastName}";
 }

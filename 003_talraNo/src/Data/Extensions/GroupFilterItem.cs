@@ -10,6 +10,13 @@ public class GroupFilterItem : DynamicSelectorItem
     private GroupFilter _filter;
     private FilterSelectionType _selectionType;
 
+    public GroupFilterItem(GroupFilter filter, FilterSelectionType selectionType)
+        : base(filter.DisplayName, selectionType != FilterSelectionType.None)
+    {
+        _filter = filter;
+        _selectionType = selectionType;
+    }
+
     /// <summary>
     /// Identity and type are read from the wrapped filter; selection state is held separately.
     /// </summary>

@@ -3,7 +3,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Network.MyPhone.Notifications;
+using MyExtensionInfo = global::MyPhone.Notifications.MyExtensionInfo;
 using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;

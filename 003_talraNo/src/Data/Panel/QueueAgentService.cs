@@ -143,7 +143,7 @@ namespace _talraNo.Data.Panel {
                             // item. The join's composite key is replaced with the item's number.
                             return session.State.QueuesRegistry.AllAgents
                                 .Connect()
-                                .Group(qAgent => qAgent.Agent.Number)
+                                .Group(qAgent => qAgent.agent.Number)
                                 .InnerJoin(extensionsStream, ext => ext.FullNumber, (qAgent, ext) => {
                                     IAgentItemProvider item = new AgentItemProvider(
                                         profileGuid,
@@ -224,7 +224,7 @@ namespace _talraNo.Data.Panel {
                         .AllAgents
                         .Connect()
                         .Do(_ => asserts.AssertSingleThread())
-                        .Group(agent => agent.Agent.Number)
+                        .Group(agent => agent.agent.Number)
                         .SubscribeOn(schedulerProvider.Single)
                         .Replay(1)
                         .RefCount();

@@ -34,10 +34,10 @@ public static class ExtensionItemHelper
 		var filter = extensionItem.FilterInfo;
 
 		// If Group filter is set
-		// and it's not an extension bridge filter
+		// and it's not the filter of all extensions
 		// then filter by extension bridge and group
 		if (groupFilter is not null
-			&& groupFilter.Type != GroupFilterItem.FilterType.Bridge)
+			&& groupFilter.Type != GroupFilterType.All)
 		{
 			// Bridge number must match
 			if (groupFilter.FilterId.BridgeNumber != filter.BridgeInfo.BridgeNumber)

@@ -70,12 +70,12 @@ public class ActiveCallActionsVm : ReactiveObject, IActivatableViewModel
 
         StartRec = ReactiveCommand.CreateFromObservable(
             (ActiveCallAction action) => _localConnectionService
-                .ManageRecording(action.ProfileGuid, action.Lc, toRecord: true)
+                .ManageRecording(action.ProfileGuid, action.Lc, start: true)
                 .OnErrorComplete(e => log.Error(e, "Failed to start recording")));
 
         StopRec = ReactiveCommand.CreateFromObservable(
             (ActiveCallAction action) => _localConnectionService
-                .ManageRecording(action.ProfileGuid, action.Lc, toRecord: false)
+                .ManageRecording(action.ProfileGuid, action.Lc, start: false)
                 .OnErrorComplete(e => log.Error(e, "Failed to stop recording")));
 
         MonitorQuality = ReactiveCommand.CreateFromObservable(

@@ -6,8 +6,6 @@ using DynamicData;
 using DynamicData.Binding;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
-using _talraNo.Data.Panel.Query;
-using _talraNo.Data.Panel.UI.Layout;
 using _talraNo.Data.Util;
 using static _talraNo.Data.Util.RxExtensions;
 

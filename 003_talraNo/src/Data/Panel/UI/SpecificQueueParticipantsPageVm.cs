@@ -198,17 +198,17 @@ public class SpecificQueueParticipantsPageVm : ReactiveObject, IActivatableViewM
                         Name: Name.FormatName(isFamilyNameFirst, info.FirstName, info.LastName),
                         Number: info.Number,
                         Email: ext?.Email ?? string.Empty,
-                        ExtensionState: queueState,
-                        State: status ?? string.Empty,
+                        ExtStatusType: queueState,
+                        StatusTitle: status ?? string.Empty,
                         QueueState: info.LoggedIn,
-                        StatisticsAvailable: stat != null,
-                        StateChangedUtc: info.LoggedIn ? stat?.LastLogInUtc : stat?.LastLogOutUtc,
-                        TotalTalkTime: stat?.TotalTalkTime,
-                        TotalCallsServiced: stat?.TotalCallsServiced,
-                        TotalCallsUnassigned: stat != null ? stat.TotalTimesRefused + stat.TotalTimesCallExpired : null,
-                        CommunicationFieldSource: commFieldSource,
-                        ChatCommunicationFieldSource: chatCommFieldSource,
-                        HasChatProvider: hasProvider);
+                        HasStat: stat != null,
+                        LastCall: info.LoggedIn ? stat?.LastLogInUtc : stat?.LastLogOutUtc,
+                        TotalAgentTime: stat?.TotalTalkTime,
+                        AnsweredCalls: stat?.TotalCallsServiced,
+                        AbandonedCalls: stat != null ? stat.TotalTimesRefused + stat.TotalTimesCallExpired : null,
+                        CallContextCommunicationSource: commFieldSource,
+                        ChatContextCommunicationSource: chatCommFieldSource,
+                        HasProvider: hasProvider);
                 })
             .ToObservableChangeSet<QueueAgentStatusItem, int>(_ => agent.Id);
     }

@@ -34,4 +34,7 @@ public record Extension(
 
     /// <summary>Extensions of the local PBX have an empty bridge number.</summary>
     public bool IsBridge => !BridgeInfo.BridgeNumber.IsEmpty();
+
+    /// <summary>A favourite stands in the user's own favourites group ("___FAVORITES___" and the user's number).</summary>
+    public bool IsFavorite => BridgeInfo.Groups.Any(group => group.GroupName.StartsWith("___FAVORITES___"));
 }
