@@ -7,8 +7,6 @@ using _talraNo.Data.Util;
 
 namespace _talraNo.Data.FwProfiles;
 
-public sealed record FwProfile(int Id, FwProfileType Type, bool IsSelected, string Name, string StatusMessage);
-
 internal class FwProfileServiceImpl : IFwProfilesService
 {
     private readonly IMyPhoneManager _myPhoneManager;

@@ -11,8 +11,8 @@ using Network.MyPhone;
 
 using MyPhone;
 using MyPhone.Notifications;
+using MyPhone.Notifications.Extensions;
 
-using static Util.RxExtensions;
 
 
 /// <summary>

@@ -72,7 +72,7 @@ public class SelectFwProfileDialogVm : BaseReactiveActivatableVm
                 // extension never overwrite the current list.
                 this.WhenValueChanged(vm => vm.Args)
                     .WhereNotNull()
-                    .SwitchMap(args => args != null ? fwProfilesService.GetFwOptionsStream(args.ProfileGuid, args.ExtensionNumber, doRefresh: true, logger: Logger) : Observable.Return<ReadOnlyList<FwProfileOption>>(ReadOnlyList<FwProfileOption>.Empty))
+                    .SwitchMap(args => args != null ? fwProfilesService.GetFwOptionsStream(args.ProfileGuid, args.ExtensionNumber, requestCustomNames: true, logger: Logger) : Observable.Return<ReadOnlyList<FwProfileOption>>(ReadOnlyList<FwProfileOption>.Empty))
                     .ToPropertySollavex(this, vm => vm.Items)
                     .DisposeWith(subscriptions);
                 // Preselects the option matching the current status; if none matches, SelectedItem

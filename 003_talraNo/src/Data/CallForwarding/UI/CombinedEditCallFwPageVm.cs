@@ -24,6 +24,11 @@ public record CombinedEditCallFwPageVmArgs(string ProfileGuid, string Extension,
 
 public sealed class CombinedEditFwItem : DynamicSelectorItem
 {
+    public CombinedEditFwItem(FwProfileOption option, bool isSelected) : base(option.Name, isSelected)
+    {
+        FwProfileType = option.Type;
+    }
+
     public FwProfileType FwProfileType { get; }
 }
 
@@ -48,7 +53,7 @@ public class CombinedEditCallFwPageVm : BaseReactiveActivatableVm
         IFwProfilesService fwProfilesService
     ) : base(schedulerProvider, loggerFactory.Get<CombinedEditCallFwPageVm>(), asserts)
     {
-        this.InitInstanceCounter();
+        this.InitInstanceCounter(this);
         DynamicSelector = new(schedulerProvider, asserts);
         // All streams live only while the page is active and are disposed on deactivation.
         this.WhenActivated(
@@ -93,7 +98,7 @@ public class CombinedEditCallFwPageVm : BaseReactiveActivatableVm
                 // link vm-s
                 DynamicSelector.Activate(
                     selectorItemsStream,
-                    orderComparer: OrderedComparer<CombinedEditFwItem>.OrderBy(item => item.FwProfileType)
+                    comparer: OrderedComparer<CombinedEditFwItem>.OrderBy(item => item.FwProfileType)
                 ).DisposeWith(subscriptions);
 
                 // make nav args from shared args by replacing fw type with new value

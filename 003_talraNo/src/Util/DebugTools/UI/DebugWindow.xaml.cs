@@ -1,4 +1,3 @@
-using _talraNo.Data.Util.DebugTools.UI;
 using WinUIEx;
 
 namespace _talraNo.Util.DebugTools.UI;
