@@ -216,7 +216,7 @@ namespace _talraNo.Data.CallForwarding
 					CreateDestinationInfo(CallForwardingDestinationType.SameAsAllCalls));
 			}
 
-			if (destination.FwdType == ForwardDestinationType.Disabled)
+			if (destination.FwdType == ForwardDestinationType.FDDisconnect)
 			{
 				return Observable.Return(
 					CreateDestinationInfo(CallForwardingDestinationType.SendBusy));
@@ -315,19 +315,19 @@ namespace _talraNo.Data.CallForwarding
 			// voicemail". Any other type outside these five throws.
 			return destinationType switch
 			{
-				ForwardDestinationType.Extension =>
+				ForwardDestinationType.FDInternal =>
 					numberInfo.IsCurrentUserExtension
 						? CreateDestinationInfo(CallForwardingDestinationType.MyVoicemail)
 						: CreateInternalDestinationInfo(numberInfo, true,
 							IsRegularExtension(destinationType, numberInfo.Type)),
-				ForwardDestinationType.Voicemail =>
+				ForwardDestinationType.FDVoiceMail =>
 					CreateInternalDestinationInfo(numberInfo, false,
 						IsRegularExtension(destinationType, numberInfo.Type)),
-				ForwardDestinationType.Mobile =>
+				ForwardDestinationType.FDExternal =>
 					CreateExternalDestinationInfo(numberInfo, false, false),
-				ForwardDestinationType.Rebound =>
+				ForwardDestinationType.FDRebound =>
 					CreateExternalDestinationInfo(numberInfo, true, false),
-				ForwardDestinationType.Deflect =>
+				ForwardDestinationType.FDDeflect =>
 					CreateExternalDestinationInfo(numberInfo, false, true),
 				_ => throw new ArgumentOutOfRangeException(nameof(destinationType))
 			};
@@ -446,8 +446,8 @@ namespace _talraNo.Data.CallForwarding
 		{
 			return destinationType switch
 			{
-				ForwardDestinationType.Extension => numberType == NumberType.Extension,
-				ForwardDestinationType.Voicemail => numberType is 0 or NumberType.Group,
+				ForwardDestinationType.FDInternal => numberType == NumberType.Extension,
+				ForwardDestinationType.FDVoiceMail => numberType is 0 or NumberType.Extension,
 				_ => false
 			};
 		}

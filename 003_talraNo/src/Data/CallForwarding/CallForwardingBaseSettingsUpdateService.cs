@@ -52,7 +52,7 @@ namespace _talraNo.Data.CallForwarding
 			{
 				Update = new ForwardingProfiles
 				{
-					Action = ActionType.Modify
+					Action = ActionType.Updated
 				},
 				TargetExtension = profileInfo.HideTargetExtension
 					? null
@@ -61,7 +61,7 @@ namespace _talraNo.Data.CallForwarding
 
 			var updatedProfile = new ForwardingProfile
 			{
-				Action = ActionType.Modify,
+				Action = ActionType.Updated,
 				Id = profileInfo.Id,
 				Name = profileInfo.Name
 			};

@@ -78,12 +78,12 @@ namespace _talraNo.Data.CallForwarding
             string profileGuid, CallForwardingDestinationType destinationType,
             ForwardDestinationInfo forwardingDestinationInfo) =>
             new(
-                profileGuid: profileGuid,
-                destinationType: destinationType,
-                selectedNumber: forwardingDestinationInfo.Destination.Number,
-                voicemailEnabled: forwardingDestinationInfo.IsVoiceMailEnabled(),
-                reboundEnabled: forwardingDestinationInfo.IsReboundEnabled(),
-                callDeflectionEnabled: forwardingDestinationInfo.IsCallDeflectionEnabled()
+                ProfileGuid: profileGuid,
+                DestinationType: destinationType,
+                Number: forwardingDestinationInfo.Destination.Number,
+                IsVoiceMailEnabled: forwardingDestinationInfo.IsVoiceMailEnabled(),
+                IsReboundEnabled: forwardingDestinationInfo.IsReboundEnabled(),
+                IsCallDeflectionEnabled: forwardingDestinationInfo.IsCallDeflectionEnabled()
             );
 
         /// <summary>
@@ -112,9 +112,9 @@ namespace _talraNo.Data.CallForwarding
                 // always pass false.
                 case CallForwardingDestinationSettingsType.NoAnswerInternal:
                     return new ForwardDestinationInfo(availableFpType.NoAnswerInternal,
-                        sameAsAllCalls: availableFpType.NoAnswerAllCalls);
+                        SameAsAllCalls: availableFpType.NoAnswerAllCalls);
                 case CallForwardingDestinationSettingsType.NoAnswerExternal:
-                    return new ForwardDestinationInfo(availableFpType.NoAnswerExternal, sameAsAllCalls: false);
+                    return new ForwardDestinationInfo(availableFpType.NoAnswerExternal, SameAsAllCalls: false);
                 case CallForwardingDestinationSettingsType.BusyOrUnregisteredInternal:
                     // Busy and not-registered are edited as one setting, and the update service
                     // always writes both with the same value; a difference only gets logged, and
@@ -127,7 +127,7 @@ namespace _talraNo.Data.CallForwarding
                     }
 
                     return new ForwardDestinationInfo(availableFpType.BusyInternal,
-                        sameAsAllCalls: availableFpType.BusyAllCalls);
+                        SameAsAllCalls: availableFpType.BusyAllCalls);
                 case CallForwardingDestinationSettingsType.BusyOrUnregisteredExternal:
                     if (!Equals(availableFpType.BusyExternal, availableFpType.NotRegisteredExternal))
                     {
@@ -136,7 +136,7 @@ namespace _talraNo.Data.CallForwarding
                             availableFpType.BusyExternal, availableFpType.NotRegisteredExternal);
                     }
 
-                    return new ForwardDestinationInfo(availableFpType.BusyExternal, sameAsAllCalls: false);
+                    return new ForwardDestinationInfo(availableFpType.BusyExternal, SameAsAllCalls: false);
                 default:
                     // Reached when an inactive settings type (Internal or External) is asked for
                     // on an active status.
@@ -150,9 +150,9 @@ namespace _talraNo.Data.CallForwarding
             destinationSettingsType switch
             {
                 CallForwardingDestinationSettingsType.Internal =>
-                    new ForwardDestinationInfo(awayFpType.InternalRule, sameAsAllCalls: false),
+                    new ForwardDestinationInfo(awayFpType.InternalRule, SameAsAllCalls: false),
                 CallForwardingDestinationSettingsType.External =>
-                    new ForwardDestinationInfo(awayFpType.ExternalRule, sameAsAllCalls: false),
+                    new ForwardDestinationInfo(awayFpType.ExternalRule, SameAsAllCalls: false),
                 _ => throw new InvalidOperationException("Only inactive types are allowed.")
             };
 

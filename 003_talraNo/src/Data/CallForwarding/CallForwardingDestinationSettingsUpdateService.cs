@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using _talraNo.Data.CallForwarding.Enums;
 using _talraNo.Data.CallForwarding.Extensions;
 using _talraNo.Data.CallForwarding.Models;
+using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
@@ -165,22 +166,22 @@ namespace _talraNo.Data.CallForwarding
             // The voicemail, rebound and deflection checks come first and override the plain
             // destination type mapping below.
             if (destinationSettings.IsVoiceMailType())
-                return ForwardDestinationType.Voicemail;
+                return ForwardDestinationType.FDVoiceMail;
             if (destinationSettings.IsReboundType())
-                return ForwardDestinationType.Rebound;
+                return ForwardDestinationType.FDRebound;
             if (destinationSettings.IsCallDeflectionType())
-                return ForwardDestinationType.Deflection;
+                return ForwardDestinationType.FDDeflect;
 
             return destinationSettings.DestinationType switch
             {
                 CallForwardingDestinationType.SameAsAllCalls => throw new InvalidOperationException(
                     "No corresponding type found."),
-                CallForwardingDestinationType.MyMobile => ForwardDestinationType.RingMyMobile,
-                CallForwardingDestinationType.MyVoicemail => ForwardDestinationType.Voicemail,
-                CallForwardingDestinationType.Extension => ForwardDestinationType.Extension,
-                CallForwardingDestinationType.ExternalNumber => ForwardDestinationType.RingMyMobile,
-                CallForwardingDestinationType.SystemExtension => ForwardDestinationType.Extension,
-                CallForwardingDestinationType.SendBusy => ForwardDestinationType.SendBusy,
+                CallForwardingDestinationType.MyMobile => ForwardDestinationType.FDExternal,
+                CallForwardingDestinationType.MyVoicemail => ForwardDestinationType.FDVoiceMail,
+                CallForwardingDestinationType.Extension => ForwardDestinationType.FDInternal,
+                CallForwardingDestinationType.ExternalNumber => ForwardDestinationType.FDExternal,
+                CallForwardingDestinationType.SystemExtension => ForwardDestinationType.FDInternal,
+                CallForwardingDestinationType.SendBusy => ForwardDestinationType.FDDisconnect,
                 _ => throw new ArgumentOutOfRangeException(nameof(destinationSettings))
             };
         }

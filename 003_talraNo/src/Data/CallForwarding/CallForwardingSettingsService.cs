@@ -90,9 +90,9 @@ namespace _talraNo.Data.CallForwarding
                 ) => new CallForwardingDestinationDisplayNames(
                 InternalDestination: internalDestinationInfo?.DisplayName,
                 ExternalDestination: externalDestinationInfo?.DisplayName,
-                NoAnswerInternal: noAnswerInternalDestinationInfo?.DisplayName,
-                NoAnswerExternal: noAnswerExternalDestinationInfo?.DisplayName,
-                BusyInternal: busyInternalDestinationInfo?.DisplayName,
-                BusyExternal: busyExternalDestinationInfo?.DisplayName);
+                NoAnswerInternalDestination: noAnswerInternalDestinationInfo?.DisplayName,
+                NoAnswerExternalDestination: noAnswerExternalDestinationInfo?.DisplayName,
+                BusyInternalDestination: busyInternalDestinationInfo?.DisplayName,
+                BusyExternalDestination: busyExternalDestinationInfo?.DisplayName);
     }
 }

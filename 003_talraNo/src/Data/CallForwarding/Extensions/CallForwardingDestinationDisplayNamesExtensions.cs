@@ -31,15 +31,15 @@ namespace _talraNo.Data.CallForwarding.Extensions
             return new CallForwardingSettingsInfo(
                 ProfileGuid: profileGuid,
                 Extension: extension,
-                Mobile: mobile,
+                MobileNumber: mobile,
                 Id: forwardingProfile.Id,
                 Name: forwardingProfile.Name,
-                CustomMessage: forwardingProfile.CustomMessage,
-                CustomName: forwardingProfile.CustomName,
-                PushNotification: !forwardingProfile.BlockPush,
+                CustomStatusMessage: forwardingProfile.CustomMessage,
+                CustomProfileName: forwardingProfile.CustomName,
+                AcceptPushNotifications: !forwardingProfile.BlockPush,
                 HideTargetExtension: hidTargetExtensionForMe,
-                ActiveStatus: availableInfo,
-                InactiveStatus: awayInfo);
+                ActiveStatusInfo: availableInfo,
+                InactiveStatusInfo: awayInfo);
         }
 
         /// <summary>
@@ -54,12 +54,12 @@ namespace _talraNo.Data.CallForwarding.Extensions
             {
                 return new CallForwardingActiveStatusSettingsInfo(
                     NoAnswerTimeout: availableForwardingProfile.NoAnswerTimeout,
-                    NoAnswerCallsGoTo: destinationDisplayNames.NoAnswerInternalDestination.ThrowIfNull(),
-                    NoAnswerSomewhereElse: destinationDisplayNames.NoAnswerExternalDestination.ThrowIfNull(),
-                    BusyNoAnswerGoTo: destinationDisplayNames.BusyInternalDestination.ThrowIfNull(),
-                    BusyNoAnswerSomewhereElse: destinationDisplayNames.BusyExternalDestination.ThrowIfNull(),
-                    RingMyMobile: availableForwardingProfile.RingMyMobile,
-                    UsePhoneStatus: availableForwardingProfile.UsePhoneBusyStatus);
+                    NoAnswerInternalDestination: destinationDisplayNames.NoAnswerInternalDestination.ThrowIfNull(),
+                    NoAnswerExternalDestination: destinationDisplayNames.NoAnswerExternalDestination.ThrowIfNull(),
+                    BusyOrUnregisteredInternalDestination: destinationDisplayNames.BusyInternalDestination.ThrowIfNull(),
+                    BusyOrUnregisteredExternalDestination: destinationDisplayNames.BusyExternalDestination.ThrowIfNull(),
+                    EnableMobileRinging: availableForwardingProfile.RingMyMobile,
+                    AcceptMultipleCalls: availableForwardingProfile.UsePhoneBusyStatus);
             }
 
             return null;
@@ -76,10 +76,10 @@ namespace _talraNo.Data.CallForwarding.Extensions
             if (awayForwardingProfile is not null)
             {
                 return new CallForwardingInactiveStatusSettingsInfo(
-                    FullTimeGoTo: destinationDisplayNames.InternalDestination.ThrowIfNull(),
-                    FullTimeSomewhereElse: destinationDisplayNames.ExternalDestination.ThrowIfNull(),
-                    InternalFwdActive: !awayForwardingProfile.AllHoursInternal,
-                    ExternalFwdActive: !awayForwardingProfile.AllHoursExternal);
+                    InternalDestination: destinationDisplayNames.InternalDestination.ThrowIfNull(),
+                    ExternalDestination: destinationDisplayNames.ExternalDestination.ThrowIfNull(),
+                    IsInternalDestinationAlwaysAvailable: !awayForwardingProfile.AllHoursInternal,
+                    IsExternalDestinationAlwaysAvailable: !awayForwardingProfile.AllHoursExternal);
             }
 
             return null;

@@ -8,26 +8,26 @@ namespace _talraNo.Data.CallForwarding.Models;
 public record struct ForwardDestinationInfo(ForwardDestination Destination, bool SameAsAllCalls)
 {
     /// <summary>
-    /// Voicemail corresponds to ForwardDestinationType.Vm.
+    /// Voicemail corresponds to ForwardDestinationType.FDVoiceMail.
     /// </summary>
     public readonly bool IsVoiceMailEnabled()
     {
-        return Destination.FwdType == ForwardDestinationType.Vm;
+        return Destination.FwdType == ForwardDestinationType.FDVoiceMail;
     }
 
     /// <summary>
-    /// Rebound corresponds to ForwardDestinationType.Pickup.
+    /// Rebound corresponds to ForwardDestinationType.FDRebound.
     /// </summary>
     public readonly bool IsReboundEnabled()
     {
-        return Destination.FwdType == ForwardDestinationType.Pickup;
+        return Destination.FwdType == ForwardDestinationType.FDRebound;
     }
 
     /// <summary>
-    /// Call deflection corresponds to ForwardDestinationType.Admin.
+    /// Call deflection corresponds to ForwardDestinationType.FDDeflect.
     /// </summary>
     public readonly bool IsCallDeflectionEnabled()
     {
-        return Destination.FwdType == ForwardDestinationType.Admin;
+        return Destination.FwdType == ForwardDestinationType.FDDeflect;
     }
 }
