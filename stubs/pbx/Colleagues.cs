@@ -4,6 +4,7 @@
 //                            status, its override and queue login, and the queue the user is an agent of
 //   103 RequestChangeStatus  picks a profile, sets or ends a temporary status, logs in/out of all queues
 //                            (a colleague's status, TargetExtension, is only stored in Sent[103])
+//   108 RequestUpdateFwdProfile  merges the changed rules, message and name into the user's profiles
 //   132 RequestSetQueueStatus  one agent in/out of one queue
 //   128/129 RequestGetFolder / RequestDeleteFile  the greetings folder
 //   141/142 RequestGetGreetings / RequestSetGreetings  the greeting chosen for each status
@@ -27,6 +28,16 @@ public static class Colleagues
     private static readonly Dictionary<int, bool> AgentStatus = new() { [1] = true };
     private static readonly List<string> Greetings = ["welcome.wav", "holiday.wav"];
     private static readonly ResponseGreetings Chosen = new();
+    // Each profile's forwarding rules; every destination starts as "send busy".
+    private static readonly ForwardingProfile[] Rules = ProfileNames.Select(_ => new ForwardingProfile
+    {
+        Available = new AvailableFPType
+        {
+            NoAnswerTimeout = 20, NoAnswerInternal = SendBusy(), NoAnswerExternal = SendBusy(), BusyInternal = SendBusy(),
+            BusyExternal = SendBusy(), NotRegisteredInternal = SendBusy(), NotRegisteredExternal = SendBusy()
+        },
+        Away = new AwayFPType { InternalRule = SendBusy(), ExternalRule = SendBusy() }
+    }).ToArray();
 
     public const int QueueId = 10;
 
@@ -41,6 +52,7 @@ public static class Colleagues
             return reply;
         };
         Handlers.ById[103] = ChangeStatus;
+        Handlers.ById[108] = UpdateProfiles;
         Handlers.ById[132] = SetQueueStatus;
         Handlers.ById[128] = _ => GetFolder();
         Handlers.ById[129] = call => Locked(() => Greetings.Remove(call.Request.DeleteFile.File) ? Handlers.Ack(true) : Handlers.Ack(false, "no such file"));
@@ -87,6 +99,24 @@ public static class Colleagues
         return Handlers.Ack(true);
     }
 
+    private static ForwardDestination SendBusy() => new() { FwdType = ForwardDestinationType.FDDisconnect };
+
+    private static GenericMessage UpdateProfiles(PbxRequest call)
+    {
+        var request = call.Request.UpdateFwdProfiles;
+        if (!string.IsNullOrEmpty(request.TargetExtension) && request.TargetExtension != call.Pbx.Options.Extension)
+            return Handlers.Ack(true); // a colleague's profiles: kept in Sent[108]
+        lock (Gate)
+            foreach (var change in request.Update.Items)
+            {
+                if (change.Id < 1 || change.Id > Rules.Length)
+                    return Handlers.Ack(false, "no such profile");
+                Rules[change.Id - 1] = Rules[change.Id - 1].Merge(change);
+            }
+        PushState(call);
+        return Handlers.Ack(true);
+    }
+
     private static GenericMessage SetQueueStatus(PbxRequest call)
     {
         var request = call.Request.SetQueueStatus;
@@ -124,7 +154,8 @@ public static class Colleagues
             for (var i = 0; i < ProfileNames.Length; i++)
                 info.MyProfiles.Items.Add(new ForwardingProfile
                 {
-                    Action = ActionType.FullUpdate, Id = i + 1, Name = ProfileNames[i], CustomMessage = _override == i + 1 ? _customMessage : string.Empty
+                    Action = ActionType.FullUpdate, Id = i + 1, Name = ProfileNames[i], CustomMessage = _override == i + 1 ? _customMessage : Rules[i].CustomMessage,
+                    CustomName = Rules[i].CustomName, BlockPush = Rules[i].BlockPush, Available = Rules[i].Available, Away = Rules[i].Away
                 });
             info.CurrentProfile = _currentProfile;
             info.HasCurrentProfileOverride = _override.HasValue;

@@ -1,0 +1,49 @@
+using System.Reactive;
+using System.Reactive.Linq;
+using _talraNo.Data.CallForwarding;
+using _talraNo.Data.CallForwarding.Enums;
+using _talraNo.Data.CallForwarding.Models;
+using _talraNo.Data.Contacts;
+using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Util;
+using NSubstitute;
+using talraNo.Tests.Presence;
+using Xunit;
+using static talraNo.Tests.Colleagues.SignedIn;
+
+namespace talraNo.Tests.Colleagues;
+
+/// <summary>Job 4 against the PBX stand-in: a status's forwarding rules read, changed and saved.</summary>
+public class CallForwardingTests
+{
+    [Fact]
+    public async Task ChangeADestinationAndTheNoAnswerTime_ThenReadThemBack()
+    {
+        using var pbx = await StartAsync();
+        var names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        var settings = new CallForwardingSettingsService(PresenceHarness.Keys, names, pbx.Manager,
+            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler);
+        var stream = settings.GetInfoStream(Profile, string.Empty, FwProfileType.Available, Observable.Return(Unit.Default));
+
+        var info = (await Until(stream, r => r.IsSuccess() && r.Value != null)).Value;
+        Assert.Equal(20, info.ActiveStatusInfo.NoAnswerTimeout);
+        var profile = new CallForwardingProfileInfo(Profile, info.Extension, info.Id, info.Name, info.HideTargetExtension);
+
+        var destination = new CallForwardingDestinationSettings(info.Extension, info.MobileNumber, FwProfileType.Available,
+            CallForwardingDestinationSettingsType.NoAnswerExternal, CallForwardingDestinationType.ExternalNumber, "0761234", null, false, null);
+        Assert.True((await new CallForwardingDestinationSettingsUpdateService(pbx.Manager).Update(profile, destination).Timeout(Wait)).IsSuccess());
+        Assert.True((await new CallForwardingSettingsUpdateService(pbx.Manager)
+            .UpdateValue(profile, CallForwardingIntervalSettingsType.NoAnswerTimeout, 35).Timeout(Wait)).IsSuccess());
+
+        info = (await Until(stream, r => r.Value?.ActiveStatusInfo.NoAnswerTimeout == 35)).Value;
+        Assert.Contains("0761234", info.ActiveStatusInfo.NoAnswerExternalDestination);
+        Assert.Equal(info.ActiveStatusInfo.NoAnswerInternalDestination, info.ActiveStatusInfo.BusyOrUnregisteredInternalDestination); // untouched: still send busy
+
+        var destinations = new CallForwardingDestinationSettingsService(PresenceHarness.Keys, names, pbx.Manager,
+            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler, SignedIn.Log);
+        var saved = (await Until(destinations.GetInfoStream(Profile, string.Empty, FwProfileType.Available,
+            CallForwardingDestinationSettingsType.NoAnswerExternal), r => r.Value != null)).Value;
+        Assert.Equal((CallForwardingDestinationType.ExternalNumber, "0761234"), (saved.DestinationType, saved.Number));
+    }
+}
