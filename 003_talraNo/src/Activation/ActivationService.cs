@@ -1,11 +1,10 @@
 using _talraNo.Data.Shell;
-using _talraNo.Data.Shell.UI;
 using _talraNo.Themes;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace _talraNo.Activation;
 
-public class ActivationService : IActivationService
+public partial class ActivationService : IActivationService
 {
     private readonly IEnumerable<IStartupActions> _startupActions;
 
@@ -26,7 +25,7 @@ public class ActivationService : IActivationService
         var vm = services.GetService<ShellVM>()
             ?? throw new InvalidDataException("ShellVm is not added to the DI container");
 
-        App.MainWindow.Content = new ShellPage(vm);
+        ShowShell(vm);
 
         var selector = services.GetService<IThemeSelector>()
             ?? throw new InvalidDataException("IThemeSelector is not added to the DI container");
@@ -35,6 +34,11 @@ public class ActivationService : IActivationService
 
         App.MainWindow.Activate();
     }
+
+    /// <summary>
+    /// Puts the shell page (a XAML view) in the main window: ActivationService.Windows.cs.
+    /// </summary>
+    partial void ShowShell(ShellVM vm);
 
     /// <summary>
     /// Actions run one at a time, in the order the container supplies them. An exception stops the

@@ -1,3 +1,4 @@
+using Serilog;
 using _talraNo.Data.Util.Wrappers;
 
 namespace _talraNo.Data.Util;
