@@ -1,4 +1,5 @@
 using Microsoft.Windows.AppLifecycle;
+using Microsoft.Windows.AppNotifications;
 using Windows.ApplicationModel.Activation;
 using _talraNo.Activation;
 using _talraNo.Data.License;
@@ -23,6 +24,8 @@ public class WindowsActivatedEventServiceImpl : IAppActivatedEventService
 
     public IObservable<IAppActivationEvent> LastProtocolEventStream { get; }
 
+    public IObservable<IReadOnlyDictionary<string, string>> NotificationActivationStream { get; }
+
     public WindowsActivatedEventServiceImpl(ILoggerFactory loggerFactory, IAsserts asserts,
         ISchedulerProvider schedulerProvider, ILicenseService licenseService, INotificationRegistrationManager registrationManager)
     {
@@ -44,6 +47,14 @@ public class WindowsActivatedEventServiceImpl : IAppActivatedEventService
             // only.
             activationStream = activationStream.StartWith(initialActivationEvent);
         }
+
+        // A toast clicked while the app runs arrives through the registration manager; one that
+        // started the app arrives as its activation.
+        NotificationActivationStream = activationStream
+            .SelectNotNull(eventArgs => (eventArgs.Data as AppNotificationActivatedEventArgs)?.Arguments.ToImmutableDictionary())
+            .Merge(registrationManager.NotificationArgsStream.Select(args => args.Arguments.ToImmutableDictionary()))
+            .Select(arguments => (IReadOnlyDictionary<string, string>)arguments)
+            .ObserveOn(schedulerProvider.Main);
 
         IObservable<ActEvent> activationEvent = activationStream
             .Do(eventArgs =>

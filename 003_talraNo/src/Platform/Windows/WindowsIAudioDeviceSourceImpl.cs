@@ -114,7 +114,7 @@ internal sealed class WindowsIAudioDeviceSourceImpl : IAudioDeviceSource, IDispo
                                                               {
                                                                   // Only the GUID part of each id is compared, because
                                                                   // the full id changes on every reconnect.
-                                                                  devId = devices.FirstOrDefault(x => x.Id.StripGuid() == savedId.VceGuid)?.Id ??
+                                                                  devId = devices.FirstOrDefault(x => x.Id.StripGuid().Value == savedId.VceGuid)?.Id ??
                                                                           defRenderDevs.Default.Value;
                                                               }
 
@@ -222,7 +222,7 @@ internal sealed class WindowsIAudioDeviceSourceImpl : IAudioDeviceSource, IDispo
     /// than Default gets the communication label.
     /// </summary>
     private MediaDevice CreateDefaultDevice(MediaDeviceType type, MediaDeviceDirection dir, string guid, string name)
-        => new(guid.StripGuid(), GenerateDefaultItemName(name, MediaDeviceType.Default == type ? "t_Default" : "t_Communication"), dir, type);
+        => new(guid.StripGuid().Value, GenerateDefaultItemName(name, MediaDeviceType.Default == type ? "t_Default" : "t_Communication"), dir, type);
 
     private IObservable<RingerDeviceState> CreateRingerDevicesStream(IObservable<MediaDeviceDescriptor> savedDeviceIdStream)
         => _watcher.RenderDevicesStream
@@ -252,7 +252,7 @@ internal sealed class WindowsIAudioDeviceSourceImpl : IAudioDeviceSource, IDispo
                                       // Normal entries come after the special ones. The current
                                       // default device therefore appears twice: once as Default
                                       // and once under its own name.
-                                      items.AddRange(devices.Select(device => new MediaDevice(device.Id.StripGuid(), device.Name,
+                                      items.AddRange(devices.Select(device => new MediaDevice(device.Id.StripGuid().Value, device.Name,
                                                                                               MediaDeviceDirection.Playback,
                                                                                               MediaDeviceType.Normal)));
 
