@@ -277,7 +277,6 @@ public partial class App : Application
             .AddSingleton<IAudioCapturer, WindowsAudioCapturerImpl>()
             .AddSingleton<IMicrophoneService, WinMicrophoneServiceImpl>()
             .AddSingleton<IAudioDeviceSource, WindowsIAudioDeviceSourceImpl>()
-            .AddSingleton<IAudioDeviceSelector, AudioDeviceSelectorImpl>()
             .AddSingleton<ILanguageSelector, WindowsLanguageSelectorImpl>()
             .AddSingleton<IAutoStartupService, WindowsAutoStartupServiceImpl>()
             .AddSingleton<IExernalAppInputSanitizer, ExernalAppInputSanitizer>()
