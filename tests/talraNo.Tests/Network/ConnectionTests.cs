@@ -70,6 +70,9 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
 
     public T Get<T>() => _provider.GetRequiredService<T>();
 
+    /// <summary>A view model as the container makes it (App.xaml.cs registers it transient), with the given doubles.</summary>
+    public T Make<T>(params object[] doubles) => ActivatorUtilities.CreateInstance<T>(_provider, doubles);
+
     /// <summary>LoginPageVm's sign-in: web client login, the provisioning link, its file, the active profile.</summary>
     public async Task<string> SignIn()
     {
