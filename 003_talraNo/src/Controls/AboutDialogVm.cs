@@ -55,7 +55,7 @@ public class AboutDialogVm : ReactiveObject, IActivatableViewModel
 
             NavigateToCredits
                 .Subscribe(a => {
-                    navigationService.NavigateToSettingsPage();
+                    navigationService.NavigateToCreditsPage();
                 })
                 .DisposeWith(subscriptions);
         });

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reactive.Disposables;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Data.Util.ReactiveUI;
-using _talraNo.Dialogs;
+using _talraNo.Data.Greeting.UI;
 using _talraNo.Themes;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml.Controls;

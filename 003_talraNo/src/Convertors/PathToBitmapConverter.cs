@@ -9,9 +9,9 @@ namespace _talraNo.Convertors
     public class PathToBitmapConverter : IValueConverter
     {
         /// <summary>
-        /// Shared across all instances, keyed by file path, with a capacity of 512 * 1024 = 524288.
+        /// Shared across all instances, keyed by file path.
         /// </summary>
-        private static readonly MemCache<BitmapImage> cache = new("Bitmaps cache", 512 * 1024);
+        private static readonly MemCache<BitmapImage> cache = new("Bitmaps cache");
 
         /// <summary>
         /// Forces the next request for each path to build a new image, so a changed file on disk is
@@ -30,12 +30,11 @@ namespace _talraNo.Convertors
         {
             if (!string.IsNullOrEmpty(path) && StorageFileHelper.IsFilePathValid(path))
             {
-                var img = cache.Get(path);
-                if (img != null)
+                if (cache.TryGet(path, out var img) && img != null)
                     return img;
 
                 var bmpImage = new BitmapImage(new Uri(path));
-                cache.Add(path, bmpImage);
+                cache.Set(path, bmpImage);
 
                 return bmpImage;
             }

@@ -1,4 +1,6 @@
 using _talraNo.Data.Contacts;
+using _talraNo.Data.Util.Wrappers;
+using _talraNo.Data.Contacts.Helpers;
 using _talraNo.Data.Extensions.Enums;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Settings;
@@ -186,7 +188,7 @@ public abstract class BaseExtensionSelectorVm : ReactiveObject, IActivatableView
                             .GetPage(
                                 profileGuid,
                                 searchText,
-                                startingIndex: 0,
+                                offset: 0,
                                 SearchItemLimit,
                                 sortOrder,
                                 lookupOptions);
