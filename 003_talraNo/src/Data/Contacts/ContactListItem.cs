@@ -178,7 +178,7 @@ public sealed class ContactListItem: ReactiveObject, IDisposable
         // The activation is tied to the item, so Dispose deactivates both menus.
         CallMenuVm.Activator.Activate().DisposeWith(_subscriptions);
 
-        ChatContextMenuVm = communicationMenuFactory.Create(Observable.Return(ChatContextCommunicationSource.Create(contact)));
+        ChatContextMenuVm = communicationMenuFactory.Create(Observable.Return(ChatContextCommunicationSource.Create(contact, contact.ExtensionInfo?.IsMe == true)));
         ChatContextMenuVm.Activator.Activate().DisposeWith(_subscriptions);
 
         // Toggles only a definite state; an indeterminate item stays indeterminate.
