@@ -11,12 +11,14 @@ using _talraNo.Telephony;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
+using NSubstitute;
+using ReactiveUI;
 using Xunit;
 
 namespace talraNo.Tests.Contacts;
 
 /// <summary>
-/// Contacts jobs 1, 2, 4, 5 and 6 through ContactServiceImpl (the service the contact pages use), the
+/// Contacts jobs 1, 2, 4, 5, 6 and 7 through ContactServiceImpl, the number selector (the service the contact pages use), the
 /// add-error dialog's view model and ContactResolverImpl, on a session signed in to the PBX stand-in's
 /// phone book (stubs/pbx/PhoneBook.cs).
 /// </summary>
@@ -111,6 +113,28 @@ public sealed class PhoneBookTests : IAsyncLifetime
         await _contacts.UpdateContactPicture(Guid, ana.Id, [1, 2, 3]).Timeout(SignInTests.Wait);
         var byId = await _contacts.GetContactById(ana.Id, ana.Type, Guid).FirstAsync().Timeout(SignInTests.Wait);
         Assert.Equal($"/contacts/{ana.Id}.png", byId.PictureUrl?.OriginalString);
+    }
+
+    [Fact]
+    public async Task TheNumberSelectorListsTheNumbersOfFoundContactsAndPublishesThePickedOne()
+    {
+        await Save(Contact.CreateNewContact(Guid, "+4930555", "Dora", null));
+        var schedulers = NSubstitute.Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(Scheduler.Default);
+        var names = new NameFormatServiceImpl(_app.Registry, _app.Manager);
+        var pictures = new _talraNo.Data.Shared.UserPictureService(NSubstitute.Substitute.For<_talraNo.Data.Network.Downloads.IAvatarsRepository>(),
+            _app.Extensions, names, _app.Registry, _app.Manager, schedulers, PresenceHarness.Keys, null);
+        var selector = new NumberSelectorVm(_app.Registry, _contacts, schedulers, _app.Log, pictures, PresenceHarness.Keys, _app.Manager, names,
+            new SettingsServiceImpl(new MemoryStorage()));
+        using var active = selector.Activator.Activate();
+        var picked = selector.WhenAnyValue(vm => vm.SelectedNumber).Where(n => n != null).FirstAsync().Timeout(SignInTests.Wait).ToTask();
+
+        selector.SearchText = "Dora";
+        await Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => selector.Items.Count > 0).Timeout(SignInTests.Wait);
+        var item = Assert.Single(selector.Items);
+        Assert.Equal(("+4930555", "Dora", false), (item.GetItemNumber(), item.Name, item.IsVMail));
+        selector.SetSelectedNumber(new SelectedNumber(item.GetItemNumber(), item.IsVMail));
+        Assert.Equal(new SelectedNumber("+4930555", false), await picked);
     }
 
     [Fact]
