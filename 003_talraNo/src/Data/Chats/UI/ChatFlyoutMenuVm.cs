@@ -13,10 +13,10 @@ using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using DynamicData;
-using Microsoft.Extensions.Logging;
 using MyPhone.Notifications;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using Contact = _talraNo.Data.Contacts.Contact;
 
 namespace _talraNo.Data.Chats.UI
 {
@@ -42,14 +42,15 @@ namespace _talraNo.Data.Chats.UI
         public ICommand TransferChat { get; }
         public ICommand AddParticipants { get; }
 
-        public ChatFlyoutMenuVm(ISchedulerProvider schedulerProvider, IChatServiceActions chatServiceActions, Profiles.IProfileRegistry profileRegistry, IMyPhoneManager myPhoneManager, INavigationService navigationService)
+        public ChatFlyoutMenuVm(ISchedulerProvider schedulerProvider, IChatServiceActions chatServiceActions, Profiles.IProfileRegistry profileRegistry, IMyPhoneManager myPhoneManager, INavigationService navigationService, ILoggerFactory loggerFactory, IAsserts asserts)
+            : base(schedulerProvider, loggerFactory.Get<ChatFlyoutMenuVm>(), asserts)
         {
             // These are created as locals so the local functions below can capture them. The
             // fields are set from them at the end of the constructor.
             var itemDeletionInteraction = new Interaction<Unit, InteractionResult>();
             var errorSubject = new Subject<Exception>();
 
-            DeleteChat = ReactiveCommand.CreateFromObservable(ResetSelectedItemObservable);
+            DeleteChat = ReactiveCommand.CreateFromObservable<ChatId, Unit>(ResetSelectedItemObservable);
 
             // The view is asked to confirm on the main scheduler. Only a confirmed result calls
             // the service. A declined one still yields a single Unit, so no deletion happens.
@@ -66,7 +67,7 @@ namespace _talraNo.Data.Chats.UI
                                          Logger.Error(e, "Failed to delete {ChatId}", chatId);
                                      });
 
-            ArchiveChat = ReactiveCommand.CreateFromObservable(ArchiveChatInternal);
+            ArchiveChat = ReactiveCommand.CreateFromObservable<ChatId, Unit>(ArchiveChatInternal);
 
             IObservable<Unit> ArchiveChatInternal(ChatId chatId) =>
                 chatServiceActions.ArchiveChat(chatId, true)
@@ -76,7 +77,7 @@ namespace _talraNo.Data.Chats.UI
                                                        Logger.Error(e, "Failed to Archive {ChatId}", chatId);
                                                    });
 
-            UnarchiveChat = ReactiveCommand.CreateFromObservable(UnarchiveChatInternal);
+            UnarchiveChat = ReactiveCommand.CreateFromObservable<ChatId, Unit>(UnarchiveChatInternal);
 
             IObservable<Unit> UnarchiveChatInternal(ChatId chatId) =>
                 chatServiceActions.ArchiveChat(chatId, false)
@@ -88,7 +89,7 @@ namespace _talraNo.Data.Chats.UI
 
             // DealtWith and EndChat call the same service method and differ only in the flag: true
             // here, false for EndChat.
-            DealtWith = ReactiveCommand.CreateFromObservable(EndChatInternal);
+            DealtWith = ReactiveCommand.CreateFromObservable<ChatId, Unit>(EndChatInternal);
 
             IObservable<Unit> EndChatInternal(ChatId chatId) =>
                 chatServiceActions.EndChat(chatId, true)
@@ -98,7 +99,7 @@ namespace _talraNo.Data.Chats.UI
                                                        Logger.Error(e, "Failed to close {ChatId}", chatId);
                                                    });
 
-            EndChat = ReactiveCommand.CreateFromObservable(EndCahtInternal);
+            EndChat = ReactiveCommand.CreateFromObservable<ChatId, Unit>(EndCahtInternal);
 
             IObservable<Unit> EndCahtInternal(ChatId chatId) =>
                 chatServiceActions.EndChat(chatId, false)
@@ -109,7 +110,7 @@ namespace _talraNo.Data.Chats.UI
                                                    });
 
 
-            TakeOwnership = ReactiveCommand.CreateFromObservable(TakeOwnershipInternal);
+            TakeOwnership = ReactiveCommand.CreateFromObservable<ChatId, Unit>(TakeOwnershipInternal);
 
             IObservable<Unit> TakeOwnershipInternal(ChatId chatId) =>
                 chatServiceActions.TakeOwnership(chatId)

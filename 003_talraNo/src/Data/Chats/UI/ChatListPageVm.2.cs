@@ -59,7 +59,7 @@ public class ChatListPageVm : ReactiveObject, IActivatableViewModel
             .WhereNotNull()
             .Select(direcotryItem => direcotryItem.Directory.Type)
             .StartWith(ChatDirectoryType
-                .Chats);
+                .Recent);
 
         // These subscriptions exist only while the page is active and are disposed when it
         // deactivates.

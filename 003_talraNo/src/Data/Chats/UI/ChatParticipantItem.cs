@@ -5,6 +5,7 @@ using _talraNo.Controls;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Shared;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using ReactiveUI;
@@ -71,7 +72,10 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
 	public ChatParticipantItem(
 		string profileGuid,
 		ChatParticipant participant,
+		IUserPictureService userPictureService,
+		INameFormatService nameFormatService,
 		IExtensionsService extensionsService,
+		ILocalizationService localizationService,
 		ISchedulerProvider schedulerProvider
 	)
 	{
@@ -86,10 +90,7 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
 		_extOnly = _contact?.ExtensionInfo?.ExtensionWithoutPrefix;
 		_extBridge = _contact?.ExtensionInfo?.BridgeNumber;
 
-		_status = _contact?.ExtensionInfo?.Extension?.Status;
 		_contact = participant.Contact;
-
-		_isFamilyNameFirst = extensionsService.IsFamilyNameFirst;
 
 		_participantSubj
 			.Select(participant => participant.Number)
@@ -98,8 +99,8 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
 
 		// Rebuilds the name when the family-name-first setting changes and for every new
 		// participant; Switch keeps only the newest inner stream.
-		var nameStream = extensionsService
-			.WhenAnyValue(x => x.IsFamilyNameFirst)
+		var nameStream = nameFormatService
+			.CreateIsFamilyFirstStream(profileGuid)
 			.Select(isFamilyNameFirst => _participantSubj
 				.Select(p => p.GetDisplayName(isFamilyNameFirst)))
 				.Switch();
@@ -135,6 +136,16 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
             .Switch()
             .ToPropertyEx(this, x => x.Status)
             .DisposeWith(_subscriptions);
+
+		// A participant without a contact shows the default picture.
+		_participantSubj
+			.Select(p => p.Contact == null
+				? Observable.Return(UserPictureState.Default)
+				: userPictureService.GetForContact(profileGuid, p.Contact))
+			.Switch()
+			.ObserveOn(schedulerProvider.Main)
+			.ToPropertyEx(this, x => x.ImageSource)
+			.DisposeWith(_subscriptions);
 
 		_participantSubj
 			.Select(p => p.Contact)

@@ -1,3 +1,21 @@
+using System.Collections.Immutable;
+using System.Collections.ObjectModel;
+using System.Reactive;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Windows.Input;
+using DynamicData;
+using Serilog;
+using DynamicData.Binding;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+using _talraNo.Data.Contacts;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.Shared;
+using _talraNo.Data.Shell;
+using _talraNo.Data.Shell.Navigation.SharedViewModels;
+using _talraNo.Data.Util;
+
 namespace _talraNo.Data.Chats.UI;
 
 public class ChatParticipantsPageVm : ReactiveObject, IActivatableViewModel {
@@ -31,7 +49,7 @@ public class ChatParticipantsPageVm : ReactiveObject, IActivatableViewModel {
         // Filter always has one. Null or empty text matches every participant.
         var searchFilter = this
             .WhenValueChanged(item => item.SearchText, true)
-            .Select(searchText => {
+            .Select<string, Func<ChatParticipantItem, bool>>(searchText => {
                 if (string.IsNullOrEmpty(searchText))
                     return (ChatParticipantItem _) => true;
 
@@ -73,7 +91,7 @@ public class ChatParticipantsPageVm : ReactiveObject, IActivatableViewModel {
             selectedChatVm.ChatInfoStream
                 .Select(chatInfo => chatInfo?.CanAddParticipants ?? false)
                 .DistinctUntilChanged()
-                .ToPropertyEx(this, vm => vm.CanAddParticipants, false);
+                .ToPropertyEx(this, vm => vm.CanAddParticipants, initialValue: false);
         });
 
         SelectParticipants = ReactiveCommand.CreateFromObservable(() =>

@@ -94,14 +94,14 @@ namespace _talraNo.Data.Chats.UI
                 _argsStream
                 .SwitchMap(args => chatServiceWizard.ExitWizardStream(args.ProfileGuid))
                 .ObserveOn(schedulerProvider.Main)
-                .Subscribe(_ => { navigationService.NavigateToChatListPage(animated: false); })
+                .Subscribe(_ => { navigationService.NavigateToChatListPage(false); })
                 .DisposeWith(subscriptions);
             });
 
             CreateChat = ReactiveUI.ReactiveCommand.CreateFromObservable((ChatProvider provider) => _argsStream
                 .SwitchMap(args => chatService
                     .CreateChatConversation(args.ProfileGuid, provider.CreateChatParty(args.Number), publicName: "")
-                    .Do(x => { navigationService.NavigateToChatPage(args.ProfileGuid, x.Id, animated: false); })
+                    .Do(x => { navigationService.NavigateToChatPage(args.ProfileGuid, x.Id, false); })
                     .SelectUnit()).OnErrorComplete(ex => {
                     ExceptionDispatchHelper.NotifyOnChatCreationException(ex, _errorMessageSubject, _localizationService, _asserts);
                     _log.Error(ex, "Failed to create chat with provider {Name} - {Number}", provider.Name, provider.Number);
