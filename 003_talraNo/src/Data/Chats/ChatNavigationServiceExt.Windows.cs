@@ -9,4 +9,8 @@ public static partial class ChatNavigationServiceExt
     private static string ChatCommunicationItemPageKey => typeof(global::_talraNo.Data.Chats.UI.ChatCommunicationItemPage).FullName!;
     private static string ChatProviderPageKey => typeof(global::_talraNo.Data.Chats.UI.ChatProviderPage).FullName!;
     private static string ChatNamePageKey => typeof(global::_talraNo.Data.Chats.UI.ChatNamePage).FullName!;
+
+    /// <summary>The participants pages, removed from the back stack once participants are added.</summary>
+    internal static IReadOnlyList<Type> ParticipantsChapter =>
+        [typeof(global::_talraNo.Data.Chats.UI.ChatParticipantsPage), typeof(global::_talraNo.Data.Chats.UI.ChatSelectParticipantsPage)];
 }

@@ -11,6 +11,6 @@ public class ParticipantsWizardVm : ReactiveObject, IActivatableViewModel
     /// Contacts are identified by UniqueId; list items map to contacts through ContactCardArgument.
     /// </summary>
     public readonly SelectionTracker<ContactListItem, string, Contact> SelectionTracker 
-        = new(selector: contact => contact.UniqueId, wrapper: item => item.ContactCardArgument);
+        = new(getKeyFunc: contact => contact.UniqueId, getValFunc: item => item.ContactCardArgument);
 
 }

@@ -86,6 +86,7 @@ public class ChatCommunicationItemPageVm : ReactiveObject, IActivatableViewModel
                             )
                     )
                     .ObserveOn(schedulerProvider.Main)
+                    .Do(navigationService.NavigateInChatWizzard)
                     .Do(
                         x => { asserts.AssertMainThread(); },
                         e => { _log.Error(e, "Failed to select a communication item"); }

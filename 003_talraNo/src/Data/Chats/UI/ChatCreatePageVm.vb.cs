@@ -9,9 +9,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Windows.Input;
 using _talraNo.Controls;
-using _talraNo.Data.Chats.Dto;
-using _talraNo.Data.ClickToDial;
-using _talraNo.Data.CloudPal;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Shell;
@@ -114,7 +111,7 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
             // Ext and Provider chats take one contact. The value starts as false until args
             // arrive.
             _argsStream.Select(x => x.CreateChatType)
-                .Select(x => x is CreateChatType.Ext or CreateChatType.Provider)
+                .Select(x => x is CreateChatType.ExtToExt or CreateChatType.Provider)
                 .StartWith(false)
                 .ToPropertyEx(this, vm => vm.SingleItem)
                 .DisposeWith(subscriptions);
@@ -136,7 +133,7 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
             _argsStream
                 .SwitchMap(args => chatServiceWizard.ExitWizardStream(args.ProfileGuid))
                 .ObserveOn(schedulerProvider.Main)
-                .Subscribe(_ => { navigationService.NavigateToChatListPage(replaceCurrent: false); })
+                .Subscribe(_ => { navigationService.NavigateToChatListPage(false); })
                 .DisposeWith(subscriptions);
         });
 
@@ -166,6 +163,8 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
                     _globalDialogsVm
                         .ShowSmsConfirmationDialogAndSanitizeInputNumber(SearchText)
                         .SwitchMap(validNumber => chatServiceWizard.SelectProvider(profileGuid, validNumber)))
+                .ObserveOn(schedulerProvider.Main)
+                .Do(navigationService.NavigateInChatWizzard)
                 .Do(
                     _ => asserts.AssertMainThread(),
                     ex =>
@@ -177,6 +176,40 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
     }
 
     public void SetArgs(ChatCreatePageArgs value) => _argsStream.OnNext(value);
+
+    /// <summary>
+    /// An extension chat opens at once. For an SMS chat a contact with one SMS number goes on to
+    /// the provider selection with that number, one with several to the number selection first.
+    /// </summary>
+    private IObservable<Unit> NavigateToSingleChat(Contact contact) =>
+        NavigateInWizard(_argsStream.Take(1).SwitchMap(args =>
+        {
+            if (args.CreateChatType != CreateChatType.Provider)
+                return _chatServiceWizard.SelectExt(args.ProfileGuid, contact.ExtensionInfo.ToChatParty());
+
+            var numbers = contact.GetSmsCommunicationItems();
+            return numbers.Count == 1
+                ? _globalDialogsVm.ShowSmsConfirmationDialogAndSanitizeInputNumber(numbers[0].Value)
+                    .SwitchMap(validNumber => _chatServiceWizard.SelectProvider(args.ProfileGuid, validNumber))
+                : _chatServiceWizard.SelectProvider(args.ProfileGuid, numbers);
+        }));
+
+    /// <summary>
+    /// Several contacts lead to the page that names the group chat.
+    /// </summary>
+    private IObservable<Unit> NavigateToGroupChat(IReadOnlyList<Contact> contacts) =>
+        NavigateInWizard(Observable.Defer(() => _chatServiceWizard.SelectExt(contacts)));
+
+    private IObservable<Unit> NavigateInWizard(IObservable<IChatNavigation> wizardStep) =>
+        wizardStep
+            .ObserveOn(_schedulerProvider.Main)
+            .Do(_navigationService.NavigateInChatWizzard)
+            .Select(_ => Unit.Default)
+            .OnErrorComplete(ex =>
+            {
+                ExceptionDispatchHelper.NotifyOnChatCreationException(ex, _errorMessageSubject, _localizationService, _asserts);
+                _log.Error(ex, "Failed to create a chat");
+            });
 
     public ViewModelActivator Activator { get; } = new();
 

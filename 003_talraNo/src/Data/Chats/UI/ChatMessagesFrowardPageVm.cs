@@ -58,7 +58,7 @@ namespace _talraNo.Data.Chats.UI
             // Sorting and trimming to 30 happen before the marshal to Main, so only the newest 30
             // chats reach the UI thread and get wrapped.
             var chatsChangeSetStream = chatListItemsSource.ChatItems.Connect()
-                .SortBy(x => x.LastMessage?.Time ?? DateTime.MinValue, SortDirection.Descending, SortOptimisations.ComparesImmutableValuesOnly, listSize: 100)
+                .SortBy(x => x.LastMessage?.Time ?? DateTime.MinValue, SortDirection.Descending, SortOptimisations.ComparesImmutableValuesOnly, 100)
                 .Top(30)
                 .ObserveOn(schedulerProvider.Main)
                 .TransformWithInlineUpdate(chatItemFactory.Create, (item, update) => item.Update(update))

@@ -73,7 +73,7 @@ public class ChatSelectParticipantVm : ReactiveUI.ReactiveObject, ReactiveUI.IAc
                 })
                 .Do(_ =>
                 {
-                    navigationService.CleanChapter([typeof(ChatParticipantsPage), typeof(ChatSelectParticipantsPage)]);
+                    navigationService.CleanChapter(ChatNavigationServiceExt.ParticipantsChapter);
                     navigationService.GoBack();
                 }), canAccept);
 
@@ -135,7 +135,7 @@ public class ChatSelectParticipantVm : ReactiveUI.ReactiveObject, ReactiveUI.IAc
             }
 
             return _chatService.ChangeParticipants(
-                _profileGuid, _chatId!,
+                _profileGuid, _chatId!.Value,
                 addParticipantNumbers,
                 System.Collections.Immutable.ImmutableArray<Messages.ParticipantId>.Empty);
         });

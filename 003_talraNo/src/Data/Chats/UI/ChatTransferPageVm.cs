@@ -62,7 +62,7 @@ public class ChatTransferPageVm : ReactiveObject, IActivatableViewModel
                         _logger.Error(ex, "Chat transfer failed");
                         return globalDialogsVm.ShowError(ex);
                     })
-                    .Do(_ => navigationService.NavigateToChatListPage(forward: true))
+                    .Do(_ => navigationService.NavigateToChatListPage(true))
         );
 
         // Each contact becomes a list item, and DisposeMany disposes items as they leave the list.
