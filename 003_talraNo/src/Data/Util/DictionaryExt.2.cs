@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Collections.Immutable;
 
 namespace _talraNo.Data.Util;
 
@@ -13,19 +12,5 @@ public static class DictionaryExt
             dic.Remove(key);
             dic.Add(key, val);
         }
-    }
-
-    public static ImmutableDictionary<TKey, TVal> AddOrReplace<TKey, TVal>(this ImmutableDictionary<TKey, TVal> dic, TKey key, TVal val)
-    {
-        if (!dic.ContainsKey(key))
-        {
-            return dic.Add(key, val);
-        }
-
-        // The builder applies remove and add, then produces a single new dictionary.
-        ImmutableDictionary<TKey, TVal>.Builder b = dic.ToBuilder();
-        b.Remove(key);
-        b.Add(key, val);
-        return b.ToImmutableDictionary();
     }
 }

@@ -137,7 +137,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
                     var localizedException = _localizationService.GetString("t_ProfilesServerErrorCode/Text");
                     // Example: a server error with empty message, type 2 and code 17 shows
                     // "<localized text> (2/17)".
-                    return $"{localizedException} ({(Int32)se.Type}/{se.Code})";
+                    return $"{localizedException} ({(Int32)se.ErrorType}/{se.Code})";
                 }
 
                 // Falls back to the exception type name so the user never sees an empty error.
@@ -290,6 +290,81 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
                 }
                 break;
         }
+    }
+
+    /// <summary>
+    /// The header of the open chat: its info, picture and name, the number to call (none in a
+    /// group chat) and, for a colleague, the colleague's status. Kept current while the chat's
+    /// info changes; disposing it stops the updates.
+    /// </summary>
+    private IDisposable HandleHeader(string profileGuid, IObservable<ChatInfo> chatInfoStream)
+    {
+        var subscriptions = new CompositeDisposable();
+        var main = _schedulerProvider.Main;
+
+        chatInfoStream.ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.ChatInfo)
+            .DisposeWith(subscriptions);
+
+        chatInfoStream.Select(info => _userPictureService.GetForChat(info))
+            .Switch()
+            .ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.UserPicture)
+            .DisposeWith(subscriptions);
+
+        // The public name when the chat has one, else the other participants' names.
+        var titleStream = chatInfoStream
+            .CombineLatest(_nameFormatService.CreateIsFamilyFirstStream(profileGuid), (info, isFamilyFirst) =>
+                !string.IsNullOrEmpty(info.PublicName)
+                    ? info.PublicName
+                    : string.Join(", ", info.ChatSourceParticipants
+                        .Where(p => !p.IsMe)
+                        .Select(p => p.GetDisplayName(isFamilyFirst, true))
+                        .Where(name => !string.IsNullOrEmpty(name))))
+            .DistinctUntilChanged()
+            .Replay(1)
+            .RefCount();
+
+        titleStream.ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.Title)
+            .DisposeWith(subscriptions);
+
+        chatInfoStream.Select(info => info.IsGroupChat
+                ? _localizationService.GetString("t_GroupChatDescription/Text")
+                : info.ChatDestination?.Number ?? string.Empty)
+            .DistinctUntilChanged()
+            .ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.Subtitle)
+            .DisposeWith(subscriptions);
+
+        var numberNameStream = chatInfoStream
+            .Select(info => info.IsGroupChat ? null : info.ChatDestination?.Number)
+            .CombineLatest(titleStream, (number, name) => (Number: number ?? string.Empty, Name: name))
+            .DistinctUntilChanged()
+            .Replay(1)
+            .RefCount();
+
+        numberNameStream.ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.NumberName)
+            .DisposeWith(subscriptions);
+
+        numberNameStream.Select(numberName => !string.IsNullOrEmpty(numberName.Number))
+            .DistinctUntilChanged()
+            .ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.HasNumber)
+            .DisposeWith(subscriptions);
+
+        chatInfoStream.Select(info => info.ChatDestination?.Contact?.ExtensionInfo)
+            .DistinctUntilChanged()
+            .Select(ext => ext == null
+                ? Observable.Return<ExtensionStatus>(null)
+                : _extensionsService.GetExtensionStatusStream(profileGuid, ext.ExtensionWithoutPrefix, ext.BridgeNumber))
+            .Switch()
+            .ObserveOn(main)
+            .ToPropertyEx(this, vm => vm.Status)
+            .DisposeWith(subscriptions);
+
+        return subscriptions;
     }
 
     private IObservable<Unit> NavigateToParticipants()
