@@ -49,6 +49,7 @@ public class ConfListVm : BaseReactiveActivatableVm
         _navigationService = navigationService;
         _sortAndBindOptions = new SortAndBindOptions { UseReplaceForUpdates = false, Scheduler = schedulerProvider.Main };
         DeleteConfirmation = new Interaction<Unit, InteractionResult>();
+        SearchText = string.Empty;
 
         var itemsCache = new SourceCache<Conference, ConferenceId>(conf => conf.Id);
         itemsCache.Connect()

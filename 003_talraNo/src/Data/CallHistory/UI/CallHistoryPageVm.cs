@@ -1,5 +1,4 @@
 using _talraNo.Data.Chats;
-using _talraNo.Data.Chats.Extensions;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Extensions;
