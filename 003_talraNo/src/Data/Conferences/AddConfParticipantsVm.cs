@@ -4,7 +4,6 @@ using DynamicData.Binding;
 using _talraNo.Controls;
 using _talraNo.Data.Conferences.Factories;
 using _talraNo.Data.Contacts;
-using _talraNo.Data.Contacts.Providers;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
