@@ -10,6 +10,7 @@ using MyPhone.Notifications;
 using _talraNo.Controls;
 using _talraNo.Data.CallForwarding.UI.Helpers;
 using _talraNo.Data.Chats;
+using _talraNo.Utility;
 using _talraNo.Data.Contacts;
 using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Extensions;
@@ -75,14 +76,11 @@ public sealed class CallHistoryItem : ReactiveObject, IDisposable
             .Select(familyNameFirst =>
             {
                 var displayName = DidNumberTools.GetDisplayName(
+                    _localizationService,
                     recent.PartyNumber,
-                    recent.PartyNumberType,
-                    recent.CallerId,
                     recent.PartyName,
                     recent.PartyContact,
-                    familyNameFirst,
-                    voiceMailMenuNumber,
-                    _localizationService);
+                    familyNameFirst);
 
                 var number = recent.PartyNumber;
 
@@ -115,7 +113,7 @@ public sealed class CallHistoryItem : ReactiveObject, IDisposable
 
         // Replay(1).RefCount shares one projection between Name and the call menu source, so a
         // later subscriber still gets the latest name.
-        var nameObs = isFamilyNameFirstStream.Select(famNameFirst => recent.PartyContact?.GetDisplayName(famNameFirst, targetContact: true))
+        var nameObs = isFamilyNameFirstStream.Select(famNameFirst => recent.PartyContact?.GetDisplayName(famNameFirst))
             .Replay(1)
             .RefCount();
 
@@ -132,7 +130,7 @@ public sealed class CallHistoryItem : ReactiveObject, IDisposable
         // Contact and Number are get-only and already assigned above, so these streams carry only
         // those values.
         var chatContextMenuSrc = ChatContextCommunicationSource
-            .Create(this.WhenValueChanged(item => item.Contact), this.WhenValueChanged(item => item.Number), myExtension, recent.PartyNumberType)
+            .Create(this.WhenValueChanged(item => item.Contact), this.WhenValueChanged(item => item.Number), myExtension)
             .Replay(1)
             .RefCount();
 
@@ -192,13 +190,13 @@ public sealed class CallHistoryItem : ReactiveObject, IDisposable
     private string ComposeCallDetailsString(CallHistoryRecord recent, bool isFamilyNameFirst)
     {
         if (recent.QueueContact is not null)
-            return recent.QueueContact.GetDisplayName(isFamilyNameFirst, targetContact: true);
+            return recent.QueueContact.GetDisplayName(isFamilyNameFirst);
 
         if (recent.ViaContact is not null)
         {
             var via = _localizationService.GetString("t_Via/Text");
             var dn = recent.ViaContact.ExtensionInfo?.Extension ?? string.Empty;
-            return $" {via} {recent.ViaContact.GetDisplayName(isFamilyNameFirst, targetContact: true)} {dn}";
+            return $" {via} {recent.ViaContact.GetDisplayName(isFamilyNameFirst)} {dn}";
         }
 
         if (recent.ViaDn is { } viaDn)

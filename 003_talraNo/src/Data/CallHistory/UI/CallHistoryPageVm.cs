@@ -1,5 +1,6 @@
 using _talraNo.Data.Chats;
 using _talraNo.Data.Contacts;
+using Contact = _talraNo.Data.Contacts.Contact;
 using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.MyPhone;
@@ -58,7 +59,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
         IExtensionsService extensionsService,
         CommunicationMenuFactory communicationMenuFactory,
         INavigationService navigationService,
-        IExplorerService explorerService,
+        IClipboard clipboard,
         ICreateChatService createChatService,
         CallHistoryFilterSelectorVm callHistoryFilterSelector,
         BlockNumberVm blockNumberVm,
@@ -173,7 +174,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
         ViewContact = ReactiveCommand.Create<Contact>(contact => navigationService.NavigateToEditContactPage(contact));
         EditContact = ViewContact;
         SendEmail = ExtensionActionsVm.SendEmail;
-        CopyNumber = CommandExt.CreateFromObject(explorerService.Copy);
+        CopyNumber = ReactiveCommand.CreateFromTask<string>(clipboard.SetTextAsync);
         CreateChat = ReactiveCommand.CreateFromObservable((CreateChatParameters chatParameters) => createChatService
             .CreateChat(chatParameters)
             .OnErrorComplete(e => Logger.Error(e, "Failed to create a chat conversation")));
