@@ -3,7 +3,8 @@
 // pushes it at the start of a session, with the colleagues' calls, the shared parkings and the
 // call queue; favourites
 // (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
-// (RequestConnectionAccessRights) follow the call's state.
+// (RequestConnectionAccessRights) follow the call's state; quality monitoring (RequestMonitor) for
+// some days shows in MyInfo's MonitorExpiration.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -41,6 +42,7 @@ public static class Presence
         };
         Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
         Handlers.ById[124] = AccessRights;   // RequestConnectionAccessRights
+        Handlers.ById[556] = Monitor;        // RequestMonitor
     }
 
     /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg.</summary>
@@ -66,6 +68,19 @@ public static class Presence
             return Handlers.Ack(false, "No such connection");
         var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
         return new ResponseConnectionAccessRights { ConnectionCapabilities = mask }.ToGm();
+    }
+
+    /// <summary>Monitors the user's calls for whole days: MyInfo comes anew with the end (none for 0 days).</summary>
+    private static GenericMessage Monitor(PbxRequest call)
+    {
+        var info = call.Pbx.MyInfo(call.Origin);
+        if (call.Request.Monitor.Days > 0)
+        {
+            var end = System.DateTime.UtcNow.AddDays(call.Request.Monitor.Days);
+            info.MonitorExpiration = new MyPhone.Notifications.DateTime { Year = end.Year, Month = end.Month, Day = end.Day, Hour = end.Hour, Minute = end.Minute, Second = end.Second };
+        }
+        call.Session.Push(info.ToGm());
+        return Handlers.Ack(true);
     }
 
     public const int QueueId = 5;

@@ -1,5 +1,11 @@
 using System.Reactive.Linq;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Data.Chats;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.Helpers;
+using _talraNo.Data.Settings;
+using _talraNo.Data.Shared;
+using DynamicData;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
@@ -39,6 +45,32 @@ public class PresenceTests
         Assert.Equal(("1000, t_Available/Text", ExtensionStatusType.Available), (mine.Message.StatusText, mine.Type));
 
         await extensions.MarkAsFavorite(profile, "1001", true).Timeout(SignInTests.Wait);
+    }
+
+    [Fact]
+    public async Task TeamListFiltersByGroupSearchAndRegistration()
+    {
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
+        using var app = await PresenceHarness.SignIn(pbx);
+        using var settings = new SettingsService(new MemoryStorageProvider());
+        var names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        using var source = new ExtensionsItemSource(app.Registry, app.Manager, app.Extensions, Substitute.For<IUserPictureService>(), names,
+            settings, app.Scheduler, new CommunicationMenuFactory(PresenceHarness.Keys, app.Registry, Substitute.For<IChatService>()));
+
+        // The items' properties follow their extension on the scheduler that made them: polled until all are set.
+        var team = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => source.ItemSource.Items.ToArray())
+            .FirstAsync(items => items.Length == 5 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
+        var group = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 1), "Team", GroupFilterType.Group), FilterSelectionType.UserChoice);
+        var otherGroup = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 99), "Other", GroupFilterType.Group), FilterSelectionType.None);
+        string[] Shown(string search, bool showUnregistered, GroupFilterItem filter) =>
+            team.Where(ExtensionItemHelper.CreateFilter(search, showUnregistered, filter)).Select(item => item.Number).Order().ToArray();
+
+        Assert.Equal(["1000", "1001", "1002", "1003", "1004"], Shown("", true, group));
+        Assert.Equal(["1000", "1001", "1002", "1003"], Shown("", false, null));
+        Assert.Equal(["1002"], Shown("cole ben", true, group));
+        Assert.Empty(Shown("", true, otherGroup));
+        Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
     }
 
     [Fact]
