@@ -3,7 +3,8 @@
 // pushes it at the start of a session, with the colleagues' calls, the shared parkings and the
 // call queue; favourites
 // (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
-// (RequestConnectionAccessRights) follow the call's state; quality monitoring (RequestMonitor) for
+// (RequestConnectionAccessRights) follow the call's state, and so does whether a pick-up
+// (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; quality monitoring (RequestMonitor) for
 // some days shows in MyInfo's MonitorExpiration.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -43,6 +44,8 @@ public static class Presence
         Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
         Handlers.ById[124] = AccessRights;   // RequestConnectionAccessRights
         Handlers.ById[556] = Monitor;        // RequestMonitor
+        Handlers.ById[117] = call => OnCall(call.Request.PickupCall.LocalConnectionId, LocalConnectionState.Ringing);  // RequestPickupCall
+        Handlers.ById[123] = call => OnCall(call.Request.BargeInCall.LocalConnectionId, LocalConnectionState.Connected); // RequestBargeInCall
     }
 
     /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg.</summary>
@@ -68,6 +71,15 @@ public static class Presence
             return Handlers.Ack(false, "No such connection");
         var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
         return new ResponseConnectionAccessRights { ConnectionCapabilities = mask }.ToGm();
+    }
+
+    /// <summary>A ringing call can be picked up, a connected one barged in on (listened to, whispered to).</summary>
+    private static GenericMessage OnCall(int localConnectionId, LocalConnectionState state)
+    {
+        var lc = Calls.FirstOrDefault(c => c.Id == localConnectionId);
+        return lc == null ? Handlers.Ack(false, "No such connection")
+            : lc.State != state ? Handlers.Ack(false, $"The call is {lc.State}")
+            : Handlers.Ack(true);
     }
 
     /// <summary>Monitors the user's calls for whole days: MyInfo comes anew with the end (none for 0 days).</summary>

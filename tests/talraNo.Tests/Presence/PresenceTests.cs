@@ -95,6 +95,19 @@ public class PresenceTests
         Assert.Equal(["Ben Cole", "Outside Caller"], new[] { actions.Drop, actions.BargeIn }.Select(a => a.Lc.Owner.DisplayName).Append(actions.Transfer.Single().Lc.Other.DisplayName).Distinct().Order());
         Assert.NotNull(actions.Listen);
         Assert.NotNull(actions.QualityReport);
+
+        // The manager panel's commands (ActiveCallActionsVm) on that call, sent to the stand-in as the desk-phone
+        // route of CallManagerImpl sends them (LocalConnectionServiceImpl): barging in opens the dialer; a
+        // connected call cannot be picked up, so nothing opens.
+        var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<_talraNo.Data.Dialer.INumberSanitizer>());
+        calls.BargeIn(default, default, default).ReturnsForAnyArgs(c => lcs.BargeIn(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1).Id, c.ArgAt<BargeInMode>(2)));
+        calls.PickUp(default, default).ReturnsForAnyArgs(c => lcs.PickUp(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1)));
+        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
+        var vm = new _talraNo.Data.Panel.UI.ActiveCallActionsVm(app.Scheduler, app.Log, lcs, navigation, calls, Substitute.For<_talraNo.Data.Dialer.IDialerModel>());
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Pickup).Execute(actions.BargeIn).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        navigation.DidNotReceiveWithAnyArgs().NavigateTo(default);
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.BargeIn).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
     }
 
     [Theory]

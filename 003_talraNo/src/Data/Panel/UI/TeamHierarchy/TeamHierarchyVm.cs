@@ -186,7 +186,7 @@ public sealed class TeamHierarchyVm : BaseReactiveActivatableVm
         var virtualRequestStream = _panelNavigationManager
             .SelectedNavigationItemStream
             .WhereNotNull()
-            .Select(static value => value.Destination is PanelNavigationDestination.Queue or PanelNavigationDestination.Team)
+            .Select(static value => value.Destination is PanelNavigationDestination.SpecificQueue or PanelNavigationDestination.Team)
             .SwitchMap(usePaging => usePaging
                 ? LoadMore
                     .StartWith(Unit.Default)
@@ -211,7 +211,7 @@ public sealed class TeamHierarchyVm : BaseReactiveActivatableVm
         var showExpandedViewStream = _panelNavigationManager
             .SelectedNavigationItemStream
             .WhereNotNull()
-            .Select(static value => value.Destination is not (PanelNavigationDestination.Queue or PanelNavigationDestination.Team));
+            .Select(static value => value.Destination is not (PanelNavigationDestination.SpecificQueue or PanelNavigationDestination.Team));
 
         var useCompactItemsStream = _profileRegistry
             .GetActiveProfileGuidStream()
