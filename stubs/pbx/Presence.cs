@@ -4,7 +4,8 @@
 // call queue; favourites
 // (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
 // (RequestConnectionAccessRights) follow the call's state, and so does whether a pick-up
-// (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; quality monitoring (RequestMonitor) for
+// (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; a colleague's call transferred
+// to the shared parking (RequestTransferCall) waits there until it is transferred to the user; quality monitoring (RequestMonitor) for
 // some days shows in MyInfo's MonitorExpiration.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -44,6 +45,7 @@ public static class Presence
         Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
         Handlers.ById[124] = AccessRights;   // RequestConnectionAccessRights
         Handlers.ById[556] = Monitor;        // RequestMonitor
+        Handlers.ById[118] = Transfer;       // RequestTransferCall
         Handlers.ById[117] = call => OnCall(call.Request.PickupCall.LocalConnectionId, LocalConnectionState.Ringing);  // RequestPickupCall
         Handlers.ById[123] = call => OnCall(call.Request.BargeInCall.LocalConnectionId, LocalConnectionState.Connected); // RequestBargeInCall
     }
@@ -122,12 +124,44 @@ public static class Presence
         return queues;
     }
 
-    /// <summary>The PBX's shared parkings (none with a waiting call), pushed with the team.</summary>
+    /// <summary>The PBX's shared parking with the call parked there, if any; pushed with the team.</summary>
     public static Parkings SharedParkings()
     {
         var parkings = new Parkings { Action = ActionType.FullUpdate };
-        parkings.Items.Add(new ParkingInfo { Action = ActionType.FullUpdate, Id = 1, Name = "Lobby", Number = "SP1" });
+        var lobby = new ParkingInfo { Action = ActionType.FullUpdate, Id = 1, Name = "Lobby", Number = "SP1", WaitingCalls = new LocalConnections { Action = ActionType.FullUpdate } };
+        lock (Calls)
+            if (_parked != null)
+                lobby.WaitingCalls.Items.Add(_parked);
+        parkings.Items.Add(lobby);
         return parkings;
+    }
+
+    private static LocalConnection _parked;
+
+    /// <summary>
+    /// A colleague's call transferred to the parking's number waits there (its other party on the parking's
+    /// leg); the parked call transferred to the user leaves the parking. Each change comes as the parkings anew.
+    /// </summary>
+    private static GenericMessage Transfer(PbxRequest call)
+    {
+        var request = call.Request.TransferCall;
+        lock (Calls)
+        {
+            if (request.Destination == "SP1" && Calls.FirstOrDefault(c => c.Id == request.LocalConnectionId) is { } lc)
+                _parked = new LocalConnection
+                {
+                    Action = ActionType.FullUpdate, Id = 41, CallId = lc.CallId, LegId = 2, State = LocalConnectionState.Connected,
+                    OwnerType = DnType.Parking, OwnerDn = "SP1", OwnerCallerId = "SP1", OwnerDisplayName = "Lobby",
+                    OtherPartyType = lc.OtherPartyType, OtherPartyDn = lc.OtherPartyDn, OtherPartyCallerId = lc.OtherPartyCallerId,
+                    OtherPartyDisplayName = lc.OtherPartyDisplayName, IsIncoming = true
+                };
+            else if (_parked?.Id == request.LocalConnectionId && request.Destination == call.Pbx.Options.Extension)
+                _parked = null;
+            else
+                return Handlers.Ack(false, "Not a call to park or unpark");
+        }
+        call.Session.Push(SharedParkings().ToGm());
+        return Handlers.Ack(true);
     }
 
     /// <summary>The local PBX's groups: one group with the user and the colleagues.</summary>

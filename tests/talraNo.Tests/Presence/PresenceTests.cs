@@ -74,7 +74,7 @@ public class PresenceTests
     }
 
     [Fact]
-    public async Task ColleaguesCallOffersTheActionsThePbxAllows()
+    public async Task ManagerPanelActsOnAColleaguesCall()
     {
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
@@ -108,6 +108,14 @@ public class PresenceTests
         navigation.DidNotReceiveWithAnyArgs().NavigateTo(default);
         await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.BargeIn).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
         navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
+
+        // Parked on the shared parking (SharedParkingServiceImpl, which the BLF's parking keys read), then taken back.
+        var parkings = new _talraNo.Data.SharedParkings.SharedParkingServiceImpl(app.Manager).GetSharedParkingsStream(app.Profile).Select(list => list.Single());
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Park).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        var lobby = await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 1).Timeout(SignInTests.Wait);
+        Assert.Equal(("SP1", "Outside Caller"), (lobby.Number, lobby.WaitingCalls.Single().Other.DisplayName));
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Unpark).Execute(actions.BargeIn with { Lc = lobby.WaitingCalls.Single() }).Timeout(SignInTests.Wait);
+        await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 0).Timeout(SignInTests.Wait);
     }
 
     [Theory]
