@@ -1,5 +1,11 @@
 using System.Reactive.Linq;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Data.Chats;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.Helpers;
+using _talraNo.Data.Settings;
+using _talraNo.Data.Shared;
+using DynamicData;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
@@ -42,7 +48,33 @@ public class PresenceTests
     }
 
     [Fact]
-    public async Task ColleaguesCallOffersTheActionsThePbxAllows()
+    public async Task TeamListFiltersByGroupSearchAndRegistration()
+    {
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
+        using var app = await PresenceHarness.SignIn(pbx);
+        using var settings = new SettingsService(new MemoryStorageProvider());
+        var names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        using var source = new ExtensionsItemSource(app.Registry, app.Manager, app.Extensions, Substitute.For<IUserPictureService>(), names,
+            settings, app.Scheduler, new CommunicationMenuFactory(PresenceHarness.Keys, app.Registry, Substitute.For<IChatService>()));
+
+        // The items' properties follow their extension on the scheduler that made them: polled until all are set.
+        var team = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => source.ItemSource.Items.ToArray())
+            .FirstAsync(items => items.Length == 5 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
+        var group = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 1), "Team", GroupFilterType.Group), FilterSelectionType.UserChoice);
+        var otherGroup = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 99), "Other", GroupFilterType.Group), FilterSelectionType.None);
+        string[] Shown(string search, bool showUnregistered, GroupFilterItem filter) =>
+            team.Where(ExtensionItemHelper.CreateFilter(search, showUnregistered, filter)).Select(item => item.Number).Order().ToArray();
+
+        Assert.Equal(["1000", "1001", "1002", "1003", "1004"], Shown("", true, group));
+        Assert.Equal(["1000", "1001", "1002", "1003"], Shown("", false, null));
+        Assert.Equal(["1002"], Shown("cole ben", true, group));
+        Assert.Empty(Shown("", true, otherGroup));
+        Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
+    }
+
+    [Fact]
+    public async Task ManagerPanelActsOnAColleaguesCall()
     {
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
@@ -63,6 +95,27 @@ public class PresenceTests
         Assert.Equal(["Ben Cole", "Outside Caller"], new[] { actions.Drop, actions.BargeIn }.Select(a => a.Lc.Owner.DisplayName).Append(actions.Transfer.Single().Lc.Other.DisplayName).Distinct().Order());
         Assert.NotNull(actions.Listen);
         Assert.NotNull(actions.QualityReport);
+
+        // The manager panel's commands (ActiveCallActionsVm) on that call, sent to the stand-in as the desk-phone
+        // route of CallManagerImpl sends them (LocalConnectionServiceImpl): barging in opens the dialer; a
+        // connected call cannot be picked up, so nothing opens.
+        var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<_talraNo.Data.Dialer.INumberSanitizer>());
+        calls.BargeIn(default, default, default).ReturnsForAnyArgs(c => lcs.BargeIn(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1).Id, c.ArgAt<BargeInMode>(2)));
+        calls.PickUp(default, default).ReturnsForAnyArgs(c => lcs.PickUp(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1)));
+        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
+        var vm = new _talraNo.Data.Panel.UI.ActiveCallActionsVm(app.Scheduler, app.Log, lcs, navigation, calls, Substitute.For<_talraNo.Data.Dialer.IDialerModel>());
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Pickup).Execute(actions.BargeIn).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        navigation.DidNotReceiveWithAnyArgs().NavigateTo(default);
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.BargeIn).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
+
+        // Parked on the shared parking (SharedParkingServiceImpl, which the BLF's parking keys read), then taken back.
+        var parkings = new _talraNo.Data.SharedParkings.SharedParkingServiceImpl(app.Manager).GetSharedParkingsStream(app.Profile).Select(list => list.Single());
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Park).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        var lobby = await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 1).Timeout(SignInTests.Wait);
+        Assert.Equal(("SP1", "Outside Caller"), (lobby.Number, lobby.WaitingCalls.Single().Other.DisplayName));
+        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Unpark).Execute(actions.BargeIn with { Lc = lobby.WaitingCalls.Single() }).Timeout(SignInTests.Wait);
+        await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 0).Timeout(SignInTests.Wait);
     }
 
     [Theory]
