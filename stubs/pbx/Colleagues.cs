@@ -9,6 +9,7 @@
 //   128/129 RequestGetFolder / RequestDeleteFile  the greetings folder
 //   141/142 RequestGetGreetings / RequestSetGreetings  the greeting chosen for each status
 //   144 RequestRecordVMGreetingFromPhone  acknowledged (the PBX would ring the phone)
+//   566/516 RequestGetGroupInfos / RequestUpdateGroup  the user's department and its office-hours override
 // Each change is pushed on the channel as a new MyInfo or queue state, as the PBX does.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -40,6 +41,8 @@ public static class Colleagues
     }).ToArray();
 
     public const int QueueId = 10;
+    public const int DepartmentId = 7;
+    private static readonly GroupId Department = new() { Id = DepartmentId, Name = "Sales", IsPrimaryGroup = true, OverrideExpiresAt = new MyPhone.Notifications.DateTime { Year = 2026, Month = 1, Day = 1 } };
 
     [ModuleInitializer]
     internal static void Add()
@@ -59,6 +62,8 @@ public static class Colleagues
         Handlers.ById[141] = _ => Locked(() => Chosen.ToGm());
         Handlers.ById[142] = SetGreetings;
         Handlers.ById[144] = Handlers.Store;
+        Handlers.ById[566] = _ => Locked(() => new ResponseGroupInfos { Groups = { Department } }.ToGm());
+        Handlers.ById[516] = UpdateGroup;
     }
 
     private static T Locked<T>(Func<T> read)
@@ -114,6 +119,19 @@ public static class Colleagues
                 Rules[change.Id - 1] = Rules[change.Id - 1].Merge(change);
             }
         PushState(call);
+        return Handlers.Ack(true);
+    }
+
+    private static GenericMessage UpdateGroup(PbxRequest call)
+    {
+        var request = call.Request.UpdateGroup;
+        if (request.IdGroup != DepartmentId)
+            return Handlers.Ack(false, "no such department");
+        lock (Gate)
+        {
+            Department.CurrentGroupHours = request.CurrentGroupHours;
+            Department.OverrideExpiresAt = request.OverrideExpiresAt ?? Department.OverrideExpiresAt;
+        }
         return Handlers.Ack(true);
     }
 
