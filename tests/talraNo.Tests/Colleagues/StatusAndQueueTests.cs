@@ -5,12 +5,14 @@ using _talraNo.Data.Statuses;
 using _talraNo.Data.Statuses.Models;
 using _talraNo.Data.Statuses.UI.Enums;
 using _talraNo.Data.Util;
+using NSubstitute;
+using ReactiveUI;
 using Xunit;
 using static talraNo.Tests.Colleagues.SignedIn;
 
 namespace talraNo.Tests.Colleagues;
 
-/// <summary>Jobs 3 and 5 against the PBX stand-in: own status, temporary status, queue login.</summary>
+/// <summary>Jobs 3 and 5 against the PBX stand-in: own status, temporary status, a colleague's status, queue login.</summary>
 public class StatusAndQueueTests
 {
     // Formats a key with its arguments, so a test reads what the text was built from.
@@ -61,5 +63,25 @@ public class StatusAndQueueTests
         var queue = (await pbx.Session.State.QueuesStream.FirstAsync()).Items.Single();
         await queues.SetLoginStatus(Profile, queue.Id, queue.Agents.Items.Single().Id, QueueLoginStatus.LoggedOut).Timeout(Wait);
         await Until(pbx.Session.State.QueuesStream, q => !q.Items.Single().Agents.Items.Single().QueueStatus);
+    }
+
+    [Fact]
+    public async Task SetAColleaguesStatus_FromTheDialog()
+    {
+        using var pbx = await StartAsync();
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
+        var dialog = new SelectFwProfileDialogVm(schedulers, Log, Asserts, FwProfiles(pbx), null, new KeyLocalization());
+        dialog.Activator.Activate();
+        dialog.Args = new SelectFwProfileDialogVmArgs(Profile, "1001", "Bob", FwProfileType.Away);
+
+        await Until(dialog.WhenAnyValue(vm => vm.CurrentStatusLabel), label => label == "t_CurrentStatusIs/Text:t_Away/Text");
+        Assert.Equal("t_SetStatusHeader/Text:Bob", dialog.Title);
+        Assert.Equal(Enum.GetValues<FwProfileType>(), dialog.Items.Select(item => item.Type));
+        Assert.Equal(FwProfileType.Away, dialog.SelectedItem.Type);
+
+        var result = await dialog.ChangeStatus.Execute(dialog.Items.Single(item => item.Type == FwProfileType.Dnd)).Timeout(Wait);
+        Assert.True(result.IsSuccess());
+        Assert.Null(dialog.Error);
     }
 }
