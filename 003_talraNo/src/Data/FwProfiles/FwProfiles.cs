@@ -1,3 +1,4 @@
+using _talraNo.Controls;
 using _talraNo.Data.Util;
 
 namespace _talraNo.Data.FwProfiles;
@@ -17,3 +18,9 @@ public sealed record FwProfileOption(string Name, FwProfileType Type);
 
 public sealed record GroupPermission(int GroupId, bool CanSetStatus, bool CanEditStatus);
 
+public class ReactiveSelectFwProfileDialog : ReactiveContentDialog<SelectFwProfileDialogVm>
+{
+    public ReactiveSelectFwProfileDialog() : base(null)
+    {
+    }
+}

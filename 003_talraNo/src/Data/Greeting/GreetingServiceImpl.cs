@@ -34,6 +34,11 @@ public class GreetingServiceImpl : IGreetingService, IPromptCallService
             .TakeUntil(x => x.Finished);
     }
 
+    /// <summary>
+    /// Asks the server for the greetings folder once; a failure reaches the caller as an error.
+    /// </summary>
+    public IObservable<Unit> UpdateGreetingsFromServer(string profileGuid) => GetGreetingFiles(profileGuid).Take(1).SelectUnit();
+
     public IObservable<ImmutableList<GreetingFile>> GetGreetingFiles(string profileGuid)
     {
         // SwitchMap drops a request in flight if a new session arrives; Take(1) then keeps only

@@ -18,4 +18,5 @@ public interface IGreetingService : IPromptCallService
     IObservable<ImmutableDictionary<GreetingProfileType, GreetingFile>> GetCurrentGreetings(string profileGuid);
     IObservable<System.Reactive.Unit> DeleteGreeting(string profileGuid, string fileName);
     IObservable<System.Reactive.Unit> UpdateGreeting(string profileGuid, GreetingProfileType type, string fileName);
+    IObservable<System.Reactive.Unit> UpdateGreetingsFromServer(string profileGuid);
 }

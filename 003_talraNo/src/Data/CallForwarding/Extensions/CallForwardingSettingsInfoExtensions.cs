@@ -18,5 +18,10 @@ namespace _talraNo.Data.CallForwarding.Extensions
                 settingsInfo.Name,
                 settingsInfo.HideTargetExtension);
         }
+
+        /// <summary>
+        /// Hands the value to func and returns its result, so a call can chain on a value.
+        /// </summary>
+        public static TResult Let<T, TResult>(this T value, Func<T, TResult> func) => func(value);
     }
 }

@@ -77,7 +77,7 @@ public sealed class CallForwardingActiveStatusSettingsVm : CallForwardingStatusS
                         .ToProfileInfo()
                         .Let(_ => _callForwardingSettingsUpdateService.UpdateValue(_, CallForwardingIntervalSettingsType.NoAnswerTimeout, interactionResult.Output))
                         .Do(_ => TriggerDataUpdate(), ex => _logger.Error(ex, "Failed to update 'No Answer Timeout' with value {Value}.", value))
-                        .UnwrapAsUnit() ?? Observable.Return(Unit.Default))
+                        .UnwrapAsUnit(ex => _logger.Error(ex, "Failed to update 'No Answer Timeout' with value {Value}.", value)) ?? Observable.Return(Unit.Default))
                 : Observable.Return(Unit.Default));
     }
 

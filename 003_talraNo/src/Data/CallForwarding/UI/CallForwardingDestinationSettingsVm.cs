@@ -194,7 +194,7 @@ public sealed class CallForwardingDestinationSettingsVm : ReactiveObject, IActiv
                     .UnwrapSuccessfulOrDefault(ex =>
                     {
                         _logger.Error(ex, "Failed to retrieve destination settings info.");
-                    })
+                    }, null)
                     .Take(1)
                 )
             )
@@ -312,7 +312,7 @@ public sealed class CallForwardingDestinationSettingsVm : ReactiveObject, IActiv
                         .UnwrapSuccessfulOrDefault(ex =>
                         {
                             _logger.Error(ex, "Failed to resolve contact for voicemail enabling.");
-                        }, contact => CanReachSystemExtensionVoiceMail(contact))
+                        }, contact => CanReachSystemExtensionVoiceMail(contact), false)
                         .StartWith(false),
                 _ => Observable.Return(false)
             })
@@ -594,7 +594,7 @@ public sealed class CallForwardingDestinationSettingsVm : ReactiveObject, IActiv
                 }
 
                 return true;
-            });
+            }, false);
     }
 
     /// <summary>

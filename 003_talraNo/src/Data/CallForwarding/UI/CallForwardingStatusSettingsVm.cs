@@ -189,7 +189,7 @@ public abstract class CallForwardingStatusSettingsVm : ReactiveObject, IActivata
                     ? Observable.Return<CallForwardingSettingsInfo>(null)
                     : _statusTypeStream.SwitchMap(statusType => _callForwardingSettingsService.GetInfoStream(args.ProfileGuid, args.Extension, statusType, _updateTriggerSubj)
                         .DistinctUntilChanged()
-                        .UnwrapSuccessfulOrDefault(ex => _logger.Error(ex, "Failed to retrieve settings info.")));
+                        .UnwrapSuccessfulOrDefault(ex => _logger.Error(ex, "Failed to retrieve settings info."), null));
             })
             .Replay(1)
             .RefCount();

@@ -99,12 +99,14 @@ public class GreetingVm : BaseReactiveActivatableVm
         IFwProfilesService fwProfilesService,
         IMyPhoneManager myPhoneManager,
         ILocalizationService localizationService,
-        IPathProvider pathProvider
-    )
+        IPathProvider pathProvider,
+        ILoggerFactory loggerFactory,
+        IAsserts asserts
+    ) : base(schedulerProvider, loggerFactory.Get<GreetingVm>(), asserts)
     {
         // The subject is disposed together with the view model's Subscriptions. ErrorMessageStream
         // passes on only each exception's Message.
-        _errorSubject = new Subject<Exception>().DisposeWith(Subscriptions);
+        _errorSubject = new Subject<Exception>().DisposeWith(Disposables);
         ErrorMessageStream = _errorSubject.Select(e => e.Message);
 
         _explorerService = explorerService;
@@ -230,12 +232,12 @@ public class GreetingVm : BaseReactiveActivatableVm
 
         // The selectors are built before activation because CreateGreetingUpdate reads their
         // selection streams.
-        DefaultSelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.Default));
-        AvailableSelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.Available));
-        AwaySelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.Away));
-        DNDSelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.Dnd));
-        LunchSelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.CustomAvailable));
-        BusinessTripSelectorVm = new GreetingSelectorVm(SchedulerProvider, GetSelectedGreetingFileStream(GreetingProfileType.CustomAway));
+        DefaultSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Default));
+        AvailableSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Available));
+        AwaySelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Away));
+        DNDSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Dnd));
+        LunchSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAvailable));
+        BusinessTripSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAway));
 
         this.WhenActivated((CompositeDisposable subscriptions) =>
         {

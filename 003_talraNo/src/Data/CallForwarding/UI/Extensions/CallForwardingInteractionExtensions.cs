@@ -107,11 +107,11 @@ namespace _talraNo.Data.CallForwarding.UI.Extensions
                 CurrentMobileNumber: vm.CurrentMobileNumber,
                 StatusType: vm.StatusType.GetValueOrThrow(),
                 DestinationSettingsType: vm.Type.GetValueOrThrow(),
-                SelectedDestinationType: selectedDestinationType,
+                DestinationType: selectedDestinationType,
                 SelectedNumber: vm.SelectedNumber,
-                IsVoiceMailAllowed: IsVoiceMailAllowedAndSelected(vm, selectedDestinationType),
-                IsReboundAllowed: vm.IsReboundSelected,
-                IsCallDeflectionAllowed: IsCallDeflectionAllowedAndSelected(vm));
+                IsVoiceMailSelected: IsVoiceMailAllowedAndSelected(vm, selectedDestinationType),
+                IsReboundSelected: vm.IsReboundSelected,
+                IsCallDeflectionSelected: IsCallDeflectionAllowedAndSelected(vm));
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace _talraNo.Data.CallForwarding.UI.Helpers
 
             return dealStatus switch
             {
-                QueueCallDealStatus.NotDeal => "t_NotDealt/Text",
+                QueueCallDealStatus.NotDealt => "t_NotDealt/Text",
                 QueueCallDealStatus.Dealing => "t_Dealing/Text",
                 QueueCallDealStatus.Dealt => "t_Dealt/Text",
                 _ => throw new ArgumentOutOfRangeException(nameof(dealStatus))
