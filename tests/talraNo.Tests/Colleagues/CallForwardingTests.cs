@@ -3,10 +3,12 @@ using System.Reactive.Linq;
 using _talraNo.Data.CallForwarding;
 using _talraNo.Data.CallForwarding.Enums;
 using _talraNo.Data.CallForwarding.Models;
+using _talraNo.Data.CallForwarding.UI;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Util;
 using NSubstitute;
+using ReactiveUI;
 using talraNo.Tests.Presence;
 using Xunit;
 using static talraNo.Tests.Colleagues.SignedIn;
@@ -16,14 +18,19 @@ namespace talraNo.Tests.Colleagues;
 /// <summary>Job 4 against the PBX stand-in: a status's forwarding rules read, changed and saved.</summary>
 public class CallForwardingTests
 {
+    private static CallForwardingSettingsService Settings(SignedIn pbx, out INameFormatService names)
+    {
+        names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        return new CallForwardingSettingsService(PresenceHarness.Keys, names, pbx.Manager,
+            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler);
+    }
+
     [Fact]
     public async Task ChangeADestinationAndTheNoAnswerTime_ThenReadThemBack()
     {
         using var pbx = await StartAsync();
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var settings = new CallForwardingSettingsService(PresenceHarness.Keys, names, pbx.Manager,
-            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler);
+        var settings = Settings(pbx, out var names);
         var stream = settings.GetInfoStream(Profile, string.Empty, FwProfileType.Available, Observable.Return(Unit.Default));
 
         var info = (await Until(stream, r => r.IsSuccess() && r.Value != null)).Value;
@@ -45,5 +52,22 @@ public class CallForwardingTests
         var saved = (await Until(destinations.GetInfoStream(Profile, string.Empty, FwProfileType.Available,
             CallForwardingDestinationSettingsType.NoAnswerExternal), r => r.Value != null)).Value;
         Assert.Equal((CallForwardingDestinationType.ExternalNumber, "0761234"), (saved.DestinationType, saved.Number));
+    }
+
+    [Fact]
+    public async Task TheAvailableStatusPage_SavesTheNoAnswerTimeFromItsDialog()
+    {
+        using var pbx = await StartAsync();
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
+        var page = new CallForwardingActiveStatusSettingsVm(Log, schedulers, Settings(pbx, out _),
+            new CallForwardingSettingsUpdateService(pbx.Manager), new CallForwardingDestinationSettingsUpdateService(pbx.Manager), PresenceHarness.Keys);
+        page.NoAnswerTimeoutInteraction.RegisterHandler(dialog => dialog.SetOutput(new InteractionResult<int>(true, dialog.Input + 10)));
+        page.Activator.Activate();
+        page.Args = new CallForwardingStatusSettingsArgs(Profile, string.Empty, FwProfileType.Available);
+
+        await Until(page.WhenAnyValue(vm => vm.NoAnswerTimeout), timeout => timeout == 20);
+        page.ShowNoAnswerTimeoutDialog.Execute(null);
+        await Until(page.WhenAnyValue(vm => vm.NoAnswerTimeout), timeout => timeout == 30);
     }
 }
