@@ -22,14 +22,22 @@ public sealed class LaunchArgumentsHandler : IStartupActions
     private readonly ISettingsService _settingsService;
 
     public LaunchArgumentsHandler(ILoggerFactory loggerFactory, ISettingsService settingsService)
+        : this(loggerFactory, settingsService, GetArgs())
+    {
+    }
+
+    /// <summary>
+    /// Parses the given arguments in place of the process's own.
+    /// </summary>
+    internal LaunchArgumentsHandler(ILoggerFactory loggerFactory, ISettingsService settingsService, string[] args)
     {
         _logger = loggerFactory.Get<LaunchArgumentsHandler>();
         _settingsService = settingsService;
         _rootCommand = new RootCommand("BRIVOLIA CLI");
-        BindToSettings();
+        BindToSettings(args);
     }
 
-    private void BindToSettings()
+    private void BindToSettings(string[] args)
     {
         var restoreDefaults = RegisterOption(GetResetOverridesOption());
         var hostUrlOption = RegisterOption(GetHostUrlOption());
@@ -45,7 +53,7 @@ public sealed class LaunchArgumentsHandler : IStartupActions
 
         // Option registration must finish before this parse, or the options above count as unknown
         // tokens and become errors.
-        var result = _rootCommand.Parse(GetArgs());
+        var result = _rootCommand.Parse(args);
         result.Invoke();
 
         // Any error aborts everything, so one bad value leaves every setting unchanged, including
