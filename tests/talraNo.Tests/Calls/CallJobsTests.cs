@@ -82,6 +82,29 @@ public class CallJobsTests
         await h.Calls(c => c.IsEmpty);
     }
 
+    /// <summary>DTMF and a blind transfer of the manager's call reach the engine; a ringing call diverted to voicemail leaves.</summary>
+    [Fact]
+    public async Task DtmfBlindTransferAndDivertToVoicemail()
+    {
+        using var h = new CallsHarness();
+        await h.Engine.Start(EngineHarness.Account("114"));
+        var call = await EngineHarness.Wait(h.Manager.MakeCall(new CallInitData("214", "")));
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+
+        call.SendDtmf('5');
+        call.SendDtmf('#');
+        await EngineHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)), _ => h.Engine.Logged("sent '5#'"));
+        call.Transfer("215");
+        await EngineHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)), _ => h.Engine.Logged("transfer to 215"));
+        await h.Calls(c => c.IsEmpty);
+
+        EngineHarness.vce_stub_IncomingCall("114", "314", "Eve");
+        var incoming = (await h.Calls(c => c.Count == 1))[0];
+        await CallsHarness.State(incoming, s => s.Status == CallStatus.Ringing);
+        incoming.DivertToVoicemail();
+        await h.Calls(c => c.IsEmpty);
+    }
+
     [Fact]
     public async Task SavedAudioDevicesAreHandedToTheEngineAndANewChoiceIsSaved()
     {
