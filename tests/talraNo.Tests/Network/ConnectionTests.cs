@@ -103,7 +103,7 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
     }
 }
 
-/// <summary>Jobs 4 and 6 through MyPhoneManagerImpl: reconnect with backoff and a new token; the EULA gate.</summary>
+/// <summary>Jobs 4 and 6 through MyPhoneManagerImpl: reconnect with backoff and a new token; the EULA gate (declining closes it again).</summary>
 public class ConnectionTests
 {
     [Fact]
@@ -117,6 +117,9 @@ public class ConnectionTests
 
         await net.Get<ILicenseService>().AcceptLicense();
         await net.Connected(profileGuid);
+
+        await net.Get<ILicenseService>().DeclineLicense();
+        await net.Get<IMyPhoneManager>().StateStream.FirstAsync(s => s == MyPhoneManagerState.LicenseNotAccepted).Timeout(SignInTests.Wait);
     }
 
     [Fact]

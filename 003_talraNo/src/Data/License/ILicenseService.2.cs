@@ -9,5 +9,6 @@ public interface ILicenseService
 {
     IObservable<string> GetLicenceText();
     IObservable<Unit> AcceptLicense();
+    IObservable<Unit> DeclineLicense();
     IObservable<bool> LicenseAcceptedStream { get; }
 }

@@ -93,5 +93,13 @@ public class LicenseServiceImpl : ILicenseService
 		                       .Do(_ => _logger.Information("License v{LicenseVersion} accepted", LICENSE_VERSION));
 	}
 
+	/// <inheritdoc />
+	public IObservable<Unit> DeclineLicense()
+	{
+		// The default version (0) matches no licence, so nothing connects until it is accepted again.
+		return _settingsService.Save(SettingsRegistry.AcceptedLicenseVersion, SettingsRegistry.AcceptedLicenseVersion.DefaultValue)
+		                       .Do(_ => _logger.Information("License declined"));
+	}
+
 	private static readonly Uri          EulaUri  = new("ms-appx:///Assets/Embedded/EULA.txt");
 }

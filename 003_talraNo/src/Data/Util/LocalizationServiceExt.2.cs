@@ -6,6 +6,12 @@ namespace _talraNo.Data.Util
     public static class LocalizationServiceExt
     {
         /// <summary>
+        /// The accessible name of the element whose x:Uid is the key (its AutomationProperties.Name resource).
+        /// </summary>
+        public static string GetAccessibilityText(this ILocalizationService localizationService, string key) =>
+            localizationService.GetString($"{key}/[using:Microsoft.UI.Xaml.Automation]AutomationProperties/Name");
+
+        /// <summary>
         /// Returns a localized error message for an exception.
         /// </summary>
         /// <param name="localizationService">Service used for accessing the resource.</param>
