@@ -1,17 +1,3 @@
-using _talraNo.Data.CallForwarding.UI;
-using _talraNo.Data.CallHistory.UI;
-using _talraNo.Data.Chats.UI;
-using _talraNo.Data.Conferences.UI;
-using _talraNo.Data.Contacts.UI;
-using _talraNo.Data.Credits;
-using _talraNo.Data.Dialer.UI;
-using _talraNo.Data.Extensions.UI;
-using _talraNo.Data.Greeting.UI;
-using _talraNo.Data.OverrideOfficeHours.UI;
-using _talraNo.Data.Profiles.UI;
-using _talraNo.Data.Recordings.UI;
-using _talraNo.Data.Settings.UI;
-using _talraNo.Data.Voicemail.UI;
 using Microsoft.UI.Xaml.Controls;
 
 namespace _talraNo.Data.Shell;
@@ -20,7 +6,7 @@ namespace _talraNo.Data.Shell;
 /// Registry mapping each page type's FullName to the type. The navigation helpers and menu
 /// NavigateTo values must use that same string.
 /// </summary>
-public class PageService : IPageService
+public partial class PageService : IPageService
 {
     /// <summary>
     /// Every read and write locks on this dictionary itself.
@@ -33,59 +19,7 @@ public class PageService : IPageService
     /// </summary>
     public PageService()
     {
-        Configure<DialerPage>();
-
-        Configure<SettingsMenuPage>();
-        Configure<GeneralOptionsSettingsPage>();
-        Configure<AudioOptionsSettingsPage>();
-        Configure<IntegrationsSettingsPage>();
-        Configure<HotkeysSettingsPage>();
-        Configure<BehaviorOptionsSettingsPage>();
-        Configure<TroubleshootingSettingsPage>();
-
-        Configure<ProfileListPage>();
-
-        Configure<GreetingPage>();
-
-        Configure<LoginPage>();
-
-        Configure<ContactsPage>();
-        Configure<ContactPage>();
-
-        Configure<CallHistoryPage>();
-        Configure<VoiceMailsPage>();
-        Configure<TeamPage>();
-
-        Configure<AddContactPage>();
-
-        Configure<CreditsPage>();
-        Configure<LicensePage>();
-
-        Configure<ChatListPage>();
-        Configure<ChatCreatePage>();
-        Configure<ChatCommunicationItemPage>();
-        Configure<ChatNamePage>();
-        Configure<ChatProviderPage>();
-        Configure<ChatTransferPage>();
-        Configure<ChatMessagesFrowardPage>();
-        Configure<ChatMessagesPage>();
-        Configure<ChatParticipantsPage>();
-        Configure<ChatSelectParticipantsPage>();
-
-        Configure<RecordingsPage>();
-
-        Configure<CallForwardingSettingsPage>();
-        Configure<CallForwardingActiveStatusSettingsPage>();
-        Configure<CallForwardingInactiveStatusSettingsPage>();
-
-        Configure<ConferenceMenuPage>();
-        Configure<ConferencePage>();
-        Configure<ConfListPage>();
-        Configure<ScheduleConfPage>();
-        Configure<AddConfParticipantsPage>();
-        Configure<CombinedEditCallFwPage>();
-
-        Configure<OverrideOfficeHoursSettingsPage>();
+        ConfigurePages();
     }
 
     public Type GetPageType(string key)
@@ -103,6 +37,11 @@ public class PageService : IPageService
 
         return pageType;
     }
+
+    /// <summary>
+    /// Configures the XAML pages (PageService.Windows.cs); off Windows there are none.
+    /// </summary>
+    partial void ConfigurePages();
 
     private void Configure<V>()
         where V : Page

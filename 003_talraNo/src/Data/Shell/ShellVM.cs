@@ -28,7 +28,6 @@ using _talraNo.Data.Monitoring;
 using _talraNo.Data.Network;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
-using _talraNo.Data.Profiles.Bindings;
 using _talraNo.Data.Profiles.Broadcast;
 using _talraNo.Data.Queues;
 using _talraNo.Data.Recordings;
@@ -83,15 +82,15 @@ namespace _talraNo.Data.Shell
         public readonly    IWindowFamilyManager  WindowFamilyManager;
         public readonly IThemeSelector ThemeSelector;
 
-        public readonly string ChatListPage = typeof(_talraNo.Data.Chats.UI.ChatListPage).FullName;
-        public readonly string VoiceMailsPage = typeof(_talraNo.Data.Voicemail.UI.VoiceMailsPage).FullName;
-        public readonly string CallHistoryPage = typeof(_talraNo.Data.CallHistory.UI.CallHistoryPage).FullName;
-        public readonly string DialerPage = typeof(_talraNo.Data.Dialer.UI.DialerPage).FullName;
-        public readonly string ContactsPage = typeof(_talraNo.Data.Contacts.UI.ContactsPage).FullName;
-        public readonly string TeamPage = typeof(_talraNo.Data.Extensions.UI.TeamPage).FullName;
-        public readonly string SettingsMenuPage = typeof(_talraNo.Data.Settings.UI.SettingsMenuPage).FullName;
-        public readonly string ManagerPanel = typeof(_talraNo.Data.Panel.UI.ManagerPanel).FullName;
-        public readonly string ConferenceMenuPage = typeof(_talraNo.Data.Conferences.UI.ConferenceMenuPage).FullName;
+        public readonly string ChatListPage = "_talraNo.Data.Chats.UI.ChatListPage";
+        public readonly string VoiceMailsPage = "_talraNo.Data.Voicemail.UI.VoiceMailsPage";
+        public readonly string CallHistoryPage = "_talraNo.Data.CallHistory.UI.CallHistoryPage";
+        public readonly string DialerPage = "_talraNo.Data.Dialer.UI.DialerPage";
+        public readonly string ContactsPage = "_talraNo.Data.Contacts.UI.ContactsPage";
+        public readonly string TeamPage = "_talraNo.Data.Extensions.UI.TeamPage";
+        public readonly string SettingsMenuPage = "_talraNo.Data.Settings.UI.SettingsMenuPage";
+        public readonly string ManagerPanel = "_talraNo.Data.Panel.UI.ManagerPanel";
+        public readonly string ConferenceMenuPage = "_talraNo.Data.Conferences.UI.ConferenceMenuPage";
 
         public ReadOnlyObservableCollection<BindingCallItem> IncomingCallListViewItems;
 

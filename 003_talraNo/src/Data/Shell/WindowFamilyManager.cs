@@ -1,10 +1,8 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using _talraNo.Data.Panel.UI;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using _talraNo.Themes;
-using _talraNo.Util.DebugTools.UI;
 using Microsoft.UI.Xaml;
 using Serilog;
 using WinUIEx;
@@ -17,7 +15,7 @@ namespace _talraNo.Data.Shell;
 /// Tracks at most one window per key. The key is the window type's full name, which Window_Closed
 /// relies on to find the entry again.
 /// </summary>
-public class WindowFamilyManager : IWindowFamilyManager
+public partial class WindowFamilyManager : IWindowFamilyManager
 {
     private readonly ILogger _log;
     private readonly IThemeSelector _themeSelector;
@@ -72,20 +70,15 @@ public class WindowFamilyManager : IWindowFamilyManager
             return wnd1;
         }
 
-        if (CheckType<ManagerPanel>(windowName))
-        {
-            _log.Debug("Create new window {Wnd}", windowName);
-            return await AddAndReturnAsync(windowName, new ManagerPanel());
-        }
-
-        if (CheckType<DebugWindow>(windowName))
-        {
-            _log.Debug("Create new debug window {Wnd}", windowName);
-            return await AddAndReturnAsync(windowName, new DebugWindow());
-        }
-
-        return null;
+        Task<WindowEx?> created = Task.FromResult<WindowEx?>(null);
+        CreateWindow(windowName, ref created);
+        return await created;
     }
+
+    /// <summary>
+    /// Creates the XAML window a name stands for (WindowFamilyManager.Windows.cs); off Windows there are none.
+    /// </summary>
+    partial void CreateWindow(string windowName, ref Task<WindowEx?> created);
 
     public async Task CloseAllAsync()
     {

@@ -22,7 +22,7 @@ public static class WindowUtils
         return wnd.SetTheme(Convert(theme));
     }
 
-    public static void SetTitleBarButtonsColor(AppWindowTitleBar title, SelectedTheme theme)
+    public static void SetTitleBarButtonsColor(this AppWindowTitleBar title, SelectedTheme theme)
     {
         switch (theme)
         {
@@ -66,7 +66,7 @@ public static class WindowUtils
         };
     }
 
-    public static SelectedTheme Convert(ElementTheme theme)
+    public static SelectedTheme Convert(this ElementTheme theme)
     {
         return theme switch
         {

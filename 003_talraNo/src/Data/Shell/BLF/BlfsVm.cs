@@ -23,7 +23,6 @@ using _talraNo.Data.SharedParkings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
-using _talraNo.SettingReadWriter;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
 using _talraNo.UI;
