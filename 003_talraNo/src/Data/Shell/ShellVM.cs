@@ -416,7 +416,7 @@ namespace _talraNo.Data.Shell
             DivertCall = ReactiveCommand.Create<string>(number =>
             {
                 NavigationServiceExt.NavigateToDialer(NavigationService);
-                _dialerModel.Divert(number);
+                _dialerModel.DivertCall(number);
             });
 
             // Uses only the profile active at the moment of invocation. With no active profile the
@@ -534,7 +534,7 @@ namespace _talraNo.Data.Shell
                     (item, update) => item.UpdateValue(update))
                 .Bind(_incomingCallListViewTarget);
 
-            var profileHeaderStream = _profileDescriptionService.GetActiveProfileHeaderStream();
+            var profileHeaderStream = _profileDescriptionService.CreateMyProfileHeaderStream();
 
             // A missing profile or a missing session both report Disconnected, so consumers never
             // see a gap.
@@ -562,7 +562,7 @@ namespace _talraNo.Data.Shell
                     ? Observable.Return(0)
                     : callHistoryMissedCallManager.GetMissedRegularCallsCountStream(currentProfileGuid))
                 .Switch()
-                .CombineLatest(voicemailRepository.MissedQueueCallsCountStream, (missedRegularCallsCount, missedQueueCallsCount) => missedRegularCallsCount + missedQueueCallsCount);
+                .CombineLatest(callHistoryMissedCallManager.MissedQueueCallsCountStream, (missedRegularCallsCount, missedQueueCallsCount) => missedRegularCallsCount + missedQueueCallsCount);
 
             var fwProfilesStream = profileRegistry.GetActiveProfileStream()
                 .Select(profile => profile is not null
@@ -680,6 +680,7 @@ namespace _talraNo.Data.Shell
 
             AcceptLicense = ReactiveCommand.CreateFromObservable(() => licenseService.AcceptLicense()
                 .ObserveOn(schedulerProvider.Main)
+                .ToOperationResult()
                 .UnwrapAsUnit(ex => _log.Error(ex, "Failed to accept license")));
 
             DeclineLicense = ReactiveCommand.CreateFromObservable(() => licenseService.DeclineLicense()
@@ -874,7 +875,7 @@ namespace _talraNo.Data.Shell
                         // that, navigating to DialerPage shows the overlay and navigating to any
                         // other page hides it.
                         return navigationService.CurrentPageTypeStream
-                            .Select(pageType => pageType == typeof(DialerPage))
+                            .Select(pageType => pageType.FullName == DialerPage)
                             .Skip(1)
                             .StartWith(true)
                             .DistinctUntilChanged();
