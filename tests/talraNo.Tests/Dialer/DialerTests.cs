@@ -6,6 +6,7 @@ using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Conferences;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Dialer;
+using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
@@ -26,7 +27,7 @@ using Xunit;
 namespace talraNo.Tests.Dialer;
 
 /// <summary>
-/// Dialer jobs 8 and 9 through DialerModelImpl and IncallButtonsModelImpl with the services App.xaml.cs gives it (CallSelectorImpl,
+/// Dialer jobs 8 and 9 through the dialer page's view model, DialerModelImpl and IncallButtonsModelImpl with the services App.xaml.cs gives it (CallSelectorImpl,
 /// DialerStateServiceImpl over ContactResolverImpl, ProfileSettingsService, NumberSanitizerImpl), the
 /// profile signed in to stubs/pbx and the calls of CallsHarness on stubs/vce. Doubles: microphone,
 /// phone device selector (this client), voicemail, conferences and navigation.
@@ -41,6 +42,8 @@ public sealed class DialerTests : IAsyncLifetime
     private PresenceHarness _app;
     private DialerModelImpl _dialer;
     private IncallButtonsModelImpl _buttons;
+    private NumberSanitizerImpl _sanitizer;
+    private ICallInfoService _infos;
 
     public async Task InitializeAsync()
     {
@@ -48,7 +51,8 @@ public sealed class DialerTests : IAsyncLifetime
         // CallsHarness's caller-info double gives no capabilities: an incoming ringing call can be
         // answered, a connected one takes tones and transfers.
         var provider = (IServiceProvider)typeof(CallsHarness).GetField("_provider", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(_calls)!;
-        provider.GetService<ICallInfoService>().CreateCallCapabilitiesStream(default, default, default, default, default).ReturnsForAnyArgs(c =>
+        _infos = provider.GetService<ICallInfoService>();
+        _infos.CreateCallCapabilitiesStream(default, default, default, default, default).ReturnsForAnyArgs(c =>
             c.ArgAt<IObservable<CallState>>(3).Select(s => CallCapabilities.Empty with
             {
                 CanAnswer = s.Status == CallStatus.Ringing, CanSendDtmf = true, CanTransfer = true, CanAttTransfer = true
@@ -57,7 +61,7 @@ public sealed class DialerTests : IAsyncLifetime
         _calls.DefaultDevices.OnNext(ReadOnlyList<MediaDevice>.Create(
             new MediaDevice("spk", "Speakers", MediaDeviceDirection.Playback, MediaDeviceType.Default),
             new MediaDevice("mic", "Mic", MediaDeviceDirection.Capture, MediaDeviceType.Default)));
-        var sanitizer = new NumberSanitizerImpl(new SettingsServiceImpl(new MemoryStorage()), new NumberSanitizerTests.Constants());
+        var sanitizer = _sanitizer = new NumberSanitizerImpl(new SettingsServiceImpl(new MemoryStorage()), new NumberSanitizerTests.Constants());
         var contacts = new ContactServiceImpl(_app.Manager, null, PresenceHarness.Keys, sanitizer);
         var resolver = new ContactResolverImpl(_app.Manager, contacts, _app.Registry, _app.Log, _app.Scheduler, new CallInfoRefresherImpl(), _app.Asserts);
         var selector = new CallSelectorImpl(_calls.Manager, _app.Log);
@@ -89,10 +93,15 @@ public sealed class DialerTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task ADialedNumberIsCalledSavedAndRedialedAndAMissingMicrophoneIsReported()
+    public async Task ATypedNumberIsCleanedCalledSavedAndRedialedAndAMissingMicrophoneIsReported()
     {
         await EngineHarness.Wait(_dialer.CanMakeCallsStream, can => can);
-        _dialer.MakeCall("210", "Bob");
+        // The dialer page cleans pasted text and dials it (its other parts wait on activation).
+        var page = new DialerPageVm(_app.Scheduler, _app.Log, _app.Asserts, _buttons, _dialer, _sanitizer, PresenceHarness.Keys, null,
+            null, null, null, _app.Registry, null, null, _infos, null, null);
+        page.ValidateAndSetText("2 1-0");
+        Assert.Equal("210", page.InputNumber);
+        page.MakeCall.Execute(null);
         var call = await OnlyCall(CallStatus.Active);
         Assert.Equal("210", (await EngineHarness.Wait(call.GetResolvedCallInfoStream())).Number);
         Assert.Equal("210", await _profileSettings.Load(_app.Profile, new StringSettingDescriptor("profile.last_dialed_number", "")).FirstAsync().ToTask());
