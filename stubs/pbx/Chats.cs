@@ -69,7 +69,7 @@ public static class Chats
 
     private static ChatRecipient Join(ChatPartyInfo c, string number, string name)
     {
-        var recipient = new ChatRecipient { IdRecipient = ++_lastId, ExtNumber = number, Name = name, RecipientType = ChatRecipientType.CRTLocal };
+        var recipient = new ChatRecipient { IdRecipient = ++_lastId, ExtNumber = number, Name = name, RecipientType = ChatRecipientType.Extension };
         c.Recipients.Add(new ChatRecipientEx { Recipient = recipient, CanBeDeleted = true });
         return recipient;
     }

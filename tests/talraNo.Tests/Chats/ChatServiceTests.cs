@@ -13,54 +13,57 @@ using Xunit;
 
 namespace talraNo.Tests.Chats;
 
+/// <summary>A chat with colleague 1001, opened over a session signed in to the PBX stand-in.</summary>
+internal class ChatHarness : IDisposable
+{
+    public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
+
+    public readonly NetworkHarness Net = new();
+    public IChatService Service;
+    public IChatServiceActions Actions;
+    public string Profile;
+    public ChatInfo Info;
+
+    public static async Task<ChatHarness> Open()
+    {
+        var chat = new ChatHarness();
+        var net = chat.Net;
+        await net.Get<ILicenseService>().AcceptLicense();
+        chat.Profile = await net.SignIn();
+        await net.Connected(chat.Profile);
+        var services = net.Get<IServiceProvider>();
+        var app = typeof(IChatService).Assembly;
+        var sanitizer = ActivatorUtilities.CreateInstance<NumberSanitizerImpl>(services);
+        // No avatars repository: provider icons are not shown here.
+        chat.Service = (IChatService)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatServiceImpl")!,
+            net.Get<IMyPhoneManager>(), net.Get<ISchedulerProvider>(), sanitizer, null, net.Get<ILoggerFactory>());
+        chat.Actions = (IChatServiceActions)ActivatorUtilities.CreateInstance(services, app.GetType("_talraNo.Data.Chats.ChatServiceActionsImpl")!);
+        chat.Info = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1001")).Timeout(Wait);
+        return chat;
+    }
+
+    public async Task ColleagueWrites(string text)
+    {
+        using var http = new HttpClient();
+        var uri = new Uri(Net.Pbx.BaseUrl, $"_pbx/chat/{Info.Id.Value}/message?from=1001&text={Uri.EscapeDataString(text)}");
+        (await http.PostAsync(uri, null)).EnsureSuccessStatusCode();
+    }
+
+    public void Dispose() => Net.Dispose();
+}
+
 /// <summary>
 /// The chat service (ChatServiceImpl, ChatServiceActionsImpl as App.xaml.cs registers them) over a
 /// MyPhone session signed in to the PBX stand-in; a colleague (1001) writes through the stand-in.
 /// </summary>
 public class ChatServiceTests
 {
-    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
-
-    private sealed class Chat : IDisposable
-    {
-        public readonly NetworkHarness Net = new();
-        public IChatService Service;
-        public IChatServiceActions Actions;
-        public string Profile;
-        public ChatInfo Info;
-
-        public static async Task<Chat> Open()
-        {
-            var chat = new Chat();
-            var net = chat.Net;
-            await net.Get<ILicenseService>().AcceptLicense();
-            chat.Profile = await net.SignIn();
-            await net.Connected(chat.Profile);
-            var services = net.Get<IServiceProvider>();
-            var app = typeof(IChatService).Assembly;
-            var sanitizer = ActivatorUtilities.CreateInstance<NumberSanitizerImpl>(services);
-            // No avatars repository: provider icons are not shown here.
-            chat.Service = (IChatService)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatServiceImpl")!,
-                net.Get<IMyPhoneManager>(), net.Get<ISchedulerProvider>(), sanitizer, null, net.Get<ILoggerFactory>());
-            chat.Actions = (IChatServiceActions)ActivatorUtilities.CreateInstance(services, app.GetType("_talraNo.Data.Chats.ChatServiceActionsImpl")!);
-            chat.Info = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1001")).Timeout(Wait);
-            return chat;
-        }
-
-        public async Task ColleagueWrites(string text)
-        {
-            using var http = new HttpClient();
-            var uri = new Uri(Net.Pbx.BaseUrl, $"_pbx/chat/{Info.Id.Value}/message?from=1001&text={Uri.EscapeDataString(text)}");
-            (await http.PostAsync(uri, null)).EnsureSuccessStatusCode();
-        }
-
-        public void Dispose() => Net.Dispose();
-    }
+    private static readonly TimeSpan Wait = ChatHarness.Wait;
 
     [Fact]
     public async Task OpenChatLoadsItsMessagesGetsNewOnesAndMarksThemRead()
     {
-        using var chat = await Chat.Open();
+        using var chat = await ChatHarness.Open();
         var incoming = chat.Service.GetNewMessagesStream(chat.Profile, chat.Info.Id).FirstAsync().Timeout(Wait).ToTask();
         await Task.Delay(200);
 
@@ -79,7 +82,7 @@ public class ChatServiceTests
     [Fact]
     public async Task ChatFollowsPushedMessagesAndChangesAndIsRemovedOnDelete()
     {
-        using var chat = await Chat.Open();
+        using var chat = await ChatHarness.Open();
         var states = new List<ChatInfo>();
         using var follow = chat.Service.GetChatInfoStream(chat.Profile, chat.Info).Subscribe(states.Add);
         var deleted = chat.Service.GetChatDeleteEventStream(chat.Profile).FirstAsync().Timeout(Wait).ToTask();
