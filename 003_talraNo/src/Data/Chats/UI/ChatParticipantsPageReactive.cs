@@ -1,6 +1,5 @@
 using System.Reactive.Disposables;
 using _talraNo.UI;
-using _talraNo.UI.Theming;
 using CommunityToolkit.WinUI.UI;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Data;
