@@ -93,33 +93,62 @@ public class ChatScreensTests
         await Until(() => !chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Wait()[1].IsNew);
     }
 
+    [Fact]
+    public async Task GroupChatParticipantsPageListsTheMembersAndRemovesOne()
+    {
+        using var chat = await ChatHarness.Open();
+        var group = await chat.Service.CreateChatConversation(chat.Profile, [new ChatParty("1001"), new ChatParty("1002")], "Team").Timeout(Wait);
+        var d = new Doubles(chat);
+        d.Selected.SelectChat(chat.Profile, group.Id, null);
+        var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
+            PresenceHarness.Keys, chat.Net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
+        using var active = page.Activator.Activate();
+        await Until(() => page.Items.Count == 3);
+
+        var colleague = page.Items.Single(i => i.Number == "1002");
+        await ((ReactiveCommand<ChatParticipantItem, Unit>)page.RemoveParticipant).Execute(colleague).DefaultIfEmpty().Timeout(Wait);
+        await Until(() => page.Items.Count == 2 && page.Items.All(i => i.Number != "1002"));
+    }
+
     private static ChatMessagesPageVm MessagesPage(ChatHarness chat)
     {
+        var d = new Doubles(chat);
         var net = chat.Net;
-        // One UI-like thread for Main: the app's own Main (RxApp's) reaches for WinRT once it times.
-        var scheduler = Substitute.For<ISchedulerProvider>();
-        scheduler.Main.Returns(new EventLoopScheduler());
-        scheduler.Single.Returns(net.Get<ISchedulerProvider>().Single);
-        var log = net.Get<ILoggerFactory>();
-        var navigation = Substitute.For<INavigationService>();
-        var names = Substitute.For<INameFormatService>();
-        names.CreateIsFamilyFirstStream(Arg.Any<string>()).Returns(Observable.Return(false));
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var pictures = Substitute.For<IUserPictureService>();
-        pictures.GetForContact(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
-        pictures.GetForChat(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
-        var extensions = Substitute.For<IExtensionsService>();
-        extensions.GetExtensionStatusStream(default, default(string), default).ReturnsForAnyArgs(Observable.Never<ExtensionStatus>());
-        var downloads = Substitute.For<IChatDownloadManager>();
-        downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
-        var window = Substitute.For<IAppWindowManager>();
-        window.IsActivatedStream.Returns(Observable.Return(true));
-        var sources = new ChatMessagesSourceFactory(net.Get<IMyPhoneManager>(), chat.Service, log, downloads, PresenceHarness.Keys, scheduler);
-        var selected = new SelectedChatVm(chat.Service, scheduler, log, navigation, net.Get<IProfileRegistry>(), sources);
-        selected.Activator.Activate();
-        var shared = Substitute.For<ISharedVmStorage>();
-        shared.Get<SelectedChatVm>().Returns(selected);
-        return new ChatMessagesPageVm(shared, net.Get<IProfileRegistry>(), navigation, chat.Service, names, extensions, scheduler,
-            downloads, Substitute.For<IAppLauncher>(), log, PresenceHarness.Keys, net.Get<IMyPhoneManager>(), window, pictures);
+        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
+            d.Downloads, Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+    }
+
+    /// <summary>The open chat's pages' other services, and the SelectedChatVm they share.</summary>
+    private sealed class Doubles
+    {
+        public readonly ISchedulerProvider Scheduler = Substitute.For<ISchedulerProvider>();
+        public readonly INavigationService Navigation = Substitute.For<INavigationService>();
+        public readonly INameFormatService Names = Substitute.For<INameFormatService>();
+        public readonly IUserPictureService Pictures = Substitute.For<IUserPictureService>();
+        public readonly IExtensionsService Extensions = Substitute.For<IExtensionsService>();
+        public readonly IChatDownloadManager Downloads = Substitute.For<IChatDownloadManager>();
+        public readonly IAppWindowManager Window = Substitute.For<IAppWindowManager>();
+        public readonly ISharedVmStorage Shared = Substitute.For<ISharedVmStorage>();
+        public readonly SelectedChatVm Selected;
+
+        public Doubles(ChatHarness chat)
+        {
+            var net = chat.Net;
+            var log = net.Get<ILoggerFactory>();
+            // One UI-like thread for Main: the app's own Main (RxApp's) reaches for WinRT once it times.
+            Scheduler.Main.Returns(new EventLoopScheduler());
+            Scheduler.Single.Returns(net.Get<ISchedulerProvider>().Single);
+            Names.CreateIsFamilyFirstStream(Arg.Any<string>()).Returns(Observable.Return(false));
+            Names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+            Pictures.GetForContact(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
+            Pictures.GetForChat(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
+            Extensions.GetExtensionStatusStream(default, default(string), default).ReturnsForAnyArgs(Observable.Never<ExtensionStatus>());
+            Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
+            Window.IsActivatedStream.Returns(Observable.Return(true));
+            var sources = new ChatMessagesSourceFactory(net.Get<IMyPhoneManager>(), chat.Service, log, Downloads, PresenceHarness.Keys, Scheduler);
+            Selected = new SelectedChatVm(chat.Service, Scheduler, log, Navigation, net.Get<IProfileRegistry>(), sources);
+            Selected.Activator.Activate();
+            Shared.Get<SelectedChatVm>().Returns(Selected);
+        }
     }
 }
