@@ -7,6 +7,7 @@ using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using DynamicData.Binding;
 using NSubstitute;
+using ReactiveUI;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -35,8 +36,13 @@ public sealed class ConfListTests : IDisposable
         var navigation = Substitute.For<INavigationService>();
         var vm = new ConfListVm(conferences, _app.Registry, navigation, schedulers, _app.Log, _app.Asserts);
         using var active = vm.Activator.Activate();
-        Task<Conference[]> Items(Func<Conference[], bool> until) => vm.Items.ToObservableChangeSet().Select(_ => vm.Items.ToArray())
-            .StartWith(vm.Items.ToArray()).FirstAsync(until).Timeout(SignInTests.Wait).ToTask();
+        async Task<Conference[]> Items(Func<Conference[], bool> until)
+        {
+            // The list is bound on the main scheduler (here the thread pool): read it until it fits.
+            for (var end = DateTime.UtcNow + SignInTests.Wait; DateTime.UtcNow < end; await Task.Delay(20))
+                if (vm.Items.ToArray() is var items && until(items)) return items;
+            throw new TimeoutException();
+        }
 
         var conf = (await Items(items => items.Length == 1))[0];
         Assert.Equal(("Team", "4321", true), (conf.Name, conf.Pin.Value, conf.IsActive));
@@ -47,9 +53,10 @@ public sealed class ConfListTests : IDisposable
 
         var asked = 0;
         vm.DeleteConfirmation.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult(++asked > 1)));
-        vm.Delete.Execute(conf);
-        Assert.Single(await Items(items => asked == 1));
-        vm.Delete.Execute(conf);
+        var delete = (ReactiveCommand<Conference, Unit>)vm.Delete;
+        await delete.Execute(conf).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        Assert.Single(vm.Items);
+        await delete.Execute(conf).DefaultIfEmpty().Timeout(SignInTests.Wait);
         await Items(items => items.Length == 0);
     }
 
