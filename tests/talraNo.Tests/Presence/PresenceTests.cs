@@ -61,7 +61,11 @@ public class PresenceTests
         // The items' properties follow their extension on the scheduler that made them: polled until all are set.
         var team = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => source.ItemSource.Items.ToArray())
             .FirstAsync(items => items.Length == 5 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
-        var group = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 1), "Team", GroupFilterType.Group), FilterSelectionType.UserChoice);
+        // The group filters as the team page offers them (GroupFilterItemSource, App: a singleton): all, then the PBX's group.
+        using var groups = new GroupFilterItemSource(app.Manager, app.Registry, app.Scheduler, PresenceHarness.Keys, app.Asserts);
+        var filters = await groups.FiltersStream.FirstAsync(list => list.Count == 2).Timeout(SignInTests.Wait);
+        Assert.Equal(["t_GroupsAll/Text", "Team"], filters.Select(filter => filter.DisplayName));
+        var group = new GroupFilterItem(filters.Single(filter => filter.Type == GroupFilterType.Group), FilterSelectionType.UserChoice);
         var otherGroup = new GroupFilterItem(new GroupFilter(new GroupFilterId(string.Empty, 99), "Other", GroupFilterType.Group), FilterSelectionType.None);
         string[] Shown(string search, bool showUnregistered, GroupFilterItem filter) =>
             team.Where(ExtensionItemHelper.CreateFilter(search, showUnregistered, filter)).Select(item => item.Number).Order().ToArray();
