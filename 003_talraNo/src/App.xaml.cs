@@ -27,6 +27,7 @@ using _talraNo.Data.Credits;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.Repositories;
 using _talraNo.Data.Extensions.UI;
 using _talraNo.Data.FileManager;
 using _talraNo.Data.FwProfiles;

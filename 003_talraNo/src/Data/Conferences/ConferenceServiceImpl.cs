@@ -4,6 +4,7 @@ using System.Reactive.Linq;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.Repositories;
 using _talraNo.Data.Network.MyPhone;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;

@@ -13,6 +13,7 @@ using _talraNo.Data.CallForwarding.UI.Helpers;
 using _talraNo.Data.CallForwarding.UI.Models;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Extensions.Repositories;
 using _talraNo.Data.Extensions.Enums;
 using _talraNo.Data.Extensions.Extensions;
 using _talraNo.Data.FwProfiles;
