@@ -5,7 +5,6 @@ using System.Reactive.Linq;
 using System.Windows.Input;
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Util;
-using _talraNo.Util.DebugTools.UI;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using Serilog;
@@ -13,7 +12,7 @@ using _talraNo.Data.Shell;
 
 namespace _talraNo.Data.Settings.UI;
 
-public sealed class TroubleshootingSettingsVm : SettingsBaseVm
+public sealed partial class TroubleshootingSettingsVm : SettingsBaseVm
 {
 	private readonly ILogger _logger;
 
@@ -66,7 +65,7 @@ public sealed class TroubleshootingSettingsVm : SettingsBaseVm
 			.Do(_ => navigationService.NavigateToSettingsMenuPage())
 			.SelectUnit());
 
-		OpenDebugWindow = ReactiveCommand.CreateFromTask(() => navigationService.PopupAsync(typeof(DebugWindow).FullName));
+		OpenDebugWindow = ReactiveCommand.CreateFromTask(() => navigationService.PopupAsync(DebugWindowKey));
 
 		CrashTheApp = ReactiveCommand.Create(() =>
 		{
