@@ -47,6 +47,29 @@ public class LoginPageTests
         nav.ReceivedWithAnyArgs().NavigateTo(default);
     }
 
+    /// <summary>The profiles page's ProfilesListVm: its rows follow the stored profiles; toggle and remove act on them; add opens the login page.</summary>
+    [Fact]
+    public async Task ProfilesListTogglesAndRemovesProfiles()
+    {
+        var registry = SignInTests.NewRegistry();
+        await registry.GetProfilesStream().FirstAsync().Timeout(SignInTests.Wait);
+        var nav = Substitute.For<INavigationService>();
+        var schedulers = Substitute.For<_talraNo.Data.Util.ISchedulerProvider>();
+        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
+        var vm = new ProfilesListVm(registry, nav, new SerilogFactory(), schedulers);
+        string Xml(string guid) => $"<tconfig><EXTGUID>{guid}</EXTGUID><Extension>{guid}</Extension><MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>";
+        registry.AddProfile(Xml("100"), activateProfile: true);
+        registry.AddProfile(Xml("200"), activateProfile: false);
+        await Until(() => vm.ProfileItems.Count == 2 && vm.ProfileItems.Single(p => p.IsActive).Guid == "100");
+
+        vm.ToggleCommand.Execute("200");
+        await Until(() => vm.ProfileItems.Single(p => p.IsActive).Guid == "200");
+        vm.RemoveCommand.Execute("100");
+        await Until(() => vm.ProfileItems.Count == 1);
+        vm.AddProfile.Execute(null);
+        nav.ReceivedWithAnyArgs().NavigateTo(default);
+    }
+
     private static async Task Until(Func<bool> done)
     {
         for (var i = 0; i < 200 && !done(); i++) await Task.Delay(50);

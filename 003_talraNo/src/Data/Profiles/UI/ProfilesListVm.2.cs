@@ -3,7 +3,8 @@ using System.Collections.ObjectModel;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows.Input;
-using _talraNo.Data.Ui;
+using _talraNo.Data.Shell;
+using DynamicData;
 using _talraNo.Data.Util;
 using _talraNo.UI;
 using ReactiveUI;
@@ -31,6 +32,26 @@ public class ProfilesListVm : ReactiveObject, IActivatableViewModel
     public ViewModelActivator Activator { get; }
     
     private readonly ReadOnlyObservableCollection<BindingProfile> _derived;
+
+    public ProfilesListVm(IProfileRegistry profileRegistry, INavigationService navigationService, ILoggerFactory loggerFactory,
+        ISchedulerProvider schedulerProvider)
+    {
+        _log = loggerFactory.Get<ProfilesListVm>();
+        Activator = new ViewModelActivator();
+
+        // One row per stored profile; a changed profile updates its row in place.
+        var profiles = new SourceCache<Profile, string>(profile => profile.Guid);
+        profileRegistry.GetProfilesStream().Subscribe(list => profiles.EditDiff(list, (a, b) => a == b));
+        profiles.Connect()
+            .TransformWithInlineUpdate(profile => new BindingProfile(profile), (row, profile) => row.UpdateValue(profile))
+            .ObserveOn(schedulerProvider.Main)
+            .Bind(out _derived)
+            .Subscribe();
+
+        RemoveCommand = ReactiveCommand.Create<string>(profileRegistry.RemoveProfile);
+        ToggleCommand = ReactiveCommand.Create<string>(profileRegistry.ToggleActiveProfile);
+        AddProfile = ReactiveCommand.Create(navigationService.NavigateToLoginPage);
+    }
 
     /// <summary>
     /// Never throws: any read failure is logged and turned into an empty string, which callers
