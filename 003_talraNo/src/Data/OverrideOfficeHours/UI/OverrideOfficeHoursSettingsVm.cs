@@ -99,6 +99,99 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
     public ICommand CallForPromptCommand { get; }
     public ReactiveCommand<CustomPromptFile, OperationResult> RevealInExplorer { get; }
 
+    public OverrideOfficeHoursSettingsVm(
+        ISchedulerProvider schedulerProvider,
+        ILoggerFactory loggerFactory,
+        IAsserts asserts,
+        ILocalizationService localizationService,
+        IProfileRegistry profileRegistry,
+        IMyPhoneManager myPhoneManager,
+        IOverrideOfficeHoursService overrideOfficeHoursService,
+        IPathProvider pathProvider,
+        IFileManager fileManager,
+        IExplorerService explorerService,
+        INavigationService navigationService,
+        RegularExtensionSelectorVm regularExtensionSelector,
+        SystemExtensionSelectorVm systemExtensionSelector
+    ) : base(schedulerProvider, loggerFactory.Get<OverrideOfficeHoursSettingsVm>(), asserts)
+    {
+        _localizationService = localizationService;
+        _profileRegistry = profileRegistry;
+        _myPhoneManager = myPhoneManager;
+        _overrideOfficeHoursService = overrideOfficeHoursService;
+        _pathProvider = pathProvider;
+        _fileManager = fileManager;
+        _explorerService = explorerService;
+        _navigationService = navigationService;
+
+        // The page names the validated properties through these fields.
+        SelectedExtensionName = nameof(SelectedExtension);
+        SelectedSystemExtensionName = nameof(SelectedSystemExtension);
+
+        _errorSubject = new Subject<Exception>().DisposeWith(Disposables);
+
+        _recordPromptDialog = new Interaction<Unit, InteractionResult<string>>();
+        _filePicker = new Interaction<Unit, string>();
+        _promptCallDialog = new Interaction<Unit, InteractionResult>();
+        _itemDeletionInteraction = new Interaction<Unit, InteractionResult>();
+
+        RegularExtensionSelector = regularExtensionSelector;
+        SystemExtensionSelector = systemExtensionSelector;
+        DepartmentSelector = new DynamicSelectorVm<OverridingDepartmentItem>(schedulerProvider, asserts);
+        PromptSelector = new DynamicSelectorVm<AnnouncementPromptItem>(schedulerProvider, asserts);
+        ModeSelector = new StaticSelectorVm<OverridingModeItem>(GetModeItems());
+        DurationSelector = new StaticSelectorVm<OverridingDurationItem>(GetDurationItems());
+        DestinationSelector = new StaticSelectorVm<OverridingDestinationItem>(GetDestinationItems());
+
+        _selectedModeStream = ModeSelector.GetSelectedItemStream(true);
+        _selectedDestinationStream = DestinationSelector.GetSelectedItemStream(true);
+        // The destination counts only in the custom operator mode; in any other mode it is null.
+        _selectedCustomModeDestinationStream = _selectedModeStream.SwitchMap(mode =>
+            mode.Type == OverridingModeType.CustomOperator
+                ? _selectedDestinationStream
+                : Observable.Return<OverridingDestinationItem>(null));
+        _selectedExtensionValidationStream = GetSelectedExtensionValidationStream();
+        _selectedSystemExtensionValidationStream = GetSelectedSystemExtensionValidationStream();
+
+        DeletePromptCommand = ReactiveCommand.CreateFromObservable<CustomPromptFile, OperationResult>(ProcessDeletePromptCommand);
+        DownloadPromptCommand = ReactiveCommand.CreateFromObservable<CustomPromptFile, OperationResult>(ProcessDownloadCommand);
+        RevealInExplorer = ReactiveCommand.CreateFromObservable<CustomPromptFile, OperationResult>(ProcessRevealInExplorerCommand);
+        UploadFileCommand = ReactiveCommand.CreateFromObservable(ProcessUploadCommand);
+        SaveCommand = ReactiveCommand.CreateFromObservable(ProcessSaveCommand);
+        // The record and call dialogs are raised on the main scheduler because the view answers
+        // them with dialogs.
+        RecordPromptCommand = ReactiveCommand.CreateFromObservable(() =>
+            _recordPromptDialog.HandleOn(Unit.Default, schedulerProvider.Main));
+        var callForPrompt = ReactiveCommand.CreateFromObservable(() =>
+            _promptCallDialog.HandleOn(Unit.Default, schedulerProvider.Main));
+        CallForPromptCommand = callForPrompt;
+
+        // An upload or a recording names its new file; a deletion or a call recording reloads the
+        // plain list.
+        _refreshPromptListStream = Observable.Merge(
+            UploadFileCommand.Select(IRefreshPromptReason.Create),
+            RecordPromptCommand.Select(IRefreshPromptReason.Create),
+            DeletePromptCommand.Select(_ => (IRefreshPromptReason)new IRefreshPromptReason.ListUpdated()),
+            callForPrompt.Select(_ => (IRefreshPromptReason)new IRefreshPromptReason.ListUpdated()));
+        _customPromptsStream = GetCustomPromptFilesStream().Replay(1).RefCount();
+        _fileDownloadStatusStream = GetFileDownloadStatusStream().Replay(1).RefCount();
+
+        ErrorMessageStream = _profileRegistry.GetActiveProfileGuidStream()
+            .SwitchMap(GetErrorStream)
+            .Select(e => e.Message);
+
+        this.WhenActivated((CompositeDisposable subscriptions) =>
+        {
+            BindSelectors(subscriptions);
+            BindVisibility(subscriptions);
+            BindValidation(subscriptions);
+
+            GetSelectedGroupSavedOverride()
+                .ToPropertyEx(this, vm => vm.CurrentRuleText)
+                .DisposeWith(subscriptions);
+        });
+    }
+
     private void BindSelectors(CompositeDisposable subscriptions)
     {
         RegularExtensionSelector.Activator.Activate().DisposeWith(subscriptions);
@@ -192,7 +285,7 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
                     Logger.Error(ex, "Failed to download the prompt and fetch its file path."))
                 .OnSuccess(downloadedFileInfo =>
                 {
-                    _explorerService.OpenFolderAndSelectFile(downloadedFileInfo.Directory,
+                    _explorerService.OpenFolderAndSelectFile(downloadedFileInfo.MediaPath,
                             downloadedFileInfo.FileName)
                         .OnFailure(ex =>
                             Logger.Error(ex, "Failed to reveal the prompt's file in the explorer."));
@@ -307,9 +400,9 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
         // Each emission of department, mode or duration rebuilds the rule; a missing department,
         // mode or duration throws InvalidOperationException, which reaches SaveCommand as a failed
         // OperationResult instead of a rule with empty fields.
-        return DepartmentSelector.GetSelectedItemStream()
-            .CombineLatest(ModeSelector.GetSelectedItemStream(),
-                DurationSelector.GetSelectedItemStream(),
+        return DepartmentSelector.GetSelectedItemStream(true)
+            .CombineLatest(ModeSelector.GetSelectedItemStream(true),
+                DurationSelector.GetSelectedItemStream(true),
                 (selectedGroup, selectedMode, selectedDuration) => (selectedGroup,
                     selectedMode, selectedDuration))
             .SwitchMap((combineParameters) =>
@@ -339,7 +432,7 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
             return Observable.Return<ICustomDestination?>(null);
         }
 
-        return DestinationSelector.GetSelectedItemStream()
+        return DestinationSelector.GetSelectedItemStream(true)
             .SwitchMap(selectedDestination =>
             {
                 var destinationType = selectedDestination?.Type ??
@@ -364,7 +457,7 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
                                                           "SelectedSystemExtension is null"),
                             IsVoiceMailSelected)),
                     OverridingDestinationType.PlayAnnouncement =>
-                        PromptSelector.GetSelectedItemStream().Select(selectedPrompt =>
+                        PromptSelector.GetSelectedItemStream(true).Select(selectedPrompt =>
                         {
                             return new ICustomDestination.Prompt(selectedPrompt?.File.FileName ??
                                                                  throw new
@@ -463,8 +556,8 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
 
     private IObservable<bool> GetSelectedExtensionValidationStream()
     {
-        return ModeSelector.GetSelectedItemStream()
-            .CombineLatest(DestinationSelector.GetSelectedItemStream(),
+        return ModeSelector.GetSelectedItemStream(true)
+            .CombineLatest(DestinationSelector.GetSelectedItemStream(true),
                 this.WhenValueChanged(vm => vm.SelectedExtension), (selectedModel,
                     selectedDestinationType,
                     selectedExtension) =>
@@ -483,8 +576,8 @@ public sealed class OverrideOfficeHoursSettingsVm : BaseReactiveActivatableVm
 
     private IObservable<bool> GetSelectedSystemExtensionValidationStream()
     {
-        return ModeSelector.GetSelectedItemStream()
-            .CombineLatest(DestinationSelector.GetSelectedItemStream(),
+        return ModeSelector.GetSelectedItemStream(true)
+            .CombineLatest(DestinationSelector.GetSelectedItemStream(true),
                 this.WhenValueChanged(vm => vm.SelectedSystemExtension), (selectedModel,
                     selectedDestinationType,
                     selectedExtension) =>
