@@ -11,14 +11,9 @@ using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Util;
+using _BRIVOLIA.Vce.Bindings;
 
 namespace _talraNo.Data.Shell.Dialogs;
-
-public interface IGlobalDialogsVm {
-  IInteraction<string, ComplexContentDialogResult<string>> ToE164NumberDialog { get; }
-  IInteraction<IErrorDialogSource, SimpleDialogResult> ErrorDialog { get; }
-  IObservable<string> ShowSmsConfirmationDialogAndSanitizeInputNumber(string number);
-}
 
 public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
   private readonly IProfileRegistry _profileRegistry;
@@ -57,9 +52,9 @@ public class GlobalDialogsVm : BaseReactiveVm, IGlobalDialogsVm {
   /// </summary>
   private IObservable<string> ShowSmsConfirmationDialogOnInvalidNumber(string profileGuid, string number) =>
       _chatService.CanSendSmsToNumber(profileGuid, number).SwitchMap(validationResult =>
-          !validationResult.IsValid
-              ? ShowConfirmationDialog(validationResult.FormattedPhoneNumber)
-              : Observable.Return(validationResult.FormattedPhoneNumber));
+          !validationResult.Item1
+              ? ShowConfirmationDialog(validationResult.Item2)
+              : Observable.Return(validationResult.Item2));
 
 
   /// <summary>
