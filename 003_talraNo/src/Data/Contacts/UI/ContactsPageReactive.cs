@@ -3,11 +3,6 @@ using ReactiveUI;
 namespace _talraNo.Data.Contacts.UI;
 
 /// <summary>
-/// Pairs one contact communication item with whether chat is available.
-/// </summary>
-public sealed record ContactCommunicationItem(CommunicationItem Item, bool HasChat);
-
-/// <summary>
 /// Non-generic base, since XAML cannot declare a generic page type.
 /// </summary>
 public class ContactsPageReactive : ReactivePage<ContactsPageVm>
