@@ -18,7 +18,7 @@ using Xunit;
 namespace talraNo.Tests.Contacts;
 
 /// <summary>
-/// Contacts jobs 1, 2, 4, 5, 6 and 7 through ContactServiceImpl, the number selector (the service the contact pages use), the
+/// Contacts jobs 1 to 7 through the contact pages' view models, ContactServiceImpl, the number selector, the
 /// add-error dialog's view model and ContactResolverImpl, on a session signed in to the PBX stand-in's
 /// phone book (stubs/pbx/PhoneBook.cs).
 /// </summary>
@@ -115,15 +115,95 @@ public sealed class PhoneBookTests : IAsyncLifetime
         Assert.Equal($"/contacts/{ana.Id}.png", byId.PictureUrl?.OriginalString);
     }
 
+    /// <summary>The view models' schedulers (Main on the thread pool, Single the app's), name format and pictures.</summary>
+    private (ISchedulerProvider, NameFormatServiceImpl, _talraNo.Data.Shared.UserPictureService) Views()
+    {
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(Scheduler.Default);
+        schedulers.Single.Returns(_app.Scheduler.Single);
+        var names = new NameFormatServiceImpl(_app.Registry, _app.Manager);
+        var pictures = new _talraNo.Data.Shared.UserPictureService(Substitute.For<_talraNo.Data.Network.Downloads.IAvatarsRepository>(),
+            _app.Extensions, names, _app.Registry, _app.Manager, schedulers, PresenceHarness.Keys, null);
+        return (schedulers, names, pictures);
+    }
+
+    private static Task Until(Func<bool> done) =>
+        Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => done()).Timeout(SignInTests.Wait).ToTask();
+
+    [Fact]
+    public async Task TheContactsPageListsThePhoneBookAndSearchesByNameAndNumber()
+    {
+        await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
+        await Save(Contact.CreateNewContact(Guid, "+4930222", "Bob", null));
+        var (schedulers, names, pictures) = Views();
+        var menus = new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, Substitute.For<_talraNo.Data.Chats.IChatService>());
+        var page = new ContactsPageVm(new ContactListSource(_app.Manager, _app.Registry, names, schedulers, _contacts, _app.Log, _app.Asserts),
+            new ContactListItemFactory(names, pictures, _contacts, _app.Extensions, menus), schedulers, _app.Log, _app.Asserts);
+        using var active = page.Activator.Activate();
+
+        await Until(() => page.Items.Count == 2);
+        Assert.Equal(["Ana", "Bob"], page.Items.Select(i => i.DisplayName));
+        page.SearchText = "bob";
+        await Until(() => page.Items.Count == 1 && page.Items[0].DisplayName == "Bob");
+        page.SearchText = "30111";
+        await Until(() => page.Items.Count == 1 && page.Items[0].DisplayName == "Ana");
+    }
+
+    [Fact]
+    public async Task TheAddContactPageAddsEditsAndDeletesAContact()
+    {
+        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
+        AddContactPageVm Form() => new(_contacts, _app.Registry, navigation, Views().Item1, _app.Log, _app.Asserts) { Guid = Guid };
+
+        var add = Form();
+        add.FirstName = "Ivo";
+        add.Mobile = "+4930777";
+        Assert.Equal(ContactCreationStatus.Success, Assert.Single(await add.Add.Execute().Timeout(SignInTests.Wait)).Status);
+        var ivo = Assert.Single(await Find("Ivo"));
+        Assert.Equal([new CommunicationItem(CommunicationType.Mobile, "+4930777")], ivo.CommunicationItems);
+
+        var edit = Form();
+        (edit.Id, edit.UniqueId, edit.FirstName, edit.LastName, edit.Mobile) = (ivo.Id, ivo.UniqueId, ivo.FirstName, "Lenz", "+4930777");
+        Assert.Equal(ContactCreationStatus.Success, (await edit.Update.Execute().Timeout(SignInTests.Wait)).Status);
+        Assert.Equal("Lenz", Assert.Single(await Find("Ivo")).LastName);
+
+        edit.ItemDeletionInteraction.RegisterHandler(ask => ask.SetOutput(new _talraNo.Data.Util.InteractionResult(true)));
+        await edit.Delete.Execute().Timeout(SignInTests.Wait);
+        Assert.Empty(await Find("Ivo"));
+        navigation.Received(3).GoBack();
+    }
+
+    [Fact]
+    public async Task TheContactPageCallsChatsAndMailsTheContact()
+    {
+        await Save(Contact.CreateNewContact(Guid, "+4930666", "Eva", "eva@example.com"));
+        var eva = Assert.Single(await Find("Eva"));
+        var (schedulers, names, pictures) = Views();
+        var dialer = Substitute.For<IDialerModel>();
+        dialer.CanMakeCallsStream.Returns(Observable.Return(true));
+        var chats = Substitute.For<_talraNo.Data.Chats.ICreateChatService>();
+        chats.CreateChat(default).ReturnsForAnyArgs(Observable.Return(System.Reactive.Unit.Default));
+        var mail = Substitute.For<_talraNo.Platform.IAppLauncher>();
+        var card = new ContactPageVm(_contacts, pictures, names, dialer, chats, mail, Substitute.For<_talraNo.Data.Shell.INavigationService>(),
+            schedulers, _app.Log, _app.Asserts);
+        using var active = card.Activator.Activate();
+        card.OnContact(eva);
+
+        await Until(() => card.DisplayName == "Eva" && card.EditMode == EditMode.Modify);
+        Assert.Equal(("+4930666", "eva@example.com", false), (card.Number, card.Email, card.ChatLabel));
+        await card.CallCommand.Execute(card.Number).Timeout(SignInTests.Wait);
+        dialer.Received().MakeCall("+4930666", "Eva", null);
+        card.StartChat.Execute(null);
+        chats.Received().CreateChat(new _talraNo.Data.Chats.CreateChatParameters(Guid, new ChatParty("+4930666"), CommunicationType.Mobile));
+        card.SendEmailCommand.Execute(card.Email);
+        await mail.Received().LaunchEmailClientAsync("eva@example.com");
+    }
+
     [Fact]
     public async Task TheNumberSelectorListsTheNumbersOfFoundContactsAndPublishesThePickedOne()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930555", "Dora", null));
-        var schedulers = NSubstitute.Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(Scheduler.Default);
-        var names = new NameFormatServiceImpl(_app.Registry, _app.Manager);
-        var pictures = new _talraNo.Data.Shared.UserPictureService(NSubstitute.Substitute.For<_talraNo.Data.Network.Downloads.IAvatarsRepository>(),
-            _app.Extensions, names, _app.Registry, _app.Manager, schedulers, PresenceHarness.Keys, null);
+        var (schedulers, names, pictures) = Views();
         var selector = new NumberSelectorVm(_app.Registry, _contacts, schedulers, _app.Log, pictures, PresenceHarness.Keys, _app.Manager, names,
             new SettingsServiceImpl(new MemoryStorage()));
         using var active = selector.Activator.Activate();
