@@ -40,13 +40,13 @@ public sealed partial class ContactPage : ContactPageReactive
         // Only phone-number types and Email react to a click; any other type is ignored.
         switch (item.Item.Type)
         {
-            case CommunicationType.ExtensionNumber:
-            case CommunicationType.MobileNumber:
-            case CommunicationType.HomeNumber:
-            case CommunicationType.BusinessNumber:
-            case CommunicationType.GenericPhoneNumber:
-            case CommunicationType.AssistantPhoneNumber:
-            case CommunicationType.OtherNumber:
+            case CommunicationType.Extension:
+            case CommunicationType.Mobile:
+            case CommunicationType.Mobile2:
+            case CommunicationType.Home:
+            case CommunicationType.Home2:
+            case CommunicationType.Business:
+            case CommunicationType.Business2:
             {
                 var result = ViewModel?.CallCommand.CheckAndExecute(item.Item.Value);
                 result?.Subscribe();
