@@ -9,6 +9,8 @@ using _talraNo.Data.Extensions;
 using _talraNo.Data.FileManager;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Util;
+using _talraNo.Data.Util.Wrappers;
+using _talraNo.Utility;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using Serilog;
@@ -52,6 +54,73 @@ public sealed class VoicemailListItem : ReactiveObject, IDisposable
     public string ReceivedAtWithDuration { get; }
 
     private readonly Util.DebugTools.InstanceCounter<VoicemailListItem> _instanceCounter;
+
+    public VoicemailListItem(VoicemailRecord record, ILogger log, IUserPictureService userPictureService,
+        IVoicemailFileManager voicemailFileManager, ILocalizationService localizationService,
+        IExtensionsService extensionsService, IContactResolver contactResolver, IObservable<bool> isFamilyNameFirstStream,
+        string vmailMenuNumber, string myNumber, bool canUseDetailedTemplate, CommunicationMenuFactory communicationMenuFactory)
+    {
+        _subscriptions = new CompositeDisposable();
+        _instanceCounter = new Util.DebugTools.InstanceCounter<VoicemailListItem>();
+        _instanceCounter.DisposeWith(_subscriptions);
+
+        Id = record.Id;
+        FileName = record.Filename;
+        ProfileGuid = record.ProfileGuid;
+        ReceivedAt = record.ReceivedAt;
+        ReceivedAtWithDuration = BuildReceivedAtWithDurationString(record, localizationService);
+        Update(record);
+
+        this.WhenAnyValue(x => x.Contact, x => x.CallerId, (contact, callerId) => (contact, callerId))
+            .CombineLatest(isFamilyNameFirstStream, (cc, isFamilyNameFirst) =>
+                DidNumberTools.GetDisplayName(localizationService, cc.callerId, record.CallerName, cc.contact, isFamilyNameFirst))
+            .ToPropertyEx(this, x => x.Name)
+            .DisposeWith(_subscriptions);
+        this.WhenAnyValue(x => x.CallerId, x => x.Name, (number, name) => (number, name))
+            .ToPropertyEx(this, x => x.NumberName)
+            .DisposeWith(_subscriptions);
+        this.WhenAnyValue(x => x.IsNew, isNew => new VoicemailToggleParameters(Id, isNew))
+            .ToPropertyEx(this, x => x.ToggleParameters)
+            .DisposeWith(_subscriptions);
+        this.WhenAnyValue(x => x.Contact)
+            .Select(contact => contact is null
+                ? Observable.Return(UserPictureState.Default)
+                : userPictureService.GetForContact(contact))
+            .Switch()
+            .ToPropertyEx(this, x => x.UserPicture)
+            .DisposeWith(_subscriptions);
+        voicemailFileManager.GetFileStatusStream(ProfileGuid, FileName)
+            .Do(result => { if (!result.IsSuccess()) log.Error(result.Error, "Failed to get vmail file status"); })
+            .UnwrapSuccessfulOrDefault(DownloadFileStatus.ReadyForDownloading)
+            .ToPropertyEx(this, x => x.FileStatus)
+            .DisposeWith(_subscriptions);
+        this.WhenAnyValue(x => x.Transcription, transcription => !string.IsNullOrEmpty(transcription))
+            .ToPropertyEx(this, x => x.HasTranscription)
+            .DisposeWith(_subscriptions);
+        Observable.Return(canUseDetailedTemplate)
+            .ToPropertyEx(this, x => x.CanUseDetailedTemplate)
+            .DisposeWith(_subscriptions);
+        GetViaWithHeardByStream(record, localizationService, contactResolver, isFamilyNameFirstStream)
+            .ToPropertyEx(this, x => x.ViaWithHeardBy)
+            .DisposeWith(_subscriptions);
+
+        // The menus are built on first use; their activation ends with the item.
+        _callMenuVm = new Lazy<CallMenuVm>(() =>
+        {
+            var menu = communicationMenuFactory.Create(CallContextCommunicationSource.Create(extensionsService,
+                this.WhenAnyValue(x => x.Contact), this.WhenAnyValue(x => x.CallerId), this.WhenAnyValue(x => x.Name),
+                myNumber).Replay(1).RefCount());
+            menu.Activator.Activate().DisposeWith(_subscriptions);
+            return menu;
+        });
+        _chatContextMenuVm = new Lazy<ChatContextMenuVm>(() =>
+        {
+            var menu = communicationMenuFactory.Create(ChatContextCommunicationSource.Create(
+                this.WhenAnyValue(x => x.Contact), this.WhenAnyValue(x => x.CallerId), myNumber).Replay(1).RefCount());
+            menu.Activator.Activate().DisposeWith(_subscriptions);
+            return menu;
+        });
+    }
 
     public void Dispose() => _subscriptions.Dispose();
 

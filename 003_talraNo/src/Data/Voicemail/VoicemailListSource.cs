@@ -210,7 +210,7 @@ public sealed class VoicemailListSource
 
         var comparison = StringComparison.InvariantCultureIgnoreCase;
 
-        return search.Parts.SplitSearch(vmailRecord.SearchHeap)
+        return SearchUtils.SplitSearch(search.Parts, vmailRecord.SearchHeap)
                || search.Parts.All(part =>
                    vmailRecord.Transcription.Contains(part, comparison)
                    || vmailRecord.CallerId.Contains(part, comparison));
