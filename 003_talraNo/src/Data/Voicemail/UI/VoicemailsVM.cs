@@ -13,6 +13,7 @@ using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
+using DynamicData;
 using DynamicData.Binding;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
@@ -70,36 +71,39 @@ public partial class VoicemailsVM : BaseReactiveActivatableVm
         VoicemailListSource voicemailListSource,
         IVoicemailFileManager voicemailFileManager,
         IExplorerService explorerService,
+        IClipboard clipboard,
         ILoggerFactory loggerFactory,
+        IAsserts asserts,
         ExtensionActionsVm extensionActionsVm
-    )
+    ) : base(schedulerProvider, loggerFactory.Get<VoicemailsVM>(), asserts)
     {
         ExtensionActionsVm = extensionActionsVm;
 
-        RemoveVoicemail = CommandExt.CreateFromObservable<int, Unit>(ObserveDelete);
+        RemoveVoicemail = ReactiveCommand.CreateFromObservable<int, Unit>(ObserveDelete);
 
-        PlayVoicemail = CommandExt.CreateFromObservable<int, Unit>(ObservePlay);
+        PlayVoicemail = ReactiveCommand.CreateFromObservable<int, Unit>(ObservePlay);
 
-        Download = CommandExt.CreateFromObservable<VoicemailDownloadRequest, Unit>(ObserveDownload);
+        Download = ReactiveCommand.CreateFromObservable<VoicemailDownloadRequest, Unit>(ObserveDownload);
 
-        ToggleIsHeardStatus = CommandExt.Create(voicemailListSource.ToggleHeardStatus);
+        ToggleIsHeardStatus = ReactiveCommand.CreateFromObservable<VoicemailToggleParameters, Unit>(voicemailListSource.ToggleIsHeardStatus);
 
-        CopyNumber = CommandExt.CreateFromObject(explorerService.Copy);
+        CopyNumber = ReactiveCommand.CreateFromTask<string>(clipboard.SetTextAsync);
 
-        CreateContact = CommandExt.CreateFromObservable<string, Unit>(ObserveCreateContact);
+        CreateContact = ReactiveCommand.CreateFromObservable<string, Unit>(ObserveCreateContact);
 
-        ViewContact = CommandExt.CreateFromObservable<string, Unit>(ObserveViewContact);
+        ViewContact = ReactiveCommand.CreateFromObservable<string, Unit>(ObserveCreateContact);
 
         OpenDownloadedFile =
-            CommandExt.CreateFromObservable<VoicemailListItem, Unit>(ObserveOpenDownloadedFile);
+            ReactiveCommand.CreateFromObservable<VoicemailListItem, Unit>(ObserveOpenDownloadedFile);
 
-        ShowTranscription = CommandExt.Create(voicemailListSource.ShowTranscription);
+        ShowTranscription = ReactiveCommand.CreateFromObservable<string, InteractionResult>(transcription =>
+            _transcriptionDisplayingInteraction.HandleOn(transcription, schedulerProvider.Main));
 
-        LoadMore = CommandExt.Create(voicemailListSource.LoadMore);
+        LoadMore = ReactiveCommand.Create(voicemailListSource.LoadMore);
 
         // The change-set stream is built once, here, but only subscribed while the view model is
         // active, so the items update only between activation and deactivation.
-        var voicemailChangeSetStream = voicemailListSource.RunBindings(_items, Logger);
+        var voicemailChangeSetStream = voicemailListSource.VoicemailStream.Bind(out _items);
 
         // Everything disposed with these subscriptions ends on deactivation. A later activation
         // subscribes again from scratch.
