@@ -188,7 +188,7 @@ namespace _talraNo.Data.Conferences
                         // reflects what the user typed last.
                         string input = SearchText;
                         string sanitizedNumber = _numberSanitizer.SanitizeNumber(input);
-                        bool isEmail = input.IsEmail();
+                        bool isEmail = IsEmail(input);
                         IObservable<Contact?> contactResolveStream;
 
                         if (isEmail)
@@ -224,7 +224,7 @@ namespace _talraNo.Data.Conferences
                                 .SwitchMap(profileGuid =>
                                 {
                                     return profileGuid is not null
-                                        ? _contactResolver.ResolveNumber(profileGuid, input, callerRewrite: false, incomingCall: true)
+                                        ? _contactResolver.ResolveNumber(profileGuid, input)
                                         : Observable.Return<Contact?>(null);
                                 });
                         }
@@ -245,7 +245,7 @@ namespace _talraNo.Data.Conferences
                             {
                                 // Unmatched input gets a fixed type: Secondary for email,
                                 // BusinessLandline for a number.
-                                var communicationType = isEmail ? CommunicationType.Secondary : CommunicationType.BusinessLandline;
+                                var communicationType = isEmail ? CommunicationType.Email : CommunicationType.Business;
 
                                 if (combinedInfo.contact is null)
                                 {
@@ -379,8 +379,10 @@ namespace _talraNo.Data.Conferences
             IProfileRegistry profileRegistry,
             INumberSanitizer numberSanitizer,
             ILocalizationService localizationService,
-            ISchedulerProvider schedulerProvider
-        )
+            ISchedulerProvider schedulerProvider,
+            ILoggerFactory loggerFactory,
+            IAsserts asserts
+        ) : base(schedulerProvider, loggerFactory.Get<AddConfParticipantsVm>(), asserts)
         {
             _navigationService = navigationService;
             _selectedParticipantItemFactory = selectedParticipantItemFactory;
@@ -393,7 +395,7 @@ namespace _talraNo.Data.Conferences
             // lifetime of this view model. Publish lets every consumer share one manager instead
             // of resolving it again per subscriber, but nothing flows until Connect is called on
             // activation.
-            _participantMgrStream = this.WhenNavigatedTo<AddConfParticipantsVmArgs>()
+            _participantMgrStream = this.WhenAnyValue(vm => vm.Args).WhereNotNull()
                 .Take(1)
                 .Select(args =>
                 {
@@ -418,7 +420,7 @@ namespace _talraNo.Data.Conferences
                 .Switch()
                 .Publish();
 
-            LoadMore = CreateDisposableCommand<Unit>(() => _contactListSource.LoadMoreEvent());
+            LoadMore = CreateDisposableCommand<Unit>(() => RxExtensions.EmptyFromAction(_contactListSource.NextPage));
 
             // A null manager means adding participants is not allowed here, and activation reacts
             // to this by navigating back.
@@ -485,7 +487,7 @@ namespace _talraNo.Data.Conferences
                             return false;
                         }
 
-                        if (searchText.IsEmail())
+                        if (IsEmail(searchText))
                         {
                             return true;
                         }
@@ -503,11 +505,15 @@ namespace _talraNo.Data.Conferences
                     {
                         // Emails are shown as typed, numbers in sanitized form, e.g. the label
                         // shows what will be matched.
-                        string labelText = searchText.IsEmail() ? searchText : numberSanitizer.SanitizeNumber(searchText);
+                        string labelText = IsEmail(searchText) ? searchText : numberSanitizer.SanitizeNumber(searchText);
                         return localizationService.GetString("t_RawAddParticipant/Text", labelText);
                     });
                 label.ToPropertySollavex(this, vm => vm.AddNumberItemText).DisposeWith(subscriptions);
             });
         }
+
+        // The check CommunityToolkit.Common's string IsEmail makes.
+        private static bool IsEmail(string str) => System.Text.RegularExpressions.Regex.IsMatch(str,
+            @"^([a-zA-Z0-9_\-\.]+)@((\[[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.)|(([a-zA-Z0-9\-]+\.)+))([a-zA-Z]{2,4}|[0-9]{1,3})(\]?)$");
     }
 }
