@@ -20,7 +20,8 @@ public static class Voicemail
             Box[i] = new VoiceMail
             {
                 Id = i, Folder = UsersFolder.VoiceMailFolder, Filename = $"vm{i}.wav", CallerId = (4000 + i).ToString(),
-                CallerName = $"Voice {i}", Duration = 10 * i, IsNew = true
+                CallerName = $"Voice {i}", Duration = 10 * i, IsNew = true,
+                ReceivedAt = new MyPhone.Notifications.DateTime { Year = 2026, Month = 12, Day = i, Hour = 9 }
             };
 
         var myInfo = Handlers.ById[102];
@@ -39,7 +40,7 @@ public static class Voicemail
     private static VoiceMail Copy(VoiceMail v, ActionType action) => new()
     {
         Action = action, Id = v.Id, Folder = v.Folder, Filename = v.Filename, CallerId = v.CallerId,
-        CallerName = v.CallerName, Duration = v.Duration, IsNew = v.IsNew
+        CallerName = v.CallerName, Duration = v.Duration, IsNew = v.IsNew, ReceivedAt = v.ReceivedAt
     };
 
     private static void Push(PbxRequest call, ActionType boxAction, VoiceMail[] items)

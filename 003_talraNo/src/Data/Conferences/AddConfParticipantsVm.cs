@@ -243,8 +243,8 @@ namespace _talraNo.Data.Conferences
                                 (contact, numberSelectionTracker) => new { contact, numberSelectionTracker })
                             .Do(combinedInfo =>
                             {
-                                // Unmatched input gets a fixed type: Secondary for email,
-                                // BusinessLandline for a number.
+                                // Unmatched input gets a fixed type: Email for email,
+                                // Business for a number.
                                 var communicationType = isEmail ? CommunicationType.Email : CommunicationType.Business;
 
                                 if (combinedInfo.contact is null)
