@@ -15,7 +15,6 @@ namespace talraNo.Tests.History;
 /// Job 4 through VoicemailServiceImpl (what App.xaml.cs registers for IVoicemailService) over a
 /// signed-in session: the PBX stand-in's voicemail box (stubs/pbx/Voicemail.cs) comes with MyInfo;
 /// playing, toggling heard and deleting change the new-voicemail count the session state keeps.
-/// VoicemailsVM and the list items wait on the shared menus (Data/Shared) and the contact resolver.
 /// </summary>
 public sealed class VoicemailTests : IDisposable
 {
