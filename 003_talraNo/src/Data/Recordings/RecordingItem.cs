@@ -329,13 +329,13 @@ public sealed class RecordingItem : ReactiveObject, IDisposable
 
         // Voicemail groups skip the number-based lookup. They use the contact's name, or DnName
         // when there is no contact.
-        var name = recordingParticipant.DnType != MyPhone.Notifications.DnType.VmGroup
-            ? DidNumberTools.GetDisplayName(recordingParticipantNumber, recordingParticipant.DnType.ToNumberType(), callerIdAsString,
-                recordingParticipant.Contact, isFamilyNameFirst, vmailMenuNumber, _localizationService)
+        var name = recordingParticipant.DnType != MyPhone.Notifications.DnType.RingGroup
+            ? _talraNo.Utility.DidNumberTools.GetDisplayName(_localizationService, recordingParticipantNumber, callerIdAsString,
+                recordingParticipant.Contact, isFamilyNameFirst)
             : recordingParticipant.Contact?.GetDisplayName(isFamilyNameFirst, false, true)
                 ?? recordingParticipant.DnName;
 
-        var suffix = recordingParticipant.DnType == MyPhone.Notifications.DnType.Voicemail ? " -> VM" : string.Empty;
+        var suffix = recordingParticipant.DnType == MyPhone.Notifications.DnType.SpecialMenu ? " -> VM" : string.Empty;
         // The number is appended only when it differs from the name. With name "Alice", number
         // "101" and a voicemail leg, the result is "Alice -> VM 101", while a bare "101" stays
         // "101".

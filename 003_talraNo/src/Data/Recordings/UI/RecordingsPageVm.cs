@@ -229,11 +229,11 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
                     .UnwrapSuccessfulOrDefault(
                         ex => Logger.Error(ex, "Failed to request the recordings."),
                         response => new PageData<RecordingRecord>(
-                            isFirst: pageNumber == 0,
+                            pageNumber == 0,
                             response.Records
                         ),
                         new PageData<RecordingRecord>(
-                            isFirst: pageNumber == 0,
+                            pageNumber == 0,
                             Array.Empty<RecordingRecord>()
                         ))
             )
@@ -274,6 +274,8 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         RecordingsSelectorVm recordingsSelectorVm,
         IExtensionsService extensionsService,
         IPathProvider pathProvider,
+        IClipboard clipboard,
+        ExtensionActionsVm extensionActionsVm,
         ILoggerFactory loggerFactory,
         IAsserts asserts
     ) : base(schedulerProvider, loggerFactory.Get<RecordingsPageVm>(), asserts)
@@ -296,20 +298,19 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         Download = ReactiveCommand.Create<RecordingItem>(ProcessDownloadCommand);
         RevealInExplorer = ReactiveCommand.Create<RecordingItem>(ProcessRevealInExplorerCommand);
         CreateChat = ReactiveCommand.CreateFromObservable<RecordingItem, Unit>(item =>
-            Observable.FromAsync(() => CreateChatParameters.BuildAsync(item.ProfileInfo.Guid, item.Name))
-                .SwitchMap(chatParameters => createChatService.CreateChat(chatParameters)
-                    .OnErrorComplete(e => { Logger.Error(e, "Failed to create a chat conversation from recordings."); }))
+            createChatService.CreateChat(new CreateChatParameters(item.ProfileInfo.Guid, new ChatParty(item.Number), item.Contact?.ExtensionInfo != null ? CommunicationType.Extension : CommunicationType.Mobile))
+                    .OnErrorComplete(e => { Logger.Error(e, "Failed to create a chat conversation from recordings."); })
         );
         CreateContact = ReactiveCommand.Create<RecordingItem>(item =>
-            { navigationService.NavigateToCreateContactPage(item.ProfileInfo.Guid, item.Number); }
+            { navigationService.NavigateToEditContactPage(item.ProfileInfo.Guid, item.Number); }
         );
         ViewContact = ReactiveCommand.Create<RecordingItem>(item =>
-            { navigationService.NavigateToViewContactPage(item.ProfileInfo.Guid, item.Number); }
+            { navigationService.NavigateToContactPage(item.Contact); }
         );
         EditContact = ReactiveCommand.Create<RecordingItem>(item =>
             { navigationService.NavigateToEditContactPage(item.ProfileInfo.Guid, item.Number); }
         );
-        CopyNumber = ReactiveCommand.Create<RecordingItem>(item => { contactService.CopyNumber(item.Number); });
+        CopyNumber = ReactiveCommand.Create<RecordingItem>(item => { clipboard.SetTextAsync(item.Number); });
         // Take(1) uses the capabilities at the moment of the tap. A later session change then
         // cannot fetch the transcription again or open a second dialog.
         ShowTranscription = ReactiveCommand.CreateFromObservable<RecordingItem, InteractionResult>(item =>
@@ -322,14 +323,14 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         );
         Delete = ReactiveCommand.CreateFromObservable<RecordingItem, Unit>(ProcessDeleteCommand);
         LoadMore = ReactiveCommand.Create(() => _loadMoreSubject.OnNext(Unit.Default));
-        ExtensionActionsVm = new ExtensionActionsVm(extensionsService);
+        ExtensionActionsVm = extensionActionsVm;
 
         var recordingsChangeSetStream = GetRecordingsChangeSetStream(recordingsSelectorVm, communicationMenuFactory);
         var downloadingErrorStream = GetDownloadingErrorStream();
         var accessValidationStream = GetAccessValidationStream();
 
         // Reactivating the page subscribes again, which starts paging from page 0 again.
-        this.WhenActivated((subscriptions, _) =>
+        this.WhenActivated(subscriptions =>
         {
             recordingsChangeSetStream.Subscribe().DisposeWith(subscriptions);
             downloadingErrorStream.Subscribe().DisposeWith(subscriptions);
@@ -418,8 +419,8 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         .OnSuccess(downloadedFileInfo =>
         {
             _explorerService.OpenFolderAndSelectFile(
-                    parentFolder: downloadedFileInfo.publicFolderPath,
-                    targetFileName: downloadedFileInfo.fileName
+                    downloadedFileInfo.MediaPath,
+                    downloadedFileInfo.FileName
                 )
                 .OnFailure(ex => { Logger.Error(ex, "Failed to reveal the recording's file in the explorer."); });
         });
