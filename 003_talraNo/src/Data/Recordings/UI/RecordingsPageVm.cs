@@ -325,7 +325,7 @@ public sealed class RecordingsPageVm : BaseReactiveActivatableVm
         LoadMore = ReactiveCommand.Create(() => _loadMoreSubject.OnNext(Unit.Default));
         ExtensionActionsVm = extensionActionsVm;
 
-        var recordingsChangeSetStream = GetRecordingsChangeSetStream(recordingsSelectorVm, communicationMenuFactory);
+        var recordingsChangeSetStream = GetRecordingsChangeSetStream(recordingsSelectorVm, communicationMenuFactory).Bind(out _items);
         var downloadingErrorStream = GetDownloadingErrorStream();
         var accessValidationStream = GetAccessValidationStream();
 
