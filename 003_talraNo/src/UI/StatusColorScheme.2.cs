@@ -6,6 +6,7 @@ namespace _talraNo.UI
     public enum StatusColorScheme
     {
         Modern,
-        Classic
+        Classic,
+        Dark
     }
 }

@@ -104,6 +104,7 @@ sealed class EngineHarness : IDisposable, ILogEventSink, IAsserts, ILicenseServi
     // The licence state: the test accepts it as the EULA page would.
     public IObservable<string> GetLicenceText() => Observable.Return("");
     public IObservable<System.Reactive.Unit> AcceptLicense() => Observable.Start(() => LicenseAccepted.OnNext(true));
+    public IObservable<_talraNo.Data.Util.Wrappers.OperationResult> DeclineLicense() => _talraNo.Data.Util.Wrappers.OperationResultRxExtensions.ToOperationResult(Observable.Start(() => LicenseAccepted.OnNext(false)));
     public IObservable<bool> LicenseAcceptedStream => LicenseAccepted;
 }
 

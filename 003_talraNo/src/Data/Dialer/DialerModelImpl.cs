@@ -200,6 +200,21 @@ namespace _talraNo.Data.Dialer
             _actionSubj.OnNext(new ICallAction.DeclineCall(callId, false));
         }
 
+        public IObservable<Unit> DropCall()
+        {
+            // The same pick as the decline hotkey: a selected call first, otherwise the first listed one.
+            return CallsItemsStream.Take(1)
+                .Do(callItems =>
+                {
+                    var callItem = callItems.OrderBy(x => !x.IsSelected).FirstOrDefault();
+                    if (callItem != null)
+                    {
+                        DeclineCall(callItem.Id);
+                    }
+                })
+                .SelectUnit();
+        }
+
         public void DivertCall(string callId)
         {
             _actionSubj.OnNext(new ICallAction.DeclineCall(callId, true));

@@ -31,6 +31,10 @@ public interface IDialerModel
     void AnswerCall(string callId);
     void DeclineCall(string callId);
     void DivertCall(string callId);
+    /// <summary>
+    /// Drops (declines) the selected call, otherwise the first listed one, as an observable a command runs.
+    /// </summary>
+    IObservable<Unit> DropCall();
 
     /// <summary>
     /// Returns an observable, unlike the void call actions, so a failure can surface as OnError.

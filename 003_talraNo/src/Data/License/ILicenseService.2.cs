@@ -1,4 +1,5 @@
 using System.Reactive;
+using _talraNo.Data.Util.Wrappers;
 
 namespace _talraNo.Data.License;
 
@@ -9,5 +10,6 @@ public interface ILicenseService
 {
     IObservable<string> GetLicenceText();
     IObservable<Unit> AcceptLicense();
+    IObservable<OperationResult> DeclineLicense();
     IObservable<bool> LicenseAcceptedStream { get; }
 }

@@ -5,6 +5,7 @@ using System.Text;
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
+using _talraNo.Data.Util.Wrappers;
 using Serilog;
 using Windows.Storage;
 
@@ -91,6 +92,16 @@ public class LicenseServiceImpl : ILicenseService
 		// The log line is written only after the save emits.
 		return _settingsService.Save(SettingsRegistry.AcceptedLicenseVersion, LICENSE_VERSION)
 		                       .Do(_ => _logger.Information("License v{LicenseVersion} accepted", LICENSE_VERSION));
+	}
+
+	/// <summary>
+	/// Stores the licence as not accepted (the setting's default), so the overlay stays.
+	/// </summary>
+	public IObservable<OperationResult> DeclineLicense()
+	{
+		return _settingsService.Save(SettingsRegistry.AcceptedLicenseVersion, 0)
+		                       .Do(_ => _logger.Information("License declined"))
+		                       .ToOperationResult();
 	}
 
 	private static readonly Uri          EulaUri  = new("ms-appx:///Assets/Embedded/EULA.txt");

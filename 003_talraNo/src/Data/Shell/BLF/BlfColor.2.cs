@@ -16,4 +16,10 @@ public enum BlfColor
     /// value after it.
     /// </summary>
     BlinkingRed,
+    LightBlue,
+    DarkBlue,
+    LightGreen,
+    DarkGreen,
+    BlinkingGreen,
+    BlinkingInactive,
 }

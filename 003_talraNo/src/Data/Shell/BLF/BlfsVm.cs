@@ -37,7 +37,7 @@ namespace _talraNo.Data.Shell.BLF;
 /// size that the view reports, and turns clicks into call, pickup, parking, presence or queue
 /// actions.
 /// </summary>
-public class BlfsVm : ReactiveObject, IActivatableViewModel
+public partial class BlfsVm : ReactiveObject, IActivatableViewModel
 {
     private readonly IProfileRegistry _profileRegistry;
     private readonly IBlfService _blfService;
@@ -139,7 +139,7 @@ public class BlfsVm : ReactiveObject, IActivatableViewModel
                 .ToPropertyEx(this, vm => vm.BlfPanel)
                 .DisposeWith(subscriptions);
 
-            sidePanelSizeOptionStream.Select(option => MainWindow.GetSidePanelSize(option))
+            sidePanelSizeOptionStream.Select(option => { var size = 0; GetSidePanelSize(option, ref size); return size; })
                 .ToPropertyEx(this, vm => vm.BlfPanelSize)
                 .DisposeWith(subscriptions);
             
@@ -732,4 +732,9 @@ public class BlfsVm : ReactiveObject, IActivatableViewModel
 
         return isFamilyNameFirst ? last + first : first + last;
     }
+
+    /// <summary>
+    /// The panel's width in the main window (BlfsVm.Windows.cs); off Windows there is no window and it stays 0.
+    /// </summary>
+    static partial void GetSidePanelSize(SidePanelSize option, ref int size);
 }

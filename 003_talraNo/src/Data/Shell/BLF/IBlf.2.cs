@@ -70,6 +70,8 @@ public interface IBlf
     public record AgentQueueLogin
         (int PositionIdx, QueueLoginStatus DesiredLoginStatus) : IBlf
     {
+        public bool isLoggedIn => DesiredLoginStatus == QueueLoginStatus.LoggedIn;
+
         public int TypeId
         {
             get
