@@ -1,5 +1,4 @@
 using System.Reactive;
-using _talraNo.Data.Util.Wrappers;
 
 namespace _talraNo.Data.License;
 
@@ -10,6 +9,6 @@ public interface ILicenseService
 {
     IObservable<string> GetLicenceText();
     IObservable<Unit> AcceptLicense();
-    IObservable<OperationResult> DeclineLicense();
+    IObservable<Unit> DeclineLicense();
     IObservable<bool> LicenseAcceptedStream { get; }
 }

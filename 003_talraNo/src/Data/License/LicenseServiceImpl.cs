@@ -5,7 +5,6 @@ using System.Text;
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.Wrappers;
 using Serilog;
 using Windows.Storage;
 
@@ -94,14 +93,12 @@ public class LicenseServiceImpl : ILicenseService
 		                       .Do(_ => _logger.Information("License v{LicenseVersion} accepted", LICENSE_VERSION));
 	}
 
-	/// <summary>
-	/// Stores the licence as not accepted (the setting's default), so the overlay stays.
-	/// </summary>
-	public IObservable<OperationResult> DeclineLicense()
+	/// <inheritdoc />
+	public IObservable<Unit> DeclineLicense()
 	{
-		return _settingsService.Save(SettingsRegistry.AcceptedLicenseVersion, 0)
-		                       .Do(_ => _logger.Information("License declined"))
-		                       .ToOperationResult();
+		// The default version (0) matches no licence, so nothing connects until it is accepted again.
+		return _settingsService.Save(SettingsRegistry.AcceptedLicenseVersion, SettingsRegistry.AcceptedLicenseVersion.DefaultValue)
+		                       .Do(_ => _logger.Information("License declined"));
 	}
 
 	private static readonly Uri          EulaUri  = new("ms-appx:///Assets/Embedded/EULA.txt");

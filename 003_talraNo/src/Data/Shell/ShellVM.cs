@@ -685,6 +685,7 @@ namespace _talraNo.Data.Shell
 
             DeclineLicense = ReactiveCommand.CreateFromObservable(() => licenseService.DeclineLicense()
                 .ObserveOn(schedulerProvider.Main)
+                .ToOperationResult()
                 .UnwrapAsUnit(ex => _log.Error(ex, "Failed to decline license")));
 
             // Failures are pushed to ErrorMessageStream for display, logged, and converted to
