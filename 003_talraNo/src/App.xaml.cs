@@ -331,7 +331,7 @@ public partial class App : Application
             .AddSingleton<ICallHistoryMissedCallManager, CallHistoryMissedCallManager>()
             .AddSingleton<ICallHistoryService, CallHistoryServiceImpl>()
             .AddSingleton<ExtensionsActiveCallsHandler>()
-            .AddSingleton<ISystemExtensionRepository, SystemExtensionRepository>()
+            .AddSingleton<ISystemExtensionRepository, Data.Extensions.Repositories.SystemExtensionRepository>()
             .AddSingleton<IExtensionsService, ExtensionsServiceImpl>()
             .AddSingleton<IOverrideOfficeHoursService, OverrideOfficeHoursServiceImpl>()
             .AddTransient<IPromptDialogFactory, PromptDialogFactory>()
