@@ -28,6 +28,7 @@ using _talraNo.Data.Dialer;
 using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Extensions.Repositories;
+using _talraNo.Data.Extensions.Repositories;
 using _talraNo.Data.Extensions.UI;
 using _talraNo.Data.FileManager;
 using _talraNo.Data.FwProfiles;
@@ -332,7 +333,7 @@ public partial class App : Application
             .AddSingleton<ICallHistoryMissedCallManager, CallHistoryMissedCallManager>()
             .AddSingleton<ICallHistoryService, CallHistoryServiceImpl>()
             .AddSingleton<ExtensionsActiveCallsHandler>()
-            .AddSingleton<ISystemExtensionRepository, Data.Extensions.Repositories.SystemExtensionRepository>()
+            .AddSingleton<ISystemExtensionRepository, SystemExtensionRepository>()
             .AddSingleton<IExtensionsService, ExtensionsServiceImpl>()
             .AddSingleton<IOverrideOfficeHoursService, OverrideOfficeHoursServiceImpl>()
             .AddTransient<IPromptDialogFactory, PromptDialogFactory>()

@@ -352,7 +352,7 @@ namespace _talraNo.Data.Shell
             IDialerModel                   dialerModel,
             ICallItemFactory               callItemFactory,
             ICallHistoryMissedCallManager  callHistoryMissedCallManager,
-            ILogger                        log,
+            ILoggerFactory                 loggerFactory,
             IRecordingService              recordingService,
             IAppActivatedEventService      appActivatedEventService,
             ICallMonitoringRepository      callMonitoringRepository,
@@ -383,7 +383,7 @@ namespace _talraNo.Data.Shell
             _profileRegistry = profileRegistry;
             _dialerModel = dialerModel;
             _callManager = callManager;
-            _log = log;
+            _log = loggerFactory.Get<ShellVM>();
             _temporaryStatusSettingsUpdateService = temporaryStatusSettingsUpdateService;
             AppWindowManager = appWindowManager;
             WindowFamilyManager = windowFamilyManager;

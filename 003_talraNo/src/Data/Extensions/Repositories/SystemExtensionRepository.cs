@@ -24,7 +24,7 @@ public interface ISystemExtensionRepository : IDisposable
 /// Caches system extensions per connected profile, keyed both by number type and by extension
 /// number, so contact lookups avoid repeated server requests.
 /// </summary>
-public sealed class SystemExtensionRepository : ISystemExtensionRepository, Data.Extensions.ISystemExtensionRepository
+public sealed class SystemExtensionRepository : ISystemExtensionRepository
 {
     private readonly IMyPhoneManager _myPhoneManager;
     private readonly IContactService _contactService;
