@@ -1,0 +1,94 @@
+using System.Reactive.Concurrency;
+using System.Reflection;
+using _BRIVOLIA.Client.Platform;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo;
+using _talraNo.Data.Util;
+using Microsoft.Extensions.DependencyInjection;
+using NSubstitute;
+using Xunit;
+
+namespace talraNo.Tests.AppStart;
+
+/// <summary>
+/// Job 1 of the app's start: the container App's constructor builds, made from App's own Register*
+/// methods, gives each screen's entry view model.
+/// </summary>
+public sealed class AppContainerTests
+{
+    static readonly string[] EntryViewModels =
+    {
+        "_talraNo.Data.Shell.ShellVM",
+        "_talraNo.Data.Dialer.UI.DialerPageVm",
+        "_talraNo.Data.Contacts.UI.ContactsPageVm",
+        "_talraNo.Data.Chats.UI.ChatListPageVm",
+        "_talraNo.Data.CallHistory.UI.CallHistoryPageVm",
+        "_talraNo.Data.Voicemail.UI.VoicemailsVM",
+        "_talraNo.Data.Recordings.UI.RecordingsPageVm",
+        "_talraNo.Data.Conferences.ConfListVm",
+        "_talraNo.Data.Settings.UI.SettingsMenuVm",
+        "_talraNo.Data.Panel.UI.PanelFramePageVm",
+        "_talraNo.Data.Extensions.UI.TeamPageVm",
+        "_talraNo.Data.Profiles.UI.LoginPageVm",
+    };
+
+    internal static ServiceProvider BuildFromApp()
+    {
+        var services = new ServiceCollection();
+        foreach (var register in new[] { "RegisterSingletons", "RegisterViewModels", "RegisterDataSources",
+                                         "RegisterActivation", "RegisterWindows", "RegisterXapi" })
+        {
+            typeof(App).GetMethod(register, BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, new object[] { services });
+        }
+        services.AddLogging();
+
+        // What cannot be made off Windows, and why (registered after App's, so these resolve):
+        // SchedulerProviderImpl.Main is the WinUI dispatcher (starts WinRT).
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(Scheduler.Default);
+        schedulers.Single.Returns(new EventLoopScheduler());
+        schedulers.Vce.Returns(new EventLoopScheduler());
+        services.AddSingleton(schedulers);
+        // Windows.Storage.ApplicationData (package storage): the settings, in memory.
+        services.AddSingleton<ISettingsStorageProvider, MemoryStorageProvider>();
+        // DataProtectionProvider (DPAPI) and the package's secure file.
+        services.AddSingleton<IProtector, XorProtector>();
+        services.AddSingleton<ISecureStorage, MemorySecureStorage>();
+        // ResourceManager reads the PRI map the Windows packaging builds from Strings/*.resw.
+        services.AddSingleton(Presence.PresenceHarness.Keys);
+        // AppNotificationManager (Windows App SDK notifications, package identity).
+        services.AddSingleton(Substitute.For<_talraNo.Activation.INotificationRegistrationManager>());
+        // AppInstance (Windows App SDK single instance and activation arguments).
+        services.AddSingleton(Substitute.For<_talraNo.Data.Util.IAppActivatedEventService>());
+        // Windows.ApplicationModel.Package (the version of the installed package).
+        services.AddSingleton<IConstantProvider, Network.SignInTests.Constants>();
+        // Windows.Devices.Enumeration's device watcher (the audio devices).
+        services.AddSingleton(Substitute.For<_talraNo.Data.Settings.IAudioDeviceSource>());
+        // AppCapability (the microphone permission of the package).
+        services.AddSingleton(Substitute.For<_talraNo.Platform.IMicrophoneService>());
+        // App.MainWindow, the XAML main window (none off Windows).
+        services.AddSingleton(Substitute.For<IAppWindowManager>());
+        return services.BuildServiceProvider();
+    }
+
+    // Not resolved here, made only on Windows: QrCodeDialogVm takes a string guid nothing registers
+    // (its dialog makes it with the guid); AboutDialogVm and QrCodeData make WinRT objects.
+    [Fact(Skip = "App.xaml.cs is left out of the build until VoicemailsVM, VoicemailListSource, AddConfParticipantsVm and ConferenceMenuVm build (history2)")]
+    public void EachScreensEntryViewModelResolvesFromAppsRegistrations()
+    {
+        using var provider = BuildFromApp();
+        var failures = new List<string>();
+        foreach (var name in EntryViewModels)
+        {
+            try
+            {
+                Assert.NotNull(provider.GetRequiredService(typeof(App).Assembly.GetType(name, true)!));
+            }
+            catch (Exception e)
+            {
+                failures.Add($"{name}: {e.GetBaseException().GetType().Name} {e.GetBaseException().Message}");
+            }
+        }
+        Assert.True(failures.Count == 0, string.Join("\n", failures));
+    }
+}
