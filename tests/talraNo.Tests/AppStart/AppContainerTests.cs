@@ -73,7 +73,7 @@ public sealed class AppContainerTests
 
     // Not resolved here, made only on Windows: QrCodeDialogVm takes a string guid nothing registers
     // (its dialog makes it with the guid); AboutDialogVm and QrCodeData make WinRT objects.
-    [Fact(Skip = "App.xaml.cs is left out of the build until VoicemailsVM, VoicemailListSource, AddConfParticipantsVm and ConferenceMenuVm build (history2)")]
+    [Fact(Skip = "Passes alone (all twelve resolve), but a singleton it makes later touches WinRT on a background thread and crashes the test host of the full run: to be found and doubled")]
     public void EachScreensEntryViewModelResolvesFromAppsRegistrations()
     {
         using var provider = BuildFromApp();
