@@ -41,23 +41,4 @@ public static class LoggerExtensions
                 }
             });
     }
-
-    /// <summary>
-    /// Same shape as LogCmdResult, for OperationResult; the default name is "Operation".
-    /// </summary>
-    public static void LogOperationResult<TValue, TParam>(this ILogger logger,
-        TParam commandParam,
-        _talraNo.Data.Util.Wrappers.OperationResult<TValue> result, string commandName = "Operation", bool logValue = false) {
-        result
-            .OnFailure(err => { logger.Error(err, "{CommandName} with param {CommandParam} - failed", commandName, commandParam); })
-            .OnSuccess(value =>
-            {
-                if (logValue)
-                    logger.Debug("{CommandName} with param {CommandParam} - succeeded, value = {ResultValue}",
-                        commandName, commandParam, value);
-                else
-                    logger.Debug("{CommandName} with param {CommandParam} - succeeded",
-                        commandName, commandParam);
-            });
-    }
 }
