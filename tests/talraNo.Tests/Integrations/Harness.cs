@@ -39,4 +39,24 @@ internal static class Harness
     }
 
     public static ILoggerFactory Logs() => Fake.Create<ILoggerFactory>(("Get", Serilog.Core.Logger.None));
+
+    /// <summary>Makes T with the given objects for its parameters, the classes it takes the same way, and a
+    /// Quiet double for every other interface.</summary>
+    public static T Make<T>(params object[] given) => (T)Make(typeof(T), given);
+
+    private static object Make(Type type, object[] given) =>
+        given.FirstOrDefault(type.IsInstanceOfType) ?? (type.IsInterface ? System.Reflection.DispatchProxy.Create(type, typeof(Quiet))
+            : type.GetConstructors().Single().Invoke(type.GetConstructors().Single().GetParameters().Select(p => Make(p.ParameterType, given)).ToArray()));
+
+    /// <summary>Its streams never emit; other members give their type's default.</summary>
+    public class Quiet : System.Reflection.DispatchProxy
+    {
+        protected override object Invoke(System.Reflection.MethodInfo method, object[] args) => method.ReturnType switch
+        {
+            { IsGenericType: true } t when t.GetGenericTypeDefinition() == typeof(IObservable<>) =>
+                typeof(System.Reactive.Linq.Observable).GetMethod("Never", 1, [])!.MakeGenericMethod(t.GetGenericArguments()).Invoke(null, null),
+            { IsValueType: true } t when t != typeof(void) => Activator.CreateInstance(t),
+            _ => null
+        };
+    }
 }

@@ -22,7 +22,7 @@ namespace talraNo.Tests.Integrations;
 /// </summary>
 public class NotificationTests
 {
-    private static readonly Profile Me = new("g", "Me", "201", "", "", ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, "", 0,
+    internal static readonly Profile Me = new("g", "Me", "201", "", "", ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, "", 0,
         ReadOnlyList<string>.Empty, default, ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, true, "", "");
 
     private readonly BehaviorSubject<IEnumerable<CallItem>> _calls = new([]);
