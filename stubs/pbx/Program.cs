@@ -154,6 +154,7 @@ app.MapGet("/provisioning/{key}/{file}", (HttpContext ctx, string key, string fi
 app.MapPost("/_pbx/drop-sessions", () => { pbx.DropSessions(); return Results.Ok(); });
 app.MapPost("/_pbx/expire-tokens", () => { pbx.ExpireTokens(); return Results.Ok(); });
 Chats.Map(app);
+Integrations.Map(app, pbx);
 
 app.Run();
 

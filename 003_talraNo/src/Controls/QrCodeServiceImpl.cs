@@ -45,14 +45,7 @@ public class QrCodeServiceImpl(IMyPhoneManager _myPhoneManager, ISchedulerProvid
 
     private static async Task<BitmapImage> GetQrCodeImageAsync(string text)
     {
-        QRCodeGenerator qrGenerator = new();
-        QRCodeData qrCodeData = qrGenerator.CreateQrCode(
-            text.ToUpper(),
-            QRCodeGenerator.ECCLevel.M);
-
-        PngByteQRCode qrCode = new(qrCodeData);
-        // 20 pixels per QR module.
-        byte[] qrCodeBytesArray = qrCode.GetGraphic(20);
+        byte[] qrCodeBytesArray = GetQrCodePng(text);
 
         BitmapImage qrBitMap = new();
 
@@ -70,5 +63,20 @@ public class QrCodeServiceImpl(IMyPhoneManager _myPhoneManager, ISchedulerProvid
         await qrBitMap.SetSourceAsync(qrCodeMemStream);
 
         return qrBitMap;
+    }
+
+    /// <summary>
+    /// The QR code of the text as PNG bytes; the part of the image that needs no WinRT.
+    /// </summary>
+    public static byte[] GetQrCodePng(string text)
+    {
+        QRCodeGenerator qrGenerator = new();
+        QRCodeData qrCodeData = qrGenerator.CreateQrCode(
+            text.ToUpper(),
+            QRCodeGenerator.ECCLevel.M);
+
+        PngByteQRCode qrCode = new(qrCodeData);
+        // 20 pixels per QR module.
+        return qrCode.GetGraphic(20);
     }
 }
