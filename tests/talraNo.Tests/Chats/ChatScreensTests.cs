@@ -4,6 +4,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
 using _talraNo.Data.Chats;
+using _talraNo.Data.Chats.Chats;
 using _talraNo.Data.Chats.Files;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Chats.UI;
@@ -108,6 +109,43 @@ public class ChatScreensTests
         var colleague = page.Items.Single(i => i.Number == "1002");
         await ((ReactiveCommand<ChatParticipantItem, Unit>)page.RemoveParticipant).Execute(colleague).DefaultIfEmpty().Timeout(Wait);
         await Until(() => page.Items.Count == 2 && page.Items.All(i => i.Number != "1002"));
+    }
+
+    [Fact]
+    public async Task ChatListLoadsInPagesAndFollowsNewChangedAndRemovedChats()
+    {
+        using var chat = await ChatHarness.Open();
+        for (var n = 2000; n <= 2030; n++)
+            await chat.Service.CreateChatConversation(chat.Profile, new ChatParty(n.ToString())).Timeout(Wait);
+        var d = new Doubles(chat);
+        var net = chat.Net;
+        var app = typeof(IChatService).Assembly;
+        var unread = (IChatNotificationsManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
+            net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>());
+        var factory = new ChatItemFactory(unread, d.Scheduler, d.Extensions, net.Get<IProfileRegistry>(), d.Names, chat.Service, d.Pictures,
+            new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
+        var source = new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>(),
+            chat.Service, net.Get<IAsserts>(), factory);
+        var directories = new SharedChatVm(PresenceHarness.Keys, chat.Service);
+        d.Shared.Get<SharedChatVm>().Returns(directories);
+        var list = new ChatListPageVm(factory, net.Get<ILoggerFactory>(), PresenceHarness.Keys, source, net.Get<IProfileRegistry>(), chat.Service,
+            d.Navigation, d.Scheduler, d.Shared);
+        using var active = list.Activator.Activate();
+        ChatItem Row(string party) => list.Items.FirstOrDefault(i => i.ChatInfo.Conversation.Party == party);
+
+        // 32 chats: a page of 30, then the rest as the view scrolls on.
+        await Until(() => list.Items.Count == 30);
+        list.LoadMore.Execute(1.0);
+        await Until(() => list.Items.Count == 32);
+
+        // A message in a chat not listed adds it; one in a listed chat changes its row; archived and deleted chats leave.
+        var unlisted = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("3000")).Timeout(Wait);
+        await chat.ColleagueWrites("new here", unlisted.Id, "3000");
+        await chat.ColleagueWrites("hello");
+        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello");
+        await chat.Actions.ArchiveChat(Row("2000").Key, true).Timeout(Wait);
+        await chat.Actions.DelteChat(Row("2001").Key).Timeout(Wait);
+        await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null);
     }
 
     private static ChatMessagesPageVm MessagesPage(ChatHarness chat)

@@ -18,7 +18,7 @@ internal class ChatHarness : IDisposable
 {
     public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-    public readonly NetworkHarness Net = new();
+    public readonly NetworkHarness Net = new("--Pbx:ChatIsEnabled=true");
     public IChatService Service;
     public IChatServiceActions Actions;
     public string Profile;
@@ -42,10 +42,10 @@ internal class ChatHarness : IDisposable
         return chat;
     }
 
-    public async Task ColleagueWrites(string text)
+    public async Task ColleagueWrites(string text, ChatId? chat = null, string from = "1001")
     {
         using var http = new HttpClient();
-        var uri = new Uri(Net.Pbx.BaseUrl, $"_pbx/chat/{Info.Id.Value}/message?from=1001&text={Uri.EscapeDataString(text)}");
+        var uri = new Uri(Net.Pbx.BaseUrl, $"_pbx/chat/{(chat ?? Info.Id).Value}/message?from={from}&text={Uri.EscapeDataString(text)}");
         (await http.PostAsync(uri, null)).EnsureSuccessStatusCode();
     }
 
