@@ -6,7 +6,7 @@
 // (RequestConnectionAccessRights) follow the call's state, and so does whether a pick-up
 // (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; a colleague's call transferred
 // to the shared parking (RequestTransferCall) waits there until it is transferred to the user; quality monitoring (RequestMonitor) for
-// some days shows in MyInfo's MonitorExpiration.
+// some days shows in MyInfo's MonitorExpiration; MyInfo carries the user's BLF keys (SharedBlfs).
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -25,7 +25,19 @@ public static class Presence
         ("1002", "Ben", "Cole", true, true, "Available"),
         ("1003", "Cora", "Dahl", true, false, "Out of office"),
         ("1004", "Dan", "Eck", false, false, "Available"),
+        ("1005", "Eva", "Falk", true, false, "Available"),
     ];
+
+    /// <summary>
+    /// The user's BLF keys as the PBX's phone template holds them (PbxState.MyInfo sends them): three
+    /// colleagues, the shared parking, a status key (Do not disturb) and the queue login key.
+    /// </summary>
+    public static string SharedBlfs { get; private set; }
+
+    private const string Blfs = "<PhoneDevice><BLFS>"
+        + "<BLF BLFNo=\"1\" BLFType=\"BLF\">1001</BLF><BLF BLFNo=\"2\" BLFType=\"BLF\">1002</BLF><BLF BLFNo=\"3\" BLFType=\"BLF\">1005</BLF>"
+        + "<BLF BLFNo=\"4\" BLFType=\"SharedParking\">SP1</BLF><BLF BLFNo=\"5\" BLFType=\"ProfileStatus\">2</BLF>"
+        + "<BLF ID=\"LOGGEDOUTQUEUE\" BLFNo=\"6\" BLFType=\"QueueLogin\"></BLF></BLFS></PhoneDevice>";
 
     /// <summary>Started with --Pbx:Team=on the stand-in plays a PBX with a team; else the user is alone.</summary>
     [ModuleInitializer]
@@ -33,6 +45,7 @@ public static class Presence
     {
         if (!Environment.GetCommandLineArgs().Contains("--Pbx:Team=on"))
             return;
+        SharedBlfs = Blfs;
         var myInfo = Handlers.ById[102];
         Handlers.ById[102] = call =>
         {
@@ -50,7 +63,7 @@ public static class Presence
         Handlers.ById[123] = call => OnCall(call.Request.BargeInCall.LocalConnectionId, LocalConnectionState.Connected); // RequestBargeInCall
     }
 
-    /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg.</summary>
+    /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg. 1005's phone rings.</summary>
     private static readonly LocalConnection[] Calls =
     [
         new()
@@ -58,6 +71,13 @@ public static class Presence
             Action = ActionType.FullUpdate, Id = 21, CallId = 7, LegId = 1, State = LocalConnectionState.Connected,
             OwnerType = DnType.Extension, OwnerDn = "1002", OwnerCallerId = "1002", OwnerDisplayName = "Ben Cole",
             OtherPartyType = DnType.None, OtherPartyDn = "0123456789", OtherPartyCallerId = "0123456789", OtherPartyDisplayName = "Outside Caller",
+            IsIncoming = true
+        },
+        new()
+        {
+            Action = ActionType.FullUpdate, Id = 22, CallId = 8, LegId = 1, State = LocalConnectionState.Ringing,
+            OwnerType = DnType.Extension, OwnerDn = "1005", OwnerCallerId = "1005", OwnerDisplayName = "Eva Falk",
+            OtherPartyType = DnType.None, OtherPartyDn = "0555000111", OtherPartyCallerId = "0555000111", OtherPartyDisplayName = "Ringing Caller",
             IsIncoming = true
         },
     ];
@@ -186,6 +206,7 @@ public static class Presence
         var member = NewMember(id, number, first, last, registered, busy, profile);
         member.Connections = new LocalConnections { Action = ActionType.FullUpdate };
         member.Connections.Items.AddRange(Calls.Where(lc => lc.OwnerDn == number));
+        member.IsRinging = Calls.Any(lc => lc.OwnerDn == number && lc.State == LocalConnectionState.Ringing);
         return member;
     }
 

@@ -32,9 +32,10 @@ public class PresenceTests
         using var app = await PresenceHarness.SignIn(pbx);
         var (extensions, profile) = (app.Extensions, app.Profile);
 
-        var team = await extensions.GetExtensionsStream(profile).FirstAsync(list => list.Count == 5).Timeout(SignInTests.Wait);
-        Assert.Equal(["1000", "1001", "1002", "1003", "1004"], team.Select(ext => ext.FullNumber).Order());
+        var team = await extensions.GetExtensionsStream(profile).FirstAsync(list => list.Count == 6).Timeout(SignInTests.Wait);
+        Assert.Equal(["1000", "1001", "1002", "1003", "1004", "1005"], team.Select(ext => ext.FullNumber).Order());
         Assert.Equal(ExtensionStatusType.Busy, extensions.GetExtStatusType(team.Single(ext => ext.Number == "1002")));
+        Assert.Equal(ExtensionStatusType.Ringing, extensions.GetExtStatusType(team.Single(ext => ext.Number == "1005")));
 
         var away = await extensions.GetExtensionStatusStream(profile, "1003").FirstAsync(status => status != null).Timeout(SignInTests.Wait);
         Assert.Equal(ExtensionStatusType.Dnd, away.Type);
@@ -60,7 +61,7 @@ public class PresenceTests
 
         // The items' properties follow their extension on the scheduler that made them: polled until all are set.
         var team = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => source.ItemSource.Items.ToArray())
-            .FirstAsync(items => items.Length == 5 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
+            .FirstAsync(items => items.Length == 6 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
         // The group filters as the team page offers them (GroupFilterItemSource, App: a singleton): all, then the PBX's group.
         using var groups = new GroupFilterItemSource(app.Manager, app.Registry, app.Scheduler, PresenceHarness.Keys, app.Asserts);
         var filters = await groups.FiltersStream.FirstAsync(list => list.Count == 2).Timeout(SignInTests.Wait);
@@ -70,8 +71,8 @@ public class PresenceTests
         string[] Shown(string search, bool showUnregistered, GroupFilterItem filter) =>
             team.Where(ExtensionItemHelper.CreateFilter(search, showUnregistered, filter)).Select(item => item.Number).Order().ToArray();
 
-        Assert.Equal(["1000", "1001", "1002", "1003", "1004"], Shown("", true, group));
-        Assert.Equal(["1000", "1001", "1002", "1003"], Shown("", false, null));
+        Assert.Equal(["1000", "1001", "1002", "1003", "1004", "1005"], Shown("", true, group));
+        Assert.Equal(["1000", "1001", "1002", "1003", "1005"], Shown("", false, null));
         Assert.Equal(["1002"], Shown("cole ben", true, group));
         Assert.Empty(Shown("", true, otherGroup));
         Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
