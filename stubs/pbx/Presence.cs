@@ -1,8 +1,8 @@
 // PBX stand-in, presence: the PBX's team (the signed-in user and the colleagues of its group) and
 // their statuses. After MyInfo the channel carries the team as a full Groups update, as the PBX
 // pushes it at the start of a session, with the colleagues' calls, the shared parkings and the
-// call queue; favourites
-// (RequestUpdateFavorites) are stored; the user's rights on a colleague's call
+// call queue; favourites (RequestUpdateFavorites) stand in the user's favourites group, which
+// comes anew with the team; the user's rights on a colleague's call
 // (RequestConnectionAccessRights) follow the call's state, and so does whether a pick-up
 // (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; a colleague's call transferred
 // to the shared parking (RequestTransferCall) waits there until it is transferred to the user; quality monitoring (RequestMonitor) for
@@ -55,7 +55,7 @@ public static class Presence
             call.Session.Push(Queues().ToGm());
             return ack;
         };
-        Handlers.ById[169] = Handlers.Store; // RequestUpdateFavorites
+        Handlers.ById[169] = UpdateFavorites; // RequestUpdateFavorites
         Handlers.ById[124] = AccessRights;   // RequestConnectionAccessRights
         Handlers.ById[556] = Monitor;        // RequestMonitor
         Handlers.ById[118] = Transfer;       // RequestTransferCall
@@ -184,7 +184,20 @@ public static class Presence
         return Handlers.Ack(true);
     }
 
-    /// <summary>The local PBX's groups: one group with the user and the colleagues.</summary>
+    private static readonly HashSet<string> Favorites = [];
+
+    /// <summary>Numbers inserted into or deleted from the user's favourites; the team comes anew.</summary>
+    private static GenericMessage UpdateFavorites(PbxRequest call)
+    {
+        var request = call.Request.UpdateFavorites;
+        lock (Favorites)
+            foreach (var number in request.ExtensionNumbers)
+                _ = request.Action == ActionType.Deleted ? Favorites.Remove(number) : Favorites.Add(number);
+        call.Session.Push(Team(call.Pbx).ToGm());
+        return Handlers.Ack(true);
+    }
+
+    /// <summary>The local PBX's groups: one group with the user and the colleagues, and the user's favourites.</summary>
     public static Groups Team(PbxState pbx)
     {
         var members = new GroupMembers { Action = ActionType.FullUpdate };
@@ -198,6 +211,10 @@ public static class Presence
         var now = System.DateTime.UtcNow;
         var expiry = new MyPhone.Notifications.DateTime { Year = now.Year, Month = now.Month, Day = now.Day, Hour = now.Hour, Minute = now.Minute, Second = now.Second };
         groups.Items.Add(new Group { Action = ActionType.FullUpdate, Id = GroupId, Name = GroupName, Members = members, OverrideExpiresAt = expiry });
+        var favorites = new GroupMembers { Action = ActionType.FullUpdate };
+        lock (Favorites)
+            favorites.Items.AddRange(members.Items.Where(m => Favorites.Contains(m.ExtensionNumber)));
+        groups.Items.Add(new Group { Action = ActionType.FullUpdate, Id = GroupId + 1, Name = "___FAVORITES___" + o.Extension, Members = favorites, OverrideExpiresAt = expiry });
         return groups;
     }
 

@@ -35,9 +35,7 @@ public class BlfPanelTests
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
         using var settings = new SettingsService(new MemoryStorageProvider());
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        schedulers.Single.Returns(app.Scheduler.Single);
+        var schedulers = app.UiSchedulers;
         var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<INumberSanitizer>());
         var calls = Substitute.For<ICallManager>();
         calls.PickUp(default, default).ReturnsForAnyArgs(c => lcs.PickUp(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1)));

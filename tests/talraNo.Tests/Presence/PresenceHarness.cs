@@ -42,6 +42,19 @@ internal sealed class PresenceHarness : IDisposable
     public IAsserts Asserts { get; private init; }
     public ExtensionsServiceImpl Extensions => new(Manager, Keys, new FwProfileParserImpl(Keys));
 
+    /// <summary>The view models' schedulers: Scheduler's, with Main on the thread pool (SchedulerProviderImpl.Main is WinUI's dispatcher).</summary>
+    public ISchedulerProvider UiSchedulers
+    {
+        get
+        {
+            var schedulers = Substitute.For<ISchedulerProvider>();
+            schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
+            schedulers.Single.Returns(Scheduler.Single);
+            schedulers.Vce.Returns(Scheduler.Vce);
+            return schedulers;
+        }
+    }
+
     internal static async Task<PresenceHarness> SignIn(PbxStandIn pbx)
     {
         var registry = SignInTests.NewRegistry();
