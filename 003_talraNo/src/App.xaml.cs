@@ -85,6 +85,7 @@ using _talraNo.Themes;
 using _talraNo.UI;
 using _talraNo.Util.DebugTools.UI;
 using Microsoft.Extensions.DependencyInjection;
+using System.Reactive.Linq;
 using Microsoft.UI.Xaml;
 using Serilog;
 using WinUIEx;
@@ -117,7 +118,9 @@ public partial class App : Application
             .AddTransient<BlfsVm>()
             .AddTransient<LoginPageVm>()
             .AddTransient<AboutDialogVm>()
-            .AddTransient<QrCodeDialogVm>()
+            // ReactiveQrCodeDialog resolves its view model: the QR code of the active profile.
+            .AddTransient(sp => ActivatorUtilities.CreateInstance<QrCodeDialogVm>(sp,
+                sp.GetRequiredService<IProfileRegistry>().GetActiveProfileGuidStream().Take(1).Wait() ?? string.Empty))
             .AddTransient<CreditsPageVm>()
             .AddTransient<SettingsMenuVm>()
             .AddTransient<GreetingVm>()
@@ -318,6 +321,7 @@ public partial class App : Application
             .AddSingleton<IUserPictureService, UserPictureService>()
             .AddSingleton<ProfileSettingsCleaner>()
             .AddSingleton<IQrCodeService, QrCodeServiceImpl>()
+            .AddSingleton<_talraNo.Data.SessionDataServices.SettingsDataService>()
             .AddSingleton<IProfileSettingsService, ProfileSettingsService>()
             .AddSingleton<ISecureSettingsService, SecureSettingsService>()
             .AddSingleton<ISettingsService, SettingsService>()
