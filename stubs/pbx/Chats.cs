@@ -1,8 +1,13 @@
 // PBX stand-in, chats: keeps the conversations (with their recipients) and their messages, answers
 // the client's chat requests and pushes what changed (MyChatMessages, ConversationInfo,
-// ConversationRemoved, typing) on the channels of the sessions that use chat. Its handlers join
-// Handlers.ById when the module loads. For tests, Map adds /_pbx/chat/{id}/message and
-// /_pbx/chat/{id}/typing: a colleague (?from=number) writes or types in a conversation.
+// ConversationRemoved, typing, file progress) on the channels of the sessions that use chat. Its
+// handlers join Handlers.ById when the module loads. Files: the client sends the file message
+// (RequestSendChatFile), then POSTs the bytes to /MyPhone/uploadChatFile/{link} (MyPhoneSession
+// header) and GETs them from /MyPhone/downloadChatFile/{link}?sessionId=. A blocked anonymous
+// member (RequestBlacklistAnonymous) can no longer write. For tests, Map adds
+// /_pbx/chat/{id}/message and /_pbx/chat/{id}/typing: a colleague (?from=number) writes or types
+// in a conversation (GET typing: who of the client's side typed there); /_pbx/chat/anonymous: a
+// web visitor (?name=) opens a conversation.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -16,6 +21,9 @@ public static class Chats
     private static readonly List<ChatPartyInfo> Conversations = [];
     private static readonly List<ChatMessage> Messages = [];
     private static readonly HashSet<Session> Sessions = [];
+    private static readonly Dictionary<string, byte[]> Files = [];
+    private static readonly Dictionary<string, System.DateTime> Blocked = [];
+    private static readonly Dictionary<int, List<string>> Typed = [];
     private static int _lastId;
 
     [ModuleInitializer]
@@ -33,16 +41,67 @@ public static class Chats
         table[198] = Close;          // RequestCloseConversation
         table[187] = Transfer;       // RequestTransferChatTo
         table[188] = TakeOver;       // RequestAgentTakesOverChat
-        table[180] = Handlers.Store; // ChatTyping
+        table[179] = SendFile;       // RequestSendChatFile
+        table[180] = Typing;         // ChatTyping
+        table[182] = Block;          // RequestBlacklistAnonymous
     }
 
     public static void Map(WebApplication app)
     {
+        var options = app.Configuration.GetSection("Pbx").Get<PbxOptions>() ?? new PbxOptions();
         app.MapPost("/_pbx/chat/{id:int}/message", (int id, string from, string text) =>
         {
             lock (Gate)
-                Add(Find(id), Recipient(Find(id), from), text);
+            {
+                var sender = Recipient(Find(id), from);
+                if (Blocked.TryGetValue(sender.MemberGid, out var until) && until > System.DateTime.UtcNow)
+                    return Results.StatusCode(StatusCodes.Status403Forbidden);
+                Add(Find(id), sender, text);
+            }
             return Results.Ok();
+        });
+        app.MapPost("/_pbx/chat/anonymous", (string name) =>
+        {
+            lock (Gate)
+            {
+                var c = new ChatPartyInfo { IdConversation = ++_lastId, Party = name, IsExternal = true };
+                Join(c, options.Extension, $"{options.FirstName} {options.LastName}".Trim());
+                var visitor = Join(c, name, name);
+                visitor.RecipientType = ChatRecipientType.CRTAnonymous;
+                visitor.MemberGid = Guid.NewGuid().ToString("N");
+                c.Recipients[^1].IsAnonymousActive = true;
+                Conversations.Add(c);
+                return Results.Ok(c.IdConversation);
+            }
+        });
+        app.MapGet("/_pbx/chat/{id:int}/typing", (int id) =>
+        {
+            lock (Gate)
+                return Results.Json(Typed.GetValueOrDefault(id) ?? []);
+        });
+        app.MapPost("/MyPhone/uploadChatFile/{link}", async (HttpRequest request, string link) =>
+        {
+            using var body = new MemoryStream();
+            await request.Body.CopyToAsync(body);
+            lock (Gate)
+            {
+                var m = Messages.FirstOrDefault(m => m.File?.FileLink == link && m.File.FileState == ChatFileState.CFUploading);
+                if (!Sessions.Any(s => s.Id == request.Headers["MyPhoneSession"]) || m == null)
+                    return Results.NotFound();
+                Files[link] = body.ToArray();
+                m.File.FileState = ChatFileState.CFAvailable;
+                m.File.FileSize = (ulong)body.Length;
+                m.File.Progress = 100;
+                PushAll(new NotificationChatFileProgress { Id = m.Id, IdConversation = m.IdConversation, File = m.File }.ToGm());
+                return Results.Ok();
+            }
+        });
+        app.MapGet("/MyPhone/downloadChatFile/{link}", (string link, string sessionId) =>
+        {
+            lock (Gate)
+                return Sessions.Any(s => s.Id == sessionId) && Files.TryGetValue(link, out var bytes)
+                    ? Results.Bytes(bytes, "application/octet-stream")
+                    : Results.NotFound();
         });
         app.MapPost("/_pbx/chat/{id:int}/typing", (int id, string from) =>
         {
@@ -82,13 +141,14 @@ public static class Chats
             session.Push(gm);
     }
 
-    private static ChatMessage Add(ChatPartyInfo c, ChatRecipient sender, string text)
+    private static ChatMessage Add(ChatPartyInfo c, ChatRecipient sender, string text,
+        ChatFile file = null, ChatMessageType type = ChatMessageType.CMTNormal)
     {
         var now = System.DateTime.UtcNow;
         var m = new ChatMessage
         {
             Id = ++_lastId, IdConversation = c.IdConversation, Message = text, SenderNumber = sender.ExtNumber, SenderName = sender.Name,
-            IsNew = true, MessageType = ChatMessageType.CMTNormal, Party = c.Party,
+            IsNew = true, MessageType = type, Party = c.Party, File = file,
             Time = new MpDateTime { Year = now.Year, Month = now.Month, Day = now.Day, Hour = now.Hour, Minute = now.Minute, Second = now.Second },
         };
         m.Recipients.AddRange(c.Recipients.Select(r => new ChatRecipientRef { IdRecipient = r.Recipient.IdRecipient, IsSender = r.Recipient == sender }));
@@ -216,6 +276,49 @@ public static class Chats
     {
         var c = Find(call.Request.AgentTakesOverChat.IdConversation);
         c.TakenBy = Me(call, c);
+        PushAll(Info(c));
+        return Handlers.Ack(true);
+    });
+
+    private static GenericMessage SendFile(PbxRequest call) => Locked(call, () =>
+    {
+        var r = call.Request.SendChatFile;
+        var c = Find(r.IdConversation);
+        var type = Path.GetExtension(r.Name).ToLowerInvariant() switch
+        {
+            ".png" or ".jpg" or ".jpeg" or ".gif" or ".bmp" => FileType.FTImage,
+            ".wav" or ".mp3" => FileType.FTAudio,
+            ".mp4" => FileType.FTVideo,
+            _ => FileType.FTUknown,
+        };
+        var file = new ChatFile { FileName = r.Name, FileLink = Guid.NewGuid().ToString("N"), FileState = ChatFileState.CFUploading, Type = type };
+        var reply = new ResponseMyMessages();
+        reply.Messages.Add(Add(c, Me(call, c), r.Message, file));
+        return reply.ToGm();
+    });
+
+    /// <summary>Our side typed: noted for the conversation and shown to the other sessions.</summary>
+    private static GenericMessage Typing(PbxRequest call) => Locked(call, () =>
+    {
+        var c = Find(call.Request.UserTypingChat.IdConversation);
+        var me = Me(call, c);
+        (Typed.TryGetValue(c.IdConversation, out var list) ? list : Typed[c.IdConversation] = []).Add(me.ExtNumber);
+        var gm = new ChatTyping { IdConversation = c.IdConversation, IdRecipient = me.IdRecipient, Party = me.ExtNumber }.ToGm();
+        foreach (var session in Sessions.Where(s => s != call.Session))
+            session.Push(gm);
+        return Handlers.Ack(true);
+    });
+
+    /// <summary>The anonymous member may not write for ForMinutes; its conversation gets a blocked notice.</summary>
+    private static GenericMessage Block(PbxRequest call) => Locked(call, () =>
+    {
+        var r = call.Request.BlockAnonymous;
+        var c = Conversations.FirstOrDefault(c => c.Recipients.Any(e => e.Recipient.MemberGid == r.MemberGid && e.Recipient.MemberGid != ""));
+        if (c == null)
+            return Handlers.Ack(false, $"No anonymous member {r.MemberGid}");
+        Blocked[r.MemberGid] = System.DateTime.UtcNow.AddMinutes(r.ForMinutes);
+        c.Recipients.First(e => e.Recipient.MemberGid == r.MemberGid).IsAnonymousActive = false;
+        Add(c, Me(call, c), r.Reason, type: ChatMessageType.CMTBlocked);
         PushAll(Info(c));
         return Handlers.Ack(true);
     });

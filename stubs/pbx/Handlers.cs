@@ -41,6 +41,7 @@ public static class Handlers
     private static GenericMessage SystemParameters(PbxRequest call) => new ResponseSystemParameters
     {
         VmailDialCode = call.Pbx.Options.Voicemail,
-        ChatIsEnabled = call.Pbx.Options.ChatIsEnabled
+        ChatIsEnabled = call.Pbx.Options.ChatIsEnabled,
+        MaxChatAttachmentFileSize = call.Pbx.Options.MaxChatAttachmentFileSize
     }.ToGm();
 }

@@ -1,6 +1,8 @@
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Reflection;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
 using _talraNo.Data.Chats;
@@ -10,12 +12,15 @@ using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Network.Downloads;
+using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
+using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
 using NSubstitute;
 using ReactiveUI;
@@ -148,12 +153,105 @@ public class ChatScreensTests
         await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null);
     }
 
-    private static ChatMessagesPageVm MessagesPage(ChatHarness chat)
+    [Fact]
+    public async Task SendFileKeepsToTheSizeLimitAndTheAttachmentDownloadsAndOpens()
     {
-        var d = new Doubles(chat);
+        using var chat = await ChatHarness.Open("--Pbx:MaxChatAttachmentFileSize=1000");
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        var launcher = Substitute.For<IAppLauncher>();
+        var vm = MessagesPage(chat, ChatFiles(chat, dir), launcher);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        string error = null;
+        using var errors = vm.ErrorsStream.Subscribe(e => error = e);
+        await Until(() => vm.HasNumber);
+        string Made(string name, int size)
+        {
+            var path = Path.Combine(dir, name);
+            File.WriteAllBytes(path, new byte[size]);
+            return path;
+        }
+        IChatMessage.File Sent(string name) =>
+            vm.MessagesCache.Items.OfType<IChatMessage.File>().FirstOrDefault(f => f.FileInfo.Name == name && f.FileInfo.Size > 0);
+
+        // Over the system parameters' 1000 bytes a file is refused; under them it is uploaded through the message's link.
+        await vm.SendFile.Execute(Made("big.zip", 2000));
+        await Until(() => error == "t_FileSizeLimit/Text");
+        await vm.SendFile.Execute(Made("note.txt", 300));
+        await Until(() => Sent("note.txt")?.FileInfo.Size == 300);
+        Assert.Equal(1, vm.MessagesCache.Count);
+
+        // The attachment downloads from the server, then opens in its app.
+        await vm.PerformActionAsync(new MessageAction(Sent("note.txt"), MessageActionType.StartDownloading));
+        await Until(() => Sent("note.txt").FileInfo.Status == ChatFileStatus.Local);
+        var local = Sent("note.txt").FileInfo.LocalPath;
+        Assert.Equal(300, new System.IO.FileInfo(local).Length);
+        await vm.PerformActionAsync(new MessageAction(Sent("note.txt"), MessageActionType.Open));
+        await launcher.Received(1).LaunchFileAsync(local);
+    }
+
+    private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null)
+    {
+        var d = new Doubles(chat, files);
         var net = chat.Net;
         return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
-            d.Downloads, Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+    }
+
+    /// <summary>
+    /// ChatDownloadManagerImpl as App registers it, over PathProviderImpl; doubled are the Windows folders (under dir),
+    /// the image resizer (GDI+) and the download manager, whose items keep files in WinRT storage. Shrinking an image
+    /// is not reached off Windows: its temp file (FileUtils.GetTempFilePath) is WinRT's ApplicationData.
+    /// </summary>
+    private static IChatDownloadManager ChatFiles(ChatHarness chat, string dir)
+    {
+        var net = chat.Net;
+        var app = typeof(IChatService).Assembly;
+        var folders = Substitute.For<ISpecialFolderService>();
+        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(dir));
+        var platform = DispatchProxy.Create(app.GetType("_talraNo.Platform.IPlatformPathProvider")!, typeof(AppDir));
+        var paths = (IPathProvider)Activator.CreateInstance(app.GetType("_talraNo.Data.Network.Downloads.PathProviderImpl")!, platform, folders);
+        return (IChatDownloadManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.Files.ChatDownloadManagerImpl")!,
+            net.Get<IProfileRegistry>(), chat.Service, new SessionDownloads(net.Get<IMyPhoneManager>(), net.Get<IMyPhoneHttpClient>()),
+            net.Get<IMyPhoneManager>(), net.Get<ILoggerFactory>(), paths, Substitute.For<IImageResizer>(), net.Get<ISchedulerProvider>());
+    }
+
+    /// <summary>The app's own folder (Windows' local app data), under the temp folder.</summary>
+    public class AppDir : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo method, object[] args) => Task.FromResult(Path.GetTempPath());
+    }
+
+    /// <summary>
+    /// The download manager without its WinRT storage: a request is fetched at once through the app's MyPhone HTTP
+    /// client with the session's id, into its local path.
+    /// </summary>
+    private sealed class SessionDownloads(IMyPhoneManager phones, IMyPhoneHttpClient http) : IDownloadManager
+    {
+        private readonly BehaviorSubject<ReadOnlyList<DownloadRecord>> _records = new(ReadOnlyList<DownloadRecord>.Empty);
+
+        public IObservable<ReadOnlyList<DownloadRecord>> DownloadsStream => _records;
+        public IObservable<DownloadRecord> FailedDownloadStream => Observable.Never<DownloadRecord>();
+
+        public int EnqueueDownload(DownloadRequest r)
+        {
+            var id = _records.Value.Count + 1;
+            Directory.CreateDirectory(Path.GetDirectoryName(r.LocalPath)!);
+            phones.ConnectedSessionOrNullStream(r.ProfileGuid).WhereNotNull().Take(1)
+                .SelectMany(s => http.Download(new Request(s.CreateAbsoluteUri(r.RelativeUrl, r.EndpointType), Request.HttpMethod.Get,
+                    Request.NoHeaders, null, false), r.LocalPath, s.AuthData.SessionId, null))
+                .LastAsync()
+                .Subscribe(_ => Done(DownloadStatus.Finished, null), e => Done(DownloadStatus.Error, e));
+            return id;
+
+            void Done(DownloadStatus status, Exception error) => _records.OnNext(ReadOnlyList<DownloadRecord>.Create(
+                [.. _records.Value, new DownloadRecord(ReadOnlyList<int>.Create(id), r.ProfileGuid, r.RelativeUrl, r.LocalPath, status, error, r.Tag)]));
+        }
+
+        public IObservable<string> GetDownloaded(DownloadRequest downloadRequest) => throw new NotSupportedException();
+        public void CancelDownloads(IEnumerable<int> recordIds) => throw new NotSupportedException();
+        public IObservable<DownloadProgress> GetProgress(string profileGuid, string relativeUrl) => throw new NotSupportedException();
+        public IObservable<string> DownloadAndFetchFilePath(DownloadRequest downloadRequest) => throw new NotSupportedException();
     }
 
     /// <summary>The open chat's pages' other services, and the SelectedChatVm they share.</summary>
@@ -164,13 +262,14 @@ public class ChatScreensTests
         public readonly INameFormatService Names = Substitute.For<INameFormatService>();
         public readonly IUserPictureService Pictures = Substitute.For<IUserPictureService>();
         public readonly IExtensionsService Extensions = Substitute.For<IExtensionsService>();
-        public readonly IChatDownloadManager Downloads = Substitute.For<IChatDownloadManager>();
+        public readonly IChatDownloadManager Downloads;
         public readonly IAppWindowManager Window = Substitute.For<IAppWindowManager>();
         public readonly ISharedVmStorage Shared = Substitute.For<ISharedVmStorage>();
         public readonly SelectedChatVm Selected;
 
-        public Doubles(ChatHarness chat)
+        public Doubles(ChatHarness chat, IChatDownloadManager files = null)
         {
+            Downloads = files ?? Substitute.For<IChatDownloadManager>();
             var net = chat.Net;
             var log = net.Get<ILoggerFactory>();
             // One UI-like thread for Main: the app's own Main (RxApp's) reaches for WinRT once it times.
@@ -181,7 +280,8 @@ public class ChatScreensTests
             Pictures.GetForContact(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
             Pictures.GetForChat(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
             Extensions.GetExtensionStatusStream(default, default(string), default).ReturnsForAnyArgs(Observable.Never<ExtensionStatus>());
-            Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
+            if (files == null)
+                Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
             Window.IsActivatedStream.Returns(Observable.Return(true));
             var sources = new ChatMessagesSourceFactory(net.Get<IMyPhoneManager>(), chat.Service, log, Downloads, PresenceHarness.Keys, Scheduler);
             Selected = new SelectedChatVm(chat.Service, Scheduler, log, Navigation, net.Get<IProfileRegistry>(), sources);

@@ -18,15 +18,17 @@ internal class ChatHarness : IDisposable
 {
     public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-    public readonly NetworkHarness Net = new("--Pbx:ChatIsEnabled=true");
+    public readonly NetworkHarness Net;
     public IChatService Service;
     public IChatServiceActions Actions;
     public string Profile;
     public ChatInfo Info;
 
-    public static async Task<ChatHarness> Open()
+    private ChatHarness(string[] pbxSettings) => Net = new(["--Pbx:ChatIsEnabled=true", .. pbxSettings]);
+
+    public static async Task<ChatHarness> Open(params string[] pbxSettings)
     {
-        var chat = new ChatHarness();
+        var chat = new ChatHarness(pbxSettings);
         var net = chat.Net;
         await net.Get<ILicenseService>().AcceptLicense();
         chat.Profile = await net.SignIn();

@@ -141,7 +141,11 @@ internal sealed class ChatServiceImpl : IChatService
             .Select(gm => gm.ChatMessageChanged)
             .Where(c => c != null && c.IdConversation == chatId.Value)
             .Select(c => (IChatMsgUpdate)new IChatMsgUpdate.MessageChange(new ChatMsgId(c.IdMessage), c.Message,
-                c.EditedAt == null || c.EditedAt.IsEmpty() ? null : c.EditedAt.ToDateTime()));
+                c.EditedAt == null || c.EditedAt.IsEmpty() ? null : c.EditedAt.ToDateTime()))
+            .Merge(Pushes(profileGuid)
+                .Select(gm => gm.ChatFileProgress)
+                .Where(p => p?.File != null && p.IdConversation == chatId.Value)
+                .Select(p => (IChatMsgUpdate)new IChatMsgUpdate.ChatFileUpdate(new ChatMsgId(p.Id), MessageFile.Create(p.File))));
 
     public Message ApplyMsgUpdate(Message message, IChatMsgUpdate update) => update switch
     {

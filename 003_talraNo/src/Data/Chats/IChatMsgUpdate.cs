@@ -16,7 +16,7 @@ namespace _talraNo.Data.Chats
             {
                 DeliveryStatus deliveryStatus => deliveryStatus.MessagesIds.Any(id => id == msgId),
                 ChatFileUpdate fileUpdate => fileUpdate.MsgId == msgId,
-                MessageInfo messageInfo => messageInfo.MsgId == msgId,
+                MessageChange change => change.MsgId == msgId,
                 _ => false,
             };
 
