@@ -18,6 +18,7 @@ using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Shell;
+using _talraNo.Data.Shell.Dialogs;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
@@ -124,15 +125,9 @@ public class ChatScreensTests
             await chat.Service.CreateChatConversation(chat.Profile, new ChatParty(n.ToString())).Timeout(Wait);
         var d = new Doubles(chat);
         var net = chat.Net;
-        var app = typeof(IChatService).Assembly;
-        var unread = (IChatNotificationsManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
-            net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>());
-        var factory = new ChatItemFactory(unread, d.Scheduler, d.Extensions, net.Get<IProfileRegistry>(), d.Names, chat.Service, d.Pictures,
-            new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
-        var source = new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>(),
-            chat.Service, net.Get<IAsserts>(), factory);
         var directories = new SharedChatVm(PresenceHarness.Keys, chat.Service);
         d.Shared.Get<SharedChatVm>().Returns(directories);
+        var (factory, source) = d.ChatList();
         var list = new ChatListPageVm(factory, net.Get<ILoggerFactory>(), PresenceHarness.Keys, source, net.Get<IProfileRegistry>(), chat.Service,
             d.Navigation, d.Scheduler, d.Shared);
         using var active = list.Activator.Activate();
@@ -190,11 +185,43 @@ public class ChatScreensTests
         await launcher.Received(1).LaunchFileAsync(local);
     }
 
-    private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null)
+    [Fact]
+    public async Task MessageIsForwardedToAnotherChatFromTheForwardPage()
+    {
+        using var chat = await ChatHarness.Open();
+        var target = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
+        var d = new Doubles(chat);
+        var net = chat.Net;
+        var vm = MessagesPage(chat, navigation: d.Navigation);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await chat.ColleagueWrites("see the plan");
+        await Until(() => vm.MessagesCache.Count == 1);
+
+        // The message's forward entry opens the forward page with it.
+        vm.ForwardMessage.Execute(vm.MessagesCache.Items.Single().Id);
+        var args = (ChatMessagesFrowardPageArgs)d.Navigation.ReceivedCalls().Single(c => c.GetMethodInfo().Name == "NavigateTo").GetArguments()[1];
+        var (factory, source) = d.ChatList();
+        var contacts = new ContactListSource(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler,
+            Substitute.For<IContactService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+        var forward = new ChatMessagesFrowardPageVm(contacts, source, new ContactListItemFactory(d.Names, d.Pictures, null, d.Extensions, null), factory,
+            Substitute.For<IGlobalDialogsVm>(), net.Get<ILoggerFactory>(), d.Scheduler, d.Navigation, chat.Service);
+        forward.OnArgs(args);
+        using var shown = forward.Activator.Activate();
+        await Until(() => forward.ItemsChats.Any(i => i.Key == target.Id));
+
+        forward.ForwardToChat.Execute(target.Id);
+        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is ChatMessagesPageArgs a && a.ChatId == target.Id));
+        var moved = await chat.Service.GetChatMessages(chat.Profile, target.Id, new ChatMsgId(0), 10).Timeout(Wait);
+        Assert.Equal("see the plan", Assert.Single(moved).Text);
+    }
+
+    private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null,
+        INavigationService navigation = null)
     {
         var d = new Doubles(chat, files);
         var net = chat.Net;
-        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
+        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), navigation ?? d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
             d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
     }
 
@@ -287,6 +314,22 @@ public class ChatScreensTests
             Selected = new SelectedChatVm(chat.Service, Scheduler, log, Navigation, net.Get<IProfileRegistry>(), sources);
             Selected.Activator.Activate();
             Shared.Get<SelectedChatVm>().Returns(Selected);
+            _chat = chat;
+        }
+
+        private readonly ChatHarness _chat;
+
+        /// <summary>The chat list's rows and source, as App registers them.</summary>
+        public (ChatItemFactory, ChatListItemsSource) ChatList()
+        {
+            var net = _chat.Net;
+            var unread = (IChatNotificationsManager)Activator.CreateInstance(
+                typeof(IChatService).Assembly.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
+                net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler, net.Get<ILoggerFactory>());
+            var factory = new ChatItemFactory(unread, Scheduler, Extensions, net.Get<IProfileRegistry>(), Names, _chat.Service, Pictures,
+                new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
+            return (factory, new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler,
+                net.Get<ILoggerFactory>(), _chat.Service, net.Get<IAsserts>(), factory));
         }
     }
 }
