@@ -216,13 +216,33 @@ public class ChatScreensTests
         Assert.Equal("see the plan", Assert.Single(moved).Text);
     }
 
+    [Fact]
+    public async Task OurTypingIsSentAndTheColleaguesIsShownForAWhile()
+    {
+        using var chat = await ChatHarness.Open();
+        var text = Substitute.For<ILocalizationService>();
+        text.GetString(default, default(object[])).ReturnsForAnyArgs(c => $"{c.ArgAt<string>(0)} {string.Join(",", c.ArgAt<object[]>(1))}");
+        var vm = MessagesPage(chat, text: text);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => vm.HasNumber);
+        using var http = new HttpClient();
+        var typed = new Uri(chat.Net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/typing");
+
+        vm.SetInputText("on my w");
+        await Until(() => http.GetStringAsync(typed).Result == "[\"1000\"]");
+        (await http.PostAsync(new Uri(typed, "?from=1001"), null)).EnsureSuccessStatusCode();
+        await Until(() => vm.TypingIndicatorText == "t_IsTyping/Text 1001");
+        await Until(() => vm.TypingIndicatorText == string.Empty);
+    }
+
     private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null,
-        INavigationService navigation = null)
+        INavigationService navigation = null, ILocalizationService text = null)
     {
         var d = new Doubles(chat, files);
         var net = chat.Net;
         return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), navigation ?? d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
-            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), text ?? PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
     }
 
     /// <summary>
