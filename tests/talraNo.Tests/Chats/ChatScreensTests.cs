@@ -236,13 +236,52 @@ public class ChatScreensTests
         await Until(() => vm.TypingIndicatorText == string.Empty);
     }
 
+    [Fact]
+    public async Task DraftTypedInOneChatIsKeptWhenSwitchingChatsAndReopening()
+    {
+        using var chat = await ChatHarness.Open();
+        var other = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
+        var drafts = new DraftMessageStorage(chat.Net.Get<IAsserts>());
+        ChatMessagesPageVm Page(out IDisposable shown)
+        {
+            var vm = MessagesPage(chat, drafts: drafts);
+            // The page's input box: what the view model puts there comes back as the typed text.
+            vm.SetInputStream.Subscribe(vm.SetInputText);
+            shown = vm.Activator.Activate();
+            return vm;
+        }
+        string input = null;
+        var vm = Page(out var active);
+        using var box = vm.SetInputStream.Subscribe(t => input = t);
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => vm.HasNumber);
+
+        vm.SetInputText("half a sentence");
+        vm.SetArguments(chat.Profile, other.Id);
+        await Until(() => input == string.Empty);
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => input == "half a sentence");
+
+        // Leaving the page keeps the draft too; the chat's page opened again shows it.
+        vm.SetInputText("half a sentence, and more");
+        active.Dispose();
+        var again = Page(out var reopened);
+        using (reopened)
+        using (again.SetInputStream.Subscribe(t => input = t))
+        {
+            again.SetArguments(chat.Profile, chat.Info.Id);
+            await Until(() => input == "half a sentence, and more");
+        }
+    }
+
     private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null,
-        INavigationService navigation = null, ILocalizationService text = null)
+        INavigationService navigation = null, ILocalizationService text = null, IDraftMessageStorage drafts = null)
     {
         var d = new Doubles(chat, files);
         var net = chat.Net;
         return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), navigation ?? d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
-            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), text ?? PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), text ?? PresenceHarness.Keys, drafts ?? new DraftMessageStorage(net.Get<IAsserts>()),
+            net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
     }
 
     /// <summary>

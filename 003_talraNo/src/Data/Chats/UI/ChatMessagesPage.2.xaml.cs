@@ -59,6 +59,9 @@ public sealed partial class ChatMessagesPage : ChatMessagesPageReactive
             ViewModel.ClearInputStream
                 .Subscribe(_ => RedChatComponent.ClearInput())
                 .DisposeWith(subscription);
+            ViewModel.SetInputStream
+                .Subscribe(RedChatComponent.SetInput)
+                .DisposeWith(subscription);
             // A cancelled picker yields null, so only a non-empty path reaches SendFile.
             PickFileCommand.SelectNotNull(filePath => string.IsNullOrEmpty(filePath) ? null : filePath)
                 .InvokeCommand(ViewModel.SendFile)

@@ -38,6 +38,11 @@ namespace _talraNo.Data.Chats.UI;
 public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
 {
     private readonly BehaviorSubject<string> _inputTextSubj = new(string.Empty);
+    /// <summary>
+    /// Text pushed into the input box when a draft is loaded or cleared.
+    /// </summary>
+    private readonly Subject<string> _setInputTextSubj = new();
+    private readonly IDraftMessageStorage _draftStorage;
 
     private readonly IProfileRegistry _profileRegistry;
     private readonly IChatService _chatService;
@@ -76,6 +81,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
     public ICommand ForwardMessage { get; }
     public ReactiveUI.ReactiveCommand<RadChatExt, Unit> SendMessage { get; }
     public IObservable<Unit> ClearInputStream { get; }
+    public IObservable<string> SetInputStream { get; }
     public ReadOnlyObservableCollection<IChatMessage> Messages { get; }
 
     public ChatMessagesPageVm(ISharedVmStorage sharedVmStorage,
@@ -89,6 +95,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
         IAppLauncher appLauncher,
         ILoggerFactory loggerFactory,
         ILocalizationService localizationService,
+        IDraftMessageStorage draftStorage,
         IMyPhoneManager myPhoneManager,
         IAppWindowManager appWindowManager,
         IUserPictureService userPictureService)
@@ -100,6 +107,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
         _schedulerProvider = schedulerProvider;
         _chatDownloadManager = chatDownloadManager;
         _localizationService = localizationService;
+        _draftStorage = draftStorage;
         _appLauncher = appLauncher;
         _navigationService = navigationService;
         _myPhoneManager = myPhoneManager;
@@ -178,6 +186,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
             HandleTypingNotifications(subscriptions);
 
             HandleMarkAsRead(subscriptions);
+            HandleDraftMessageSaving(subscriptions);
         });
 
         MakeCall = ReactiveCommand.Create<(string, string)>((numberAndName) =>
@@ -230,6 +239,7 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
         // Emits after each SendMessage execution on the main scheduler so the view can clear its
         // input.
         ClearInputStream = SendMessage.ObserveOn(_schedulerProvider.Main);
+        SetInputStream = _setInputTextSubj.ObserveOn(_schedulerProvider.Main);
 
         OpenChatParticipants = ReactiveCommand.CreateFromObservable(NavigateToParticipants);
     }
@@ -517,4 +527,75 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
             .Subscribe()
             .DisposeWith(subscriptions);
     }
+
+    private void HandleDraftMessageSaving(CompositeDisposable subscriptions)
+    {
+        // Drafts are swapped only when the profile or chat actually changes. ConcatMap finishes
+        // saving the previous chat's draft before the next one loads.
+        _argsStream
+            .DistinctUntilChanged(args => (args.ProfileGuid, args.ChatId))
+            .Replay(1)
+            .RefCount()
+            .WeakPrevAndCurrent()
+            .ConcatMap(prevAndCurrArgs =>
+            {
+                (SelectedChatVm.Args? prevArgs, SelectedChatVm.Args currArgs) = prevAndCurrArgs;
+                if (prevArgs == null)
+                {
+                    //First call, skip saving
+                    return LoadMsgDraft(currArgs);
+                }
+
+                // The input is cleared before loading, so a chat without a stored draft opens
+                // empty rather than keeping the previous chat's text.
+                return SaveMsgDraft(prevArgs)
+                    .Do(_ => _setInputTextSubj.OnNext(string.Empty))
+                    .SelectMany(_ => LoadMsgDraft(currArgs));
+            })
+            .Subscribe()
+            .DisposeWith(subscriptions);
+
+        //Save draft on page destroy
+        Disposable.Create(() =>
+            {
+                // On deactivation the draft of the chat shown at that moment is saved. If no args
+                // have arrived, nothing is saved.
+                _argsStream.FirstOrDefaultAsync()
+                    .SelectMany(args => args != null ? SaveMsgDraft(args) : RxExtensions.EmptyUnit)
+                    .Subscribe();
+            })
+            .DisposeWith(subscriptions);
+    }
+
+    /// <summary>
+    /// Only the first stored value is used. The input is set only when a draft exists.
+    /// </summary>
+    private IObservable<Unit> LoadMsgDraft(SelectedChatVm.Args args) =>
+        _draftStorage.GetDraftStream(args.ProfileGuid, args.ChatId)
+            .FirstOrDefaultAsync()
+            .Select(draft =>
+            {
+                if (draft != null)
+                {
+                    _setInputTextSubj.OnNext(draft.Message);
+                }
+
+                return Unit.Default;
+            });
+
+    /// <summary>
+    /// The current input is stored even when it is empty, so clearing the text overwrites an older
+    /// draft.
+    /// </summary>
+    private IObservable<Unit> SaveMsgDraft(SelectedChatVm.Args args) =>
+        _inputTextSubj
+            .FirstOrDefaultAsync()
+            .Select(input =>
+            {
+                if (input != null)
+                {
+                    _draftStorage.AddOrUpdate(args.ProfileGuid, args.ChatId, input);
+                }
+                return Unit.Default;
+            });
 }
