@@ -77,6 +77,29 @@ public class ChatScreensTests
     }
 
     [Fact]
+    public async Task ChatMenuBlocksAnAnonymousVisitorWhoThenCannotWrite()
+    {
+        using var chat = await ChatHarness.Open();
+        var net = chat.Net;
+        using var http = new HttpClient();
+        var opened = await http.PostAsync(new Uri(net.Pbx.BaseUrl, "_pbx/chat/anonymous?name=Visitor"), null);
+        var id = new ChatId(int.Parse(await opened.Content.ReadAsStringAsync()));
+        var visitor = await chat.Service.GetChatInfo(chat.Profile, id).Timeout(Wait);
+        ChatInfo info = null;
+        using var follow = chat.Service.GetChatInfoStream(chat.Profile, visitor).Subscribe(i => info = i);
+        await chat.ColleagueWrites("anyone there?", id, "Visitor");
+        var menu = new ChatFlyoutMenuVm(net.Get<ISchedulerProvider>(), chat.Actions, net.Get<IProfileRegistry>(),
+            net.Get<IMyPhoneManager>(), Substitute.For<INavigationService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+
+        // The menu's Block entry (shown for a chat with an anonymous member) passes that member on.
+        Assert.True(visitor.IsBlockChatAvailable);
+        menu.BlockChat.Execute(visitor.AnonymousParticipant.MemberGid);
+        await Until(() => info?.LastMessage?.Type == MessageType.Blocked);
+        var again = await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{id.Value}/message?from=Visitor&text=hello"), null);
+        Assert.Equal(System.Net.HttpStatusCode.Forbidden, again.StatusCode);
+    }
+
+    [Fact]
     public async Task OpenChatShowsItsHeaderAndMessagesSendsTextButNotBlanksAndMarksIncomingRead()
     {
         using var chat = await ChatHarness.Open();
