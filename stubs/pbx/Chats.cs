@@ -44,6 +44,7 @@ public static class Chats
         table[179] = SendFile;       // RequestSendChatFile
         table[180] = Typing;         // ChatTyping
         table[182] = Block;          // RequestBlacklistAnonymous
+        table[165] = Unread;         // RequestUnreadMessagesCount
     }
 
     public static void Map(WebApplication app)
@@ -321,5 +322,17 @@ public static class Chats
         Add(c, Me(call, c), r.Reason, type: ChatMessageType.CMTBlocked);
         PushAll(Info(c));
         return Handlers.Ack(true);
+    });
+
+    /// <summary>Per conversation, the new messages others sent.</summary>
+    private static GenericMessage Unread(PbxRequest call) => Locked(call, () =>
+    {
+        var reply = new ResponseUnreadMessagesCount();
+        reply.Items.AddRange(Conversations.Select(c => new PartyWithUnreadMessages
+        {
+            IdConversation = c.IdConversation, Party = c.Party, IsArchived = c.IsArchived,
+            Count = Messages.Count(m => m.IdConversation == c.IdConversation && m.IsNew && m.SenderNumber != call.Pbx.Options.Extension),
+        }).Where(p => p.Count > 0));
+        return reply.ToGm();
     });
 }

@@ -161,11 +161,12 @@ public class ChatScreensTests
         list.LoadMore.Execute(1.0);
         await Until(() => list.Items.Count == 32);
 
-        // A message in a chat not listed adds it; one in a listed chat changes its row; archived and deleted chats leave.
+        // A message in a chat not listed adds it; one in a listed chat changes its row (text, unread count); archived and
+        // deleted chats leave.
         var unlisted = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("3000")).Timeout(Wait);
         await chat.ColleagueWrites("new here", unlisted.Id, "3000");
         await chat.ColleagueWrites("hello");
-        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello");
+        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello" && Row("1001").UnreadCount == 1);
         await chat.Actions.ArchiveChat(Row("2000").Key, true).Timeout(Wait);
         await chat.Actions.DelteChat(Row("2001").Key).Timeout(Wait);
         await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null);
