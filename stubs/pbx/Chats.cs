@@ -5,8 +5,9 @@
 // (RequestSendChatFile), then POSTs the bytes to /MyPhone/uploadChatFile/{link} (MyPhoneSession
 // header) and GETs them from /MyPhone/downloadChatFile/{link}?sessionId=. A blocked anonymous
 // member (RequestBlacklistAnonymous) can no longer write. For tests, Map adds
-// /_pbx/chat/{id}/message and /_pbx/chat/{id}/typing: a colleague (?from=number) writes or types
-// in a conversation (GET typing: who of the client's side typed there); /_pbx/chat/anonymous: a
+// /_pbx/chat/{id}/message, /_pbx/chat/{id}/edit and /_pbx/chat/{id}/typing: a colleague
+// (?from=number) writes, edits (?message=id) or types in a conversation (GET typing: who of the
+// client's side typed there); /_pbx/chat/anonymous: a
 // web visitor (?name=) opens a conversation.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -58,6 +59,17 @@ public static class Chats
                 if (Blocked.TryGetValue(sender.MemberGid, out var until) && until > System.DateTime.UtcNow)
                     return Results.StatusCode(StatusCodes.Status403Forbidden);
                 Add(Find(id), sender, text);
+            }
+            return Results.Ok();
+        });
+        app.MapPost("/_pbx/chat/{id:int}/edit", (int id, int message, string text) =>
+        {
+            lock (Gate)
+            {
+                var m = Messages.First(m => m.Id == message && m.IdConversation == id);
+                m.Message = text;
+                m.EditedAt = Now();
+                PushAll(new NotificationChatMessageChanged { IdConversation = id, IdMessage = m.Id, Message = text, EditedAt = m.EditedAt }.ToGm());
             }
             return Results.Ok();
         });
@@ -145,12 +157,10 @@ public static class Chats
     private static ChatMessage Add(ChatPartyInfo c, ChatRecipient sender, string text,
         ChatFile file = null, ChatMessageType type = ChatMessageType.CMTNormal)
     {
-        var now = System.DateTime.UtcNow;
         var m = new ChatMessage
         {
             Id = ++_lastId, IdConversation = c.IdConversation, Message = text, SenderNumber = sender.ExtNumber, SenderName = sender.Name,
-            IsNew = true, MessageType = type, Party = c.Party, File = file,
-            Time = new MpDateTime { Year = now.Year, Month = now.Month, Day = now.Day, Hour = now.Hour, Minute = now.Minute, Second = now.Second },
+            IsNew = true, MessageType = type, Party = c.Party, File = file, Time = Now(),
         };
         m.Recipients.AddRange(c.Recipients.Select(r => new ChatRecipientRef { IdRecipient = r.Recipient.IdRecipient, IsSender = r.Recipient == sender }));
         Messages.Add(m);
@@ -159,6 +169,12 @@ public static class Chats
         push.Messages.Add(m);
         PushAll(push.ToGm());
         return m;
+    }
+
+    private static MpDateTime Now()
+    {
+        var now = System.DateTime.UtcNow;
+        return new MpDateTime { Year = now.Year, Month = now.Month, Day = now.Day, Hour = now.Hour, Minute = now.Minute, Second = now.Second };
     }
 
     private static ChatRecipient Me(PbxRequest call, ChatPartyInfo c) => Recipient(c, call.Pbx.Options.Extension);

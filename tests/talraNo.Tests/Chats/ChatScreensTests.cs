@@ -119,8 +119,12 @@ public class ChatScreensTests
 
         var sent = await chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Timeout(Wait);
         Assert.Equal(["hi there", "hello"], sent.Select(m => m.Text));
-        // The colleague's message is marked read once it is shown in the active window.
+        // The colleague's message is marked read once it is shown in the active window; his edit of it shows.
         await Until(() => !chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Wait()[1].IsNew);
+        using var http = new HttpClient();
+        (await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/edit?message={sent[1].Id.Value}&text=hello!"), null))
+            .EnsureSuccessStatusCode();
+        await Until(() => vm.MessagesCache.Lookup(sent[1].Id).Value.MessageText == "hello!");
     }
 
     [Fact]
