@@ -1,6 +1,8 @@
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Reflection;
 using System.Reactive.Threading.Tasks;
 using System.Windows.Input;
 using _talraNo.Data.Chats;
@@ -10,12 +12,16 @@ using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Extensions;
+using _talraNo.Data.Network.Downloads;
+using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Shell;
+using _talraNo.Data.Shell.Dialogs;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
+using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
 using NSubstitute;
 using ReactiveUI;
@@ -71,6 +77,29 @@ public class ChatScreensTests
     }
 
     [Fact]
+    public async Task ChatMenuBlocksAnAnonymousVisitorWhoThenCannotWrite()
+    {
+        using var chat = await ChatHarness.Open();
+        var net = chat.Net;
+        using var http = new HttpClient();
+        var opened = await http.PostAsync(new Uri(net.Pbx.BaseUrl, "_pbx/chat/anonymous?name=Visitor"), null);
+        var id = new ChatId(int.Parse(await opened.Content.ReadAsStringAsync()));
+        var visitor = await chat.Service.GetChatInfo(chat.Profile, id).Timeout(Wait);
+        ChatInfo info = null;
+        using var follow = chat.Service.GetChatInfoStream(chat.Profile, visitor).Subscribe(i => info = i);
+        await chat.ColleagueWrites("anyone there?", id, "Visitor");
+        var menu = new ChatFlyoutMenuVm(net.Get<ISchedulerProvider>(), chat.Actions, net.Get<IProfileRegistry>(),
+            net.Get<IMyPhoneManager>(), Substitute.For<INavigationService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+
+        // The menu's Block entry (shown for a chat with an anonymous member) passes that member on.
+        Assert.True(visitor.IsBlockChatAvailable);
+        menu.BlockChat.Execute(visitor.AnonymousParticipant.MemberGid);
+        await Until(() => info?.LastMessage?.Type == MessageType.Blocked);
+        var again = await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{id.Value}/message?from=Visitor&text=hello"), null);
+        Assert.Equal(System.Net.HttpStatusCode.Forbidden, again.StatusCode);
+    }
+
+    [Fact]
     public async Task OpenChatShowsItsHeaderAndMessagesSendsTextButNotBlanksAndMarksIncomingRead()
     {
         using var chat = await ChatHarness.Open();
@@ -90,8 +119,12 @@ public class ChatScreensTests
 
         var sent = await chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Timeout(Wait);
         Assert.Equal(["hi there", "hello"], sent.Select(m => m.Text));
-        // The colleague's message is marked read once it is shown in the active window.
+        // The colleague's message is marked read once it is shown in the active window; his edit of it shows.
         await Until(() => !chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Wait()[1].IsNew);
+        using var http = new HttpClient();
+        (await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/edit?message={sent[1].Id.Value}&text=hello!"), null))
+            .EnsureSuccessStatusCode();
+        await Until(() => vm.MessagesCache.Lookup(sent[1].Id).Value.MessageText == "hello!");
     }
 
     [Fact]
@@ -119,15 +152,9 @@ public class ChatScreensTests
             await chat.Service.CreateChatConversation(chat.Profile, new ChatParty(n.ToString())).Timeout(Wait);
         var d = new Doubles(chat);
         var net = chat.Net;
-        var app = typeof(IChatService).Assembly;
-        var unread = (IChatNotificationsManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
-            net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>());
-        var factory = new ChatItemFactory(unread, d.Scheduler, d.Extensions, net.Get<IProfileRegistry>(), d.Names, chat.Service, d.Pictures,
-            new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
-        var source = new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), d.Scheduler, net.Get<ILoggerFactory>(),
-            chat.Service, net.Get<IAsserts>(), factory);
         var directories = new SharedChatVm(PresenceHarness.Keys, chat.Service);
         d.Shared.Get<SharedChatVm>().Returns(directories);
+        var (factory, source) = d.ChatList();
         var list = new ChatListPageVm(factory, net.Get<ILoggerFactory>(), PresenceHarness.Keys, source, net.Get<IProfileRegistry>(), chat.Service,
             d.Navigation, d.Scheduler, d.Shared);
         using var active = list.Activator.Activate();
@@ -138,22 +165,207 @@ public class ChatScreensTests
         list.LoadMore.Execute(1.0);
         await Until(() => list.Items.Count == 32);
 
-        // A message in a chat not listed adds it; one in a listed chat changes its row; archived and deleted chats leave.
+        // A message in a chat not listed adds it; one in a listed chat changes its row (text, unread count); archived and
+        // deleted chats leave.
         var unlisted = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("3000")).Timeout(Wait);
         await chat.ColleagueWrites("new here", unlisted.Id, "3000");
         await chat.ColleagueWrites("hello");
-        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello");
+        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello" && Row("1001").UnreadCount == 1);
         await chat.Actions.ArchiveChat(Row("2000").Key, true).Timeout(Wait);
         await chat.Actions.DelteChat(Row("2001").Key).Timeout(Wait);
         await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null);
     }
 
-    private static ChatMessagesPageVm MessagesPage(ChatHarness chat)
+    [Fact]
+    public async Task SendFileKeepsToTheSizeLimitAndTheAttachmentDownloadsAndOpens()
     {
+        using var chat = await ChatHarness.Open("--Pbx:MaxChatAttachmentFileSize=1000");
+        var dir = Directory.CreateTempSubdirectory().FullName;
+        var launcher = Substitute.For<IAppLauncher>();
+        var vm = MessagesPage(chat, ChatFiles(chat, dir), launcher);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        string error = null;
+        using var errors = vm.ErrorsStream.Subscribe(e => error = e);
+        await Until(() => vm.HasNumber);
+        string Made(string name, int size)
+        {
+            var path = Path.Combine(dir, name);
+            File.WriteAllBytes(path, new byte[size]);
+            return path;
+        }
+        IChatMessage.File Sent(string name) =>
+            vm.MessagesCache.Items.OfType<IChatMessage.File>().FirstOrDefault(f => f.FileInfo.Name == name && f.FileInfo.Size > 0);
+
+        // Over the system parameters' 1000 bytes a file is refused; under them it is uploaded through the message's link.
+        await vm.SendFile.Execute(Made("big.zip", 2000));
+        await Until(() => error == "t_FileSizeLimit/Text");
+        await vm.SendFile.Execute(Made("note.txt", 300));
+        await Until(() => Sent("note.txt")?.FileInfo.Size == 300);
+        Assert.Equal(1, vm.MessagesCache.Count);
+
+        // The attachment downloads from the server, then opens in its app.
+        await vm.PerformActionAsync(new MessageAction(Sent("note.txt"), MessageActionType.StartDownloading));
+        await Until(() => Sent("note.txt").FileInfo.Status == ChatFileStatus.Local);
+        var local = Sent("note.txt").FileInfo.LocalPath;
+        Assert.Equal(300, new System.IO.FileInfo(local).Length);
+        await vm.PerformActionAsync(new MessageAction(Sent("note.txt"), MessageActionType.Open));
+        await launcher.Received(1).LaunchFileAsync(local);
+    }
+
+    [Fact]
+    public async Task MessageIsForwardedToAnotherChatFromTheForwardPage()
+    {
+        using var chat = await ChatHarness.Open();
+        var target = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
         var d = new Doubles(chat);
         var net = chat.Net;
-        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
-            d.Downloads, Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), PresenceHarness.Keys, net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+        var vm = MessagesPage(chat, navigation: d.Navigation);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await chat.ColleagueWrites("see the plan");
+        await Until(() => vm.MessagesCache.Count == 1);
+
+        // The message's forward entry opens the forward page with it.
+        vm.ForwardMessage.Execute(vm.MessagesCache.Items.Single().Id);
+        var args = (ChatMessagesFrowardPageArgs)d.Navigation.ReceivedCalls().Single(c => c.GetMethodInfo().Name == "NavigateTo").GetArguments()[1];
+        var (factory, source) = d.ChatList();
+        var contacts = new ContactListSource(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler,
+            Substitute.For<IContactService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+        var forward = new ChatMessagesFrowardPageVm(contacts, source, new ContactListItemFactory(d.Names, d.Pictures, null, d.Extensions, null), factory,
+            Substitute.For<IGlobalDialogsVm>(), net.Get<ILoggerFactory>(), d.Scheduler, d.Navigation, chat.Service);
+        forward.OnArgs(args);
+        using var shown = forward.Activator.Activate();
+        await Until(() => forward.ItemsChats.Any(i => i.Key == target.Id));
+
+        forward.ForwardToChat.Execute(target.Id);
+        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is ChatMessagesPageArgs a && a.ChatId == target.Id));
+        var moved = await chat.Service.GetChatMessages(chat.Profile, target.Id, new ChatMsgId(0), 10).Timeout(Wait);
+        Assert.Equal("see the plan", Assert.Single(moved).Text);
+    }
+
+    [Fact]
+    public async Task OurTypingIsSentAndTheColleaguesIsShownForAWhile()
+    {
+        using var chat = await ChatHarness.Open();
+        var text = Substitute.For<ILocalizationService>();
+        text.GetString(default, default(object[])).ReturnsForAnyArgs(c => $"{c.ArgAt<string>(0)} {string.Join(",", c.ArgAt<object[]>(1))}");
+        var vm = MessagesPage(chat, text: text);
+        using var active = vm.Activator.Activate();
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => vm.HasNumber);
+        using var http = new HttpClient();
+        var typed = new Uri(chat.Net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/typing");
+
+        vm.SetInputText("on my w");
+        await Until(() => http.GetStringAsync(typed).Result == "[\"1000\"]");
+        (await http.PostAsync(new Uri(typed, "?from=1001"), null)).EnsureSuccessStatusCode();
+        await Until(() => vm.TypingIndicatorText == "t_IsTyping/Text 1001");
+        await Until(() => vm.TypingIndicatorText == string.Empty);
+    }
+
+    [Fact]
+    public async Task DraftTypedInOneChatIsKeptWhenSwitchingChatsAndReopening()
+    {
+        using var chat = await ChatHarness.Open();
+        var other = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
+        var drafts = new DraftMessageStorage(chat.Net.Get<IAsserts>());
+        ChatMessagesPageVm Page(out IDisposable shown)
+        {
+            var vm = MessagesPage(chat, drafts: drafts);
+            // The page's input box: what the view model puts there comes back as the typed text.
+            vm.SetInputStream.Subscribe(vm.SetInputText);
+            shown = vm.Activator.Activate();
+            return vm;
+        }
+        string input = null;
+        var vm = Page(out var active);
+        using var box = vm.SetInputStream.Subscribe(t => input = t);
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => vm.HasNumber);
+
+        vm.SetInputText("half a sentence");
+        vm.SetArguments(chat.Profile, other.Id);
+        await Until(() => input == string.Empty);
+        vm.SetArguments(chat.Profile, chat.Info.Id);
+        await Until(() => input == "half a sentence");
+
+        // Leaving the page keeps the draft too; the chat's page opened again shows it.
+        vm.SetInputText("half a sentence, and more");
+        active.Dispose();
+        var again = Page(out var reopened);
+        using (reopened)
+        using (again.SetInputStream.Subscribe(t => input = t))
+        {
+            again.SetArguments(chat.Profile, chat.Info.Id);
+            await Until(() => input == "half a sentence, and more");
+        }
+    }
+
+    private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null,
+        INavigationService navigation = null, ILocalizationService text = null, IDraftMessageStorage drafts = null)
+    {
+        var d = new Doubles(chat, files);
+        var net = chat.Net;
+        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), navigation ?? d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
+            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), text ?? PresenceHarness.Keys, drafts ?? new DraftMessageStorage(net.Get<IAsserts>()),
+            net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
+    }
+
+    /// <summary>
+    /// ChatDownloadManagerImpl as App registers it, over PathProviderImpl; doubled are the Windows folders (under dir),
+    /// the image resizer (GDI+) and the download manager, whose items keep files in WinRT storage. Shrinking an image
+    /// is not reached off Windows: its temp file (FileUtils.GetTempFilePath) is WinRT's ApplicationData.
+    /// </summary>
+    private static IChatDownloadManager ChatFiles(ChatHarness chat, string dir)
+    {
+        var net = chat.Net;
+        var app = typeof(IChatService).Assembly;
+        var folders = Substitute.For<ISpecialFolderService>();
+        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(dir));
+        var platform = DispatchProxy.Create(app.GetType("_talraNo.Platform.IPlatformPathProvider")!, typeof(AppDir));
+        var paths = (IPathProvider)Activator.CreateInstance(app.GetType("_talraNo.Data.Network.Downloads.PathProviderImpl")!, platform, folders);
+        return (IChatDownloadManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.Files.ChatDownloadManagerImpl")!,
+            net.Get<IProfileRegistry>(), chat.Service, new SessionDownloads(net.Get<IMyPhoneManager>(), net.Get<IMyPhoneHttpClient>()),
+            net.Get<IMyPhoneManager>(), net.Get<ILoggerFactory>(), paths, Substitute.For<IImageResizer>(), net.Get<ISchedulerProvider>());
+    }
+
+    /// <summary>The app's own folder (Windows' local app data), under the temp folder.</summary>
+    public class AppDir : DispatchProxy
+    {
+        protected override object Invoke(MethodInfo method, object[] args) => Task.FromResult(Path.GetTempPath());
+    }
+
+    /// <summary>
+    /// The download manager without its WinRT storage: a request is fetched at once through the app's MyPhone HTTP
+    /// client with the session's id, into its local path.
+    /// </summary>
+    private sealed class SessionDownloads(IMyPhoneManager phones, IMyPhoneHttpClient http) : IDownloadManager
+    {
+        private readonly BehaviorSubject<ReadOnlyList<DownloadRecord>> _records = new(ReadOnlyList<DownloadRecord>.Empty);
+
+        public IObservable<ReadOnlyList<DownloadRecord>> DownloadsStream => _records;
+        public IObservable<DownloadRecord> FailedDownloadStream => Observable.Never<DownloadRecord>();
+
+        public int EnqueueDownload(DownloadRequest r)
+        {
+            var id = _records.Value.Count + 1;
+            Directory.CreateDirectory(Path.GetDirectoryName(r.LocalPath)!);
+            phones.ConnectedSessionOrNullStream(r.ProfileGuid).WhereNotNull().Take(1)
+                .SelectMany(s => http.Download(new Request(s.CreateAbsoluteUri(r.RelativeUrl, r.EndpointType), Request.HttpMethod.Get,
+                    Request.NoHeaders, null, false), r.LocalPath, s.AuthData.SessionId, null))
+                .LastAsync()
+                .Subscribe(_ => Done(DownloadStatus.Finished, null), e => Done(DownloadStatus.Error, e));
+            return id;
+
+            void Done(DownloadStatus status, Exception error) => _records.OnNext(ReadOnlyList<DownloadRecord>.Create(
+                [.. _records.Value, new DownloadRecord(ReadOnlyList<int>.Create(id), r.ProfileGuid, r.RelativeUrl, r.LocalPath, status, error, r.Tag)]));
+        }
+
+        public IObservable<string> GetDownloaded(DownloadRequest downloadRequest) => throw new NotSupportedException();
+        public void CancelDownloads(IEnumerable<int> recordIds) => throw new NotSupportedException();
+        public IObservable<DownloadProgress> GetProgress(string profileGuid, string relativeUrl) => throw new NotSupportedException();
+        public IObservable<string> DownloadAndFetchFilePath(DownloadRequest downloadRequest) => throw new NotSupportedException();
     }
 
     /// <summary>The open chat's pages' other services, and the SelectedChatVm they share.</summary>
@@ -164,13 +376,14 @@ public class ChatScreensTests
         public readonly INameFormatService Names = Substitute.For<INameFormatService>();
         public readonly IUserPictureService Pictures = Substitute.For<IUserPictureService>();
         public readonly IExtensionsService Extensions = Substitute.For<IExtensionsService>();
-        public readonly IChatDownloadManager Downloads = Substitute.For<IChatDownloadManager>();
+        public readonly IChatDownloadManager Downloads;
         public readonly IAppWindowManager Window = Substitute.For<IAppWindowManager>();
         public readonly ISharedVmStorage Shared = Substitute.For<ISharedVmStorage>();
         public readonly SelectedChatVm Selected;
 
-        public Doubles(ChatHarness chat)
+        public Doubles(ChatHarness chat, IChatDownloadManager files = null)
         {
+            Downloads = files ?? Substitute.For<IChatDownloadManager>();
             var net = chat.Net;
             var log = net.Get<ILoggerFactory>();
             // One UI-like thread for Main: the app's own Main (RxApp's) reaches for WinRT once it times.
@@ -181,12 +394,29 @@ public class ChatScreensTests
             Pictures.GetForContact(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
             Pictures.GetForChat(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
             Extensions.GetExtensionStatusStream(default, default(string), default).ReturnsForAnyArgs(Observable.Never<ExtensionStatus>());
-            Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
+            if (files == null)
+                Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
             Window.IsActivatedStream.Returns(Observable.Return(true));
             var sources = new ChatMessagesSourceFactory(net.Get<IMyPhoneManager>(), chat.Service, log, Downloads, PresenceHarness.Keys, Scheduler);
             Selected = new SelectedChatVm(chat.Service, Scheduler, log, Navigation, net.Get<IProfileRegistry>(), sources);
             Selected.Activator.Activate();
             Shared.Get<SelectedChatVm>().Returns(Selected);
+            _chat = chat;
+        }
+
+        private readonly ChatHarness _chat;
+
+        /// <summary>The chat list's rows and source, as App registers them.</summary>
+        public (ChatItemFactory, ChatListItemsSource) ChatList()
+        {
+            var net = _chat.Net;
+            var unread = (IChatNotificationsManager)Activator.CreateInstance(
+                typeof(IChatService).Assembly.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
+                net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler, net.Get<ILoggerFactory>());
+            var factory = new ChatItemFactory(unread, Scheduler, Extensions, net.Get<IProfileRegistry>(), Names, _chat.Service, Pictures,
+                new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
+            return (factory, new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler,
+                net.Get<ILoggerFactory>(), _chat.Service, net.Get<IAsserts>(), factory));
         }
     }
 }
