@@ -32,7 +32,7 @@ public sealed class AppContainerTests
         "_talraNo.Data.Profiles.UI.LoginPageVm",
     };
 
-    internal static ServiceProvider BuildFromApp()
+    internal static ServiceProvider BuildFromApp(Action<IServiceCollection> doubles = null)
     {
         var services = new ServiceCollection();
         foreach (var register in new[] { "RegisterSingletons", "RegisterViewModels", "RegisterDataSources",
@@ -58,6 +58,11 @@ public sealed class AppContainerTests
         services.AddSingleton(Presence.PresenceHarness.Keys);
         // AppNotificationManager (Windows App SDK notifications, package identity).
         services.AddSingleton(Substitute.For<_talraNo.Activation.INotificationRegistrationManager>());
+        // BadgeUpdateManager (the taskbar badge): the first unread count starts WinRT, whose finalizer
+        // later crashes the test host.
+        services.AddSingleton(Substitute.For<_talraNo.Platform.ITaskBarIcon>());
+        // ToastNotificationManagerCompat (the toast activator of the package, kernel32 package identity).
+        services.AddSingleton(Substitute.For<_talraNo.Data.Toast.ICallToastNotificationService>());
         // AppInstance (Windows App SDK single instance and activation arguments).
         services.AddSingleton(Substitute.For<_talraNo.Data.Util.IAppActivatedEventService>());
         // Windows.ApplicationModel.Package (the version of the installed package).
@@ -68,12 +73,13 @@ public sealed class AppContainerTests
         services.AddSingleton(Substitute.For<_talraNo.Platform.IMicrophoneService>());
         // App.MainWindow, the XAML main window (none off Windows).
         services.AddSingleton(Substitute.For<IAppWindowManager>());
+        doubles?.Invoke(services);
         return services.BuildServiceProvider();
     }
 
     // Not resolved here, made only on Windows: QrCodeDialogVm takes a string guid nothing registers
     // (its dialog makes it with the guid); AboutDialogVm and QrCodeData make WinRT objects.
-    [Fact(Skip = "Passes alone (all twelve resolve), but a singleton it makes later touches WinRT on a background thread and crashes the test host of the full run: to be found and doubled")]
+    [Fact]
     public void EachScreensEntryViewModelResolvesFromAppsRegistrations()
     {
         using var provider = BuildFromApp();
