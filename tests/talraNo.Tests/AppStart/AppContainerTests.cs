@@ -71,6 +71,12 @@ public sealed class AppContainerTests
         services.AddSingleton(Substitute.For<_talraNo.Data.Settings.IAudioDeviceSource>());
         // AppCapability (the microphone permission of the package).
         services.AddSingleton(Substitute.For<_talraNo.Platform.IMicrophoneService>());
+        // Windows.Media.Playback.MediaPlayer (the ringtone).
+        services.AddSingleton(Substitute.For<_talraNo.Telephony.Ringtone.IRingtonePlayer>());
+        // The main window's message hook (global hotkeys).
+        var hotKeys = Substitute.For<_talraNo.Platform.IGlobalHotKeyRegistration>();
+        hotKeys.HotKeyPressedStream.Returns(System.Reactive.Linq.Observable.Never<_talraNo.Data.Settings.HotKeyOptionType>());
+        services.AddSingleton(hotKeys);
         // App.MainWindow, the XAML main window (none off Windows).
         services.AddSingleton(Substitute.For<IAppWindowManager>());
         doubles?.Invoke(services);
