@@ -116,7 +116,7 @@ public sealed class ExtensionsServiceImpl : IExtensionsService
         return _myPhoneManager.MyInfoOrNullStream(profileGuid)
             .Select(myInfo => myInfo?.Number)
             .DistinctUntilChanged()
-            .SwitchMap(number => number.IsEmpty()
+            .SwitchMap(number => number.IsNullOrEmpty()
                 ? Observable.Return<ExtensionStatus>(null)
                 : GetExtensionStatusStream(profileGuid, number));
     }
