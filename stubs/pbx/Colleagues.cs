@@ -11,6 +11,8 @@
 //   144 RequestRecordVMGreetingFromPhone  acknowledged (the PBX would ring the phone)
 //   566/516 RequestGetGroupInfos / RequestUpdateGroup  the user's department and its office-hours override
 // Each change is pushed on the channel as a new MyInfo or queue state, as the PBX does.
+// The PBX's REST API (xapi, bearer access token): POST /xapi/v1/MyUser/UploadGreeting puts the file,
+// named in its Content-Disposition, into the greetings folder; a name not ending in .wav gets 415.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -65,6 +67,23 @@ public static class Colleagues
         Handlers.ById[566] = _ => Locked(() => new ResponseGroupInfos { Groups = { Department } }.ToGm());
         Handlers.ById[516] = UpdateGroup;
     }
+
+    public static void Map(WebApplication app, PbxState pbx) =>
+        app.MapPost("/xapi/v1/MyUser/UploadGreeting", async (HttpContext ctx) =>
+        {
+            if (!pbx.CheckAccessToken(ctx.Request.Headers.Authorization))
+                return Results.Unauthorized();
+            var name = ctx.Request.GetTypedHeaders().ContentDisposition?.FileName.Value?.Trim('"');
+            await ctx.Request.Body.CopyToAsync(Stream.Null);
+            if (string.IsNullOrEmpty(name))
+                return Results.BadRequest();
+            if (!name.EndsWith(".wav", StringComparison.OrdinalIgnoreCase))
+                return Results.StatusCode(415);
+            lock (Gate)
+                if (!Greetings.Contains(name))
+                    Greetings.Add(name);
+            return Results.Ok();
+        });
 
     private static T Locked<T>(Func<T> read)
     {
@@ -151,12 +170,12 @@ public static class Colleagues
         var set = call.Request.SetGreetings;
         lock (Gate)
         {
-            if (set.Default != null) Chosen.Default = set.Default;
-            if (set.Available != null) Chosen.Available = set.Available;
-            if (set.Away != null) Chosen.Away = set.Away;
-            if (set.OutOfOffice != null) Chosen.OutOfOffice = set.OutOfOffice;
-            if (set.Custom1 != null) Chosen.Custom1 = set.Custom1;
-            if (set.Custom2 != null) Chosen.Custom2 = set.Custom2;
+            if (set.ShouldSerializeDefault()) Chosen.Default = set.Default;
+            if (set.ShouldSerializeAvailable()) Chosen.Available = set.Available;
+            if (set.ShouldSerializeAway()) Chosen.Away = set.Away;
+            if (set.ShouldSerializeOutOfOffice()) Chosen.OutOfOffice = set.OutOfOffice;
+            if (set.ShouldSerializeCustom1()) Chosen.Custom1 = set.Custom1;
+            if (set.ShouldSerializeCustom2()) Chosen.Custom2 = set.Custom2;
         }
         return Handlers.Ack(true);
     }

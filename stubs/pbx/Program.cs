@@ -155,6 +155,7 @@ app.MapPost("/_pbx/drop-sessions", () => { pbx.DropSessions(); return Results.Ok
 app.MapPost("/_pbx/expire-tokens", () => { pbx.ExpireTokens(); return Results.Ok(); });
 Chats.Map(app);
 Integrations.Map(app, pbx);
+Colleagues.Map(app, pbx);
 
 app.Run();
 

@@ -47,8 +47,7 @@ public class BlfPanelTests
         var sanitizer = Substitute.For<INumberSanitizer>();
         sanitizer.SanitizeNumber(default).ReturnsForAnyArgs(c => c.Arg<string>());
         var (dialer, navigation) = (Substitute.For<IDialerModel>(), Substitute.For<INavigationService>());
-        var fwProfiles = (IFwProfilesService)Activator.CreateInstance(typeof(IFwProfilesService).Assembly.GetType("_talraNo.Data.FwProfiles.FwProfileServiceImpl")!,
-            app.Manager, new FwProfileParserImpl(PresenceHarness.Keys))!;
+        var fwProfiles = app.FwProfiles;
         var vm = new BlfsVm(settings, app.Registry, new BlfServiceImpl(app.Manager, new BlfSerializerImpl(), app.Extensions, schedulers), schedulers,
             PresenceHarness.Keys, fwProfiles, app.Log, dialer, new QueueSettingsService(app.Manager), new SharedParkingServiceImpl(app.Manager),
             app.Extensions, app.Manager, selector, sanitizer, navigation, Substitute.For<IWebclientLinkRunner>(), calls, null,

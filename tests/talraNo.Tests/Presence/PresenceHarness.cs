@@ -5,6 +5,7 @@ using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Network.MyPhone.Authentication;
 using _talraNo.Data.Profiles;
+using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using Microsoft.Extensions.Logging.Abstractions;
 using NSubstitute;
@@ -37,10 +38,15 @@ internal sealed class PresenceHarness : IDisposable
     public string Profile { get; private init; }
     public MyPhoneSessionImpl Session { get; private init; }
     public IMyPhoneManager Manager { get; private init; }
+    public ITokenService Tokens { get; private init; }
     public SchedulerProviderImpl Scheduler { get; } = new();
     public SerilogFactory Log { get; } = new();
     public IAsserts Asserts { get; private init; }
     public ExtensionsServiceImpl Extensions => new(Manager, Keys, new FwProfileParserImpl(Keys));
+
+    /// <summary>The forwarding profiles as App registers them (FwProfileServiceImpl, internal).</summary>
+    public IFwProfilesService FwProfiles => (IFwProfilesService)Activator.CreateInstance(
+        typeof(IFwProfilesService).Assembly.GetType("_talraNo.Data.FwProfiles.FwProfileServiceImpl")!, Manager, new FwProfileParserImpl(Keys))!;
 
     /// <summary>The view models' schedulers: Scheduler's, with Main on the thread pool (SchedulerProviderImpl.Main is WinUI's dispatcher).</summary>
     public ISchedulerProvider UiSchedulers
@@ -58,7 +64,10 @@ internal sealed class PresenceHarness : IDisposable
     internal static async Task<PresenceHarness> SignIn(PbxStandIn pbx)
     {
         var registry = SignInTests.NewRegistry();
-        var tokens = SignInTests.NewTokenService(registry);
+        // The token service as App makes it, with the profile settings its REST API (xapi) tokens are kept in.
+        var tokens = (ITokenService)Activator.CreateInstance(typeof(ITokenService).Assembly.GetType("_talraNo.Data.Network.MyPhone.Authentication.TokenService")!,
+            new HttpClientCore(), new SignInTests.Constants(), new SerilogFactory(), new SchedulerProviderImpl(),
+            new ProfileSettingsService(new MemoryStorageProvider(), new XorProtector()), registry)!;
         var scheduler = new SchedulerProviderImpl();
         var log = new SerilogFactory();
         var auth = await tokens.WebClientLogin(pbx.BaseUrl, PbxStandIn.Username, PbxStandIn.Password).Timeout(SignInTests.Wait);
@@ -75,7 +84,7 @@ internal sealed class PresenceHarness : IDisposable
         var manager = Substitute.For<IMyPhoneManager>();
         manager.GetSession(profile).Returns(Observable.Return<IMyPhoneSession>(session));
         await session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
-        return new PresenceHarness { Registry = registry, Profile = profile, Session = session, Manager = manager, Asserts = asserts };
+        return new PresenceHarness { Registry = registry, Profile = profile, Session = session, Manager = manager, Asserts = asserts, Tokens = tokens };
     }
 
     public void Dispose() => Session.Dispose();

@@ -52,8 +52,7 @@ public class TeamPageTests
         var lcResolve = new LcResolveService(names, keys, app.Manager);
         var panel = new PanelNavigationManagerImpl(keys, app.Manager, ui, settings, asserts, log, app.Registry);
         ActiveCallActionsVm CallActions() => new(ui, log, lcs, navigation, calls, Substitute.For<IDialerModel>());
-        var fwProfiles = (IFwProfilesService)Activator.CreateInstance(typeof(IFwProfilesService).Assembly.GetType("_talraNo.Data.FwProfiles.FwProfileServiceImpl")!,
-            app.Manager, new FwProfileParserImpl(keys))!;
+        var fwProfiles = app.FwProfiles;
         using var items = new ExtensionsItemSource(app.Registry, app.Manager, app.Extensions, Substitute.For<IUserPictureService>(), names,
             settings, app.Scheduler, new CommunicationMenuFactory(keys, app.Registry, chats));
         using var groups = new GroupFilterItemSource(app.Manager, app.Registry, app.Scheduler, keys, asserts);

@@ -340,10 +340,11 @@ public class GreetingVm : BaseReactiveActivatableVm
     private static IObservable<(GreetingProfileType, string)> GetSelectedUpdate(GreetingSelectorVm greetingSelectorVm,
         GreetingProfileType greetingProfileType)
     {
-        // Passing false to GetSelectedItemStream, then DistinctUntilChanged and Skip(1), drops the
-        // first selection each list produces after a load. Only a change the user makes goes on to
-        // UpdateGreeting, so loading the list never sends its own state back to the server.
-        return greetingSelectorVm.DynamicSelector.GetSelectedItemStream(false)
+        // Passing true to GetSelectedItemStream (the selection already loaded when the screen is
+        // activated, as the lists load from construction on), then DistinctUntilChanged and Skip(1),
+        // drops the first selection each list produces after a load. Only a change the user makes
+        // goes on to UpdateGreeting, so loading the list never sends its own state back to the server.
+        return greetingSelectorVm.DynamicSelector.GetSelectedItemStream(true)
             .Select(item => item.File)
             .DistinctUntilChanged()
             .Select(file => (greetingProfileType, file.FileName))

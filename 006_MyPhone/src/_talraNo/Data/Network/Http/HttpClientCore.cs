@@ -100,15 +100,18 @@ public sealed class HttpClientCore : IHttpClient
 
         IObservable<DownloadProgress> src = Observable.Create<DownloadProgress>(async (observer, token) =>
         {
-            if (!File.Exists(fileName))
-                throw new IOException($"File \"{fileName}\" does not exist");
+            // The file read is the payload's (BaseXapiServiceImpl passes the name it is stored under).
+            string path = request.Payload is IPayload.FileData file ? file.FilePath : fileName;
+            if (!File.Exists(path))
+                throw new IOException($"File \"{path}\" does not exist");
 
-            await using FileStream fileStream = new(fileName, FileMode.Open, FileAccess.Read);
+            await using FileStream fileStream = new(path, FileMode.Open, FileAccess.Read);
             long length = fileStream.Length;
             using PositionReportStream positionStream = new(fileStream, position => observer.OnNext(new DownloadProgress(position, length)));
 
             using HttpRequestMessage requestMsg = CreateMessage(request);
             requestMsg.Content = new StreamContent(positionStream);
+            requestMsg.Content.Headers.ContentDisposition = new("attachment") { FileName = Path.GetFileName(fileName) };
             using HttpResponseMessage responseMsg = await _client.SendAsync(requestMsg, token).ConfigureAwait(false);
             EnsureSuccess(responseMsg);
 
