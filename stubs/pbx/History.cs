@@ -1,5 +1,6 @@
 // PBX stand-in: the call history and the queues' abandoned calls it keeps and answers (requests 106,
-// 145, 147, 148), and the quality report of a call that was connected (558). It starts with a small call log (one call a minute from 2001 on, every third one
+// 145, 147, 148), the quality report of a call that was connected (558), and the user's count of
+// missed calls not yet seen: sent in a MyInfo update after the MyInfo (102), set to 0 by 125. It starts with a small call log (one call a minute from 2001 on, every third one
 // missed) and queue calls that nobody answered; pages, searches, deletes and deal states work on that log.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -13,12 +14,13 @@ public static class History
     private static readonly object Gate = new();
     private static readonly List<CallHistoryRecord> Calls = [];
     private static readonly List<QueueCallRecord> QueueCalls = [];
+    private static int _missedUnseen;
 
     [ModuleInitializer]
     internal static void Register()
     {
         var start = new System.DateTime(2026, 12, 1, 9, 0, 0, DateTimeKind.Utc);
-        for (var i = 1; i <= 12; i++)
+        for (var i = 1; i <= 36; i++)
         {
             var at = start.AddMinutes(i);
             var party = new CallHistoryParty
@@ -30,6 +32,7 @@ public static class History
             var record = new CallHistoryRecord { Id = i, Connections = new CallHistoryConnections(), HasQualityRecords = party.CallType != CallHistoryType.Missed };
             record.Connections.Parties.Add(party);
             Calls.Add(record);
+            if (party.CallType == CallHistoryType.Missed) _missedUnseen++;
         }
         for (var i = 1; i <= 2; i++)
             QueueCalls.Add(new QueueCallRecord
@@ -38,11 +41,31 @@ public static class History
                 TimeStart = Mp(start.AddMinutes(30 + i)), DealStatus = QueueCallDealStatus.NotDealt
             });
 
+        var myInfo = Handlers.ById[102];
+        Handlers.ById[102] = call =>
+        {
+            var reply = myInfo(call);
+            PushMissed(call);
+            return reply;
+        };
+        Handlers.ById[125] = call =>
+        {
+            lock (Gate) _missedUnseen = 0;
+            PushMissed(call);
+            return Handlers.Ack(true);
+        };
         Handlers.ById[106] = CallHistory;
         Handlers.ById[145] = Abandoned;
         Handlers.ById[147] = SetQueueCallData;
         Handlers.ById[148] = Delete;
         Handlers.ById[558] = QualityReport;
+    }
+
+    private static void PushMissed(PbxRequest call)
+    {
+        var update = new MyExtensionInfo { Action = ActionType.Updated, Id = call.Pbx.MyInfo(call.Origin).Id };
+        lock (Gate) update.MissedCallsCount = _missedUnseen;
+        call.Session.Push(update.ToGm());
     }
 
     private static MpDateTime Mp(System.DateTime t) => new()

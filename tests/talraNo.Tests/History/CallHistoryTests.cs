@@ -1,6 +1,22 @@
+using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using _talraNo.Data.CallHistory;
+using _talraNo.Data.CallHistory.UI;
+using _talraNo.Data.Chats;
+using _talraNo.Data.Contacts;
+using _talraNo.Data.Contacts.UI;
+using _talraNo.Data.Dialer;
+using _talraNo.Data.Dialer.UI;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.Shared;
+using _talraNo.Data.Shell;
+using _talraNo.Data.Util;
+using _talraNo.Platform;
 using MyPhone.Notifications;
+using NSubstitute;
+using ReactiveUI;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -9,60 +25,119 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 1 through CallHistoryServiceImpl (what App.xaml.cs registers for ICallHistoryService) over a
-/// signed-in session (PresenceHarness) with the PBX stand-in's call log (stubs/pbx/History.cs). CallHistoryPageVm,
-/// which drives it, waits on the shared menus (Data/Shared).
+/// Jobs 1 and 2 through CallHistoryPageVm with the services App.xaml.cs gives it (CallHistoryServiceImpl,
+/// CallHistoryMissedCallManager, BlockNumberVm, ExtensionActionsVm, CallHistoryFilterSelectorVm) over a
+/// signed-in session; the PBX stand-in keeps the call log, the queue calls and the missed-call count
+/// (stubs/pbx/History.cs). Doubles: navigation, clipboard, chats, pictures, phonebook permissions.
 /// </summary>
 public sealed class CallHistoryTests : IDisposable
 {
     private readonly PbxStandIn _pbx = new();
+    private readonly EventLoopScheduler _main = new();
+    private readonly INavigationService _navigation = Substitute.For<INavigationService>();
     private PresenceHarness _app;
-    private string Profile => _app.Profile;
+    private CallHistoryMissedCallManager _missed;
+    private CallHistoryPageVm _vm;
 
-    private async Task<ICallHistoryService> SignIn()
+    private async Task<IDisposable> OpenPage()
     {
         _app = await PresenceHarness.SignIn(_pbx);
-        // The stand-in's log has no contacts, so the contact service is not asked.
-        return new CallHistoryServiceImpl(_app.Manager, PresenceHarness.Keys, null);
+        var schedulers = Substitute.For<ISchedulerProvider>();
+        schedulers.Main.Returns(_main);
+        var contacts = Substitute.For<IContactService>();
+        contacts.CanModifyCompanyPhonebookStream(default).ReturnsForAnyArgs(Observable.Return(false));
+        var chats = Substitute.For<ICreateChatService>();
+        var chat = Substitute.For<IChatService>();
+        chat.GetChatAllowedStream(default).ReturnsForAnyArgs(Observable.Return(false));
+        _missed = new CallHistoryMissedCallManager(_app.Registry, _app.Manager);
+        _vm = new CallHistoryPageVm(schedulers, _app.Log, _app.Asserts, PresenceHarness.Keys, _app.Registry,
+            new CallHistoryServiceImpl(_app.Manager, PresenceHarness.Keys, contacts), _missed, contacts,
+            new NameFormatServiceImpl(_app.Registry, _app.Manager), Substitute.For<IUserPictureService>(), _app.Extensions,
+            new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, chat), _navigation,
+            Substitute.For<IClipboard>(), chats, new CallHistoryFilterSelectorVm(PresenceHarness.Keys),
+            new BlockNumberVm(contacts, _app.Registry, _app.Manager, schedulers, _app.Log, PresenceHarness.Keys, _app.Asserts),
+            new ExtensionActionsVm(schedulers, _app.Log, _app.Asserts, PresenceHarness.Keys, _navigation, _app.Extensions,
+                chats, Substitute.For<IAppLauncher>()));
+        var active = _vm.Activator.Activate();
+        // CallHistoryPage.Refresh, when the page is shown.
+        _vm.RefreshData();
+        return active;
     }
 
-    private async Task<CallHistoryRequestResult> Page(ICallHistoryService history, CallHistoryRecordType type, int offset = 0)
+    /// <summary>The list is bound on the main scheduler, so it is read there until it fits.</summary>
+    private async Task<CallHistoryItem[]> Items(Func<CallHistoryItem[], bool> until)
     {
-        var result = await history.GetPage(Profile, "", type, offset, 5).Timeout(SignInTests.Wait);
-        Assert.True(result.IsSuccess(), result.IsSuccess() ? "" : result.Error.ToString());
-        return result.Value;
+        for (var end = System.DateTime.UtcNow + SignInTests.Wait; System.DateTime.UtcNow < end; await Task.Delay(50))
+            if (await Observable.Start(() => _vm.Items.ToArray(), _main).ToTask() is var items && until(items))
+                return items;
+        throw new TimeoutException();
+    }
+
+    private Task<int> MissedCount(int count) =>
+        _missed.GetMissedRegularCallsCountStream(_app.Profile).FirstAsync(n => n == count).Timeout(SignInTests.Wait).ToTask();
+
+    [Fact]
+    public async Task OpensOnMissedAndResetsTheCounter_PagesAbandonedDealtWithAndDeletes()
+    {
+        using var active = await OpenPage();
+
+        // Twelve missed calls not yet seen: the page opens on them, and that marks them seen.
+        var missed = await Items(items => items.Length == 12);
+        Assert.Equal(CallHistoryRecordType.Missed, _vm.CallHistoryFilterSelector.SelectedItem?.Type);
+        Assert.All(missed, item => Assert.Equal(CallHistoryRecordType.Missed, item.Type));
+        await MissedCount(0);
+
+        _vm.CallHistoryFilterSelector.SelectItem(CallHistoryRecordType.Any);
+        var all = await Items(items => items.Length == 30 && items[0].Number == "2036");
+        _vm.LoadMore.Execute().Subscribe();
+        await Items(items => items.Length == 36 && items[^1].Number == "2001");
+
+        _vm.DeleteInteraction.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult(true)));
+        var delete = (ReactiveCommand<CallHistoryItem, Unit>)_vm.Delete;
+        await delete.Execute(all[0]).Timeout(SignInTests.Wait);
+        await Items(items => items.Length == 30 && items[0].Number == "2035");
+
+        _vm.CallHistoryFilterSelector.SelectItem(CallHistoryRecordType.Abandoned);
+        var abandoned = await Items(items => items.Length == 2 && items.All(i => i.Type == CallHistoryRecordType.Abandoned));
+        await ((ReactiveCommand<CallHistoryItem, Unit>)_vm.MarkAsDealt).Execute(abandoned[1]).Timeout(SignInTests.Wait);
+        Assert.Equal(QueueCallDealStatus.Dealt, abandoned[1].QueueDealStatus);
+        await delete.Execute(abandoned[0]).Timeout(SignInTests.Wait);
+        // Reloaded from the PBX: the other queue call is left, dealt with.
+        var left = Assert.Single(await Items(items => items.Length == 1 && items[0].Id == abandoned[1].Id));
+        Assert.Equal(QueueCallDealStatus.Dealt, left.QueueDealStatus);
+
+        _vm.CallHistoryFilterSelector.SelectItem(CallHistoryRecordType.Any);
+        await Items(items => items.Length == 30);
+        Assert.True(_vm.IsDeleteAllAllowed);
+        _vm.DeleteAllInteraction.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult(true)));
+        await ((ReactiveCommand<Unit, Unit>)_vm.DeleteAll).Execute().Timeout(SignInTests.Wait);
+        await Items(items => items.Length == 0);
     }
 
     [Fact]
-    public async Task HistoryPagesDeletesAndMarksQueueCallsDealtWith()
+    public async Task CallBackOpensTheDialerWithTheNumber()
     {
-        var history = await SignIn();
+        using var active = await OpenPage();
+        var item = (await Items(items => items.Length == 12))[0];
+        CallNavigation opened = null;
+        _navigation.NavigateTo("_talraNo.Data.Dialer.UI.DialerPage", Arg.Do<CallNavigation>(n => opened = n), false);
 
-        var first = await Page(history, CallHistoryRecordType.Any);
-        var second = await Page(history, CallHistoryRecordType.Any, 5);
-        Assert.Equal(["2012", "2011", "2010", "2009", "2008"], first.Records.Select(r => r.PartyNumber));
-        Assert.Equal("2007", second.Records[0].PartyNumber);
-        Assert.All((await Page(history, CallHistoryRecordType.Missed)).Records, r => Assert.Equal(CallHistoryRecordType.Missed, r.Type));
+        // A click on the row (CallHistoryPage.ListView_ItemClick).
+        _vm.MakeCall.Execute((item.Number, item.Name));
+        Assert.Equal(("2036", false, false), (opened?.Number, opened?.Voicemail, opened?.DialOnly));
 
-        var abandoned = await Page(history, CallHistoryRecordType.Abandoned);
-        Assert.Equal(2, abandoned.Records.Count);
-        var queueCall = abandoned.Records[0];
-        Assert.Equal(CallHistoryRecordType.Abandoned, queueCall.Type);
-        var dealt = await history.UpdateQueueDealStatus(Profile, queueCall.Id, "800", QueueCallDealStatus.Dealt).Timeout(SignInTests.Wait);
-        Assert.True(dealt.IsSuccess());
-        Assert.Equal(QueueCallDealStatus.Dealt, (await Page(history, CallHistoryRecordType.Abandoned)).Records[0].QueueDealStatus);
-        await history.DeleteQueueCall(Profile, queueCall.Id, "800").Timeout(SignInTests.Wait);
-        Assert.Single((await Page(history, CallHistoryRecordType.Abandoned)).Records);
-
-        await history.DeleteRegularCall(Profile, first.Records[0].Id).Timeout(SignInTests.Wait);
-        Assert.Equal("2011", (await Page(history, CallHistoryRecordType.Any)).Records[0].PartyNumber);
-        await history.DeleteAllRegularCalls(Profile).Timeout(SignInTests.Wait);
-        Assert.Empty((await Page(history, CallHistoryRecordType.Any)).Records);
+        // The dialer page hands a call navigation to its view model (DialerPage.OnNavigatedTo).
+        var dialer = Substitute.For<IDialerModel>();
+        new DialerPageVm(_app.Scheduler, _app.Log, _app.Asserts, null, dialer, null, PresenceHarness.Keys, null, null, null,
+            null, _app.Registry, null, null, null, null, null).RequestMakeCall(opened.Number, opened.Name);
+        dialer.Received().MakeCall("2036", item.Name, null);
     }
 
     public void Dispose()
     {
+        _vm?.Dispose();
         _app?.Dispose();
         _pbx.Dispose();
+        _main.Dispose();
     }
 }
