@@ -1,7 +1,8 @@
 // PBX stand-in: the test user's voicemail box. It holds three new voicemails and sends them with the
 // user's MyInfo (request 102); playing one (127, the PBX plays it to the phone) or setting it heard
 // (114) changes its IsNew, deleting it (126) removes it; each change goes to the session's channel
-// as a voicemail-box update of MyInfo.
+// as a voicemail-box update of MyInfo. A voicemail's file (105, by item id or file name) is a WAV of
+// its length in silence.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -35,6 +36,27 @@ public static class Voicemail
         Handlers.ById[127] = call => SetHeard(call, call.Request.PlayVM.Id, true);
         Handlers.ById[114] = call => SetHeard(call, call.Request.SetVMRead.Id, call.Request.SetVMRead.IsHeard);
         Handlers.ById[126] = Delete;
+        Handlers.ById.TryGetValue(105, out var otherFiles);
+        Handlers.ById[105] = call => call.Request.GetFile.Folder == UsersFolder.VoiceMailFolder || otherFiles == null ? File(call) : otherFiles(call);
+    }
+
+    private static GenericMessage File(PbxRequest call)
+    {
+        var r = call.Request.GetFile;
+        VoiceMail v;
+        lock (Gate)
+            v = Box.Values.FirstOrDefault(x => r.ShouldSerializeItemId() ? x.Id == r.ItemId : x.Filename == r.FileName);
+        if (v == null) return Handlers.Ack(false, "No such voicemail file");
+        // 8 kHz, 8-bit mono PCM: a 44-byte RIFF header, then one byte of silence (128) per sample.
+        var samples = v.Duration * 8000;
+        using var wav = new MemoryStream();
+        using (var w = new BinaryWriter(wav))
+        {
+            w.Write("RIFF"u8); w.Write(36 + samples); w.Write("WAVEfmt "u8); w.Write(16); w.Write((short)1); w.Write((short)1);
+            w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8); w.Write("data"u8); w.Write(samples);
+            w.Write(Enumerable.Repeat((byte)128, samples).ToArray());
+        }
+        return new ResponseFile { Content = wav.ToArray() }.ToGm();
     }
 
     private static VoiceMail Copy(VoiceMail v, ActionType action) => new()

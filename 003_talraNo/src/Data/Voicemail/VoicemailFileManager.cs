@@ -16,11 +16,10 @@ using DynamicData;
 using MyPhone;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
-using Windows.Storage;
 
 namespace _talraNo.Data.Voicemail;
 
-public sealed class VoicemailFileManagerImpl : IVoicemailFileManager
+public sealed class VoicemailFileManagerImpl : IVoicemailFileManager, IDisposable
 {
     private readonly CompositeDisposable _subscriptions = new();
 
@@ -224,11 +223,10 @@ public sealed class VoicemailFileManagerImpl : IVoicemailFileManager
                 Directory.CreateDirectory(publicDirectoryPath);
             }
 
-            var localFolder = await StorageFolder.GetFolderFromPathAsync(publicDirectoryPath);
             // A file with the same name in this folder is overwritten.
-            var file = await localFolder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
-            await FileIO.WriteBytesAsync(file, bytes);
-            return OperationResult<string>.Success(file.Path);
+            var filePath = Path.Combine(publicDirectoryPath, fileName);
+            await File.WriteAllBytesAsync(filePath, bytes);
+            return OperationResult<string>.Success(filePath);
         }
         catch (Exception ex)
         {
