@@ -1,6 +1,10 @@
 // PBX stand-in: the active conferences. One conference (pin 4321) runs with the test user in it; it
 // is sent with the user's MyInfo (request 102). Conference changes (121: add a number, drop or mute a
 // participant, delete the conference) change it, and the whole list goes to the session's channel.
+// Scheduling: 135 gives a template (a free pin, starting in an hour), 133 schedules an audio
+// conference (it joins the list, not yet active) or deletes it, 153 schedules or deletes a web
+// meeting (its pin, join link and e-mail text come back), and 134 gives a schedule by id and pin.
+// The PBX's conference extension (700) is found by a phone-book lookup (104) that asks for it.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -12,6 +16,9 @@ public static class Conferences
     private static readonly object Gate = new();
     private static readonly List<ConferenceState> Active = [];
     private static int _nextParticipantId = 1;
+    private static readonly Dictionary<int, RequestUpsertScheduledConference> Schedules = [];
+    private static int _nextSchedule = 100;
+    private static bool _lookupJoined;
 
     [ModuleInitializer]
     internal static void Register()
@@ -28,10 +35,111 @@ public static class Conferences
         Handlers.ById[102] = call =>
         {
             var reply = myInfo(call);
+            JoinLookup();
             Push(call);
             return reply;
         };
         Handlers.ById[121] = Change;
+        Handlers.ById[135] = Template;
+        Handlers.ById[133] = Schedule;
+        Handlers.ById[153] = WebMeeting;
+        Handlers.ById[134] = GetSchedule;
+    }
+
+    /// <summary>
+    /// Once, at the first MyInfo: the phone book's lookup (registered after this module) also
+    /// gives the conference extension when SysExtsMask asks for it (bit 0x20).
+    /// </summary>
+    private static void JoinLookup()
+    {
+        lock (Gate)
+        {
+            if (_lookupJoined || !Handlers.ById.TryGetValue(104, out var lookup)) return;
+            _lookupJoined = true;
+            Handlers.ById[104] = call =>
+            {
+                var reply = lookup(call);
+                if ((call.Request.LookupContact.SysExtsMask & 0x20) != 0 && reply.LookupResult != null)
+                {
+                    reply.LookupResult.Entries.Add(new Contact { Id = 700, ExtensionNumber = "700", FirstName = "Conference", DnType = DnType.Conference });
+                    reply.LookupResult.TotalCount++;
+                }
+                return reply;
+            };
+        }
+    }
+
+    private static string Utc(System.DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss");
+
+    private static GenericMessage Template(PbxRequest call)
+    {
+        var start = System.DateTime.UtcNow.AddHours(1);
+        lock (Gate)
+            return new RequestUpsertScheduledConference
+            {
+                ConferencePIN = (5000 + _nextSchedule).ToString(), StartAtUTC = Utc(start), EndAtUTC = Utc(start.AddMinutes(30)),
+                Moderators = call.Pbx.Options.Extension, CalendarType = CalendarServiceType.Ics
+            }.ToGm();
+    }
+
+    private static GenericMessage Schedule(PbxRequest call)
+    {
+        var r = call.Request.ScheduleConferenceRequest;
+        lock (Gate)
+        {
+            if (r.DeleteSchedule)
+            {
+                Schedules.Remove(r.Id);
+                Active.RemoveAll(c => c.ScheduleID == r.Id);
+            }
+            else
+            {
+                r.Id = _nextSchedule++;
+                Schedules[r.Id] = r;
+                Active.Add(new ConferenceState
+                {
+                    Id = r.Id, ScheduleID = r.Id, Name = r.Name, Description = r.Description, PinCode = r.ConferencePIN,
+                    StartAt = r.StartAtUTC, EndAt = r.EndAtUTC, IsScheduled = true, OwnedBy = call.Pbx.Options.Extension,
+                    Participants = new ConferenceParticipants()
+                });
+            }
+        }
+        Push(call);
+        return Handlers.Ack(true);
+    }
+
+    private static GenericMessage WebMeeting(PbxRequest call)
+    {
+        var r = call.Request.UpsertWebMeeting;
+        lock (Gate)
+        {
+            if (r.Action == ActionType.Delete)
+            {
+                Schedules.Remove(r.Id);
+                return Handlers.Ack(true);
+            }
+            r.Id = _nextSchedule++;
+            r.Pin = (5000 + r.Id).ToString();
+            r.JoinLink = $"{call.Origin}/meet/{r.Pin}";
+            r.EmailBody = $"<p>Join the meeting: <a href=\"{r.JoinLink}\">{r.JoinLink}</a></p>";
+            var start = System.DateTime.ParseExact(r.StartAtUTC, "yyyy-MM-dd HH:mm:ss", null);
+            Schedules[r.Id] = new RequestUpsertScheduledConference
+            {
+                Id = r.Id, ConferencePIN = r.Pin, StartAtUTC = r.StartAtUTC, EndAtUTC = Utc(start.AddMinutes(r.Duration)),
+                Name = r.Name, Description = r.Description, CalendarType = r.CalendarType, EmailBody = r.EmailBody,
+                webMeetingScheduleState = r
+            };
+            return new WebMeetingState { Id = r.Id, Pin = r.Pin, EmailBody = r.EmailBody, JoinLink = r.JoinLink }.ToGm();
+        }
+    }
+
+    private static GenericMessage GetSchedule(PbxRequest call)
+    {
+        var r = call.Request.GetSchedule;
+        lock (Gate)
+            return Schedules.TryGetValue(r.Id, out var s) && s.ConferencePIN == r.PinCode
+                ? s.ToGm()
+                : Handlers.Ack(false, $"No schedule {r.Id} with pin {r.PinCode}");
     }
 
     private static ConferenceParticipant Participant(string number, string name) => new()

@@ -59,7 +59,8 @@ public sealed class CallHistoryTests : IDisposable
             new ExtensionActionsVm(schedulers, _app.Log, _app.Asserts, PresenceHarness.Keys, _navigation, _app.Extensions,
                 chats, Substitute.For<IAppLauncher>()));
         var active = _vm.Activator.Activate();
-        // CallHistoryPage.Refresh, when the page is shown.
+        // The user opens the page once the PBX has told the missed calls (CallHistoryPage.Refresh).
+        await MissedCount(12);
         _vm.RefreshData();
         return active;
     }

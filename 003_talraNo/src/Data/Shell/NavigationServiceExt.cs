@@ -130,7 +130,7 @@ public static partial class NavigationServiceExt
     }
 
     public static void NavigateToConferenceListPage(this INavigationService navService, bool clearNavigation = false)
-        => navService.NavigateTo(ConfListPageKey, clearNavigation);
+        => navService.NavigateTo(ConfListPageKey, null, clearNavigation);
 
     public static void NavigateToConferencePage(this INavigationService navService, Conference conference)
     {
