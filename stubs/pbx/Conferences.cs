@@ -48,7 +48,7 @@ public static class Conferences
 
     /// <summary>
     /// Once, at the first MyInfo: the phone book's lookup (registered after this module) also
-    /// gives the conference extension when SysExtsMask asks for it (bit 0x20).
+    /// gives the conference extension when SysExtsMask asks for it (bit 0x20) and the search finds it.
     /// </summary>
     private static void JoinLookup()
     {
@@ -59,7 +59,9 @@ public static class Conferences
             Handlers.ById[104] = call =>
             {
                 var reply = lookup(call);
-                if ((call.Request.LookupContact.SysExtsMask & 0x20) != 0 && reply.LookupResult != null)
+                var input = call.Request.LookupContact.Input.Trim();
+                if ((call.Request.LookupContact.SysExtsMask & 0x20) != 0 && reply.LookupResult != null
+                    && (input.Length == 0 || "Conference".Contains(input, System.StringComparison.OrdinalIgnoreCase) || "700".Contains(input)))
                 {
                     reply.LookupResult.Entries.Add(new Contact { Id = 700, ExtensionNumber = "700", FirstName = "Conference", DnType = DnType.Conference });
                     reply.LookupResult.TotalCount++;
