@@ -5,6 +5,8 @@
 // conference (it joins the list, not yet active) or deletes it, 153 schedules or deletes a web
 // meeting (its pin, join link and e-mail text come back), and 134 gives a schedule by id and pin.
 // The PBX's conference extension (700) is found by a phone-book lookup (104) that asks for it.
+// Joining the user's calls (136, by local connection, e.g. the desk phone's) puts their other
+// parties into the user's private conference (pin "*" and the extension), made with the first one.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -40,6 +42,7 @@ public static class Conferences
             return reply;
         };
         Handlers.ById[121] = Change;
+        Handlers.ById[136] = JoinCall;
         Handlers.ById[135] = Template;
         Handlers.ById[133] = Schedule;
         Handlers.ById[153] = WebMeeting;
@@ -48,7 +51,7 @@ public static class Conferences
 
     /// <summary>
     /// Once, at the first MyInfo: the phone book's lookup (registered after this module) also
-    /// gives the conference extension when SysExtsMask asks for it (bit 0x20).
+    /// gives the conference extension when SysExtsMask asks for it (bit 0x20) and the search text fits.
     /// </summary>
     private static void JoinLookup()
     {
@@ -59,7 +62,10 @@ public static class Conferences
             Handlers.ById[104] = call =>
             {
                 var reply = lookup(call);
-                if ((call.Request.LookupContact.SysExtsMask & 0x20) != 0 && reply.LookupResult != null)
+                var r = call.Request.LookupContact;
+                var input = r.Input?.Trim() ?? "";
+                if ((r.SysExtsMask & 0x20) != 0 && reply.LookupResult != null
+                    && (input.Length == 0 || "700".Contains(input) || "Conference".Contains(input, StringComparison.OrdinalIgnoreCase)))
                 {
                     reply.LookupResult.Entries.Add(new Contact { Id = 700, ExtensionNumber = "700", FirstName = "Conference", DnType = DnType.Conference });
                     reply.LookupResult.TotalCount++;
@@ -67,6 +73,30 @@ public static class Conferences
                 return reply;
             };
         }
+    }
+
+    private static GenericMessage JoinCall(PbxRequest call)
+    {
+        var r = call.Request.JoinCallParticipantsToConference;
+        if (!DeskPhone.Calls.TryGetValue(r.LocalConnectionId, out var lc))
+            return Handlers.Ack(false, $"No connection {r.LocalConnectionId}");
+        var me = call.Pbx.Options.Extension;
+        lock (Gate)
+        {
+            var conf = Active.Find(c => c.PinCode == "*" + me);
+            if (conf == null)
+            {
+                conf = new ConferenceState
+                {
+                    Id = _nextSchedule++, PinCode = "*" + me, IsActive = true, OwnedBy = me, Participants = new ConferenceParticipants()
+                };
+                conf.Participants.Items.Add(Participant(me, "Me"));
+                Active.Add(conf);
+            }
+            conf.Participants.Items.Add(Participant(lc.OtherPartyDn, lc.OtherPartyDisplayName));
+        }
+        Push(call);
+        return Handlers.Ack(true);
     }
 
     private static string Utc(System.DateTime t) => t.ToString("yyyy-MM-dd HH:mm:ss");

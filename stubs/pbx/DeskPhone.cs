@@ -19,7 +19,7 @@ public static class DeskPhone
     /// <summary>Drop, divert, transfer, pickup, barge-in: what the user may do on a call of its own.</summary>
     private const int AllCapabilities = 0b11111;
 
-    private static readonly ConcurrentDictionary<int, LocalConnection> Calls = new();
+    internal static readonly ConcurrentDictionary<int, LocalConnection> Calls = new();
     private static int _nextId = 40;
 
     public static string Contact(PbxState pbx) => $"sip:{pbx.Options.Extension}@127.0.0.1:5070";
