@@ -1,3 +1,4 @@
+using System.Collections.Immutable;
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
@@ -142,6 +143,71 @@ public class ChatScreensTests
         var colleague = page.Items.Single(i => i.Number == "1002");
         await ((ReactiveCommand<ChatParticipantItem, Unit>)page.RemoveParticipant).Execute(colleague).DefaultIfEmpty().Timeout(Wait);
         await Until(() => page.Items.Count == 2 && page.Items.All(i => i.Number != "1002"));
+    }
+
+    [Fact]
+    public async Task CreatePageOpensOneToOneChatsAndNamesAGroupWhoseParticipantsPageAddsAColleague()
+    {
+        using var chat = await ChatHarness.Open(PresenceHarness.Team);
+        var d = new Doubles(chat);
+        var net = chat.Net;
+        var team = await net.Get<IMyPhoneManager>().ConnectedSessionOrNullStream(chat.Profile).WhereNotNull()
+            .SelectMany(s => s.State.ExtensionsStream).FirstAsync(l => l.Any(e => e.Number == "1005")).Timeout(Wait);
+        // The colleagues as the contact lists (ContactListSource over the contact service) show them.
+        var colleagues = team.Where(e => e.Number is "1001" or "1002" or "1005")
+            .Select(e => Contact.CreateNewContact(e, false, chat.Profile) with { UniqueId = e.Number }).ToImmutableList();
+        var lookup = Substitute.For<IContactService>();
+        lookup.GetPage(default, default, default, default, default, default).ReturnsForAnyArgs(Observable.Return(colleagues));
+        ContactListSource Contacts() => new(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler, lookup,
+            net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+        var rows = new ContactListItemFactory(d.Names, d.Pictures, lookup, d.Extensions,
+            new CommunicationMenuFactory(PresenceHarness.Keys, net.Get<IProfileRegistry>(), chat.Service));
+        d.Shared.Get<ParticipantsWizardVm>().Returns(new ParticipantsWizardVm());
+        var wizard = new ChatServiceWizardImpl(chat.Service, net.Get<IProfileRegistry>());
+        var create = new ChatCreatePageVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), PresenceHarness.Keys, wizard, net.Get<IAsserts>(),
+            d.Shared, Substitute.For<IGlobalDialogsVm>(), rows, Contacts());
+        using var shown = create.Activator.Activate();
+        create.SetArgs(new ChatCreatePageArgs(chat.Profile, CreateChatType.ExtToExt));
+        await Until(() => create.Items.Count == 3);
+        ChatId Opened() => d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatMessagesPageArgs>().LastOrDefault()?.ChatId ?? default;
+        ContactListItem Row(IEnumerable<ContactListItem> items, string n) => items.Single(i => i.ContactCardArgument.ExtensionInfo.ExtensionWithoutPrefix == n);
+
+        // One colleague: his existing chat opens, or a new one.
+        create.NavigateWithSignleContact.Execute(Row(create.Items, "1001").ContactCardArgument);
+        await Until(() => Opened() == chat.Info.Id);
+        create.NavigateWithSignleContact.Execute(Row(create.Items, "1002").ContactCardArgument);
+        await Until(() => Opened() != chat.Info.Id && Opened() != default);
+        var single = await chat.Service.GetChatInfo(chat.Profile, Opened()).Timeout(Wait);
+        Assert.Equal("1002", single.Conversation.Party);
+
+        // Two colleagues lead to the name page; the named group is made with them and opens.
+        Row(create.Items, "1001").IsSelected = true;
+        Row(create.Items, "1002").IsSelected = true;
+        create.NavigateWithManyContacts.Execute(null);
+        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is NameChatPageReactiveArgs));
+        var name = new NameChatPageVm(rows, d.Scheduler, net.Get<ILoggerFactory>(), wizard, d.Navigation, d.Shared, chat.Service,
+            Substitute.For<IGlobalDialogsVm>()) { GroupPublicName = "Team" };
+        name.CreateChat.Execute(null);
+        await Until(() => Opened() != single.Id);
+        var group = await chat.Service.GetChatInfo(chat.Profile, Opened()).Timeout(Wait);
+        Assert.Equal("Team", group.PublicName);
+        Assert.Equal(["1000", "1001", "1002"], group.ActiveParticipants.Select(p => p.Number).Order());
+
+        // The group's participants page opens the selection without its members; the colleague picked there joins.
+        d.Selected.SelectChat(chat.Profile, group.Id, null);
+        var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
+            PresenceHarness.Keys, net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
+        using var members = page.Activator.Activate();
+        await Until(() => page.Items.Count == 3);
+        page.SelectParticipants.Execute(null);
+        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is _talraNo.Data.Chats.UI.ChatSelectParticipantsArgs));
+        var select = new ChatSelectParticipantVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), chat.Service, rows, Contacts());
+        select.SetArgs(d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<_talraNo.Data.Chats.UI.ChatSelectParticipantsArgs>().Single());
+        using var picking = select.Activator.Activate();
+        await Until(() => select.Items.Count > 0);
+        Row(select.Items, "1005").IsSelected = true;
+        select.AcceptChanges.Execute(null);
+        await Until(() => page.Items.Count == 4 && page.Items.Any(i => i.Number == "1005"));
     }
 
     [Fact]
