@@ -254,7 +254,7 @@ public static class Chats
             if (u.IsRemoved)
                 c.Recipients.RemoveAll(e => e.Recipient.IdRecipient == u.Recipient.IdRecipient);
             else
-                Join(c, u.Recipient.ExtNumber, u.Recipient.Name);
+                Join(c, u.Recipient.ExtNumber, u.Recipient.ExtNumber).BridgeNumber = u.Recipient.BridgeNumber;
         }
         PushAll(Info(c));
         return Handlers.Ack(true);

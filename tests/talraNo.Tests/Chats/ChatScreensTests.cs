@@ -200,9 +200,9 @@ public class ChatScreensTests
         using var members = page.Activator.Activate();
         await Until(() => page.Items.Count == 3);
         page.SelectParticipants.Execute(null);
-        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is _talraNo.Data.Chats.UI.ChatSelectParticipantsArgs));
+        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is ChatSelectParticipantsArgs));
         var select = new ChatSelectParticipantVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), chat.Service, rows, Contacts());
-        select.SetArgs(d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<_talraNo.Data.Chats.UI.ChatSelectParticipantsArgs>().Single());
+        select.SetArgs(d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatSelectParticipantsArgs>().Single());
         using var picking = select.Activator.Activate();
         await Until(() => select.Items.Count > 0);
         Row(select.Items, "1005").IsSelected = true;

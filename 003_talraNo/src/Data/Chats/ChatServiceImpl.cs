@@ -64,7 +64,7 @@ internal sealed class ChatServiceImpl : IChatService
         return CreateChatConversation(profileGuid, list[0], publicName)
             .SelectMany(chat => list.Count == 1
                 ? Observable.Return(chat)
-                : ChangeParticipants(profileGuid, chat.Id, list.Skip(1).Select(p => (p.Value, string.Empty)),
+                : ChangeParticipants(profileGuid, chat.Id, list.Skip(1).Select(p => (p.Number, p.Bridge)),
                         Array.Empty<ParticipantId>())
                     .SelectMany(_ => GetChatInfo(profileGuid, chat.Id, null)));
     }
@@ -230,9 +230,10 @@ internal sealed class ChatServiceImpl : IChatService
         IEnumerable<(string number, string name)> numbers, IEnumerable<ParticipantId> participantsToRemove)
     {
         var request = new RequestUpdateConversation { IdConversation = chatId.Value };
+        // The callers pass each extension's number and the bridge it is reached over.
         request.ParticipantUpdates.AddRange(numbers.Select(n => new ChatRecipientEx
         {
-            Recipient = new ChatRecipient { ExtNumber = n.number, Name = n.name },
+            Recipient = new ChatRecipient { ExtNumber = n.number, BridgeNumber = n.name },
         }));
         request.ParticipantUpdates.AddRange(participantsToRemove.Select(id => new ChatRecipientEx
         {
