@@ -5,7 +5,9 @@
 // comes anew with the team; the user's rights on a colleague's call
 // (RequestConnectionAccessRights) follow the call's state, and so does whether a pick-up
 // (RequestPickupCall) or barge-in (RequestBargeInCall) is accepted; a colleague's call transferred
-// to the shared parking (RequestTransferCall) waits there until it is transferred to the user; quality monitoring (RequestMonitor) for
+// to the shared parking (RequestTransferCall) waits there until it is transferred to the user, one
+// transferred or diverted (RequestDivertCall) to a colleague rings there; calls are dropped
+// (RequestDropCall) and recorded (RequestRecordingControl), and a quality report is acknowledged; quality monitoring (RequestMonitor) for
 // some days shows in MyInfo's MonitorExpiration; MyInfo carries the user's BLF keys (SharedBlfs).
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -61,10 +63,16 @@ public static class Presence
         Handlers.ById[118] = Transfer;       // RequestTransferCall
         Handlers.ById[117] = call => OnCall(call.Request.PickupCall.LocalConnectionId, LocalConnectionState.Ringing);  // RequestPickupCall
         Handlers.ById[123] = call => OnCall(call.Request.BargeInCall.LocalConnectionId, LocalConnectionState.Connected); // RequestBargeInCall
+        Handlers.ById[115] = call => Change(call, call.Request.DropCall.LocalConnectionId, null, lc => Calls.Remove(lc)); // RequestDropCall
+        Handlers.ById[116] = call => Change(call, call.Request.DivertCall.LocalConnectionId, LocalConnectionState.Ringing,
+            lc => RingAt(lc, call.Request.DivertCall.Destination)); // RequestDivertCall
+        Handlers.ById[167] = call => Change(call, call.Request.RecordingControl.LocalConnectionId, LocalConnectionState.Connected,
+            lc => lc.Recording = call.Request.RecordingControl.RecAction is RecordingAction.Start or RecordingAction.Resume); // RequestRecordingControl
+        Handlers.ById[555] = Handlers.Store; // RequestCallReport: the quality report is the PBX's to mail
     }
 
     /// <summary>The colleagues' calls: 1002 talks to an outside caller; the caller is connected to 1002's leg. 1005's phone rings.</summary>
-    private static readonly LocalConnection[] Calls =
+    private static readonly List<LocalConnection> Calls =
     [
         new()
         {
@@ -83,7 +91,7 @@ public static class Presence
     ];
 
     /// <summary>
-    /// A ringing call may be picked up or diverted; a connected one dropped, transferred, barged in on
+    /// A ringing call may be picked up, diverted or dropped; a connected one dropped, transferred, barged in on
     /// and reported on (the LocConnection.Capabilities bits).
     /// </summary>
     private static GenericMessage AccessRights(PbxRequest call)
@@ -91,7 +99,7 @@ public static class Presence
         var lc = Calls.FirstOrDefault(c => c.Id == call.Request.GetAccessRights.LocalConnectionId);
         if (lc == null)
             return Handlers.Ack(false, "No such connection");
-        var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
+        var mask = lc.State == LocalConnectionState.Ringing ? 1 << 3 | 1 << 1 | 1 << 0 : 1 << 0 | 1 << 2 | 1 << 4 | 1 << 5;
         return new ResponseConnectionAccessRights { ConnectionCapabilities = mask }.ToGm();
     }
 
@@ -102,6 +110,27 @@ public static class Presence
         return lc == null ? Handlers.Ack(false, "No such connection")
             : lc.State != state ? Handlers.Ack(false, $"The call is {lc.State}")
             : Handlers.Ack(true);
+    }
+
+    /// <summary>A colleague's call in the state given (any when null) changes; the team comes anew.</summary>
+    private static GenericMessage Change(PbxRequest call, int localConnectionId, LocalConnectionState? state, Action<LocalConnection> change)
+    {
+        lock (Calls)
+        {
+            var lc = Calls.FirstOrDefault(c => c.Id == localConnectionId);
+            if (lc == null || (state != null && lc.State != state))
+                return Handlers.Ack(false, lc == null ? "No such connection" : $"The call is {lc.State}");
+            change(lc);
+        }
+        call.Session.Push(Team(call.Pbx).ToGm());
+        return Handlers.Ack(true);
+    }
+
+    /// <summary>A diverted or transferred call rings at the colleague of that number.</summary>
+    private static void RingAt(LocalConnection lc, string number)
+    {
+        var (_, first, last, _, _, _) = Colleagues.Single(c => c.Number == number);
+        (lc.OwnerDn, lc.OwnerCallerId, lc.OwnerDisplayName, lc.State) = (number, number, $"{first} {last}", LocalConnectionState.Ringing);
     }
 
     /// <summary>Monitors the user's calls for whole days: MyInfo comes anew with the end (none for 0 days).</summary>
@@ -177,10 +206,13 @@ public static class Presence
                 };
             else if (_parked?.Id == request.LocalConnectionId && request.Destination == call.Pbx.Options.Extension)
                 _parked = null;
+            else if (Colleagues.Any(c => c.Number == request.Destination) && Calls.FirstOrDefault(c => c.Id == request.LocalConnectionId) is { } moved)
+                RingAt(moved, request.Destination);
             else
                 return Handlers.Ack(false, "Not a call to park or unpark");
         }
         call.Session.Push(SharedParkings().ToGm());
+        call.Session.Push(Team(call.Pbx).ToGm());
         return Handlers.Ack(true);
     }
 
@@ -222,8 +254,11 @@ public static class Presence
     {
         var member = NewMember(id, number, first, last, registered, busy, profile);
         member.Connections = new LocalConnections { Action = ActionType.FullUpdate };
-        member.Connections.Items.AddRange(Calls.Where(lc => lc.OwnerDn == number));
-        member.IsRinging = Calls.Any(lc => lc.OwnerDn == number && lc.State == LocalConnectionState.Ringing);
+        lock (Calls)
+        {
+            member.Connections.Items.AddRange(Calls.Where(lc => lc.OwnerDn == number));
+            member.IsRinging = Calls.Any(lc => lc.OwnerDn == number && lc.State == LocalConnectionState.Ringing);
+        }
         return member;
     }
 

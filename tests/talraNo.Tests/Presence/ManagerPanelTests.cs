@@ -1,4 +1,5 @@
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Contacts;
@@ -6,6 +7,7 @@ using _talraNo.Data.Extensions;
 using _talraNo.Data.Monitoring;
 using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Panel;
+using _talraNo.Data.Panel.UI.Extensions;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Util;
 using DynamicData;
@@ -74,5 +76,56 @@ public class ManagerPanelTests
         await status.FirstAsync(s => s == QualityMonitoringStatus.Enabled).Timeout(SignInTests.Wait);
         Assert.True((await monitoring.SetMonitoring(app.Profile, null).Timeout(SignInTests.Wait)).IsSuccess());
         await status.FirstAsync(s => s == QualityMonitoringStatus.Disabled).Timeout(SignInTests.Wait);
+    }
+
+    /// <summary>
+    /// The rest of the actions on the colleagues' calls through ActiveCallActionsVm (desk-phone route as in
+    /// PresenceTests): listen, whisper, record, quality report on Ben's call; it dragged onto the agent Anna (the
+    /// drop as AllParticipantsPageVM's DropDataCommand hands it on) rings there and is dropped; Eva's ringing call
+    /// diverted to the number picked in the panel's dialog.
+    /// </summary>
+    [Fact]
+    public async Task ListenWhisperRecordReportDragDivertAndDrop()
+    {
+        using var pbx = new PbxStandIn(PresenceHarness.Team);
+        using var app = await PresenceHarness.SignIn(pbx);
+        var names = Substitute.For<INameFormatService>();
+        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
+        var calls = Substitute.For<_talraNo.Telephony.ICallManager>();
+        calls.AllCallInfoStream.Returns(Observable.Return(ReadOnlyList<_talraNo.Telephony.AllCallInfo>.Empty));
+        using var handler = new ExtensionsActiveCallsHandler(app.Registry, app.Manager, PresenceHarness.Keys, app.Scheduler,
+            new LcResolveService(names, PresenceHarness.Keys, app.Manager), app.Asserts, app.Log, calls);
+        var sanitizer = Substitute.For<_talraNo.Data.Dialer.INumberSanitizer>();
+        sanitizer.ReplacePlus(default).ReturnsForAnyArgs(c => Observable.Return(c.Arg<string>()));
+        var lcs = new _talraNo.Telephony.LocalConnectionServiceImpl(app.Manager, sanitizer);
+        calls.BargeIn(default, default, default).ReturnsForAnyArgs(c => lcs.BargeIn(c.ArgAt<string>(0), c.ArgAt<_talraNo.Telephony.LocConnection>(1).Id, c.ArgAt<_talraNo.Telephony.BargeInMode>(2)));
+        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
+        var vm = new _talraNo.Data.Panel.UI.ActiveCallActionsVm(app.UiSchedulers, app.Log, lcs, navigation, calls, Substitute.For<_talraNo.Data.Dialer.IDialerModel>());
+        vm.SelectNumberInteraction.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult<SelectedNumber>(true, new SelectedNumber("1003", false))));
+        Task<ActiveCallActions> Actions(int callId, Func<ActiveCallActions, bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(100))
+            .SelectMany(_ => handler.GetActiveCallActions(app.Profile, new ACallId(callId, null)).Take(1))
+            .FirstAsync(actions => actions != null && until(actions)).Timeout(SignInTests.Wait).ToTask();
+        Task Run(System.Windows.Input.ICommand command, ActiveCallAction action) =>
+            ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)command).Execute(action).DefaultIfEmpty().Timeout(SignInTests.Wait).ToTask();
+        Task Status(string number, ExtensionStatusType type) =>
+            app.Extensions.GetExtensionStatusStream(app.Profile, number).FirstAsync(status => status?.Type == type).Timeout(SignInTests.Wait).ToTask();
+
+        var ben = await Actions(7, actions => actions.StartRecording != null);
+        await Run(vm.Listen, ben.Listen);
+        await Run(vm.Whisper, ben.Whisper.Single());
+        navigation.ReceivedWithAnyArgs(2).NavigateTo(default); // the PBX took both: the dialer opens
+        await Run(vm.StartRec, ben.StartRecording);
+        await Actions(7, actions => actions.StopRecording != null);
+        await Run(vm.MonitorQuality, ben.QualityReport);
+
+        var onAnna = new DragAndDropAction(DragAndDropActions.BlindTransfer, ben.Transfer.First(action => action.Lc.IsIncoming == true));
+        await onAnna.HandleActiveCallDropAction("1001", app.Log.Get<ManagerPanelTests>(), lcs, Substitute.For<_talraNo.Data.Dialer.IDialerModel>());
+        await Status("1001", ExtensionStatusType.Ringing);
+        await Run(vm.Drop, (await Actions(7, actions => actions.Drop?.Lc.Owner.Dn == "1001")).Drop);
+        await Status("1001", ExtensionStatusType.Available);
+
+        await Run(vm.Divert, (await Actions(8, actions => actions.Divert != null)).Divert);
+        await Status("1003", ExtensionStatusType.Ringing);
+        await Status("1005", ExtensionStatusType.Available);
     }
 }
