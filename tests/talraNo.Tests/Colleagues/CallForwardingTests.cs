@@ -11,31 +11,32 @@ using NSubstitute;
 using ReactiveUI;
 using talraNo.Tests.Presence;
 using Xunit;
-using static talraNo.Tests.Colleagues.SignedIn;
+using talraNo.Tests.Presence;
+using static talraNo.Tests.Presence.PresenceHarness;
 
 namespace talraNo.Tests.Colleagues;
 
 /// <summary>Job 4 against the PBX stand-in: a status's forwarding rules read, changed and saved.</summary>
 public class CallForwardingTests
 {
-    private static CallForwardingSettingsService Settings(SignedIn pbx, out INameFormatService names)
+    private static CallForwardingSettingsService Settings(PresenceHarness pbx, out INameFormatService names)
     {
         names = Substitute.For<INameFormatService>();
         names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
         return new CallForwardingSettingsService(PresenceHarness.Keys, names, pbx.Manager,
-            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler);
+            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), pbx.Scheduler);
     }
 
     [Fact]
     public async Task ChangeADestinationAndTheNoAnswerTime_ThenReadThemBack()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var settings = Settings(pbx, out var names);
-        var stream = settings.GetInfoStream(Profile, string.Empty, FwProfileType.Available, Observable.Return(Unit.Default));
+        var stream = settings.GetInfoStream(pbx.Profile, string.Empty, FwProfileType.Available, Observable.Return(Unit.Default));
 
         var info = (await Until(stream, r => r.IsSuccess() && r.Value != null)).Value;
         Assert.Equal(20, info.ActiveStatusInfo.NoAnswerTimeout);
-        var profile = new CallForwardingProfileInfo(Profile, info.Extension, info.Id, info.Name, info.HideTargetExtension);
+        var profile = new CallForwardingProfileInfo(pbx.Profile, info.Extension, info.Id, info.Name, info.HideTargetExtension);
 
         var destination = new CallForwardingDestinationSettings(info.Extension, info.MobileNumber, FwProfileType.Available,
             CallForwardingDestinationSettingsType.NoAnswerExternal, CallForwardingDestinationType.ExternalNumber, "0761234", null, false, null);
@@ -48,8 +49,8 @@ public class CallForwardingTests
         Assert.Equal(info.ActiveStatusInfo.NoAnswerInternalDestination, info.ActiveStatusInfo.BusyOrUnregisteredInternalDestination); // untouched: still send busy
 
         var destinations = new CallForwardingDestinationSettingsService(PresenceHarness.Keys, names, pbx.Manager,
-            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), Scheduler, SignedIn.Log);
-        var saved = (await Until(destinations.GetInfoStream(Profile, string.Empty, FwProfileType.Available,
+            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), pbx.Scheduler, pbx.Log);
+        var saved = (await Until(destinations.GetInfoStream(pbx.Profile, string.Empty, FwProfileType.Available,
             CallForwardingDestinationSettingsType.NoAnswerExternal), r => r.Value != null)).Value;
         Assert.Equal((CallForwardingDestinationType.ExternalNumber, "0761234"), (saved.DestinationType, saved.Number));
     }
@@ -57,14 +58,14 @@ public class CallForwardingTests
     [Fact]
     public async Task TheAvailableStatusPage_SavesTheNoAnswerTimeFromItsDialog()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var page = new CallForwardingActiveStatusSettingsVm(Log, schedulers, Settings(pbx, out _),
+        var page = new CallForwardingActiveStatusSettingsVm(pbx.Log, schedulers, Settings(pbx, out _),
             new CallForwardingSettingsUpdateService(pbx.Manager), new CallForwardingDestinationSettingsUpdateService(pbx.Manager), PresenceHarness.Keys);
         page.NoAnswerTimeoutInteraction.RegisterHandler(dialog => dialog.SetOutput(new InteractionResult<int>(true, dialog.Input + 10)));
         page.Activator.Activate();
-        page.Args = new CallForwardingStatusSettingsArgs(Profile, string.Empty, FwProfileType.Available);
+        page.Args = new CallForwardingStatusSettingsArgs(pbx.Profile, string.Empty, FwProfileType.Available);
 
         await Until(page.WhenAnyValue(vm => vm.NoAnswerTimeout), timeout => timeout == 20);
         page.ShowNoAnswerTimeoutDialog.Execute(null);

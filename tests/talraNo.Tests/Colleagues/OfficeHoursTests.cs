@@ -18,7 +18,8 @@ using NSubstitute;
 using ReactiveUI;
 using talraNo.Tests.Presence;
 using Xunit;
-using static talraNo.Tests.Colleagues.SignedIn;
+using talraNo.Tests.Presence;
+using static talraNo.Tests.Presence.PresenceHarness;
 
 namespace talraNo.Tests.Colleagues;
 
@@ -28,15 +29,15 @@ public class OfficeHoursTests
     [Fact]
     public async Task OverrideADepartmentAsClosedForTwoHours()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var service = new OverrideOfficeHoursServiceImpl(null, pbx.Manager);
-        var department = (await service.GetDepartments(Profile).FirstAsync().Timeout(Wait)).Single();
+        var department = (await service.GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Default, department.ModeType);
 
-        await service.Save(Profile, new OfficeHoursForwardingRule(department.Id, OverridingDurationType.TwoHours, OverridingModeType.Closed,
+        await service.Save(pbx.Profile, new OfficeHoursForwardingRule(department.Id, OverridingDurationType.TwoHours, OverridingModeType.Closed,
             new ICustomDestination.SendBusy())).FirstAsync().Timeout(Wait);
 
-        department = (await service.GetDepartments(Profile).FirstAsync().Timeout(Wait)).Single();
+        department = (await service.GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Closed, department.ModeType);
         Assert.InRange(department.OverrideExpiresAt - DateTimeOffset.UtcNow, TimeSpan.FromMinutes(119), TimeSpan.FromHours(2));
     }
@@ -44,18 +45,18 @@ public class OfficeHoursTests
     [Fact]
     public async Task TheSettingsPage_PutsTheDepartmentOnBreakForADay()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
         var profiles = Substitute.For<IProfileRegistry>();
         profiles.GetActiveProfileStream().Returns(Observable.Return(
-            new ProfileRecord(Profile, "me", "100", null, null, null, null, null, 0, null, default, null, null, true, null, null)));
-        RegularExtensionSelectorVm regular = new(Log, schedulers, profiles, pbx.Manager, Substitute.For<IUserPictureService>(),
+            new ProfileRecord(pbx.Profile, "me", "100", null, null, null, null, null, 0, null, default, null, null, true, null, null)));
+        RegularExtensionSelectorVm regular = new(pbx.Log, schedulers, profiles, pbx.Manager, Substitute.For<IUserPictureService>(),
             Substitute.For<INameFormatService>(), PresenceHarness.Keys, Substitute.For<IContactService>(), Substitute.For<ISettingsService>());
-        SystemExtensionSelectorVm system = new(Log, schedulers, profiles, pbx.Manager, Substitute.For<IUserPictureService>(),
+        SystemExtensionSelectorVm system = new(pbx.Log, schedulers, profiles, pbx.Manager, Substitute.For<IUserPictureService>(),
             Substitute.For<INameFormatService>(), Substitute.For<IContactService>(), PresenceHarness.Keys, Substitute.For<ISettingsService>());
         var service = new OverrideOfficeHoursServiceImpl(Substitute.For<ICustomPromptsApiService>(), pbx.Manager);
-        var page = new OverrideOfficeHoursSettingsVm(schedulers, Log, Asserts, PresenceHarness.Keys, profiles, pbx.Manager, service,
+        var page = new OverrideOfficeHoursSettingsVm(schedulers, pbx.Log, pbx.Asserts, PresenceHarness.Keys, profiles, pbx.Manager, service,
             Substitute.For<IPathProvider>(), Substitute.For<IFileManager>(), Substitute.For<IExplorerService>(),
             Substitute.For<INavigationService>(), regular, system);
         using var active = page.Activator.Activate();
@@ -65,7 +66,7 @@ public class OfficeHoursTests
         page.DurationSelector.SelectedItem = page.DurationSelector.ItemSource.Single(d => d.Type == OverridingDurationType.OneDay);
         Assert.True((await page.SaveCommand.Execute().Timeout(Wait)).IsSuccess());
 
-        var department = (await service.GetDepartments(Profile).FirstAsync().Timeout(Wait)).Single();
+        var department = (await service.GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Break, department.ModeType);
         Assert.InRange(department.OverrideExpiresAt - DateTimeOffset.UtcNow, TimeSpan.FromHours(23.9), TimeSpan.FromDays(1));
     }

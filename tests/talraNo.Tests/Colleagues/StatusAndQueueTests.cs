@@ -8,7 +8,8 @@ using _talraNo.Data.Util;
 using NSubstitute;
 using ReactiveUI;
 using Xunit;
-using static talraNo.Tests.Colleagues.SignedIn;
+using talraNo.Tests.Presence;
+using static talraNo.Tests.Presence.PresenceHarness;
 
 namespace talraNo.Tests.Colleagues;
 
@@ -22,58 +23,58 @@ public class StatusAndQueueTests
         public string GetString(string localizationKey, params object[] formatParams) => $"{localizationKey}:{string.Join("|", formatParams)}";
     }
 
-    private static IFwProfilesService FwProfiles(SignedIn pbx) => (IFwProfilesService)Activator.CreateInstance(
+    private static IFwProfilesService FwProfiles(PresenceHarness pbx) => (IFwProfilesService)Activator.CreateInstance(
         typeof(IFwProfilesService).Assembly.GetType("_talraNo.Data.FwProfiles.FwProfileServiceImpl")!, pbx.Manager, new FwProfileParserImpl(new KeyLocalization()))!;
 
     [Fact]
     public async Task PickAStatus_ThenATemporaryOneWithItsMessage()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var profiles = FwProfiles(pbx);
 
-        var away = (await profiles.GetFwProfilesStream(Profile).FirstAsync(l => l.Count > 0).Timeout(Wait)).Single(p => p.Type == FwProfileType.Away);
-        await profiles.SelectFwProfile(Profile, away.Id).Timeout(Wait); // the shell's status menu picks by id
-        var list = await Until(profiles.GetFwProfilesStream(Profile), l => l.Any(p => p.IsSelected && p.Type == FwProfileType.Away));
+        var away = (await profiles.GetFwProfilesStream(pbx.Profile).FirstAsync(l => l.Count > 0).Timeout(Wait)).Single(p => p.Type == FwProfileType.Away);
+        await profiles.SelectFwProfile(pbx.Profile, away.Id).Timeout(Wait); // the shell's status menu picks by id
+        var list = await Until(profiles.GetFwProfilesStream(pbx.Profile), l => l.Any(p => p.IsSelected && p.Type == FwProfileType.Away));
         Assert.Equal(5, list.Count);
 
         var dnd = list.Single(p => p.Type == FwProfileType.Dnd);
         var update = await new TemporaryStatusSettingsUpdateService(pbx.Manager)
-            .Update(Profile, new TemporaryStatusSettings(dnd.Id, TemporaryStatusDurationType.OneHour, "back at three")).Timeout(Wait);
+            .Update(pbx.Profile, new TemporaryStatusSettings(dnd.Id, TemporaryStatusDurationType.OneHour, "back at three")).Timeout(Wait);
         Assert.True(update.IsSuccess());
 
         var statuses = new TemporaryStatusSettingsService(new KeyLocalization(), pbx.Manager, profiles);
-        var current = await Until(statuses.GetCurrentStatusStream(Profile), r => r.IsSuccess() && r.Value != null);
+        var current = await Until(statuses.GetCurrentStatusStream(pbx.Profile), r => r.IsSuccess() && r.Value != null);
         Assert.StartsWith("t_CurrentStatusUntilDate/Text:t_Dnd/Text|", current.Value);
-        var message = await statuses.GetCustomStatusMessage(Profile, FwProfileType.Dnd).Timeout(Wait);
+        var message = await statuses.GetCustomStatusMessage(pbx.Profile, FwProfileType.Dnd).Timeout(Wait);
         Assert.Equal("back at three", message.Value);
     }
 
     [Fact]
     public async Task LogOutOfAllQueues_AndAnAgentBackIntoOne()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var queues = new QueuesServiceImpl(pbx.Manager);
-        await Until(queues.IsLoggedInStream(Profile), s => s == QueueLoginStatus.LoggedIn);
+        await Until(queues.IsLoggedInStream(pbx.Profile), s => s == QueueLoginStatus.LoggedIn);
 
-        await queues.SetLoginStatus(Profile, QueueLoginStatus.LoggedOut).Timeout(Wait);
-        await Until(queues.IsLoggedInStream(Profile), s => s == QueueLoginStatus.LoggedOut);
-        await queues.ToggleLoginStatus(Profile).Timeout(Wait);
-        await Until(new QueueSettingsService(pbx.Manager).GetSettingsStream(Profile), r => r.Value == new QueueStatusSettings(true, true));
+        await queues.SetLoginStatus(pbx.Profile, QueueLoginStatus.LoggedOut).Timeout(Wait);
+        await Until(queues.IsLoggedInStream(pbx.Profile), s => s == QueueLoginStatus.LoggedOut);
+        await queues.ToggleLoginStatus(pbx.Profile).Timeout(Wait);
+        await Until(new QueueSettingsService(pbx.Manager).GetSettingsStream(pbx.Profile), r => r.Value == new QueueStatusSettings(true, true));
 
         var queue = (await pbx.Session.State.QueuesStream.FirstAsync()).Items.Single();
-        await queues.SetLoginStatus(Profile, queue.Id, queue.Agents.Items.Single().Id, QueueLoginStatus.LoggedOut).Timeout(Wait);
+        await queues.SetLoginStatus(pbx.Profile, queue.Id, queue.Agents.Items.Single().Id, QueueLoginStatus.LoggedOut).Timeout(Wait);
         await Until(pbx.Session.State.QueuesStream, q => !q.Items.Single().Agents.Items.Single().QueueStatus);
     }
 
     [Fact]
     public async Task SetAColleaguesStatus_FromTheDialog()
     {
-        using var pbx = await StartAsync();
+        using var pbx = await Start();
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var dialog = new SelectFwProfileDialogVm(schedulers, Log, Asserts, FwProfiles(pbx), null, new KeyLocalization());
+        var dialog = new SelectFwProfileDialogVm(schedulers, pbx.Log, pbx.Asserts, FwProfiles(pbx), null, new KeyLocalization());
         dialog.Activator.Activate();
-        dialog.Args = new SelectFwProfileDialogVmArgs(Profile, "1001", "Bob", FwProfileType.Away);
+        dialog.Args = new SelectFwProfileDialogVmArgs(pbx.Profile, "1001", "Bob", FwProfileType.Away);
 
         await Until(dialog.WhenAnyValue(vm => vm.CurrentStatusLabel), label => label == "t_CurrentStatusIs/Text:t_Away/Text");
         Assert.Equal("t_SetStatusHeader/Text:Bob", dialog.Title);

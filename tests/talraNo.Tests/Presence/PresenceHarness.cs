@@ -1,4 +1,5 @@
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Network.Http;
@@ -83,9 +84,38 @@ internal sealed class PresenceHarness : IDisposable
         var session = new MyPhoneSessionImpl(profile, authData, client, log, scheduler, new FwProfileParserImpl(Keys), asserts);
         var manager = Substitute.For<IMyPhoneManager>();
         manager.GetSession(profile).Returns(Observable.Return<IMyPhoneSession>(session));
+        await session.State.MyInfoStream.FirstAsync(info => info?.MyProfiles != null).Timeout(SignInTests.Wait);
         await session.StatusStream.FirstAsync(s => s == SessionStatus.Connected).Timeout(SignInTests.Wait);
         return new PresenceHarness { Registry = registry, Profile = profile, Session = session, Manager = manager, Asserts = asserts, Tokens = tokens };
     }
 
-    public void Dispose() => Session.Dispose();
+    private PbxStandIn _ownPbx;
+
+    /// <summary>Starts a PBX stand-in of its own (stopped with the harness) and signs in to it.</summary>
+    internal static async Task<PresenceHarness> Start(params string[] settings)
+    {
+        var pbx = new PbxStandIn(settings);
+        try
+        {
+            var app = await SignIn(pbx);
+            app._ownPbx = pbx;
+            return app;
+        }
+        catch
+        {
+            pbx.Dispose();
+            throw;
+        }
+    }
+
+    internal static readonly TimeSpan Wait = SignInTests.Wait;
+
+    /// <summary>The first value of the stream that passes the check, within the wait.</summary>
+    internal static Task<T> Until<T>(IObservable<T> stream, Func<T, bool> check) => stream.FirstAsync(check).Timeout(Wait).ToTask();
+
+    public void Dispose()
+    {
+        Session.Dispose();
+        _ownPbx?.Dispose();
+    }
 }
