@@ -148,13 +148,19 @@ public static class Presence
 
     public const int QueueId = 5;
 
-    /// <summary>The PBX's call queue: 1001 is its logged-in agent, an outside caller waits in it.</summary>
+    /// <summary>The PBX's call queue with its statistics: 1001 is its logged-in agent, an outside caller waits in it.</summary>
     public static Queues Queues()
     {
         var queue = new QueueStat
         {
             Action = ActionType.FullUpdate, Id = QueueId, Number = "800", Name = "Support",
             Agents = new QueueAgents { Action = ActionType.FullUpdate },
+            // Today's counters, times in seconds: 4 calls in, 3 served, 1 abandoned, 1 waiting now.
+            Stat = new QueueStatistics
+            {
+                CurCallsWaiting = "1", CurCallsPolling = "0", TotalCallsIn = "4", TotalCallsServiced = "3", TotalCallsAbandoned = "1",
+                TotalWaitingTime = "120", TotalServicingTime = "600", LongestWaitingTime = "50"
+            },
             WaitingCalls = new LocalConnections { Action = ActionType.FullUpdate }
         };
         queue.Agents.Items.Add(new QueueAgent

@@ -38,6 +38,19 @@ public class ManagerPanelTests
 
     }
 
+    /// <summary>The panel's queue statistics (QueueStatisticManagerImpl, App: IQueueStatisticManager) for the view chosen: the PBX's counters, averaged.</summary>
+    [Fact]
+    public async Task QueueStatisticsOfTheChosenView()
+    {
+        using var app = await PresenceHarness.Start(PresenceHarness.Team);
+        var navigation = Substitute.For<IPanelNavigationManager>();
+        navigation.SelectedNavigationItemStream.Returns(Observable.Return(new PanelNavigationItem(PanelNavigationDestination.AllQueue, "queues")));
+        var statistics = new QueueStatisticManagerImpl(navigation, app.UiSchedulers, app.Registry, app.Manager);
+
+        var all = await statistics.QueueStatisticStream.FirstAsync(item => item != null).Timeout(SignInTests.Wait);
+        Assert.Equal(new QueueStatisticItem(TimeSpan.FromSeconds(50), 3, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(200), 1, 1), all);
+    }
+
     /// <summary>The agents' view (QueueAgentService, App: a singleton): the queue's agent (the stand-in's status part makes the user it) with its queue, name and presence.</summary>
     [Fact]
     public async Task AgentsCarryTheirQueues()
