@@ -12,7 +12,9 @@
 //   566/516 RequestGetGroupInfos / RequestUpdateGroup  the user's department and its office-hours override
 // Each change is pushed on the channel as a new MyInfo or queue state, as the PBX does.
 // The PBX's REST API (xapi, bearer access token): POST /xapi/v1/MyUser/UploadGreeting puts the file,
-// named in its Content-Disposition, into the greetings folder; a name not ending in .wav gets 415.
+// named in its Content-Disposition, into the greetings folder; a name not ending in .wav gets 415. The
+// department prompts (custom prompts) are listed (GET CustomPrompts), uploaded (POST, as greetings),
+// deleted (DELETE CustomPrompts('name')) and recorded by phone (POST CustomPrompts/Pbx.MakeCallRecordCustomPrompt).
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -68,22 +70,37 @@ public static class Colleagues
         Handlers.ById[516] = UpdateGroup;
     }
 
-    public static void Map(WebApplication app, PbxState pbx) =>
-        app.MapPost("/xapi/v1/MyUser/UploadGreeting", async (HttpContext ctx) =>
-        {
-            if (!pbx.CheckAccessToken(ctx.Request.Headers.Authorization))
-                return Results.Unauthorized();
-            var name = ctx.Request.GetTypedHeaders().ContentDisposition?.FileName.Value?.Trim('"');
-            await ctx.Request.Body.CopyToAsync(Stream.Null);
-            if (string.IsNullOrEmpty(name))
-                return Results.BadRequest();
-            if (!name.EndsWith(".wav", StringComparison.OrdinalIgnoreCase))
-                return Results.StatusCode(415);
-            lock (Gate)
-                if (!Greetings.Contains(name))
-                    Greetings.Add(name);
-            return Results.Ok();
-        });
+    private static readonly List<string> Prompts = ["closed.wav", "holiday.wav"];
+
+    public static void Map(WebApplication app, PbxState pbx)
+    {
+        // Typed as a Func so that its result is the reply (a plain lambda binds as a RequestDelegate, whose result is dropped).
+        app.MapPost("/xapi/v1/MyUser/UploadGreeting", (Func<HttpContext, Task<IResult>>)(ctx => Upload(ctx, pbx, Greetings)));
+        app.MapPost("/xapi/v1/CustomPrompts", (Func<HttpContext, Task<IResult>>)(ctx => Upload(ctx, pbx, Prompts)));
+        app.MapGet("/xapi/v1/CustomPrompts", (HttpContext ctx) => !pbx.CheckAccessToken(ctx.Request.Headers.Authorization) ? Results.Unauthorized()
+            : Results.Json(new { value = Locked(() => Prompts.Select(name => new { Filename = name, DisplayName = name, FileLink = "/prompts/" + name, CanBeDeleted = true }).ToArray()) },
+                new System.Text.Json.JsonSerializerOptions())); // the names as written: the client reads them case-sensitively
+        app.MapDelete("/xapi/v1/{key}", (HttpContext ctx, string key) => !pbx.CheckAccessToken(ctx.Request.Headers.Authorization) ? Results.Unauthorized()
+            : key.StartsWith("CustomPrompts('") && Locked(() => Prompts.Remove(key["CustomPrompts('".Length..^2].Replace("''", "'"))) ? Results.NoContent() : Results.NotFound());
+        app.MapPost("/xapi/v1/CustomPrompts/Pbx.MakeCallRecordCustomPrompt", (HttpContext ctx) => pbx.CheckAccessToken(ctx.Request.Headers.Authorization)
+            ? Results.Json(new { value = "calling" }) : Results.Unauthorized());
+    }
+
+    private static async Task<IResult> Upload(HttpContext ctx, PbxState pbx, List<string> folder)
+    {
+        if (!pbx.CheckAccessToken(ctx.Request.Headers.Authorization))
+            return Results.Unauthorized();
+        var name = ctx.Request.GetTypedHeaders().ContentDisposition?.FileName.Value?.Trim('"');
+        await ctx.Request.Body.CopyToAsync(Stream.Null);
+        if (string.IsNullOrEmpty(name))
+            return Results.BadRequest();
+        if (!name.EndsWith(".wav", StringComparison.OrdinalIgnoreCase))
+            return Results.StatusCode(415);
+        lock (Gate)
+            if (!folder.Contains(name))
+                folder.Add(name);
+        return Results.Ok();
+    }
 
     private static T Locked<T>(Func<T> read)
     {
