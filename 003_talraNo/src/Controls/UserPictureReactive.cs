@@ -43,4 +43,4 @@ public interface IStatusImageSource
 }
 
 
-public class UserPictureReactive : ReactiveUserControl<UserPictureVm>;
+public partial class UserPictureReactive : ReactiveUserControl<UserPictureVm>;

@@ -11,7 +11,7 @@ using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.SharedTypes.Enums;
 using _talraNo.Data.Shell.BLF;
-using _talraNo.Data.Shell.UI.BLF;
+using _talraNo.Data.Shell.BLF.UI;
 using _talraNo.Data.Shell.UI.Extensions;
 using _talraNo.Data.Shell.UI.Notifications;
 using _talraNo.Data.Util;
