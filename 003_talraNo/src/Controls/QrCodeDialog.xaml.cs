@@ -14,7 +14,6 @@ using _talraNo.Data.SessionDataServices;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.ReactiveUI;
 using _talraNo.Platform;
-using _talraNo.Platform.CalreTroApi.Sollavex;
 
 namespace _talraNo.Controls;
 public sealed partial class QrCodeDialog : ReactiveQrCodeDialog

@@ -2,8 +2,6 @@ using _talraNo.Attached;
 using _talraNo.Data;
 using _talraNo.Data.Greeting.UI;
 using _talraNo.Data.Util;
-using _talraNo.Extensions;
-using _talraNo.Utils;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Controls.Primitives;

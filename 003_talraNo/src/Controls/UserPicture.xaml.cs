@@ -1,6 +1,5 @@
 using _talraNo.Convertors;
 using _talraNo.Data.Extensions;
-using _talraNo.ViewModels;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using ReactiveUI;

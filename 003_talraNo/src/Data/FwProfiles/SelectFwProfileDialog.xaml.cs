@@ -1,8 +1,6 @@
 using System;
 using System.Reactive.Disposables;
-using _talraNo.Data.FwProfiles.Data;
 using _talraNo.Data.Util.Wrappers;
-using _talraNo.Views;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using ReactiveUI;

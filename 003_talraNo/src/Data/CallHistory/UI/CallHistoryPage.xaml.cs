@@ -5,12 +5,10 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using _talraNo.Attributes;
-using _talraNo.Data.SideMenu.UI;
 using MyPhone;
 using Serilog;
 using ReactiveUI;
 using _talraNo.Data.Util;
-using _talraNo.Data.Pages;
 using _talraNo.UI;
 
 namespace _talraNo.Data.CallHistory.UI;

@@ -1,6 +1,5 @@
 using _talraNo.Controls;
 using _talraNo.Convertors;
-using _talraNo.Extensions;
 using Microsoft.UI.Xaml;
 using ReactiveUI;
 

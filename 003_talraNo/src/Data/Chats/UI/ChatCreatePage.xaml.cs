@@ -1,7 +1,6 @@
 using _talraNo.Controls;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Contacts;
-using _talraNo.Data.UI;
 using _talraNo.Data.Util;
 using _talraNo.UI;
 using Microsoft.Extensions.Logging;

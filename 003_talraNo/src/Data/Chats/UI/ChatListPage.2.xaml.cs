@@ -6,17 +6,12 @@ using Microsoft.UI.Xaml.Data;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
-using _talraNo.Views.Controls;
-using _talraNo.Models;
-using _talraNo.Utilities;
 using Microsoft.UI.Input;
-using _talraNo.Localization;
 using Windows.System;
 using _talraNo.Controls;
 using _talraNo.Data.Shell;
 using _talraNo.Attributes;
 using _talraNo.Data.Chats.Chats;
-using _talraNo.Data.Chats.Extensions;
 using System.Windows.Input;
 using ReactiveUI;
 

@@ -1,6 +1,5 @@
 using _talraNo.Attributes;
 using _talraNo.Controls;
-using _talraNo.Data.Chats.Container;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;

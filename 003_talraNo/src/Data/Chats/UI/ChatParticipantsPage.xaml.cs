@@ -1,7 +1,5 @@
 using _talraNo.Controls;
-using _talraNo.Services;
 using _talraNo.UI;
-using _talraNo.Util.Text;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;

@@ -1,7 +1,6 @@
 namespace _talraNo.Data.Conferences.UI;
 
 using System.Reactive;
-using Main.UI.ContactPicker;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using ReactiveUI.WinUI;

@@ -1,12 +1,10 @@
 using _talraNo.Data.Util;
-using _talraNo.Common;
 using _talraNo.Attributes;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Disposables;
-using _talraNo.Membership.UI;
 using System.Linq;
 
 namespace _talraNo.Data.Contacts.UI;

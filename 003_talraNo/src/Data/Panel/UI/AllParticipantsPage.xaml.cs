@@ -1,19 +1,11 @@
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using _talraNo.Data.Calls;
-using _talraNo.Data.Formatting;
-using _talraNo.Data.Panel.Chat;
-using _talraNo.Data.Panel.Conference;
-using _talraNo.Data.Products.Enterprise;
-using _talraNo.Data.Remote;
 using _talraNo.Data.Util;
 using CommunityToolkit.WinUI.UI.Controls;
 using Microsoft.UI.Xaml.Controls;
 using ReactiveUI;
-using _talraNo.Resources;
 using Microsoft.UI.Input;
 using Windows.Foundation;
-using _talraNo.Data.SoundUtil;
 using FontAwesome6;
 
 namespace _talraNo.Data.Panel.UI;

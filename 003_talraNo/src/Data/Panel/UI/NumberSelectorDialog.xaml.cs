@@ -1,5 +1,4 @@
 using _talraNo.Data.Contacts;
-using _talraNo.Data.Panel.Vm;
 using _talraNo.Data.Util;
 using Microsoft.UI.Xaml.Controls;
 using ReactiveUI;

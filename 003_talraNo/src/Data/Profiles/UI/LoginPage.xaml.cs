@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using _talraNo.Attributes;
-using _talraNo.Icons;
 using _talraNo.UI;
 using Microsoft.UI.Xaml.Controls;
 

@@ -17,14 +17,11 @@ using Windows.Foundation.Collections;
 using Windows.Storage.Pickers;
 using Microsoft.UI.Xaml.Controls;
 using System.Resources;
-using _talraNo.Data.Meetings;
 using _talraNo.Data.Profiles.Broadcast;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.UI;
 
 using _talraNo.Attributes;
 using DynamicData;
-using _talraNo.Logging;
 using XamlExtensions = _talraNo.Data.Util.XamlExtensions;
 using _talraNo.Util;
 

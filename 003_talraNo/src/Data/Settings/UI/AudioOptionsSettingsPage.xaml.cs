@@ -1,7 +1,5 @@
 using _talraNo.Attributes;
-using _talraNo.Data.Settings.Pages;
 using _talraNo.Data.Settings.UI;
-using _talraNo.Utils;
 using ReactiveUI;
 
 namespace _talraNo.Data.Settings.UI;

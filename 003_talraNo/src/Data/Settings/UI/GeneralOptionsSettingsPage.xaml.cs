@@ -7,12 +7,10 @@ using Dialer;
 using Extensions.Enums;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml.Controls;
-using Resources;
 using Serilog;
 using System.Text.RegularExpressions;
 using Themes;
 using Util;
-using ViewModels;
 using Windows.UI;
 using Windows.UI.Text;
 

@@ -8,8 +8,6 @@ using H.NotifyIcon.Core;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using WinUIEx;
-using _talraNo.Util.DI;
-using _talraNo.Util.Utils;
 using ReactiveUI;
 using Serilog;
 using Windows.Storage.Pickers;

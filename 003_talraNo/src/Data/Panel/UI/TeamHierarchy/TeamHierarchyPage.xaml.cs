@@ -19,7 +19,6 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
 using Microsoft.UI.Xaml.Navigation;
-using _talraNo.Data.Common;
 using _talraNo.UI;
 using _talraNo.Behaviors;
 using DynamicData.Binding;
