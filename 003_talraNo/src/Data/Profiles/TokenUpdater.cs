@@ -14,9 +14,10 @@ public class TokenUpdater(IProfileRegistry profileRegistry, IProfileParser profi
     /// </summary>
     public IObservable<string> UpdateToken(string profileGuid)
     {
-        // SwitchMap drops an in-flight fetch whenever the active profile changes, so only the
-        // latest profile's request can emit.
+        // The active profile is read once: the fetched profile is added below and changes it, which
+        // would otherwise start the fetch again without end.
         return profileRegistry.GetActiveProfileStream()
+                              .Take(1)
                               .SwitchMap(profile => {
                                   if (profile == null)
                                       throw new Exception("No active profile");
