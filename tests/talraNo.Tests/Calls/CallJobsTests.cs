@@ -12,7 +12,6 @@ namespace talraNo.Tests.Calls;
 /// <summary>
 /// The call jobs through ICallManager (CallManagerImpl, CallsStorage, CallImpl) over CoreImpl on
 /// stubs/vce. Each test uses its own extension: the stand-in's lines are shared by the process.
-/// They run apart from the other tests, so the engine tests' timing is left as it was.
 /// </summary>
 [Collection(nameof(CallJobsTests))]
 [CollectionDefinition(nameof(CallJobsTests), DisableParallelization = true)]
@@ -51,7 +50,8 @@ public class CallJobsTests
 
         EngineHarness.vce_stub_IncomingCall("111", "311", "Dan");
         var second = (await h.Calls(c => c.Count == 2)).Single(c => c != first);
-        var info = await EngineHarness.Wait(second.GetResolvedCallInfoStream());
+        // An incoming call starts without a number; the engine reports it a moment later.
+        var info = await EngineHarness.Wait(second.GetResolvedCallInfoStream(), i => !string.IsNullOrEmpty(i.Number));
         Assert.Equal(("311", Direction.Incoming), (info.Number, info.Direction));
         await CallsHarness.State(second, s => s.Status == CallStatus.Ringing);
         second.Disconnect(CommandSource.Softphone);

@@ -65,12 +65,13 @@ sealed class EngineHarness : IDisposable, ILogEventSink, IAsserts, ILicenseServi
 
     /// <summary>
     /// The first value that passes, handed over on the task pool: the engine thread and the stand-in's
-    /// thread (the test's main scheduler runs inline) must not run the test on.
+    /// thread (the test's main scheduler runs inline) must not run the test on. The shared wait, as a
+    /// cold start on a loaded machine takes longer than the step itself.
     /// </summary>
     public static Task<T> Wait<T>(IObservable<T> stream, Func<T, bool> until = null)
     {
         var first = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-        stream.Where(until ?? (_ => true)).FirstAsync().Timeout(TimeSpan.FromSeconds(5)).Subscribe(first.SetResult, first.SetException);
+        stream.Where(until ?? (_ => true)).FirstAsync().Timeout(Network.SignInTests.Wait).Subscribe(first.SetResult, first.SetException);
         return first.Task;
     }
 
