@@ -126,7 +126,7 @@ public sealed class DialerTests : IAsyncLifetime
     {
         EngineHarness.vce_stub_IncomingCall("120", "310", "Carol");
         var first = await OnlyCall(CallStatus.Ringing);
-        var item = Assert.Single(await EngineHarness.Wait(_dialer.CallsItemsStream, items => items.Any(i => i.CanAnswer)));
+        var item = Assert.Single(await EngineHarness.Wait(_dialer.CallsItemsStream, items => items.Any(i => i.CanAnswer && i.Number != "")));
         Assert.Equal(("310", true), (item.Number, item.IsRinging));
         _dialer.AnswerCall(first.Id);
         await CallsHarness.State(first, s => s.Status == CallStatus.Active);
