@@ -92,6 +92,9 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
             .DistinctUntilChanged()
             .Replay(1)
             .RefCount();
+        // Kept connected: a later subscriber (HasDialingCallStream's Take(1)) would otherwise first get the
+        // list replayed from the last connection, e.g. a call long ended still dialing.
+        AllCallInfoStream.Subscribe().DisposeWith(_subscriptions);
 
         // The engine's list, read again on each device change or on request, with the system's Default
         // and Communication entries first; the saved choice selects, else Default, else the first.
