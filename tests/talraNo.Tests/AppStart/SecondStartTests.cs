@@ -32,10 +32,10 @@ public sealed class SecondStartTests
             .AddSingleton<ILicenseService>(sp => new PackageEula(ActivatorUtilities.CreateInstance<LicenseServiceImpl>(sp))));
         await provider.GetRequiredService<ILicenseService>().AcceptLicense();
         var registry = provider.GetRequiredService<IProfileRegistry>();
-        await registry.GetProfilesStream().FirstAsync().Timeout(TimeSpan.FromSeconds(5)); // stored list loaded first
+        await registry.GetProfilesStream().FirstAsync().Timeout(Network.SignInTests.Wait); // stored list loaded first
         registry.AddProfile("<tconfig><EXTGUID>100</EXTGUID><Extension>100</Extension>" +
                             "<MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>", true);
-        await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(TimeSpan.FromSeconds(5));
+        await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(Network.SignInTests.Wait);
         var shell = provider.GetRequiredService<ShellVM>();
         using (shell.Activator.Activate())
         {

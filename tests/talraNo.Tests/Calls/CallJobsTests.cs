@@ -139,13 +139,13 @@ public class CallJobsTests
         schedulers.Main.Returns(ui);
         using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Engine), ui).Wait();
         var selector = vm.DynamicSelector;
-        SpinWait.SpinUntil(() => selector.SelectedItem != null, TimeSpan.FromSeconds(5));
+        SpinWait.SpinUntil(() => selector.SelectedItem != null, Network.SignInTests.Wait);
         Assert.Equal(["Speakers", "Headset"], selector.ItemSource.Select(i => i.Name));
         Assert.Equal("Speakers", selector.SelectedItem.Name);
 
         Observable.Start(() => selector.SelectedItem = selector.ItemSource.Single(i => i.Name == "Headset"), ui).Wait();
 
-        SpinWait.SpinUntil(() => h.Audio.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SavePlaybackDevice"), TimeSpan.FromSeconds(5));
+        SpinWait.SpinUntil(() => h.Audio.ReceivedCalls().Any(c => c.GetMethodInfo().Name == "SavePlaybackDevice"), Network.SignInTests.Wait);
         h.Audio.Received(1).SavePlaybackDevice(Arg.Is<MediaDeviceDescriptor>(d => d.Type == MediaDeviceType.Communication));
     }
 }

@@ -72,13 +72,13 @@ public class NotificationTests
         _unreadChats.OnNext(2);
         _voicemails.AddOrUpdate([Voicemail(1, true), Voicemail(2, false)]);
         _missedCalls.OnNext(3);
-        SpinWait.SpinUntil(() => _badge.Calls.Count > 0 && _badge.Calls[^1].Name == "SetCount", TimeSpan.FromSeconds(5));
+        SpinWait.SpinUntil(() => _badge.Calls.Count > 0 && _badge.Calls[^1].Name == "SetCount", Network.SignInTests.Wait);
         Assert.Equal(("SetCount", 6), (_badge.Calls[^1].Name, (int)_badge.Calls[^1].Args[0]));
 
         _unreadChats.OnNext(0);
         _voicemails.Clear();
         _missedCalls.OnNext(0);
-        SpinWait.SpinUntil(() => _badge.Calls[^1].Name == "CleanMessage", TimeSpan.FromSeconds(5));
+        SpinWait.SpinUntil(() => _badge.Calls[^1].Name == "CleanMessage", Network.SignInTests.Wait);
         Assert.Equal("CleanMessage", _badge.Calls[^1].Name);
     }
 }
