@@ -83,8 +83,8 @@ public sealed class AppContainerTests
         return services.BuildServiceProvider();
     }
 
-    // Not resolved here, made only on Windows: QrCodeDialogVm takes a string guid nothing registers
-    // (its dialog makes it with the guid); AboutDialogVm and QrCodeData make WinRT objects.
+    // Not resolved here, made only on Windows: QrCodeDialogVm (App makes it with the active profile's guid)
+    // reads QrCodeData, and AboutDialogVm too makes WinRT objects.
     [Fact]
     public void EachScreensEntryViewModelResolvesFromAppsRegistrations()
     {
