@@ -62,7 +62,8 @@ public sealed class PrivateConferenceTests : IDisposable
         Assert.Equal("second", (await result).GetValue());
         var conf = await conferences.GetConferencesStream(profile).Select(l => l.FirstOrDefault(c => c.IsMyPrivate))
             .FirstAsync(c => c?.Participants.Count == 3).Timeout(SignInTests.Wait);
-        Assert.Equal(["1000", "0123456789", "0987654321"], conf.Participants.Select(p => p.Number));
+        // The app sends both join requests at once (Zip), so the PBX may add the two calls in either order.
+        Assert.Equal(["1000", "0123456789", "0987654321"], conf.Participants.Select(p => p.Number).OrderBy(n => n != "1000").ThenBy(n => n));
     }
 
     public void Dispose()
