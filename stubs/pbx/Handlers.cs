@@ -42,6 +42,7 @@ public static class Handlers
     {
         VmailDialCode = call.Pbx.Options.Voicemail,
         ChatIsEnabled = call.Pbx.Options.ChatIsEnabled,
-        MaxChatAttachmentFileSize = call.Pbx.Options.MaxChatAttachmentFileSize
+        MaxChatAttachmentFileSize = call.Pbx.Options.MaxChatAttachmentFileSize,
+        AllowBlockCalls = call.Pbx.Options.AllowBlockCalls
     }.ToGm();
 }

@@ -1,7 +1,9 @@
 // PBX stand-in: the phone book. Keeps the contacts the client adds, edits and deletes
 // (RequestUpdateContact), finds them by name, company or number (RequestLookupContact), by exact
 // number (RequestExactMatch, RequestBatchExactMatch) and by id (RequestGetContactById), stores a
-// contact's picture, and keeps the numbers the client blocks (RequestBlockPhoneNumber).
+// contact's picture, and keeps the numbers the client blocks (RequestBlockPhoneNumber). A lookup
+// that includes extensions (ExtIncluded) also finds the PBX's extensions: with --Pbx:Team=on the
+// user and the colleagues of Presence.cs's team, as local users.
 // The handlers join Handlers.ById when the stand-in starts.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -40,7 +42,7 @@ public static class PhoneBook
         var result = new ResponseLookup();
         lock (Gate)
         {
-            var found = Book.Values.Where(c => input.Length == 0
+            var found = Book.Values.Concat(request.ExtIncluded ? Extensions(call.Pbx) : []).Where(c => input.Length == 0
                 || new[] { c.FirstName, c.LastName, c.Company }.Any(s => s.Contains(input, StringComparison.OrdinalIgnoreCase))
                 || Numbers(c).Any(n => n.Contains(input, StringComparison.Ordinal))).ToList();
             result.TotalCount = found.Count;
@@ -48,6 +50,13 @@ public static class PhoneBook
         }
         return result.ToGm();
     }
+
+    private static IEnumerable<Contact> Extensions(PbxState pbx) =>
+        !Environment.GetCommandLineArgs().Contains("--Pbx:Team=on") ? [] : Presence.Team(pbx).Items[0].Members.Items.Select(m => new Contact
+        {
+            Id = m.Id, ContactType = ContactType.LocalUser, DnType = DnType.Extension, ExtensionNumber = m.ExtensionNumber,
+            FirstName = m.FirstName, LastName = m.LastName, AddressNumberOrData5 = m.EmailAddress
+        });
 
     private static GenericMessage Update(PbxRequest call)
     {

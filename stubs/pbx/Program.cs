@@ -156,6 +156,7 @@ app.MapPost("/_pbx/expire-tokens", () => { pbx.ExpireTokens(); return Results.Ok
 Chats.Map(app);
 Integrations.Map(app, pbx);
 Colleagues.Map(app, pbx);
+Recordings.Map(app, pbx);
 
 app.Run();
 

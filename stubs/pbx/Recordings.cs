@@ -1,6 +1,7 @@
 // PBX stand-in: the call recordings of the test user's calls. Two recordings (one with a transcription)
 // are paged newest first (184); the transcription is read (564), a recording played to the phone (130)
-// or deleted (185).
+// or deleted (185). A signed-in session downloads a recording's file (GET /MyPhone/downloadRecording/{id}
+// ?sessionId=): a WAV of its length in silence, as a voicemail's file (Voicemail.cs).
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
@@ -38,6 +39,16 @@ public static class Recordings
         Handlers.ById[130] = call => { lock (Gate) return Handlers.Ack(Records.Exists(r => r.Id == call.Request.PlayRec.Id)); };
         Handlers.ById[185] = call => { lock (Gate) return Handlers.Ack(Records.RemoveAll(r => r.Id == call.Request.DeleteRecording.Id) > 0); };
     }
+
+    public static void Map(WebApplication app, PbxState pbx) =>
+        app.MapGet("/MyPhone/downloadRecording/{id:int}", (int id, string sessionId) =>
+        {
+            RecordingData r;
+            lock (Gate)
+                r = Records.FirstOrDefault(x => x.Id == id);
+            return pbx.FindSession(sessionId) is not { Authenticated: true } || r == null ? Results.NotFound()
+                : Results.Bytes(Voicemail.Wav((int)(r.EndTime.Seconds - r.StartTime.Seconds)), "audio/wav");
+        });
 
     private static GenericMessage Page(PbxRequest call)
     {

@@ -46,9 +46,14 @@ public static class Voicemail
         VoiceMail v;
         lock (Gate)
             v = Box.Values.FirstOrDefault(x => r.ShouldSerializeItemId() ? x.Id == r.ItemId : x.Filename == r.FileName);
-        if (v == null) return Handlers.Ack(false, "No such voicemail file");
+        return v == null ? Handlers.Ack(false, "No such voicemail file") : new ResponseFile { Content = Wav(v.Duration) }.ToGm();
+    }
+
+    /// <summary>A WAV of the given seconds in silence (a voicemail's or a recording's file).</summary>
+    public static byte[] Wav(int seconds)
+    {
         // 8 kHz, 8-bit mono PCM: a 44-byte RIFF header, then one byte of silence (128) per sample.
-        var samples = v.Duration * 8000;
+        var samples = seconds * 8000;
         using var wav = new MemoryStream();
         using (var w = new BinaryWriter(wav))
         {
@@ -56,7 +61,7 @@ public static class Voicemail
             w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8); w.Write("data"u8); w.Write(samples);
             w.Write(Enumerable.Repeat((byte)128, samples).ToArray());
         }
-        return new ResponseFile { Content = wav.ToArray() }.ToGm();
+        return wav.ToArray();
     }
 
     private static VoiceMail Copy(VoiceMail v, ActionType action) => new()

@@ -1,4 +1,3 @@
-using System.Collections.Immutable;
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
@@ -24,8 +23,10 @@ using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Presence;
 using Xunit;
 
@@ -33,7 +34,7 @@ namespace talraNo.Tests.Chats;
 
 /// <summary>
 /// The chat screens' view models as App.xaml.cs registers them, over ChatHarness's chat with colleague 1001; the
-/// navigation, the pictures and the window are doubles.
+/// navigation, the pictures and the window are doubles. The view models the screens share come from App's storage.
 /// </summary>
 public class ChatScreensTests
 {
@@ -134,7 +135,7 @@ public class ChatScreensTests
         using var chat = await ChatHarness.Open();
         var group = await chat.Service.CreateChatConversation(chat.Profile, [new ChatParty("1001"), new ChatParty("1002")], "Team").Timeout(Wait);
         var d = new Doubles(chat);
-        d.Selected.SelectChat(chat.Profile, group.Id, null);
+        d.Shared.Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
         var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
             PresenceHarness.Keys, chat.Net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
         using var active = page.Activator.Activate();
@@ -151,24 +152,18 @@ public class ChatScreensTests
         using var chat = await ChatHarness.Open(PresenceHarness.Team);
         var d = new Doubles(chat);
         var net = chat.Net;
-        var team = await net.Get<IMyPhoneManager>().ConnectedSessionOrNullStream(chat.Profile).WhereNotNull()
-            .SelectMany(s => s.State.ExtensionsStream).FirstAsync(l => l.Any(e => e.Number == "1005")).Timeout(Wait);
-        // The colleagues as the contact lists (ContactListSource over the contact service) show them.
-        var colleagues = team.Where(e => e.Number is "1001" or "1002" or "1005")
-            .Select(e => Contact.CreateNewContact(e, false, chat.Profile) with { UniqueId = e.Number }).ToImmutableList();
-        var lookup = Substitute.For<IContactService>();
-        lookup.GetPage(default, default, default, default, default, default).ReturnsForAnyArgs(Observable.Return(colleagues));
+        // The colleagues as the PBX's lookup finds them (its extensions) and the contact lists show them.
+        var lookup = d.App.GetRequiredService<IContactService>();
         ContactListSource Contacts() => new(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler, lookup,
             net.Get<ILoggerFactory>(), net.Get<IAsserts>());
         var rows = new ContactListItemFactory(d.Names, d.Pictures, lookup, d.Extensions,
             new CommunicationMenuFactory(PresenceHarness.Keys, net.Get<IProfileRegistry>(), chat.Service));
-        d.Shared.Get<ParticipantsWizardVm>().Returns(new ParticipantsWizardVm());
         var wizard = new ChatServiceWizardImpl(chat.Service, net.Get<IProfileRegistry>());
         var create = new ChatCreatePageVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), PresenceHarness.Keys, wizard, net.Get<IAsserts>(),
             d.Shared, Substitute.For<IGlobalDialogsVm>(), rows, Contacts());
         using var shown = create.Activator.Activate();
         create.SetArgs(new ChatCreatePageArgs(chat.Profile, CreateChatType.ExtToExt));
-        await Until(() => create.Items.Count == 3);
+        await Until(() => create.Items.Count == 5);
         ChatId Opened() => d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatMessagesPageArgs>().LastOrDefault()?.ChatId ?? default;
         ContactListItem Row(IEnumerable<ContactListItem> items, string n) => items.Single(i => i.ContactCardArgument.ExtensionInfo.ExtensionWithoutPrefix == n);
 
@@ -194,7 +189,7 @@ public class ChatScreensTests
         Assert.Equal(["1000", "1001", "1002"], group.ActiveParticipants.Select(p => p.Number).Order());
 
         // The group's participants page opens the selection without its members; the colleague picked there joins.
-        d.Selected.SelectChat(chat.Profile, group.Id, null);
+        d.Shared.Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
         var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
             PresenceHarness.Keys, net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
         using var members = page.Activator.Activate();
@@ -218,8 +213,6 @@ public class ChatScreensTests
             await chat.Service.CreateChatConversation(chat.Profile, new ChatParty(n.ToString())).Timeout(Wait);
         var d = new Doubles(chat);
         var net = chat.Net;
-        var directories = new SharedChatVm(PresenceHarness.Keys, chat.Service);
-        d.Shared.Get<SharedChatVm>().Returns(directories);
         var (factory, source) = d.ChatList();
         var list = new ChatListPageVm(factory, net.Get<ILoggerFactory>(), PresenceHarness.Keys, source, net.Get<IProfileRegistry>(), chat.Service,
             d.Navigation, d.Scheduler, d.Shared);
@@ -404,9 +397,9 @@ public class ChatScreensTests
 
     /// <summary>
     /// The download manager without its WinRT storage: a request is fetched at once through the app's MyPhone HTTP
-    /// client with the session's id, into its local path.
+    /// client with the session's id, into its local path (also the recordings' downloads, RecordingsTests).
     /// </summary>
-    private sealed class SessionDownloads(IMyPhoneManager phones, IMyPhoneHttpClient http) : IDownloadManager
+    internal sealed class SessionDownloads(IMyPhoneManager phones, IMyPhoneHttpClient http) : IDownloadManager
     {
         private readonly BehaviorSubject<ReadOnlyList<DownloadRecord>> _records = new(ReadOnlyList<DownloadRecord>.Empty);
 
@@ -434,7 +427,7 @@ public class ChatScreensTests
         public IObservable<string> DownloadAndFetchFilePath(DownloadRequest downloadRequest) => throw new NotSupportedException();
     }
 
-    /// <summary>The open chat's pages' other services, and the SelectedChatVm they share.</summary>
+    /// <summary>The open chat's pages' other services, and App's container with them, whose storage makes the view models they share.</summary>
     private sealed class Doubles
     {
         public readonly ISchedulerProvider Scheduler = Substitute.For<ISchedulerProvider>();
@@ -444,8 +437,8 @@ public class ChatScreensTests
         public readonly IExtensionsService Extensions = Substitute.For<IExtensionsService>();
         public readonly IChatDownloadManager Downloads;
         public readonly IAppWindowManager Window = Substitute.For<IAppWindowManager>();
-        public readonly ISharedVmStorage Shared = Substitute.For<ISharedVmStorage>();
-        public readonly SelectedChatVm Selected;
+        public readonly IServiceProvider App;
+        public readonly ISharedVmStorage Shared;
 
         public Doubles(ChatHarness chat, IChatDownloadManager files = null)
         {
@@ -463,10 +456,9 @@ public class ChatScreensTests
             if (files == null)
                 Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
             Window.IsActivatedStream.Returns(Observable.Return(true));
-            var sources = new ChatMessagesSourceFactory(net.Get<IMyPhoneManager>(), chat.Service, log, Downloads, PresenceHarness.Keys, Scheduler);
-            Selected = new SelectedChatVm(chat.Service, Scheduler, log, Navigation, net.Get<IProfileRegistry>(), sources);
-            Selected.Activator.Activate();
-            Shared.Get<SelectedChatVm>().Returns(Selected);
+            App = AppContainerTests.BuildFromApp(s => s.AddSingleton(chat.Service).AddSingleton(Scheduler).AddSingleton(Navigation).AddSingleton(log)
+                .AddSingleton(Downloads).AddSingleton(net.Get<IMyPhoneManager>()).AddSingleton(net.Get<IProfileRegistry>()));
+            Shared = App.GetRequiredService<ISharedVmStorage>();
             _chat = chat;
         }
 

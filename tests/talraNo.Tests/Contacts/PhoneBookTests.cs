@@ -218,9 +218,17 @@ public sealed class PhoneBookTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task ANumberIsBlockedOnce()
+    public async Task TheBlockOptionIsOfferedAndANumberIsBlockedOnce()
     {
-        await _contacts.BlockNumber(Guid, "+4930999", "spam").Timeout(SignInTests.Wait);
-        await Assert.ThrowsAnyAsync<Exception>(async () => await _contacts.BlockNumber(Guid, "+4930999", "spam").Timeout(SignInTests.Wait));
+        var block = new BlockNumberVm(_contacts, _app.Registry, _app.Manager, Views().Item1, _app.Log, PresenceHarness.Keys, _app.Asserts);
+        using var active = block.Activator.Activate();
+        block.NumberBlockInteraction.RegisterHandler(ask => ask.SetOutput(new _talraNo.Data.Util.InteractionResult(true)));
+        string error = null;
+        using var errors = block.ErrorMessageStream.Subscribe(e => error = e);
+        // Offered as the PBX's system parameters allow it (AllowBlockCalls).
+        await Until(() => block.OptionEnabled);
+        Assert.Equal("+4930999", await block.BlockNumber.Execute("+4930999").Timeout(SignInTests.Wait));
+        await block.BlockNumber.Execute("+4930999").DefaultIfEmpty().Timeout(SignInTests.Wait);
+        Assert.NotNull(error);
     }
 }

@@ -1,7 +1,11 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Conferences;
-using MyPhone.Notifications;
+using _talraNo.Data.Profiles;
+using _talraNo.Data.Shell;
+using Microsoft.Extensions.DependencyInjection;
+using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -10,40 +14,55 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 7 (in an active conference: add, mute and drop a participant) through
-/// ActiveConferenceServiceImpl, as App.xaml.cs registers it, over a signed-in session; the PBX
-/// stand-in runs the conference (stubs/pbx/Conferences.cs) and the session state follows it.
-/// ConferenceVm, which drives it, waits on Telephony.Core's and Data/Shared's types.
+/// Job 7 (in an active conference: add, mute and drop participants) through the conference page's ConferenceVm and
+/// its contact picker's AddConfParticipantsVm as App's container makes them (AppContainerTests.BuildFromApp, over a
+/// session signed in to the PBX stand-in with its team); both reach the SharedConferenceVm App's storage makes. The
+/// stand-in runs conference 4321 (stubs/pbx/Conferences.cs) and its lookup finds the colleagues (stubs/pbx/PhoneBook.cs).
 /// </summary>
 public sealed class ActiveConferenceTests : IDisposable
 {
-    private readonly PbxStandIn _pbx = new();
+    private readonly PbxStandIn _pbx = new(PresenceHarness.Team);
     private PresenceHarness _app;
-    private string Profile => _app.Profile;
-    private static readonly ConferencePin Pin = new("4321");
+
+    private static Task Until(Func<bool> check) =>
+        Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => check()).Timeout(SignInTests.Wait).ToTask();
 
     [Fact]
-    public async Task AddMuteAndDropAParticipant()
+    public async Task ATypedNumberAndAPickedColleagueJoinAndAreMutedUnmutedAndDropped()
     {
         _app = await PresenceHarness.SignIn(_pbx);
-        var manager = _app.Manager;
-        var conferences = new ActiveConferenceServiceImpl(manager);
-        var state = (await manager.GetSession(Profile).FirstAsync()).State.ConferencesStream;
-        Task<ConferenceParticipant[]> Participants(Func<ConferenceParticipant[], bool> until) => state
-            .Select(list => list?.Items.SingleOrDefault(c => c.PinCode == Pin.Value)?.Participants.Items.ToArray() ?? [])
-            .FirstAsync(until).Timeout(SignInTests.Wait).ToTask();
+        var navigation = Substitute.For<INavigationService>();
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager).AddSingleton<IProfileRegistry>(_app.Registry).AddSingleton(navigation));
+        var conf = (await app.GetRequiredService<IConferenceService>().GetConferencesStream(_app.Profile).FirstAsync(l => l.Count > 0)
+            .Timeout(SignInTests.Wait)).Single();
+        // The conference page, shown, hands its view model the page's arguments (ConferencePage.xaml.cs).
+        var page = app.GetRequiredService<ConferenceVm>();
+        using var shown = page.Activator.Activate();
+        page.Shared.Args = new ConferencePageArgs(conf.ProfileGuid, conf.Id, conf.ScheduleId, conf.Pin);
+        await Until(() => page.CanManageParticipants);
 
-        await conferences.AddParticipant(Profile, Pin, "2002").Timeout(SignInTests.Wait);
-        var added = (await Participants(ps => ps.Any(p => p.Number == "2002"))).Single(p => p.Number == "2002");
-        var id = new ConfParticipantId(added.Id);
+        // The picker it opens: a typed number and a colleague from the list, applied to the running conference.
+        page.OpenContactPicker.Execute(null);
+        var picker = app.GetRequiredService<AddConfParticipantsVm>();
+        picker.Args = (AddConfParticipantsVmArgs)navigation.ReceivedCalls().Last().GetArguments()[1];
+        using var picking = picker.Activator.Activate();
+        picker.SearchText = "2002";
+        await picker.AddRawNumber.Execute().Timeout(SignInTests.Wait);
+        AddConfParticipantsItem Colleague() =>
+            picker.Items.ToArray().FirstOrDefault(i => i.ContactItem.ContactCardArgument.ExtensionInfo?.ExtensionWithoutPrefix == "1001");
+        await Until(() => Colleague() != null);
+        await picker.SelectContact.Execute(Colleague()).Timeout(SignInTests.Wait);
+        await picker.ApplyChanges.Execute().Timeout(SignInTests.Wait);
+        IConfParticipantItem Item(string number) => page.Shared.Items.ToArray().FirstOrDefault(i => i.ConferenceParticipantNumber == number);
+        await Until(() => Item("2002") != null && Item("1001") != null);
 
-        await conferences.MuteParticipant(Profile, Pin, id, true).Timeout(SignInTests.Wait);
-        await Participants(ps => ps.Any(p => p.Id == added.Id && p.Status == ConferenceParticipantStatus.Muted));
-        await conferences.MuteParticipant(Profile, Pin, id, false).Timeout(SignInTests.Wait);
-        await Participants(ps => ps.Any(p => p.Id == added.Id && p.Status == ConferenceParticipantStatus.Connected));
-
-        await conferences.DropParticipant(Profile, Pin, id).Timeout(SignInTests.Wait);
-        Assert.Equal(["1000"], (await Participants(ps => ps.All(p => p.Id != added.Id))).Select(p => p.Number));
+        // Muting and unmuting 1001, then dropping 2002: the list follows each.
+        page.MuteParticipant.Execute(Item("1001"));
+        await Until(() => Item("1001")?.State?.IsMuted == true);
+        page.UnmuteParticipant.Execute(Item("1001"));
+        await Until(() => Item("1001")?.State is { IsMuted: false, CanMute: true });
+        page.DisconnectParticipant.Execute(Item("2002"));
+        await Until(() => Item("2002") == null && Item("1001") != null);
     }
 
     public void Dispose()

@@ -1,18 +1,16 @@
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using _talraNo.Data.FileManager;
 using _talraNo.Data.Network.Downloads;
+using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Recordings;
 using _talraNo.Data.Recordings.UI;
-using _talraNo.Data.Chats;
-using _talraNo.Data.Contacts;
-using _talraNo.Data.Extensions;
-using _talraNo.Data.Shared;
-using _talraNo.Data.Shell;
-using _talraNo.Data.Util;
-using _talraNo.Platform;
-using System.Reactive.Concurrency;
 using _talraNo.Data.Util.Wrappers;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using talraNo.Tests.AppStart;
+using talraNo.Tests.Chats;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -23,8 +21,8 @@ namespace talraNo.Tests.History;
 /// <summary>
 /// Job 5 (list, play, transcription, delete) through RecordingServiceImpl, as App.xaml.cs registers it for
 /// IRecordingService, over a signed-in session with the PBX stand-in's recordings (stubs/pbx/Recordings.cs).
-/// The local copy's removal is asked of the file manager (its WinRT storage does not run here). PageVmListsTheRecordings
-/// loads the list through RecordingsPageVm, as App.xaml.cs registers it.
+/// The local copy's removal is asked of the file manager (its WinRT storage does not run here). PageVmListsTheRecordingsAndOneDownloads
+/// loads the list and downloads a recording's file from the stand-in through RecordingsPageVm as App's container makes it.
 /// </summary>
 public sealed class RecordingsTests : IDisposable
 {
@@ -55,29 +53,28 @@ public sealed class RecordingsTests : IDisposable
     }
 
     [Fact]
-    public async Task PageVmListsTheRecordings()
+    public async Task PageVmListsTheRecordingsAndOneDownloads()
     {
         _app = await PresenceHarness.SignIn(_pbx);
-        var scheduler = Substitute.For<ISchedulerProvider>();
-        scheduler.Main.Returns(Scheduler.Default);
-        scheduler.Single.Returns(Scheduler.Default);
-        var contacts = Substitute.For<IContactService>();
-        contacts.CanModifyCompanyPhonebookStream(_app.Profile).Returns(Observable.Return(false));
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var files = Substitute.For<IFileManager>();
+        var dir = Directory.CreateTempSubdirectory().FullName;
         var paths = Substitute.For<IPathProvider>();
-        paths.GetRecordingDownloadsPath(Arg.Any<string>(), Arg.Any<string>(), Arg.Any<int>()).Returns(c => OperationResult<string>.Success($"/rec/{c.ArgAt<int>(2)}.wav"));
-        var vm = new RecordingsPageVm(new RecordingServiceImpl(_app.Manager, null, files, paths), Substitute.For<ICreateChatService>(), contacts,
-            Substitute.For<IExplorerService>(), PresenceHarness.Keys, _app.Registry, _app.Manager, Substitute.For<INavigationService>(), scheduler,
-            files, names, Substitute.For<IUserPictureService>(), new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, null),
-            new RecordingsSelectorVm(_app.Registry, PresenceHarness.Keys), _app.Extensions, paths, Substitute.For<IClipboard>(), null,
-            _app.Log, Substitute.For<IAsserts>());
+        paths.GetRecordingDownloadsPath(default, default, default).ReturnsForAnyArgs(c => OperationResult<string>.Success(Path.Combine(dir, $"{c.ArgAt<int>(2)}.wav")));
+        // The download manager keeps its files in WinRT storage: the chat tests' SessionDownloads fetches them at once.
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager).AddSingleton<IProfileRegistry>(_app.Registry).AddSingleton(paths)
+            .AddSingleton<IDownloadManager>(sp => new ChatScreensTests.SessionDownloads(_app.Manager, sp.GetRequiredService<IMyPhoneHttpClient>())));
+        var vm = app.GetRequiredService<RecordingsPageVm>();
+        using var active = vm.Activator.Activate();
+        RecordingItem[] Items() => vm.Items.ToArray();
+        await Until(() => Items().Length == 2);
+        Assert.Equal([2, 1], Items().Select(r => r.Id));
 
-        vm.Activator.Activate();
-        for (var i = 0; i < 100 && vm.Items.Count < 2; i++) await Task.Delay(100);
-        Assert.Equal([2, 1], vm.Items.Select(r => r.Id));
+        // The 90 s recording's file: a WAV header and 8000 samples a second.
+        vm.Download.Execute(Items()[0]);
+        await Until(() => Items()[0].File.IsDownloaded && new FileInfo(Path.Combine(dir, "2.wav")).Length == 44 + 90 * 8000);
     }
+
+    private static Task Until(Func<bool> check) =>
+        Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => check()).Timeout(SignInTests.Wait).ToTask();
 
     public void Dispose()
     {

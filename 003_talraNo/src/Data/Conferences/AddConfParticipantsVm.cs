@@ -392,9 +392,9 @@ namespace _talraNo.Data.Conferences
             _profileRegistry = profileRegistry;
             _numberSanitizer = numberSanitizer;
             // Takes only the first navigation's args, so the participant manager is fixed for the
-            // lifetime of this view model. Publish lets every consumer share one manager instead
-            // of resolving it again per subscriber, but nothing flows until Connect is called on
-            // activation.
+            // lifetime of this view model. Replay(1) lets every consumer share one manager instead
+            // of resolving it again per subscriber, also the commands that read it later, but
+            // nothing flows until Connect is called on activation.
             _participantMgrStream = this.WhenAnyValue(vm => vm.Args).WhereNotNull()
                 .Take(1)
                 .Select(args =>
@@ -404,11 +404,11 @@ namespace _talraNo.Data.Conferences
                         : sharedVmStorage.Get<SharedScheduleConfVm>();
                     return participantMgr;
                 })
-                .Publish();
+                .Replay(1);
 
             // Only the first non-null selection settings value is used to build a single tracker
             // per manager; later settings changes do not replace the tracker, so existing picks
-            // survive them. Publish keeps one shared tracker so items, selected list and commands
+            // survive them. Replay(1) keeps one shared tracker so items, selected list and commands
             // all act on the same instance.
             _numberSelectionTrackerStream = _participantMgrStream
                 .Select(mgr =>
@@ -418,7 +418,7 @@ namespace _talraNo.Data.Conferences
                         .Select(settings => new NumberSelectionTracker(settings))
                 )
                 .Switch()
-                .Publish();
+                .Replay(1);
 
             LoadMore = CreateDisposableCommand<Unit>(() => RxExtensions.EmptyFromAction(_contactListSource.NextPage));
 

@@ -676,8 +676,7 @@ internal sealed class ConferenceServiceImpl(
 	}
 
 	/// <summary>
-	/// An unrecognised status throws here, which faults the conference stream that is converting
-	/// the list.
+	/// Any other status (Muted, Silent, Held, Joining, ...) takes the server's rule, ConfExtensions.IsActive.
 	/// </summary>
 	private static bool IsActiveParticipant(ConferenceParticipantStatus status) => status switch
 	{
@@ -688,7 +687,7 @@ internal sealed class ConferenceServiceImpl(
 			or ConferenceParticipantStatus.PegasusCompleted => true,
 		ConferenceParticipantStatus.PegasusIncompleted
 			or ConferenceParticipantStatus.Planning => false,
-		_ => throw new ArgumentException($"Unknown participant status {status}")
+		_ => status.IsActive()
 	};
 
 	public IObservable<ConfSchedule> GetScheduleStream(string profileGuid, ScheduleId scheduleId, ConferencePin pin)

@@ -6,13 +6,14 @@ namespace _talraNo.Data.Shell.Navigation.SharedViewModels;
 /// <summary>
 /// Holds one instance of each shared view model for the views associated with it: Get makes it
 /// from the container on first use and returns the same one after. Navigating to a view outside a
-/// view model's association drops that instance, so the next Get makes a fresh one.
+/// view model's association drops that instance, so the next Get makes a fresh one. What it makes
+/// it activates, what it drops it deactivates.
 /// </summary>
 public class SharedVmStorage : ISharedVmStorage, ISharedViewModelContext
 {
     private readonly IServiceProvider _services;
     private readonly Dictionary<Type, HashSet<Type>> _viewsByVm = new();
-    private readonly Dictionary<Type, object> _instances = new();
+    private readonly Dictionary<Type, (object Vm, IDisposable Activation)> _instances = new();
     private Type? _currentView;
 
     public SharedVmStorage(IServiceProvider services)
@@ -36,11 +37,12 @@ public class SharedVmStorage : ISharedVmStorage, ISharedViewModelContext
     {
         lock (_instances)
         {
-            if (!_instances.TryGetValue(typeof(TVm), out var vm))
+            if (!_instances.TryGetValue(typeof(TVm), out var made))
             {
-                _instances[typeof(TVm)] = vm = _services.GetRequiredService<TVm>();
+                var vm = _services.GetRequiredService<TVm>();
+                _instances[typeof(TVm)] = made = (vm, vm.Activator.Activate());
             }
-            return (TVm)vm;
+            return (TVm)made.Vm;
         }
     }
 
@@ -53,7 +55,7 @@ public class SharedVmStorage : ISharedVmStorage, ISharedViewModelContext
         {
             return _viewsByVm
                 .Where(pair => _currentView != null && pair.Value.Contains(_currentView))
-                .Select(pair => _instances.GetValueOrDefault(pair.Key))
+                .Select(pair => _instances.GetValueOrDefault(pair.Key).Vm)
                 .FirstOrDefault(vm => vm != null);
         }
     }
@@ -65,9 +67,9 @@ public class SharedVmStorage : ISharedVmStorage, ISharedViewModelContext
             _currentView = view.GetType();
             foreach (var (vmType, views) in _viewsByVm)
             {
-                if (!views.Contains(_currentView))
+                if (!views.Contains(_currentView) && _instances.Remove(vmType, out var dropped))
                 {
-                    _instances.Remove(vmType);
+                    dropped.Activation.Dispose();
                 }
             }
         }
