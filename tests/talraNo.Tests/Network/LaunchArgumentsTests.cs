@@ -8,18 +8,23 @@ namespace talraNo.Tests.Network;
 
 /// <summary>
 /// Job 7 through LaunchArgumentsHandler (a startup action App registers), given the command line: the host and
-/// the audio options it names are saved (volume and gain as fractions); one bad value leaves every setting as it was.
+/// the audio options it names are saved (volume and gain as fractions); one bad value, a non-numeric volume or gain
+/// too, leaves every setting as it was.
 /// </summary>
 public class LaunchArgumentsTests
 {
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public async Task LaunchArgumentsSetTheHostAndAudioOptions(bool withBadValue)
+    [InlineData(null, null)]
+    [InlineData("--tapi", "maybe")]
+    [InlineData("--mic-gain", "loud")]
+    [InlineData("--ringer-volume", "x")]
+    public async Task LaunchArgumentsSetTheHostAndAudioOptions(string badOption, string badValue)
     {
         var settings = Harness.Settings();
-        string[] args = ["--host", "https://pbx.example.com", "-e", "true", "--ringer-volume", "50", "--mic-gain", "200"];
-        if (withBadValue) args = [.. args, "--tapi", "maybe"];
+        var options = new Dictionary<string, string> { ["--host"] = "https://pbx.example.com", ["-e"] = "true", ["--ringer-volume"] = "50", ["--mic-gain"] = "200" };
+        var withBadValue = badOption != null;
+        if (withBadValue) options[badOption] = badValue;
+        var args = options.SelectMany(option => new[] { option.Key, option.Value }).ToArray();
         Activator.CreateInstance(typeof(LaunchArgumentsHandler), BindingFlags.NonPublic | BindingFlags.Instance, null,
             [Harness.Logs(), settings, args], null);
 

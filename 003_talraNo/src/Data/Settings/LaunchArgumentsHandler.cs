@@ -226,6 +226,8 @@ public sealed class LaunchArgumentsHandler : IStartupActions
             Validators = {
                 result =>
                 {
+                    // A value that is no number is the parser's error, reported with the others.
+                    if (!int.TryParse(result.Tokens.SingleOrDefault()?.Value, out _)) return;
                     var ringerVolume = result.GetValueOrDefault<int?>();
                     if (ringerVolume is null)
                     {
@@ -251,6 +253,8 @@ public sealed class LaunchArgumentsHandler : IStartupActions
             Validators = {
                 result =>
                 {
+                    // A value that is no number is the parser's error, reported with the others.
+                    if (!int.TryParse(result.Tokens.SingleOrDefault()?.Value, out _)) return;
                     var micGain = result.GetValueOrDefault<int?>();
                     if (micGain is null)
                     {
