@@ -3,6 +3,10 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using _BRIVOLIA.Client.Util.Settings;
+using _talraNo.Data.Dialer;
+using _talraNo.Data.License;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Settings;
 using _talraNo.Platform;
 using _talraNo.Data.Util;
@@ -13,11 +17,17 @@ namespace _talraNo.Telephony;
 
 /// <summary>
 /// The app's calls: SIP calls of the engine core while the softphone is the selected phone, calls on
-/// the selected desk phone (remote calls) otherwise, both kept in CallsStorage. Also hands the saved
-/// audio devices to the engine.
+/// the selected desk phone (remote calls) otherwise, both kept in CallsStorage. Also hands the engine
+/// its configuration, the active profile's line and the saved audio devices.
 /// </summary>
 public sealed class CallManagerImpl : ICallManager, IDisposable
 {
+    // Engine values the settings do not hold.
+    private const int SipPort = 5060;
+    private const bool BusyTone = true;
+    private const int EchoCancellationTailLength = 200;
+    private const bool VoiceActivityDetection = false;
+
     private readonly ICore _core;
     private readonly CallsStorage _callsStorage;
     private readonly IPhoneDeviceSelector _phoneDeviceSelector;
@@ -25,6 +35,7 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
     private readonly ILocalConnectionService _lcService;
     private readonly IAudioDeviceSource _audioDeviceSource;
     private readonly ISchedulerProvider _schedulerProvider;
+    private readonly INumberSanitizer _numberSanitizer;
     private readonly Serilog.ILogger _logger;
     private readonly CompositeDisposable _subscriptions = new();
     private readonly Subject<Unit> _updateDevicesSubj = new();
@@ -33,7 +44,9 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
     public CallManagerImpl(ICore core, CallsStorage callsStorage, IPhoneDeviceSelector phoneDeviceSelector,
         IPhoneControlService phoneControlService, IRemoteCallsSource remoteCallsSource,
         ILocalConnectionService lcService, IAudioDeviceSource audioDeviceSource,
-        ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory)
+        ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory, ISettingsService settingsService,
+        IConstantProvider constantProvider, IProfileRegistry profileRegistry, ILicenseService licenseService,
+        IProvisioningEventHandler provisioningEventHandler, INumberSanitizer numberSanitizer)
     {
         _core = core;
         _callsStorage = callsStorage;
@@ -42,7 +55,38 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
         _lcService = lcService;
         _audioDeviceSource = audioDeviceSource;
         _schedulerProvider = schedulerProvider;
+        _numberSanitizer = numberSanitizer;
         _logger = loggerFactory.Get<CallManagerImpl>();
+
+        // Like the PBX session, the engine starts only once the EULA is accepted: then it gets its
+        // configuration and the active profile's line, and again whenever they change (a new engine
+        // configuration restarts the engine).
+        var engineConfigStream = settingsService.Get(SettingsRegistry.EchoCancellation)
+            .CombineLatest(settingsService.Get(SettingsRegistry.MicGian), settingsService.Get(SettingsRegistry.VceTnlTraces),
+                (echoCancellation, micGain, traces) => new VceEngineConfig(SipPort, BusyTone, micGain, echoCancellation,
+                    EchoCancellationTailLength, constantProvider.UserAgent, VoiceActivityDetection, traces));
+        licenseService.LicenseAcceptedStream
+            .DistinctUntilChanged()
+            .SwitchMap(accepted => accepted
+                ? engineConfigStream.CombineLatest(profileRegistry.GetActiveProfileStream().Select(ToLineConfig),
+                    (engine, line) => (Engine: engine, Line: line))
+                : Observable.Never<(VceEngineConfig Engine, ILine.Config? Line)>())
+            .Subscribe(configs =>
+            {
+                _core.SetLineConfig(configs.Line);
+                _core.SetEngineConfig(configs.Engine);
+            }, ex => _logger.Error(ex, "Configuring the engine failed"))
+            .DisposeWith(_subscriptions);
+
+        // The line reports refused SIP credentials: the profile is fetched again from the PBX.
+        _core.ReprovisionStream
+            .ObserveOn(_schedulerProvider.Main)
+            .Subscribe(profileGuid =>
+            {
+                _logger.Information("Credentials of {ProfileGuid} refused, reprovisioning", profileGuid);
+                provisioningEventHandler.TriggerReprovisioning();
+            })
+            .DisposeWith(_subscriptions);
 
         CallsStream = _callsStorage.CallsStream;
         IsReadyStream = _core.GetStateStream().Select(state => state.Connected).DistinctUntilChanged();
@@ -135,6 +179,13 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
 
     public IObservable<ICall> MakeCall(CallInitData initData)
     {
+        // The general settings' plus replacement, as divert and transfer apply it.
+        return _numberSanitizer.ReplacePlus(initData.Number).Take(1)
+            .SelectMany(number => PlaceCall(initData with { Number = number }));
+    }
+
+    private IObservable<ICall> PlaceCall(CallInitData initData)
+    {
         return _phoneDeviceSelector.SelectedDeviceStream.Take(1).SelectMany(device =>
         {
             if (IsSoftphone(device))
@@ -199,6 +250,22 @@ public sealed class CallManagerImpl : ICallManager, IDisposable
     /// No phone chosen yet counts as the softphone.
     /// </summary>
     private static bool IsSoftphone(PhoneDevice? device) => device == null || device.IsSelf;
+
+    /// <summary>
+    /// The profile's SIP line; each of its domains ("host" or "host:port") is a remote host, on the SIP
+    /// port unless it names one. No active profile, no line.
+    /// </summary>
+    private static ILine.Config? ToLineConfig(Profile? profile) => profile == null
+        ? null
+        : new ILine.Config(profile.Guid, profile.Number, profile.Name, profile.AuthUser, profile.AuthPassword, string.Empty,
+            profile.Domains.Select(domain =>
+            {
+                var colon = domain.LastIndexOf(':');
+                return colon > 0 && int.TryParse(domain[(colon + 1)..], out var port)
+                    ? new ILine.RemoteHost(domain[..colon], port)
+                    : new ILine.RemoteHost(domain, SipPort);
+            }).ToReadOnlyList(),
+            profile.DtmfType, profile.AudioCodecs, profile.ExtAudioCodecs);
 
     private static CallInitData ToInitData(LocConnection lc) =>
         new(lc.Other?.Number ?? lc.SipDialog?.OtherPartyCid ?? "", lc.Other?.Name ?? lc.SipDialog?.OtherPartyCn ?? "");

@@ -4,14 +4,13 @@ using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
 using _talraNo.Data.Util;
 using NSubstitute;
-using talraNo.Tests.Engine;
 using Xunit;
 
 namespace talraNo.Tests.Calls;
 
 /// <summary>
-/// The call jobs through ICallManager (CallManagerImpl, CallsStorage, CallImpl) over CoreImpl on
-/// stubs/vce. Each test uses its own extension: the stand-in's lines are shared by the process.
+/// The call jobs through App's ICallManager (CallManagerImpl, CallsStorage, CallImpl) over CoreImpl on
+/// stubs/vce, signed in to stubs/pbx with the EULA accepted (CallsHarness).
 /// </summary>
 [Collection(nameof(CallJobsTests))]
 [CollectionDefinition(nameof(CallJobsTests), DisableParallelization = true)]
@@ -20,44 +19,41 @@ public class CallJobsTests
     [Fact]
     public async Task MadeCallIsListedWithItsStateAndLeavesWhenItEnds()
     {
-        using var h = new CallsHarness();
-        await h.Engine.Start(EngineHarness.Account("110"));
+        using var h = await CallsHarness.Ready();
 
-        var call = await EngineHarness.Wait(h.Manager.MakeCall(new CallInitData("210", "Bob")));
+        var call = await CallsHarness.Wait(h.Manager.MakeCall(new CallInitData("210", "Bob")));
         await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         Assert.Same(call, Assert.Single(await h.Calls(c => c.Count == 1)));
-        var all = await EngineHarness.Wait(h.Manager.AllCallInfoStream, infos => infos.Count == 1);
+        var all = await CallsHarness.Wait(h.Manager.AllCallInfoStream, infos => infos.Count == 1);
         Assert.Equal(("210", Direction.Outgoing, CallStatus.Active), (all[0].Info.Number, all[0].Info.Direction, all[0].State.Status));
 
         call.Disconnect(CommandSource.Softphone);
         await h.Calls(c => c.IsEmpty);
-        await EngineHarness.Wait(h.Manager.AllCallInfoStream, infos => infos.Count == 0);
-        Assert.Empty(h.Engine.AssertFailures);
+        await CallsHarness.Wait(h.Manager.AllCallInfoStream, infos => infos.Count == 0);
     }
 
     [Fact]
     public async Task IncomingCallIsAnsweredAndASecondOneDeclined()
     {
-        using var h = new CallsHarness();
-        await h.Engine.Start(EngineHarness.Account("111"));
+        using var h = await CallsHarness.Ready();
 
-        EngineHarness.vce_stub_IncomingCall("111", "310", "Carol");
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "310", "Carol");
         var first = (await h.Calls(c => c.Count == 1))[0];
         await CallsHarness.State(first, s => s.Status == CallStatus.Ringing);
         first.Activate();
         await CallsHarness.State(first, s => s.Status == CallStatus.Active);
 
-        EngineHarness.vce_stub_IncomingCall("111", "311", "Dan");
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "311", "Dan");
         var second = (await h.Calls(c => c.Count == 2)).Single(c => c != first);
         // An incoming call starts without a number; the engine reports it a moment later.
-        var info = await EngineHarness.Wait(second.GetResolvedCallInfoStream(), i => !string.IsNullOrEmpty(i.Number));
+        var info = await CallsHarness.Wait(second.GetResolvedCallInfoStream(), i => !string.IsNullOrEmpty(i.Number));
         Assert.Equal(("311", Direction.Incoming), (info.Number, info.Direction));
         await CallsHarness.State(second, s => s.Status == CallStatus.Ringing);
         second.Disconnect(CommandSource.Softphone);
 
         Assert.Same(first, Assert.Single(await h.Calls(c => c.Count == 1)));
-        Assert.Equal(CallStatus.Active, (await EngineHarness.Wait(first.GetCallStateStream())).Status);
+        Assert.Equal(CallStatus.Active, (await CallsHarness.Wait(first.GetCallStateStream())).Status);
         first.Disconnect(CommandSource.Softphone);
         await h.Calls(c => c.IsEmpty);
     }
@@ -65,16 +61,15 @@ public class CallJobsTests
     [Fact]
     public async Task HoldMuteAndAttendedTransferOfTheManagersCalls()
     {
-        using var h = new CallsHarness();
-        await h.Engine.Start(EngineHarness.Account("112"));
-        var call = await EngineHarness.Wait(h.Manager.MakeCall(new CallInitData("212", "")));
+        using var h = await CallsHarness.Ready();
+        var call = await CallsHarness.Wait(h.Manager.MakeCall(new CallInitData("212", "")));
         await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         call.ToggleHold();
         await CallsHarness.State(call, s => s.Status == CallStatus.OnHold);
         call.ToggleMute();
         await CallsHarness.State(call, s => s.IsMuted);
-        var other = await EngineHarness.Wait(h.Manager.MakeCall(new CallInitData("213", "")));
+        var other = await CallsHarness.Wait(h.Manager.MakeCall(new CallInitData("213", "")));
         await CallsHarness.State(other, s => s.Status == CallStatus.Active);
         other.EnableAttendantTransferMode(call);
         other.CommitAttTransfer();
@@ -86,19 +81,18 @@ public class CallJobsTests
     [Fact]
     public async Task DtmfBlindTransferAndDivertToVoicemail()
     {
-        using var h = new CallsHarness();
-        await h.Engine.Start(EngineHarness.Account("114"));
-        var call = await EngineHarness.Wait(h.Manager.MakeCall(new CallInitData("214", "")));
+        using var h = await CallsHarness.Ready();
+        var call = await CallsHarness.Wait(h.Manager.MakeCall(new CallInitData("214", "")));
         await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         call.SendDtmf('5');
         call.SendDtmf('#');
-        await EngineHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)), _ => h.Engine.Logged("sent '5#'"));
+        await h.Logged("sent '5#'");
         call.Transfer("215");
-        await EngineHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)), _ => h.Engine.Logged("transfer to 215"));
+        await h.Logged("transfer to 215");
         await h.Calls(c => c.IsEmpty);
 
-        EngineHarness.vce_stub_IncomingCall("114", "314", "Eve");
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "314", "Eve");
         var incoming = (await h.Calls(c => c.Count == 1))[0];
         await CallsHarness.State(incoming, s => s.Status == CallStatus.Ringing);
         incoming.DivertToVoicemail();
@@ -108,18 +102,16 @@ public class CallJobsTests
     [Fact]
     public async Task SavedAudioDevicesAreHandedToTheEngineAndANewChoiceIsSaved()
     {
-        using var h = new CallsHarness();
-        await h.Engine.Start(EngineHarness.Account("113"));
+        using var h = await CallsHarness.Ready();
         h.DefaultDevices.OnNext(ReadOnlyList<MediaDevice>.Create(
             new MediaDevice("spk", "Speakers", MediaDeviceDirection.Playback, MediaDeviceType.Default),
             new MediaDevice("hs-out", "Headset", MediaDeviceDirection.Playback, MediaDeviceType.Communication),
             new MediaDevice("mic", "Mic", MediaDeviceDirection.Capture, MediaDeviceType.Default)));
         h.SavedDevices.OnNext(new(MediaDeviceDescriptor.Communication, MediaDeviceDescriptor.Default));
 
-        var state = await EngineHarness.Wait(h.Manager.MediaDevicesStream, s => s.SelectedPlaybackDevice?.Guid == "hs-out");
+        var state = await CallsHarness.Wait(h.Manager.MediaDevicesStream, s => s.SelectedPlaybackDevice?.Guid == "hs-out");
         Assert.Equal("mic", state.SelectedCaptureDevice.Guid);
-        await EngineHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)),
-            _ => h.Engine.Logged("Preferred devices: capture 'mic', playback 'hs-out'"));
+        await h.Logged("Preferred devices: capture 'mic', playback 'hs-out'");
 
         h.Manager.SetPlaybackDevice(MediaDeviceType.Default.ToString());
         h.Audio.Received().SavePlaybackDevice(MediaDeviceDescriptor.Default);
@@ -137,7 +129,7 @@ public class CallJobsTests
         using var ui = new System.Reactive.Concurrency.EventLoopScheduler();
         var schedulers = Substitute.For<ISchedulerProvider>();
         schedulers.Main.Returns(ui);
-        using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Engine), ui).Wait();
+        using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Get<IAsserts>()), ui).Wait();
         var selector = vm.DynamicSelector;
         SpinWait.SpinUntil(() => selector.SelectedItem != null, Network.SignInTests.Wait);
         Assert.Equal(["Speakers", "Headset"], selector.ItemSource.Select(i => i.Name));

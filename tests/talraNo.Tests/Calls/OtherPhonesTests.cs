@@ -1,32 +1,28 @@
 using System.Reactive.Linq;
-using _talraNo.Data.Dialer;
-using _talraNo.Data.License;
 using _talraNo.Telephony;
+using _talraNo.Telephony.Core;
 using _talraNo.Telephony.Phones;
-using NSubstitute;
 using talraNo.Tests.Network;
 using Xunit;
-using static talraNo.Tests.Engine.EngineHarness;
+using static talraNo.Tests.Calls.CallsHarness;
 
 namespace talraNo.Tests.Calls;
 
 /// <summary>
-/// Jobs 4 and 5 through LocalConnectionServiceImpl and PhoneControlServiceImpl as App registers them, over a
-/// signed-in session on stubs/pbx with a desk phone (--Pbx:DeskPhone=on): the call ringing on the desk phone
-/// shows from the session's state; answer, recording, barge-in and divert send their requests and the PBX's
-/// changes come back; the phones list names the desk phone, and a call placed on it shows as dialing.
+/// Jobs 4 and 5 through App's ILocalConnectionService, IPhoneDeviceSelector and ICallManager, signed in to
+/// stubs/pbx with a desk phone (--Pbx:DeskPhone=on): the call ringing on the desk phone shows from the session's
+/// state; answer, recording, barge-in and divert send their requests and the PBX's changes come back; the phones
+/// list names the desk phone, and with it chosen a call is placed on it and shows as dialing.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class OtherPhonesTests
 {
     [Fact]
     public async Task CallsOnTheDeskPhoneShowAndAreControlled()
     {
-        using var net = new NetworkHarness("--Pbx:DeskPhone=on");
-        await net.Get<ILicenseService>().AcceptLicense();
-        var profile = await net.SignIn();
-        await net.Connected(profile);
-        var calls = net.Make<LocalConnectionServiceImpl>(Substitute.For<INumberSanitizer>());
-        var phones = net.Make<PhoneControlServiceImpl>();
+        using var h = await Ready("--Pbx:DeskPhone=on");
+        var profile = h.Profile.Guid;
+        var calls = h.Get<ILocalConnectionService>();
         Task<LocConnection> Call(Func<LocConnection, bool> until) =>
             Wait(calls.GetLocalConnections(profile).Select(l => l.FirstOrDefault()), lc => lc != null && until(lc));
 
@@ -40,10 +36,14 @@ public class OtherPhonesTests
         await calls.Divert(profile, connected.Id, "1001", false).Timeout(SignInTests.Wait);
         await Wait(calls.GetLocalConnections(profile), l => l.Count == 0);
 
-        var deskPhone = Assert.Single(await Wait(phones.CreatePhonesStream(profile), l => l.Count > 0));
+        var phones = h.Get<IPhoneDeviceSelector>();
+        var deskPhone = Assert.Single(await Wait(phones.ItemsStream, l => l.Count > 0)).Device;
         Assert.True(deskPhone.UaCSTA);
-        var id = await phones.CreateRemoteCall(profile, "0987654321", deskPhone.Contact).Timeout(SignInTests.Wait);
-        var dialing = await Call(lc => lc.Id == id);
-        Assert.Equal((LocConnection.Status.Dialing, "0987654321"), (dialing.ConnectionStatus, dialing.Other.Number));
+        phones.SelectDevice(deskPhone);
+        await Wait(phones.SelectedDeviceStream, d => d == deskPhone);
+        var call = await Wait(h.Manager.MakeCall(new CallInitData("0987654321", "")));
+        var dialing = await Call(lc => lc.ConnectionStatus == LocConnection.Status.Dialing);
+        Assert.Equal("0987654321", dialing.Other.Number);
+        Assert.IsType<RemoteCall>(call);
     }
 }

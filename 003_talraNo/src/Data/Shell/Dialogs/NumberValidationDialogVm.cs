@@ -44,7 +44,15 @@ public class NumberValidationDialogVm : ReactiveValidationObject, IActivatableVi
     private          string?                  _number;
     private          ObservableAsPropertyHelper<bool>? _isFormValid;
 
-    public ViewModelActivator Activator { get; }
+    public ViewModelActivator Activator { get; } = new();
+
+    public NumberValidationDialogVm(IProfileRegistry profileRegistry,
+        ILocalizationService localizationService,
+        IMyPhoneManager myPhoneManager,
+        INumberSanitizer numberSanitizer)
+    {
+        SetupValidation(profileRegistry, localizationService, myPhoneManager, numberSanitizer);
+    }
 
     [Reactive]
     public string? Number
