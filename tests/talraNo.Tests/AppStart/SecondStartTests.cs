@@ -49,7 +49,7 @@ public sealed class SecondStartTests
 
     /// <summary>App's LicenseServiceImpl, but for the EULA text StorageFile reads from the package
     /// (ms-appx:///Assets/Embedded/EULA.txt, a file the repo does not hold).</summary>
-    sealed class PackageEula(ILicenseService app) : ILicenseService
+    internal sealed class PackageEula(ILicenseService app) : ILicenseService
     {
         public IObservable<bool> LicenseAcceptedStream => app.LicenseAcceptedStream;
         public IObservable<Unit> AcceptLicense() => app.AcceptLicense();

@@ -70,9 +70,11 @@ sealed class CallsHarness : IDisposable, ILogEventSink
     }
 
     /// <summary>Signed in with the EULA accepted, the line registered.</summary>
-    public static async Task<CallsHarness> Ready(params string[] pbxSettings)
+    public static Task<CallsHarness> Ready(params string[] pbxSettings) => Ready(null, pbxSettings);
+
+    public static async Task<CallsHarness> Ready(Action<IServiceCollection> doubles, params string[] pbxSettings)
     {
-        var h = new CallsHarness();
+        var h = new CallsHarness(doubles);
         try
         {
             await h.SignIn(pbxSettings);

@@ -15,8 +15,9 @@ namespace talraNo.Tests.Integrations;
 
 /// <summary>
 /// Job 6, CRM: ExternalApplicationRunnerImpl with the app's settings and ExernalAppInputSanitizer.
-/// CallManagerImpl is not in main yet, so the call list is a test double (a call that reports its
-/// state and resolved info); the launcher records instead of starting a process.
+/// The call list is a test double (a call that reports its state and resolved info): the launch waits
+/// for the call's PBX connection (LcCallId), which the PBX stand-in does not yet report for the engine's
+/// calls; the launcher records instead of starting a process.
 /// </summary>
 public class CrmLaunchTests
 {

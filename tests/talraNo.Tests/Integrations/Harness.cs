@@ -40,14 +40,6 @@ internal static class Harness
 
     public static ILoggerFactory Logs() => Fake.Create<ILoggerFactory>(("Get", Serilog.Core.Logger.None));
 
-    /// <summary>Makes T with the given objects for its parameters, the classes it takes the same way, and a
-    /// Quiet double for every other interface.</summary>
-    public static T Make<T>(params object[] given) => (T)Make(typeof(T), given);
-
-    private static object Make(Type type, object[] given) =>
-        given.FirstOrDefault(type.IsInstanceOfType) ?? (type.IsInterface ? System.Reflection.DispatchProxy.Create(type, typeof(Quiet))
-            : type.GetConstructors().Single().Invoke(type.GetConstructors().Single().GetParameters().Select(p => Make(p.ParameterType, given)).ToArray()));
-
     /// <summary>Its streams never emit; other members give their type's default.</summary>
     public class Quiet : System.Reflection.DispatchProxy
     {

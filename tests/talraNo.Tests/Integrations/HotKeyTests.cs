@@ -1,4 +1,3 @@
-using System.Reactive;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _BRIVOLIA.Client.Util.Settings;
@@ -8,68 +7,72 @@ using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Settings;
 using _talraNo.Data.Shell;
 using _talraNo.Platform;
+using _talraNo.Telephony;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using talraNo.Tests.Calls;
 using Windows.System;
 using Xunit;
+using static talraNo.Tests.Calls.CallsHarness;
 
 namespace talraNo.Tests.Integrations;
 
 /// <summary>
-/// Job 4 through HotKeyManagerImpl as App registers it (the Windows key registration, dialer and in-call
-/// buttons are doubles): turning hotkeys on registers the saved keys in range; each pressed action runs its
-/// call command on the selected or answerable call; dial from clipboard copies and dials the number;
-/// presses while hotkeys are off do nothing.
+/// Job 4 through HotKeyManagerImpl as App makes it (its startup action), signed in with calls on stubs/vce
+/// (CallsHarness); the main window's key registration and the clipboard are Windows doubles. Turning hotkeys on
+/// registers the saved keys in range; each pressed action runs its call command on the calls; dial from clipboard
+/// copies and opens the dialer to dial the number; presses while hotkeys are off do nothing.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class HotKeyTests
 {
     [Fact]
     public async Task EachHotkeyRunsItsCallCommand()
     {
-        var settings = Harness.Settings();
-        var keys = Substitute.For<IGlobalHotKeyRegistration>();
         var pressed = new Subject<HotKeyOptionType>();
+        var keys = Substitute.For<IGlobalHotKeyRegistration>();
         keys.HotKeyPressedStream.Returns(pressed);
-        var dialer = Substitute.For<IDialerModel>();
-        dialer.StateStream.Returns(Observable.Return(DialerState.Empty with { Mode = DialerMode.InCall }));
-        dialer.CallsItemsStream.Returns(Observable.Return(new[] { Call("1", canAnswer: false, selected: false), Call("2", canAnswer: true, selected: true) }));
-        dialer.SetDialerAction(default).ReturnsForAnyArgs(Observable.Return(Unit.Default));
-        var buttons = Substitute.For<IInCallButtonsModel>();
         var clipboard = Substitute.For<IClipboard>();
         clipboard.GetTextAsync().Returns("+44 20 7946 0000");
-        var nav = Substitute.For<INavigationService>();
+        using var h = await Ready(s => s.AddSingleton(keys).AddSingleton(clipboard));
+        var settings = h.Get<ISettingsService>();
+        var dialer = h.Get<IDialerModel>();
         var answer = new HotKeySetting(VirtualKey.F9, VirtualKeyModifiers.Control, HotKeyOptionType.AnswerCall);
         var decline = new HotKeySetting(VirtualKey.Escape, VirtualKeyModifiers.Control, HotKeyOptionType.DeclineCall);
         await settings.Save(Harness.Setting<SerializedSettingDescriptor<HotKeySetting>>("HotKeyAnswerCall"), answer);
         await settings.Save(Harness.Setting<SerializedSettingDescriptor<HotKeySetting>>("HotKeyDecline"), decline);
-        _ = new HotKeyManagerImpl(settings, Harness.Logs(), nav, dialer, keys, buttons, clipboard, new NumberSanitizerImpl(settings, new Network.SignInTests.Constants()));
+        _ = ActivatorUtilities.CreateInstance<HotKeyManagerImpl>(h.App);
+        async Task<ICall> Ringing(string number)
+        {
+            vce_stub_IncomingCall(h.Extension, number, "");
+            await Wait(dialer.CallsItemsStream, items => items.Any(i => i.CanAnswer && i.Number == number));
+            return (await h.Calls(c => c.Count == 1))[0];
+        }
 
+        var call = await Ringing("310");
         pressed.OnNext(HotKeyOptionType.AnswerCall);
         await settings.Save(Harness.Setting<_talraNo.Data.Settings.BoolSettingDescriptor>("HotKeyEnabled"), true);
-        await Until(() => keys.ReceivedCalls().Any(c => c.GetMethodInfo().Name == nameof(keys.RegisterHotKey)));
+        Assert.True(SpinWait.SpinUntil(() => keys.ReceivedCalls().Any(c => c.GetMethodInfo().Name == nameof(keys.RegisterHotKey)), Network.SignInTests.Wait));
         keys.Received(1).RegisterHotKey(answer);
         keys.DidNotReceive().RegisterHotKey(decline); // Escape is not a usable shortcut key
-        dialer.DidNotReceiveWithAnyArgs().AnswerCall(default);
+        Assert.Equal(CallStatus.Ringing, (await Wait(call.GetCallStateStream())).Status);
 
-        foreach (var action in new[] { HotKeyOptionType.AnswerCall, HotKeyOptionType.DeclineCall, HotKeyOptionType.DivertToVM,
-                     HotKeyOptionType.HoldResume, HotKeyOptionType.BlindTransfer, HotKeyOptionType.CopyFromClipboard })
-            pressed.OnNext(action);
-        await Until(() => nav.ReceivedCalls().Any(c => c.GetArguments()[1] is CallNavigation { DialOnly: true }));
+        pressed.OnNext(HotKeyOptionType.AnswerCall);
+        await State(call, s => s.Status == CallStatus.Active);
+        await Wait(dialer.StateStream, s => s.Mode == DialerMode.InCall); // the dialer shows the answered call
+        pressed.OnNext(HotKeyOptionType.HoldResume);
+        await State(call, s => s.Status == CallStatus.OnHold);
+        pressed.OnNext(HotKeyOptionType.BlindTransfer);
+        await Wait(dialer.StateStream, s => s.Mode == DialerMode.Transfer);
+        pressed.OnNext(HotKeyOptionType.DeclineCall);
+        await h.Calls(c => c.IsEmpty);
 
-        dialer.Received(1).AnswerCall("2");
-        dialer.Received(1).DeclineCall("2");
-        dialer.Received(1).DivertCall("2");
-        buttons.Received(1).PerformAction(InCallAction.ToggleHold);
-        dialer.Received(1).SetDialerAction(DialerAction.Transfer);
+        await Ringing("311");
+        pressed.OnNext(HotKeyOptionType.DivertToVM);
+        await h.Calls(c => c.IsEmpty);
+        pressed.OnNext(HotKeyOptionType.CopyFromClipboard);
+        Assert.True(SpinWait.SpinUntil(() => h.Navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is CallNavigation { DialOnly: true }), Network.SignInTests.Wait));
         await clipboard.Received(1).InvokeCopyAsync();
-        nav.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<object>(o => ((CallNavigation)o).Number == "+44 20 7946 0000"), false);
-    }
-
-    private static CallItem Call(string id, bool canAnswer, bool selected) => new(id, "300", "Carol", "Carol Smith", "", "CS", "", true,
-        null, null, false, false, false, "", null, "", canAnswer, canAnswer, false, selected, false, DateTime.Now, null, null, false);
-
-    private static async Task Until(Func<bool> done)
-    {
-        for (var i = 0; i < 200 && !done(); i++) await Task.Delay(50);
-        Assert.True(done());
+        h.Navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<object>(o => ((CallNavigation)o).Number == "+44 20 7946 0000"), false);
     }
 }
