@@ -73,6 +73,19 @@ namespace CommunityToolkit.WinUI.Converters
         public object ConvertBack(object value, Type targetType, object parameter, string language) => throw new NotSupportedException();
     }
 
+    /// <summary>EmptyValue for a null or empty string, NotEmptyValue otherwise.</summary>
+    public class EmptyStringToObjectConverter : EmptyObjectToObjectConverter
+    {
+    }
+
+    /// <summary>The opposite of a bool, both ways.</summary>
+    public class BoolNegationConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, string language) => value is not true;
+
+        public object ConvertBack(object value, Type targetType, object parameter, string language) => value is not true;
+    }
+
     /// <summary>Collapsed for a null or empty string, Visible otherwise.</summary>
     public class StringVisibilityConverter : EmptyObjectToObjectConverter
     {

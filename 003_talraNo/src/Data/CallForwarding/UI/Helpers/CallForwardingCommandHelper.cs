@@ -10,7 +10,7 @@ namespace _talraNo.Data.CallForwarding.UI.Helpers
         /// <summary>
         /// Maps a custom settings type to the view model command that opens its dialog.
         /// </summary>
-        public static ICommand GetShowDialogCommand(CallForwardingStatusSettingsVm viewModel, CallForwardingCustomSettingsType settingsType)
+        public static ICommand GetShowDialogCommand(this CallForwardingStatusSettingsVm viewModel, CallForwardingCustomSettingsType settingsType)
         {
             ArgumentNullException.ThrowIfNull(viewModel);
             // Out-of-range values throw before the switch, so its default arm is reached only by

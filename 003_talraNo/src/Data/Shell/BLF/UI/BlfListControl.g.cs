@@ -27,7 +27,7 @@ namespace _talraNo.Data.Shell.BLF.UI
                 nameof(SelectedPageIndex),
                 typeof(int),
                 typeof(BlfListControl),
-                new global::Microsoft.UI.Xaml.PropertyMetadata(null) );
+                new global::Microsoft.UI.Xaml.PropertyMetadata(0) );
     
         /// <summary>
         /// NumberOfPagesProperty
