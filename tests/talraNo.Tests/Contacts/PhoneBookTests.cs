@@ -185,7 +185,8 @@ public sealed class PhoneBookTests : IAsyncLifetime
         chats.CreateChat(default).ReturnsForAnyArgs(Observable.Return(System.Reactive.Unit.Default));
         var mail = Substitute.For<_talraNo.Platform.IAppLauncher>();
         var card = new ContactPageVm(_contacts, pictures, names, dialer, chats, mail, Substitute.For<_talraNo.Data.Shell.INavigationService>(),
-            schedulers, _app.Log, _app.Asserts);
+            new _talraNo.Data.Extensions.ExtensionControlVm(_app.FwProfiles, _app.Registry, schedulers, _app.Log, _app.Asserts, _app.Manager, names,
+                Substitute.For<_talraNo.Data.Shell.INavigationService>(), Substitute.For<IAppWindowManager>()), schedulers, _app.Log, _app.Asserts);
         using var active = card.Activator.Activate();
         card.OnContact(eva);
 

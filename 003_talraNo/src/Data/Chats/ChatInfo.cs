@@ -41,6 +41,7 @@ public record ChatInfo(string Guid, ChatId Id, ChatPartyInfo Conversation)
 
     public bool IsTakeOwnershipAvailable => IsExternal && !IsClosed && TakenBy == null;
     public bool IsEndSessionAvailable => IsExternal && !IsClosed;
+    public bool CanTransfer => IsExternal && !IsClosed;
     public bool IsDealtWithAvailable => IsExternal && !IsClosed;
     public bool IsArchiveAvailable => !IsArchived;
     public bool IsUnArchiveAvailable => IsArchived;

@@ -63,6 +63,16 @@ public sealed class ExtensionItem : ReactiveObject, IDisposableExt
             .ToPropertyEx(this, item => item.Name)
             .DisposeWith(_subscriptions);
 
+        // The number beside the formatted name: the team list's menu parameter and the panel's compact label.
+        this.WhenAnyValue(item => item.Name)
+            .Select(name => (Number, name))
+            .ToPropertyEx(this, item => item.NumberNameTuple)
+            .DisposeWith(_subscriptions);
+        this.WhenAnyValue(item => item.Name)
+            .Select(name => $"{name} ({Number})")
+            .ToPropertyEx(this, item => item.NameWithExtension)
+            .DisposeWith(_subscriptions);
+
         // The code sets the StatusText property to the current status of the extension.
         fwProfileNamesStream.SwitchMap(fwProfileNames => _extSubj.Select(ext =>
                 extensionService.GetExtStatusText(ext.FwProfileType, ext.IsBusy, ext.IsRegistered, ext.IsRinging,
@@ -132,6 +142,8 @@ public sealed class ExtensionItem : ReactiveObject, IDisposableExt
 #pragma warning disable CS8618
     [ObservableAsProperty] public string Name { get; }
     [ObservableAsProperty] public UserPictureState UserPicture { get; }
+    [ObservableAsProperty] public (string Number, string Name) NumberNameTuple { get; }
+    [ObservableAsProperty] public string NameWithExtension { get; }
 #pragma warning restore CS8618
 
     public string Number { get; }

@@ -50,6 +50,12 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
 	[ObservableAsProperty]
 	public ExtensionStatus Status { get; }
 
+	/// <summary>
+	/// The extension's status line ("201, Away"), or the number of a participant who is no extension.
+	/// </summary>
+	[ObservableAsProperty]
+	public string StatusText { get; }
+
 	[ObservableAsProperty]
 	public UserPictureState ImageSource { get; }
 
@@ -136,6 +142,10 @@ public sealed class ChatParticipantItem : ReactiveObject, IDisposable
             .Switch()
             .ToPropertyEx(this, x => x.Status)
             .DisposeWith(_subscriptions);
+
+		this.WhenAnyValue(x => x.Number, x => x.Status, (number, status) => status?.Message?.StatusText ?? number)
+			.ToPropertyEx(this, x => x.StatusText)
+			.DisposeWith(_subscriptions);
 
 		// A participant without a contact shows the default picture.
 		_participantSubj

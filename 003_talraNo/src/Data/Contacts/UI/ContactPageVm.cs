@@ -6,6 +6,8 @@ using System.Windows.Input;
 using _talraNo.Controls;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Dialer;
+using _talraNo.Data.Extensions;
+using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Shared;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
@@ -18,7 +20,8 @@ namespace _talraNo.Data.Contacts.UI;
 
 /// <summary>
 /// One contact's card: its name, picture, type and numbers, kept up to date from the server, with
-/// call, voicemail, chat (or SMS) and e-mail actions, and edit where the contact may be changed.
+/// call, voicemail, chat (or SMS) and e-mail actions, and edit where the contact may be changed. A colleague's
+/// card also sets their status and opens their forwarding rules where the user's group permissions allow.
 /// </summary>
 public class ContactPageVm : BaseReactiveActivatableVm
 {
@@ -26,10 +29,11 @@ public class ContactPageVm : BaseReactiveActivatableVm
 
     public ContactPageVm(IContactService contactService, IUserPictureService userPictureService, INameFormatService nameFormatService,
         IDialerModel dialerModel, ICreateChatService createChatService, IAppLauncher appLauncher, INavigationService navigationService,
-        ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory, IAsserts asserts)
+        ExtensionControlVm extensionControlVm, ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory, IAsserts asserts)
         : base(schedulerProvider, loggerFactory.Get<ContactPageVm>(), asserts)
     {
         this.InitInstanceCounter(this);
+        ExtensionControlVm = extensionControlVm;
 
         var contactStream = _contactStream
             .Select(contact => contactService.ContactUpdateStream(contact, false)
@@ -67,8 +71,14 @@ public class ContactPageVm : BaseReactiveActivatableVm
         EditCommand = ReactiveCommand.Create(() => navigationService.NavigateToEditContactPage(Contact),
             this.WhenAnyValue(vm => vm.EditMode).Select(mode => mode != EditMode.ReadOnly));
 
+        this.CoActivate(ExtensionControlVm);
         this.WhenActivated(subscriptions =>
         {
+            var extensionControlStream = contactStream.SwitchMap(ExtensionControlVm.ParamsForContactStream).Replay(1).RefCount();
+            extensionControlStream.Select(p => p.CanSetStatus).ToPropertyEx(this, vm => vm.CanSetStatus).DisposeWith(subscriptions);
+            extensionControlStream.Select(p => p.CanEditFwProfiles).ToPropertyEx(this, vm => vm.CanChangeFwRules).DisposeWith(subscriptions);
+            extensionControlStream.Select(p => p.Args).ToPropertyEx(this, vm => vm.SetStatusArgs).DisposeWith(subscriptions);
+            extensionControlStream.Select(p => p.EditArgs).ToPropertyEx(this, vm => vm.EditFwProfilesArgs).DisposeWith(subscriptions);
             contactStream.ToPropertyEx(this, vm => vm.Contact).DisposeWith(subscriptions);
             contactStream.Select(c => c.Title).ToPropertyEx(this, vm => vm.Title).DisposeWith(subscriptions);
             contactStream.Select(c => c.Department).ToPropertyEx(this, vm => vm.Department).DisposeWith(subscriptions);
@@ -117,6 +127,12 @@ public class ContactPageVm : BaseReactiveActivatableVm
     [ObservableAsProperty] public string Email { get; }
     [ObservableAsProperty] public bool ChatLabel { get; }
     [ObservableAsProperty] public ReadOnlyList<ContactCommunicationItem> CommunicationItems { get; }
+    [ObservableAsProperty] public bool CanSetStatus { get; }
+    [ObservableAsProperty] public bool CanChangeFwRules { get; }
+    [ObservableAsProperty] public SelectFwProfileDialogVmArgs SetStatusArgs { get; }
+    [ObservableAsProperty] public EditFwProfilesArgs EditFwProfilesArgs { get; }
+
+    public ExtensionControlVm ExtensionControlVm { get; }
 
     public ReactiveCommand<string, Unit> CallCommand { get; }
     public ICommand VoicemailCallCommand { get; }
