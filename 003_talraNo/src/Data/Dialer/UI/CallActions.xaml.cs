@@ -11,7 +11,7 @@ public sealed partial class CallActionsControl : UserControl
     /// default row of Call and backspace.
     /// </summary>
     public static readonly DependencyProperty DialerCallStateProperty =
-        DependencyProperty.Register(nameof(DialerCallState), typeof(DialerCallState), typeof(CallActionsControl), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(DialerCallState), typeof(DialerMode), typeof(CallActionsControl), new PropertyMetadata(DialerMode.NoCalls));
 
     /// <summary>
     /// Command properties are bound with x:Bind without a mode, which is one-time, so set them
@@ -41,9 +41,9 @@ public sealed partial class CallActionsControl : UserControl
     public static readonly DependencyProperty DropCallCommandProperty =
         DependencyProperty.Register(nameof(DropCallCommand), typeof(ICommand), typeof(CallActionsControl), new PropertyMetadata(null, (d, c) => { }));
 
-    public DialerCallState DialerCallState
+    public DialerMode DialerCallState
     {
-        get => (DialerCallState)GetValue(DialerCallStateProperty);
+        get => (DialerMode)GetValue(DialerCallStateProperty);
         set => SetValue(DialerCallStateProperty, value);
     }
 
