@@ -38,8 +38,9 @@ public sealed class ColleagueCardTests
 
         using var manager = await Card.OpenColleague(PresenceHarness.Team, "--Pbx:GroupManager=true", "--Pbx:Version=20.0.6.0");
         var vm = manager.Vm;
-        await PresenceHarness.Until(vm.WhenAnyValue(v => v.CanSetStatus), can => can);
-        Assert.True(vm.CanChangeFwRules);
+        // The four follow one computation; each is set on its own, so the card is read once all have come.
+        await PresenceHarness.Until(vm.WhenAnyValue(v => v.CanSetStatus, v => v.CanChangeFwRules, v => v.SetStatusArgs, v => v.EditFwProfilesArgs,
+            (set, edit, setArgs, editArgs) => set && edit && setArgs != null && editArgs != null), ready => ready);
         Assert.Equal((manager.App.Profile, "1001"), (vm.SetStatusArgs.ProfileGuid, vm.SetStatusArgs.ExtensionNumber));
         Assert.Contains("Anna", vm.SetStatusArgs.Name);
 
