@@ -156,6 +156,7 @@ app.MapPost("/_pbx/expire-tokens", () => { pbx.ExpireTokens(); return Results.Ok
 Chats.Map(app);
 Integrations.Map(app, pbx);
 Colleagues.Map(app, pbx);
+Softphone.Start(pbx);
 
 app.Run();
 

@@ -4,7 +4,13 @@
  * VceBindingsPINVOKE declares, so the bindings and the app's Telephony/Core run off Windows.
  * It keeps engines, lines and calls; a line registers at once; calls ring then connect; hold,
  * mute, DTMF, transfer and disconnect change a call's state and fire the listener callbacks from
- * one worker thread, as the engine's own thread would. No audio, no network.
+ * one worker thread, as the engine's own thread would. No audio.
+ * In place of SIP, a registered line tells the PBX stand-in (stubs/pbx/Softphone.cs) at its first remote
+ * that answers (the line config's host and port: the PBX's SipPort) about itself and its calls, one text
+ * line per event over a local TCP socket: "REGISTER <extension>" once, then
+ * "CALL <call id> <from-tag> <dialing|ringing|connected|ended> <in|out> <number> <name>" when a call starts
+ * and whenever its state changes. The PBX answers "BYE <call id>" where it ends or moves the call (drop,
+ * divert, transfer, conference), and the call ends as on a remote hang-up. No PBX listening: no messages.
  * Test hooks: vce_stub_IncomingCall (an incoming call arrives on a line) and vce_stub_AddAccount
  * (the credentials the stand-in's PBX accepts for an auth user; unknown users are accepted).
  */
@@ -14,6 +20,9 @@
 #include <stdio.h>
 #include <stdarg.h>
 #include <time.h>
+#include <unistd.h>
+#include <netdb.h>
+#include <sys/socket.h>
 
 #define EXPORT __attribute__((visibility("default")))
 
@@ -83,9 +92,9 @@ typedef struct { char *call_id, *from_tag, *to_tag; } SipDialogInfo;
 typedef struct { char *number, *name; SipDialogInfo *sip_dialog_info; } CallInfo;
 
 typedef struct Engine { int id, initialized; EngineConfig cfg; LogSink *sink; char *capture, *playback; } Engine;
-typedef struct Line { int id; Engine *engine; LineConfig cfg; LineListener *listener; int registered; } Line;
+typedef struct Line { int id; Engine *engine; LineConfig cfg; LineListener *listener; int registered, pbx; } Line;
 typedef struct Call {
-  int id; Engine *engine; Line *line; CallListener *listener;
+  int id, incoming; Engine *engine; Line *line; CallListener *listener;
   CallState state; char *number, *name; SipDialogInfo dialog; char dtmf[64];
 } Call;
 
@@ -125,6 +134,8 @@ static long long now_ms(void) {
 }
 
 static void *worker(void *unused);
+static void remotes_copy(RemotesVector *to, const RemotesVector *from);
+static void remotes_free(RemotesVector *v);
 
 /* Call with mu held. */
 static void post(int delay_ms, int kind, int id, int arg) {
@@ -168,6 +179,97 @@ static int account_ok(const char *user, const char *password) {
   return 1;
 }
 
+/* ---- the link to the PBX stand-in: the line's socket (pbx, -1 when none); its reader closes it ---- */
+/* Call with mu held. */
+static void pbx_send(Line *l, const char *fmt, ...) {
+  if (!l || l->pbx < 0) return;
+  char buf[512];
+  va_list ap;
+  va_start(ap, fmt);
+  int n = vsnprintf(buf, sizeof buf - 1, fmt, ap);
+  va_end(ap);
+  if (n > (int)sizeof buf - 2) n = sizeof buf - 2;
+  buf[n++] = '\n';
+  send(l->pbx, buf, n, MSG_NOSIGNAL);
+}
+static void pbx_close(Line *l) {
+  if (l->pbx >= 0) shutdown(l->pbx, SHUT_RDWR);
+  l->pbx = -1;
+}
+static void pbx_report(Call *c) {
+  static const char *words[] = { "dialing", "dialing", "ringing", "connected", "connected", "connected", "ended" };
+  pbx_send(c->line, "CALL %s %s %s %s %s %s", c->dialog.call_id, c->dialog.from_tag, words[c->state.status],
+           c->incoming ? "in" : "out", c->number, c->name);
+}
+
+/* The first remote that takes a connection, or -1. Called without mu. */
+static int pbx_connect(const RemotesVector *remotes) {
+  for (int i = 0; i < remotes->count; i++) {
+    char port[16];
+    struct addrinfo hints = { .ai_family = AF_UNSPEC, .ai_socktype = SOCK_STREAM }, *found, *a;
+    snprintf(port, sizeof port, "%d", remotes->items[i].port);
+    if (getaddrinfo(remotes->items[i].host, port, &hints, &found)) continue;
+    for (a = found; a; a = a->ai_next) {
+      int fd = socket(a->ai_family, a->ai_socktype | SOCK_CLOEXEC, a->ai_protocol);
+      if (fd >= 0 && !connect(fd, a->ai_addr, a->ai_addrlen)) { freeaddrinfo(found); return fd; }
+      if (fd >= 0) close(fd);
+    }
+    freeaddrinfo(found);
+  }
+  return -1;
+}
+
+typedef struct { int line, fd; } PbxLink;
+/* "BYE <call id>": the PBX ended the call; it ends here as on a remote hang-up. */
+static void pbx_hangup(PbxLink link, const char *call_id) {
+  Pending msg = {0};
+  pthread_mutex_lock(&mu);
+  for (int i = 0; i < MAX_OBJ; i++) {
+    Call *c = obj(i, K_CALL);
+    if (c && c->line && c->line->id == link.line && !strcmp(c->dialog.call_id, call_id) && c->state.status != CS_DISCONNECTED) {
+      post(0, EV_CALL_STATE, c->id, CS_DISCONNECTED);
+      pending_line(&msg, c->engine, LL_INFO, "Call %d (%s): the PBX hung up", c->id, c->number);
+    }
+  }
+  pthread_mutex_unlock(&mu);
+  write_pending(&msg);
+}
+static void *pbx_reader(void *arg) {
+  PbxLink link = *(PbxLink *)arg;
+  free(arg);
+  char buf[512], *nl;
+  size_t n = 0;
+  ssize_t got;
+  while ((got = recv(link.fd, buf + n, sizeof buf - 1 - n, 0)) > 0) {
+    n += got;
+    while ((nl = memchr(buf, '\n', n))) {
+      *nl = 0;
+      if (!strncmp(buf, "BYE ", 4)) pbx_hangup(link, buf + 4);
+      n -= nl + 1 - buf;
+      memmove(buf, nl + 1, n);
+    }
+    if (n == sizeof buf - 1) n = 0;   /* a line too long for any message is dropped */
+  }
+  pthread_mutex_lock(&mu);
+  Line *l = obj(link.line, K_LINE);
+  if (l && l->pbx == link.fd) l->pbx = -1;
+  close(link.fd);
+  pthread_mutex_unlock(&mu);
+  return NULL;
+}
+/* Call with mu held: the line, if still registered and unlinked, takes the socket and tells the PBX. */
+static void pbx_attach(int line_id, int fd) {
+  Line *l = obj(line_id, K_LINE);
+  PbxLink *link = malloc(sizeof *link);
+  pthread_t t;
+  if (!l || !l->registered || l->pbx >= 0 || !link) { close(fd); free(link); return; }
+  l->pbx = fd;
+  link->line = line_id; link->fd = fd;
+  pthread_create(&t, NULL, pbx_reader, link);
+  pthread_detach(t);
+  pbx_send(l, "REGISTER %s", l->cfg.extension);
+}
+
 /* Called from the worker with mu held; the listener is called with mu released. */
 static void run_event(Event *e) {
   void *o = obj(e->id, e->kind <= EV_LINE_UNREGISTER ? K_LINE : K_CALL);
@@ -179,9 +281,19 @@ static void run_event(Event *e) {
     int ok = connected && account_ok(line->cfg.auth_user, line->cfg.auth_password);
     int reg = e->kind == EV_LINE_REGISTER && ok;
     line->registered = reg;
+    RemotesVector remotes = {0};
+    if (!reg) pbx_close(line);
+    else if (line->pbx < 0) remotes_copy(&remotes, &line->cfg.remotes);
     Pending msg;
     pending_line(&msg, line->engine, LL_INFO, "Line %s: connected=%d registered=%d", line->cfg.extension, connected, reg);
     pthread_mutex_unlock(&mu);
+    int fd = pbx_connect(&remotes);   /* before the app hears of it, so the PBX knows the line first */
+    remotes_free(&remotes);
+    if (fd >= 0) {
+      pthread_mutex_lock(&mu);
+      pbx_attach(e->id, fd);
+      pthread_mutex_unlock(&mu);
+    }
     write_pending(&msg);
     if (e->kind == EV_LINE_REGISTER && l.on_connection_state) l.on_connection_state(connected);
     if (e->kind == EV_LINE_REGISTER && connected && !ok) { if (l.on_invalid_credentials) l.on_invalid_credentials(); }
@@ -190,6 +302,7 @@ static void run_event(Event *e) {
   } else if (e->kind == EV_INCOMING) {
     Call *call = o;
     LineListener l = call->line && call->line->listener ? *call->line->listener : (LineListener){0};
+    pbx_report(call);
     pthread_mutex_unlock(&mu);
     if (l.on_incoming_call) l.on_incoming_call(call);
     pthread_mutex_lock(&mu);
@@ -198,7 +311,9 @@ static void run_event(Event *e) {
     Pending msg = {0};
     if (e->kind == EV_CALL_STATE) {
       if (call->state.status == CS_DISCONNECTED) return;
+      int before = call->state.status;
       if (e->arg >= 0) call->state.status = e->arg;
+      if (call->state.status != before) pbx_report(call);
       if (call->state.status == CS_DISCONNECTED) call->state.is_transferring = 0;
       pending_line(&msg, call->engine, LL_DEBUG, "Call %d (%s): status=%d muted=%d", call->id, call->number,
                call->state.status, call->state.is_muted);
@@ -407,7 +522,7 @@ EXPORT void *CSharp_Engine_CreateLine(Engine *e, LineConfig *cfg, LineListener *
   if (!cfg) { null_exc_cb("LineConfig const & type is null", "line_config"); return NULL; }
   if (!e->initialized) return NULL;
   Line *l = calloc(1, sizeof *l);
-  l->engine = e; l->listener = listener;
+  l->engine = e; l->listener = listener; l->pbx = -1;
   l->cfg.name = strdup(cfg->name); l->cfg.extension = strdup(cfg->extension);
   l->cfg.auth_user = strdup(cfg->auth_user); l->cfg.auth_password = strdup(cfg->auth_password);
   l->cfg.password = strdup(cfg->password);
@@ -431,6 +546,7 @@ EXPORT void CSharp_Engine_SetPreferrableDevices(Engine *e, const char *capture, 
 /* ---- Line ---- */
 EXPORT void CSharp_delete_Line(Line *l) {
   pthread_mutex_lock(&mu);
+  pbx_close(l);
   objects[l->id] = NULL;
   for (int i = 0; i < MAX_OBJ; i++) {
     Call *c = obj(i, K_CALL);
@@ -608,6 +724,7 @@ EXPORT int vce_stub_IncomingCall(const char *extension, const char *number, cons
   pthread_mutex_unlock(&mu);
   if (!found) return 0;
   Call *c = new_call(found, number, name, NULL, CS_RINGING);
+  c->incoming = 1;
   log_line(found->engine, LL_INFO, "Line %s: incoming call %d from %s", extension, c->id, number);
   pthread_mutex_lock(&mu);
   post(0, EV_INCOMING, c->id, 0);

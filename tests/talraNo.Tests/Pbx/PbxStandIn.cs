@@ -22,10 +22,13 @@ public sealed class PbxStandIn : IDisposable
     /// <param name="settings">more stand-in settings, e.g. "--Pbx:SecurityCode=123456"</param>
     internal PbxStandIn(params string[] settings)
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        // Both ports free at once, so they differ: HTTPS, and the SIP port the engine stand-in tells its calls on.
+        var listeners = new[] { new TcpListener(IPAddress.Loopback, 0), new TcpListener(IPAddress.Loopback, 0) };
+        foreach (var listener in listeners)
+            listener.Start();
+        (Port, SipPort) = (((IPEndPoint)listeners[0].LocalEndpoint).Port, ((IPEndPoint)listeners[1].LocalEndpoint).Port);
+        foreach (var listener in listeners)
+            listener.Stop();
 
         var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
         // No file watcher on its settings: each one takes an inotify instance, of which a user has few.
@@ -33,7 +36,7 @@ public sealed class PbxStandIn : IDisposable
         foreach (var arg in new[]
                  {
                      StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
-                     $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
+                     $"--Pbx:SipPort={SipPort}", $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
                  }.Concat(settings))
             info.ArgumentList.Add(arg);
         _process = Process.Start(info)!;
@@ -54,6 +57,8 @@ public sealed class PbxStandIn : IDisposable
     }
 
     public int Port { get; }
+
+    public int SipPort { get; }
 
     /// <summary>What the user types as host on the login page or gives to --host (https, a host name, not an IP).</summary>
     public string Host => $"https://localhost:{Port}";
