@@ -9,10 +9,12 @@ using static talraNo.Tests.Calls.CallsHarness;
 namespace talraNo.Tests.Calls;
 
 /// <summary>
-/// Jobs 4 and 5 through App's ILocalConnectionService, IPhoneDeviceSelector and ICallManager, signed in to
-/// stubs/pbx with a desk phone (--Pbx:DeskPhone=on): the call ringing on the desk phone shows from the session's
-/// state; answer, recording, barge-in and divert send their requests and the PBX's changes come back; the phones
-/// list names the desk phone, and with it chosen a call is placed on it and shows as dialing.
+/// The user's calls at the PBX (local connections). Jobs 4 and 5 through App's ILocalConnectionService,
+/// IPhoneDeviceSelector and ICallManager, signed in to stubs/pbx with a desk phone (--Pbx:DeskPhone=on): the call
+/// ringing on the desk phone shows from the session's state; answer, recording, barge-in and drop send their requests
+/// and the PBX's changes come back; the phones list names the desk phone, and with it chosen a call is placed on it
+/// and shows as dialing. The softphone's own calls (stubs/vce tells the PBX of them) are found at the PBX by their
+/// SIP dialog: recorded on and off, and diverted by the PBX, which ends the call on the engine.
 /// </summary>
 [Collection(nameof(CallJobsTests))]
 public class OtherPhonesTests
@@ -33,7 +35,7 @@ public class OtherPhonesTests
         await calls.ManageRecording(profile, connected, true).Timeout(SignInTests.Wait);
         await Call(lc => lc.RecStatus == LocConnection.RecordingStatus.On);
         await calls.BargeIn(profile, connected.Id, BargeInMode.Listen).Timeout(SignInTests.Wait);
-        await calls.Divert(profile, connected.Id, "1001", false).Timeout(SignInTests.Wait);
+        await calls.Drop(profile, connected.Id, null).Timeout(SignInTests.Wait);
         await Wait(calls.GetLocalConnections(profile), l => l.Count == 0);
 
         var phones = h.Get<IPhoneDeviceSelector>();
@@ -45,5 +47,25 @@ public class OtherPhonesTests
         var dialing = await Call(lc => lc.ConnectionStatus == LocConnection.Status.Dialing);
         Assert.Equal("0987654321", dialing.Other.Number);
         Assert.IsType<RemoteCall>(call);
+    }
+
+    [Fact]
+    public async Task SoftphoneCallsAreRecordedAndDivertedAtThePbx()
+    {
+        using var h = await Ready();
+        var call = await Wait(h.Manager.MakeCall(new CallInitData("0987654321", "")));
+        await State(call, s => s.Status == CallStatus.Active);
+        await Wait(call.LcStream, lc => lc?.ConnectionStatus == LocConnection.Status.Connected);
+        call.ToggleRecord();
+        await Wait(call.GetCallCapabilities(), c => c.IsRecordActive);
+        call.ToggleRecord();
+        Assert.Equal(LocConnection.RecordingStatus.Paused, (await Wait(call.LcStream, lc => lc.RecStatus != LocConnection.RecordingStatus.On)).RecStatus);
+
+        vce_stub_IncomingCall(h.Extension, "0123456789", "Outside Caller");
+        var incoming = (await h.Calls(c => c.Count == 2)).Single(c => c != call);
+        await Wait(incoming.GetCallCapabilities(), c => c.CanDivert);
+        // The PBX diverts it and hangs up on the engine: the call leaves the app.
+        incoming.DivertTo("1001");
+        Assert.Same(call, Assert.Single(await h.Calls(c => c.Count == 1)));
     }
 }
