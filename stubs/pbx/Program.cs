@@ -157,6 +157,7 @@ Chats.Map(app);
 Integrations.Map(app, pbx);
 Colleagues.Map(app, pbx);
 Recordings.Map(app, pbx);
+Softphone.Start(pbx);
 
 app.Run();
 
