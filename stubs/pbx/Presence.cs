@@ -21,7 +21,7 @@ public static class Presence
     public const string GroupName = "Team";
 
     /// <summary>The colleagues: number, first and last name, registered, busy, status profile.</summary>
-    private static readonly (string Number, string First, string Last, bool Registered, bool Busy, string Profile)[] Colleagues =
+    internal static readonly (string Number, string First, string Last, bool Registered, bool Busy, string Profile)[] Colleagues =
     [
         ("1001", "Anna", "Berg", true, false, "Available"),
         ("1002", "Ben", "Cole", true, true, "Available"),

@@ -141,7 +141,8 @@ public static class Softphone
             DeskPhone.Calls[id] = new LocalConnection
             {
                 Action = ActionType.FullUpdate, Id = id, CallId = id, LegId = 1, IsIncoming = incoming,
-                OtherPartyType = DnType.None, OtherPartyDn = number, OtherPartyCallerId = number, OtherPartyDisplayName = name,
+                // the other party: a colleague's extension, else an outside number on the PBX's line
+                OtherPartyType = Presence.Colleagues.Any(c => c.Number == number) ? DnType.Extension : DnType.ExternalLine, OtherPartyDn = number, OtherPartyCallerId = number, OtherPartyDisplayName = name,
                 OwnerType = DnType.Extension, OwnerDn = _pbx.Options.Extension, OwnerCallerId = _pbx.Options.Extension,
                 SIPDialogID = callId + "0" + fromTag, CallCapabilitiesMask = Capabilities
             };

@@ -55,7 +55,8 @@ public class OtherPhonesTests
         using var h = await Ready();
         var call = await Wait(h.Manager.MakeCall(new CallInitData("0987654321", "")));
         await State(call, s => s.Status == CallStatus.Active);
-        await Wait(call.LcStream, lc => lc?.ConnectionStatus == LocConnection.Status.Connected);
+        // Offered once the PBX knows the connection: the user may record, and the call can be transferred.
+        await Wait(call.GetCallCapabilities(), c => c.CanControlRecord);
         call.ToggleRecord();
         await Wait(call.GetCallCapabilities(), c => c.IsRecordActive);
         call.ToggleRecord();
