@@ -94,6 +94,9 @@ public abstract class DataGridColumn : DependencyObject
         set => SetValue(WidthProperty, value);
     }
 
+    /// <summary>The width the column takes in the header row's layout (0 before the grid is laid out).</summary>
+    public double ActualWidth => Owner?.Header is Grid header ? header.ColumnDefinitions[Owner.Columns.IndexOf(this)].ActualWidth : 0;
+
     public Visibility Visibility
     {
         get => (Visibility)GetValue(VisibilityProperty);

@@ -9,7 +9,7 @@ namespace _talraNo.Behaviors;
 public class ListViewClickedItemBehavior : BehaviorBase<ListView>
 {
     public static readonly DependencyProperty CommandProperty =
-        DependencyProperty.Register(nameof(Command), typeof(System.Windows.Input.ICommand), typeof(ClickableCommandBehavior), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(Command), typeof(System.Windows.Input.ICommand), typeof(ListViewClickedItemBehavior), new PropertyMetadata(null));
 
     public System.Windows.Input.ICommand Command
     {
@@ -18,7 +18,7 @@ public class ListViewClickedItemBehavior : BehaviorBase<ListView>
     }
 
     public static readonly DependencyProperty CommandParameterProperty =
-        DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(ClickableCommandBehavior), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(ListViewClickedItemBehavior), new PropertyMetadata(null));
 
     public object CommandParameter
     {

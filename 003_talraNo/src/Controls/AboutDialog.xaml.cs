@@ -15,8 +15,6 @@ public sealed partial class AboutDialog : ReactiveAboutDialog
     {
         InitializeComponent();
 
-        ViewModel = GetReactiveVm<AboutDialogVm>();
-
         WhenActivated(subscription =>
         {
             // Each press on the version text runs IncreaseCounter once, and the subscription ends

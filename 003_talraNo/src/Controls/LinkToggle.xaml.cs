@@ -16,7 +16,7 @@ public sealed partial class LinkToggle : UserControl
         DependencyProperty.Register(nameof(NegativeLink), typeof(string), typeof(LinkToggle), new PropertyMetadata(null));
 
     public static readonly DependencyProperty IsOnProperty =
-        DependencyProperty.Register(nameof(IsOn), typeof(bool), typeof(LinkToggle), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(IsOn), typeof(bool), typeof(LinkToggle), new PropertyMetadata(false));
 
     public static readonly DependencyProperty PositiveColorProperty =
         DependencyProperty.Register(nameof(PositiveColor), typeof(Brush), typeof(LinkToggle), new PropertyMetadata(null));

@@ -24,7 +24,7 @@ namespace _talraNo.Convertors
         }
         
         public static readonly DependencyProperty ComparisonConditionProperty =
-            DependencyProperty.Register("ComparisonCondition", typeof(ComparisonConditionType), typeof(DataTriggerBehavior), new PropertyMetadata(ComparisonConditionType.Equal));
+            DependencyProperty.Register("ComparisonCondition", typeof(ComparisonConditionType), typeof(CountToVisibilityConvertor), new PropertyMetadata(ComparisonConditionType.Equal));
 
         public ComparisonConditionType ComparisonCondition
         {

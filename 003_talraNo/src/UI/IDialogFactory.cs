@@ -1,4 +1,3 @@
-using _talraNo.Views;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 

@@ -148,6 +148,9 @@ public sealed class ExtensionItem : ReactiveObject, IDisposableExt
 
     public string Number { get; }
 
+    /// <summary>The extension's own call in the latest snapshot (the team pages' call actions); null when it has none.</summary>
+    public Panel.ACallId? DisplayConnectionId => _extSubj.Value.Connection is { } connection ? Panel.ACall.GetId(connection) : null;
+
 #pragma warning disable CS8618
     [ObservableAsProperty] public string StatusText { get; }
     [ObservableAsProperty] public bool IsFavorite { get; }

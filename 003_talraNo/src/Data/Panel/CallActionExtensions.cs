@@ -18,7 +18,7 @@ namespace _talraNo.Data.Panel
         /// Opens a number selector titled with the action's text for the action's call. The
         /// registration is disposed together with disposable.
         /// </summary>
-        public static void HandleNumberSelection(IInteraction<ActiveCallAction, InteractionResult<SelectedNumber>> interaction,
+        public static void HandleNumberSelection(this IInteraction<ActiveCallAction, InteractionResult<SelectedNumber>> interaction,
                                                  CompositeDisposable disposable, XamlRoot xamlRoot,
                                                  Action<NumberSelectorDialog, ActiveCallAction, CompositeDisposable> attachCustomDialogCloseBehavior)
         {
@@ -35,7 +35,7 @@ namespace _talraNo.Data.Panel
         /// <summary>
         /// Same dialog as HandleNumberSelection, but registered through the panel dialog tracker.
         /// </summary>
-        public static void HandlePanelNumberSelection(IInteraction<ActiveCallAction, InteractionResult<SelectedNumber>> interaction,
+        public static void HandlePanelNumberSelection(this IInteraction<ActiveCallAction, InteractionResult<SelectedNumber>> interaction,
                                                  CompositeDisposable disposable, XamlRoot xamlRoot,
                                                  Action<NumberSelectorDialog, ActiveCallAction, CompositeDisposable> attachCustomDialogCloseBehavior,
                                                  IPanelDialogTracker panelDialogTracker)
@@ -55,7 +55,7 @@ namespace _talraNo.Data.Panel
         /// Rebuilds the flyout from scratch each time; with null or no actions it shows one
         /// disabled placeholder item instead of an empty menu.
         /// </summary>
-        public static void CallContextActions(MenuFlyout menu, ActiveCallActionsVm viewModel, ActiveCallActions? menuItems, ILocalizationService localizationService)
+        public static void CallContextActions(this MenuFlyout menu, ActiveCallActionsVm viewModel, ActiveCallActions? menuItems, ILocalizationService localizationService)
         {
             menu.Items.Clear();
 
@@ -71,7 +71,7 @@ namespace _talraNo.Data.Panel
         /// <summary>
         /// Submenu variant with the same clear-then-fill rule as the flyout overload.
         /// </summary>
-        public static void CallContextActions(MenuFlyoutSubItem menu, ActiveCallActionsVm viewModel, ActiveCallActions? menuItems, ILocalizationService localizationService)
+        public static void CallContextActions(this MenuFlyoutSubItem menu, ActiveCallActionsVm viewModel, ActiveCallActions? menuItems, ILocalizationService localizationService)
         {
             menu.Items.Clear();
 

@@ -5,7 +5,7 @@ namespace _talraNo.Data.Util
 {
     public static class InAppNotification
     {
-        public static IDisposable RegisterInAppNotificationHandler(IObservable<string> errorMessageStream,
+        public static IDisposable RegisterInAppNotificationHandler(this IObservable<string> errorMessageStream,
                                                                    StackedNotificationsBehavior notificationQueue,
                                                                    ISchedulerProvider schedulerProvider)
         {
@@ -13,7 +13,7 @@ namespace _talraNo.Data.Util
             return RegisterInAppNotificationHandler(errorMessageStream, Observable.Empty<string>(), notificationQueue, schedulerProvider);
         }
 
-        public static IDisposable RegisterInAppNotificationHandler(IObservable<string> errorMessageStream,
+        public static IDisposable RegisterInAppNotificationHandler(this IObservable<string> errorMessageStream,
                                                                    IObservable<string> successMessageStream,
                                                                    StackedNotificationsBehavior notificationQueue,
                                                                    ISchedulerProvider schedulerProvider)

@@ -20,7 +20,7 @@ public sealed partial class CallForwardingIntervalSettingsDialog: CallForwarding
         ArgumentNullException.ThrowIfNull(xamlRoot);
         ArgumentNullException.ThrowIfNull(localizationService);
 
-        intervalSettingsType.ThrowIfOutOfRange();
+        EnumHelper.ThrowIfOutOfRange(intervalSettingsType);
             
         InitializeComponent();
             
@@ -32,7 +32,7 @@ public sealed partial class CallForwardingIntervalSettingsDialog: CallForwarding
         ViewModel.Input = $"{value}";
 
         XamlRoot = xamlRoot;
-        Title    = localizationService.GetString(intervalSettingsType.GetKey());
+        Title    = localizationService.GetString(CallForwardingLocalizationHelper.GetKey(intervalSettingsType));
 
         // Kept though empty: activating the view is what activates the view model, whose
         // subscription computes IsValid and so enables OK.

@@ -75,7 +75,7 @@ public sealed partial class CallForwardingActiveStatusSettingsPage : CallForward
         // The clicked element's DataContext is the enum value set on its ListViewItem in XAML. Any
         // other value throws on the cast.
         ViewModel.GetShowDialogCommand((CallForwardingCustomSettingsType)element.DataContext)
-            .CheckAndExecute();
+            .CheckAndExecute(null);
     }
 
     private void NoAnswerTimeoutSettingsListView_ItemClick(object sender, ItemClickEventArgs e)
@@ -85,7 +85,7 @@ public sealed partial class CallForwardingActiveStatusSettingsPage : CallForward
             throw new ArgumentException("Wrong argument type.", nameof(e));
 
         ViewModel.ShowNoAnswerTimeoutDialog
-            .CheckAndExecute();
+            .CheckAndExecute(null);
     }
 
     private void DestinationSettingsListView_ItemClick(object sender, ItemClickEventArgs e)

@@ -1,10 +1,10 @@
-using ReactiveUI;
+using _talraNo.Data.Util.ReactiveUI;
 
 namespace _talraNo.Data.CallHistory.UI;
 
 /// <summary>
 /// Class to provide IViewFor&lt;VM&gt; implementation for ReactiveCallHistoryPage.
 /// </summary>
-public class ReactiveCallHistoryPage : ReactivePage<CallHistoryPageVm>
+public class ReactiveCallHistoryPage : BaseSollavexReactivePage<CallHistoryPageVm>
 {
 }

@@ -70,7 +70,7 @@ namespace _talraNo.Data.Chats.UI
                     "t_ConfirmAction/Text").ShowAsync();
                 // Only the primary (Delete) button answers true. Cancel or dismissing the dialog
                 // answers false.
-                interactionContext.SetOutput(result is global::Microsoft.UI.Xaml.Controls.ContentDialogResult.Primary);
+                interactionContext.SetOutput(new Util.InteractionResult(result is global::Microsoft.UI.Xaml.Controls.ContentDialogResult.Primary));
             }));
         }
     }

@@ -70,7 +70,7 @@ public sealed partial class ChatMessagesPage : ChatMessagesPageReactive
             ViewModel.MessagesCache
                 .Connect()
                 .SortBy(msg => msg.Id)
-                .Adapt(new ChatAdapter(RedChatComponent, localizationService))
+                .Adapt(new ChatAdapter(RedChatComponent, localizationService, App.GetService<IAsserts>(), App.GetService<ILoggerFactory>()))
                 .Subscribe()
                 .DisposeWith(subscription);
             ViewModel.ErrorsStream

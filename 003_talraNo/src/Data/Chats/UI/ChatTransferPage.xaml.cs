@@ -5,7 +5,7 @@ using _talraNo.Constants;
 using _talraNo.Data.Contacts;
 using _talraNo.UI;
 using ReactiveUI;
-using Controls = Microsoft.UI.Xaml.Controls;
+using Microsoft.UI.Xaml.Controls;
 
 namespace _talraNo.Data.Chats.UI;
 
@@ -36,7 +36,7 @@ public sealed partial class ChatTransferPage : ChatTransferPageReactive
         }
     }
 
-    private void contactList_ItemInvoked(Controls.ItemsView sender, Controls.ItemsViewItemInvokedEventArgs args)
+    private void contactList_ItemInvoked(ItemsView sender, ItemsViewItemInvokedEventArgs args)
     {
         if (ViewModel is not { } vm)
         {

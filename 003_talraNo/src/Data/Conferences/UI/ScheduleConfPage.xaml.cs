@@ -59,10 +59,10 @@ public sealed partial class ScheduleConfPage
 
                 var dialog = _dialogFactory.CreateConfirmationDialogExt(
                     this.XamlRoot,
-                    _localizationService.GetString(Localization.Key.t_ConfCreated, name),
-                    _localizationService.GetString(Localization.Key.t_SaveIcsText),
-                    Localization.Key.t_Download,
-                    Localization.Key.t_Cancel
+                    _localizationService.GetString("t_ConfCreated/Text", name),
+                    _localizationService.GetString("t_SaveIcsText/Text"),
+                    "t_Download/Text",
+                    "t_Cancel/Text"
                 );
 
                 HideDialogOnNavigation(dialog);

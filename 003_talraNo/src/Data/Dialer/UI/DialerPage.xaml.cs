@@ -328,7 +328,7 @@ public sealed partial class DialerPage : DialerPageReactive
         // While the pointer is over NoCallPanel, a click that would move focus elsewhere is
         // cancelled and focus stays in the input box. A focus loss with no new target is not
         // cancelled.
-        if (_pointerOverInputPanel && args.InputDevice == FocusInputDeviceKind.Pointer &&
+        if (_pointerOverInputPanel && args.InputDevice is FocusInputDeviceKind.Mouse or FocusInputDeviceKind.Touch or FocusInputDeviceKind.Pen &&
             args.NewFocusedElement != null)
         {
             args.Cancel = true;

@@ -15,7 +15,6 @@ using Windows.Foundation.Collections;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Network.MyPhone.State;
-using UserState = _talraNo.Data.Network.MyPhone.UserState;
 using Serilog;
 using DynamicData;
 

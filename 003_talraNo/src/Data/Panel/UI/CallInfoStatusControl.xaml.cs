@@ -1,3 +1,5 @@
+using Microsoft.UI.Xaml;
+
 namespace _talraNo.Data.Panel.UI;
 
 public sealed partial class CallInfoStatusControl

@@ -1,5 +1,7 @@
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.UI;
+using Microsoft.UI.Xaml;
+using WinUIEx;
 using Path = System.IO.Path;
 
 namespace _talraNo.Data.Panel.UI;

@@ -76,7 +76,7 @@ public sealed partial class SpecificQueueParticipantsPage : SpecificQueuePartici
             return;
         // The flyout is one shared resource for all rows, so its items are set up on every
         // opening.
-        AgentContextMenuHelper.SetupMenuItems(_localizationService,
+        AgentContextMenuHelper.SetupMenuItems<QueueAgentStatusItem>(_localizationService,
             ViewModel.ExtensionActionsVm.MakeCall,
             ViewModel.ExtensionActionsVm.CreateChat,
             ViewModel.ExtensionActionsVm.SendEmail,

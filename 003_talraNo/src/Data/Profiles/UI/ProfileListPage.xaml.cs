@@ -22,7 +22,6 @@ using _talraNo.Data.Util;
 
 using _talraNo.Attributes;
 using DynamicData;
-using XamlExtensions = _talraNo.Data.Util.XamlExtensions;
 using _talraNo.Util;
 
 namespace _talraNo.Data.Profiles.UI

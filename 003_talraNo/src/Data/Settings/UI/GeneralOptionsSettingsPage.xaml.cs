@@ -4,7 +4,7 @@ using Attributes;
 using CommunityToolkit.WinUI.UI;
 using Controls.Selectors;
 using Dialer;
-using Extensions.Enums;
+using Data.Extensions.Enums;
 using Microsoft.UI.Windowing;
 using Microsoft.UI.Xaml.Controls;
 using Serilog;

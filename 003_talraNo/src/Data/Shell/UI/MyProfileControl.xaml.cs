@@ -34,7 +34,7 @@ public sealed partial class MyProfileControl
     public static readonly DependencyProperty ToggleQueueLoggedInStatusCommandProperty =
         DependencyProperty.Register(
             nameof(ToggleQueueLoggedInStatusCommand), typeof(ICommand),
-            typeof(IndicatorsPanel), new PropertyMetadata(null));
+            typeof(MyProfileControl), new PropertyMetadata(null));
 
     /// <summary>
     /// False by default, so the queue item and its separator stay hidden until this is set.
@@ -42,28 +42,28 @@ public sealed partial class MyProfileControl
     public static readonly DependencyProperty IsQueueStatusAllowedProperty =
         DependencyProperty.Register(
             nameof(IsQueueStatusAllowed), typeof(bool),
-            typeof(IndicatorsPanel), new PropertyMetadata(false));
+            typeof(MyProfileControl), new PropertyMetadata(false));
 
     public static readonly DependencyProperty IsQueueStatusLoggedInProperty =
         DependencyProperty.Register(
             nameof(IsQueueStatusLoggedIn), typeof(bool),
-            typeof(IndicatorsPanel), new PropertyMetadata(false));
+            typeof(MyProfileControl), new PropertyMetadata(false));
 
     // Boss-Secretary mode
     public static readonly DependencyProperty ToggleBossSecretaryAvailabilityCommandProperty =
         DependencyProperty.Register(
             nameof(ToggleBossSecretaryAvailabilityCommand), typeof(ICommand),
-            typeof(IndicatorsPanel), new PropertyMetadata(null));
+            typeof(MyProfileControl), new PropertyMetadata(null));
 
     public static readonly DependencyProperty IsBossSecretaryAllowedProperty =
         DependencyProperty.Register(
             nameof(IsBossSecretaryAllowed), typeof(bool),
-            typeof(IndicatorsPanel), new PropertyMetadata(false));
+            typeof(MyProfileControl), new PropertyMetadata(false));
 
     public static readonly DependencyProperty IsBossSecretaryEnabledProperty =
         DependencyProperty.Register(
             nameof(IsBossSecretaryEnabled), typeof(bool),
-            typeof(IndicatorsPanel), new PropertyMetadata(false));
+            typeof(MyProfileControl), new PropertyMetadata(false));
 
     /// <summary>
     /// Typed as object so that null can mean that no profile is selected.

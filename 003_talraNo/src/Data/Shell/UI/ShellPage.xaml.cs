@@ -68,7 +68,7 @@ namespace _talraNo.Data.Shell.UI
                 // Window and navigation calls are moved to the UI thread because the source
                 // streams may emit elsewhere.
                 ViewModel.NotificationManager
-                         .BringWindowToFrontStream
+                         .BringWindowToFrontStrem
                          .ObserveOn(ViewModel.SchedulerProvider.Main)
                          .Subscribe(_ => ViewModel.AppWindowManager.BringToFrontActive())
                          .DisposeWith(subscription);
@@ -349,7 +349,7 @@ namespace _talraNo.Data.Shell.UI
                 foreach (var item in items)
                 {
                     if (item.IsOfType(Windows.Storage.StorageItemTypes.File) &&
-                        item as Windows.Storage.IStorageFile is { } file && file.Name.IsProvisioningFile())
+                        item as Windows.Storage.IStorageFile is { } file && ProfilesUtils.IsProvisioningFile(file.Name))
                     {
                         ViewModel?.AddProvisioningFile.CheckAndExecute(file);
                         break;

@@ -12,8 +12,8 @@ public sealed partial class NotificationOverlay
     public static readonly DependencyProperty AnswerCommandProperty = DependencyProperty.Register("AnswerCommand", typeof(ICommand), typeof(NotificationOverlay), new PropertyMetadata(null));
     public static readonly DependencyProperty DropCommandProperty = DependencyProperty.Register("DropCommand", typeof(ICommand), typeof(NotificationOverlay), new PropertyMetadata(null));
     public static readonly DependencyProperty VMailCommandProperty = DependencyProperty.Register("VMailCommand", typeof(ICommand), typeof(NotificationOverlay), new PropertyMetadata(null));
-    public static readonly DependencyProperty CopyCommandProperty = DependencyProperty.Register("CopyCommand", typeof(ICommand), typeof(MultilineIncomingCall), new PropertyMetadata(null));
-    public static readonly DependencyProperty SendToVoicemailVisibilityProperty = DependencyProperty.Register("SendToVoicemailVisibility", typeof(Visibility), typeof(NotificationOverlay), new PropertyMetadata(null));
+    public static readonly DependencyProperty CopyCommandProperty = DependencyProperty.Register("CopyCommand", typeof(ICommand), typeof(NotificationOverlay), new PropertyMetadata(null));
+    public static readonly DependencyProperty SendToVoicemailVisibilityProperty = DependencyProperty.Register("SendToVoicemailVisibility", typeof(Visibility), typeof(NotificationOverlay), new PropertyMetadata(Visibility.Visible));
 
     public NotificationOverlay()
     {
