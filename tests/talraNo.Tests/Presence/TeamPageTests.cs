@@ -1,4 +1,5 @@
 using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _BRIVOLIA.Client.Util.Settings;
@@ -39,6 +40,8 @@ public class TeamPageTests
         using var app = await PresenceHarness.SignIn(pbx);
         using var settings = new SettingsService(new MemoryStorageProvider());
         var (ui, keys, log, asserts) = (app.UiSchedulers, PresenceHarness.Keys, app.Log, app.Asserts);
+        using var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: the lists are read where they are bound
+        ui.Main.Returns(main);
         var names = Substitute.For<INameFormatService>();
         names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
         var chats = Substitute.For<IChatService>();
@@ -63,7 +66,7 @@ public class TeamPageTests
             CallActions(), new ExtensionControlVm(fwProfiles, app.Registry, ui, log, asserts, app.Manager, names, navigation, Substitute.For<IAppWindowManager>()),
             actions, new ActiveCallsVM(new ActiveCallsHandler(app.Registry, app.Manager, keys, ui, lcResolve, panel, asserts, log, calls), CallActions(), ui, app.Manager, panel, calls));
         using var active = vm.Activator.Activate();
-        Task<ExtensionItem[]> Shown(Func<ExtensionItem[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50))
+        Task<ExtensionItem[]> Shown(Func<ExtensionItem[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50), main)
             .Select(_ => vm.ExtensionItems.ToArray()).FirstAsync(until).Timeout(SignInTests.Wait).ToTask();
 
         // The registered colleagues (the filter hides 1004, not registered) with their presence.
@@ -84,9 +87,10 @@ public class TeamPageTests
 
         // A favourite: the PBX puts her in the user's favourites group, which the filter then offers; chosen, only she is shown.
         await ((ReactiveCommand<ExtensionItem, Unit>)actions.AddToFavorites).Execute(anna).DefaultIfEmpty();
-        await Shown(list => list.Single(item => item.Number == "1001").IsFavorite);
+        // The filters then change (a Favorites filter is added), so the list is cleared and refilled: wait past the empty list.
+        await Shown(list => list.SingleOrDefault(item => item.Number == "1001")?.IsFavorite == true);
         var selector = vm.ExtensionFilterVm.FilterSelector;
-        var favorites = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => selector.ItemSource.FirstOrDefault(f => f.Type == GroupFilterType.Favorites))
+        var favorites = await Observable.Interval(TimeSpan.FromMilliseconds(50), main).Select(_ => selector.ItemSource.FirstOrDefault(f => f.Type == GroupFilterType.Favorites))
             .FirstAsync(f => f != null).Timeout(SignInTests.Wait);
         selector.SelectedItem = favorites;
         await Shown(list => list.Select(item => item.Number).SequenceEqual(["1001"]));

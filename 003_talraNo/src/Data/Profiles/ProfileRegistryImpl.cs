@@ -276,8 +276,11 @@ public class ProfileRegistryImpl : IProfileRegistry
             .SelectMany(loadedProfiles =>
             {
                 // All list changes go through this single Scan, so actions from different subjects
-                // are applied one after another to the latest list.
+                // are applied one after another to the latest list. The loaded list goes out as the
+                // Scan's answer to InitialValue, merged in after the actions are listened to, so a
+                // profile added as soon as the list is seen is not lost.
                 return actionsStream
+                    .Merge(Observable.Return<IProfilesAction>(new InitialValue()))
                     .Scan(new ProfilesState(loadedProfiles, false), (state, action) =>
                     {
                         var changed = false;
@@ -301,8 +304,7 @@ public class ProfileRegistryImpl : IProfileRegistry
 
                         return new ProfilesState(profiles, changed);
                     })
-                    .Select(state => state.Profiles)
-                    .StartWith(loadedProfiles);
+                    .Select(state => state.Profiles);
             })
             .DistinctUntilChanged()
             .ObserveOn(_schedulerProvider.Main);
@@ -316,6 +318,8 @@ public class ProfileRegistryImpl : IProfileRegistry
     private sealed record Remove(string Guid) : IProfilesAction;
 
     private sealed record Toggle(string Guid) : IProfilesAction;
+
+    private sealed record InitialValue : IProfilesAction;
 
     private sealed record ProfilesState(ImmutableList<RawProfile> Profiles, bool Changed);
 
