@@ -63,7 +63,7 @@ public sealed class ExtensionItem : ReactiveObject, IDisposableExt
             .ToPropertyEx(this, item => item.Name)
             .DisposeWith(_subscriptions);
 
-        // The number beside the formatted name: the team list's menu parameter and the panel's compact label.
+        // The number beside the formatted name: the team panel's call and voicemail parameter and its queue label.
         this.WhenAnyValue(item => item.Name)
             .Select(name => (Number, name))
             .ToPropertyEx(this, item => item.NumberNameTuple)

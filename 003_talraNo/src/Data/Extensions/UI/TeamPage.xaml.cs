@@ -38,6 +38,7 @@ public sealed partial class TeamPage : ReactiveTeamPage
     private readonly INavigationService _navigationService;
     private readonly ILocalizationService _localizationService;
     private CancellationTokenSource? tokenSource;
+    private readonly SerialDisposable _statusParams = new();
 
 
     public TeamPage()
@@ -169,6 +170,19 @@ public sealed partial class TeamPage : ReactiveTeamPage
 
             var contactItem = (MenuFlyoutItem)flyout.Items.First(item => "OpenContact".Equals(item.Tag));
             contactItem.Command = ViewModel.OpenContactCard;
+
+            // The colleague's own set/edit args, as the contact card gets them; an action the user
+            // may not take is not offered (both stay hidden until the colleague's args come).
+            setStatusItem.Visibility = editStatusItem.Visibility = Visibility.Collapsed;
+            if (setStatusItem.DataContext is ExtensionItem extItem)
+                _statusParams.Disposable = ViewModel.ExtControlVm.ParamsForContactStream(extItem.CreateFakeContact()).Subscribe(p =>
+                {
+                    (setStatusItem.CommandParameter, editStatusItem.CommandParameter) = (p.Args, p.EditArgs);
+                    setStatusItem.Visibility = p.CanSetStatus ? Visibility.Visible : Visibility.Collapsed;
+                    editStatusItem.Visibility = p.CanEditFwProfiles ? Visibility.Visible : Visibility.Collapsed;
+                });
         }
     }
+
+    private void ThisFlyout_Closed(object sender, object e) => _statusParams.Disposable = null;
 }

@@ -37,6 +37,7 @@ public sealed partial class TeamHierarchyPage : TeamHierarchyReactivePage
 
 
     CancellationTokenSource _tokenSource;
+    private readonly SerialDisposable _statusParams = new();
 
     public TeamHierarchyPage()
     {
@@ -164,8 +165,22 @@ public sealed partial class TeamHierarchyPage : TeamHierarchyReactivePage
 
             var openContactItem = (MenuFlyoutItem)flyout.Items.First(item => "OpenContact".Equals(item.Tag));
             openContactItem.Command = ViewModel.OpenContactCard;
+
+            // The colleague's own set/edit args, as the contact card gets them; an action the user
+            // may not take is not offered (both stay hidden until this colleague's args come).
+            setStatusMenuItem.Visibility = editStatusMenuItem.Visibility = Visibility.Collapsed;
+            if (setStatusMenuItem.DataContext is ExtensionItem extensionItem)
+                _statusParams.Disposable = ViewModel.ExtensionControlVm.ParamsForContactStream(extensionItem.CreateFakeContact()).Subscribe(p =>
+                {
+                    (setStatusMenuItem.CommandParameter, editStatusMenuItem.CommandParameter) = (p.Args, p.EditArgs);
+                    setStatusMenuItem.Visibility = p.CanSetStatus ? Visibility.Visible : Visibility.Collapsed;
+                    editStatusMenuItem.Visibility = p.CanEditFwProfiles ? Visibility.Visible : Visibility.Collapsed;
+                });
         }
     }
+
+    private void ThisFlyout_Closed(object sender, object e) => _statusParams.Disposable = null;
+
     private void Grid_DragEnter(object sender, DragEventArgs e)
     {
         // Every item template's root is a GridViewItem. Any other sender is ignored.
