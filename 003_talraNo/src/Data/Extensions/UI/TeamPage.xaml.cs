@@ -4,6 +4,7 @@ using System;
 using System.Collections.Immutable;
 using System.Linq;
 using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading;
 using _talraNo.Attributes;
@@ -175,7 +176,7 @@ public sealed partial class TeamPage : ReactiveTeamPage
             // may not take is not offered (both stay hidden until the colleague's args come).
             setStatusItem.Visibility = editStatusItem.Visibility = Visibility.Collapsed;
             if (setStatusItem.DataContext is ExtensionItem extItem)
-                _statusParams.Disposable = ViewModel.ExtControlVm.ParamsForContactStream(extItem.CreateFakeContact()).Subscribe(p =>
+                _statusParams.Disposable = ViewModel.ExtControlVm.ParamsForContactStream(extItem.CreateFakeContact()).ObserveOn(_schedulerProvider.Main).Subscribe(p =>
                 {
                     (setStatusItem.CommandParameter, editStatusItem.CommandParameter) = (p.Args, p.EditArgs);
                     setStatusItem.Visibility = p.CanSetStatus ? Visibility.Visible : Visibility.Collapsed;

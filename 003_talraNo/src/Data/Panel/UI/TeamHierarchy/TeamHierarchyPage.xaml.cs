@@ -170,7 +170,7 @@ public sealed partial class TeamHierarchyPage : TeamHierarchyReactivePage
             // may not take is not offered (both stay hidden until this colleague's args come).
             setStatusMenuItem.Visibility = editStatusMenuItem.Visibility = Visibility.Collapsed;
             if (setStatusMenuItem.DataContext is ExtensionItem extensionItem)
-                _statusParams.Disposable = ViewModel.ExtensionControlVm.ParamsForContactStream(extensionItem.CreateFakeContact()).Subscribe(p =>
+                _statusParams.Disposable = ViewModel.ExtensionControlVm.ParamsForContactStream(extensionItem.CreateFakeContact()).ObserveOn(_schedulerProvider.Main).Subscribe(p =>
                 {
                     (setStatusMenuItem.CommandParameter, editStatusMenuItem.CommandParameter) = (p.Args, p.EditArgs);
                     setStatusMenuItem.Visibility = p.CanSetStatus ? Visibility.Visible : Visibility.Collapsed;
