@@ -287,6 +287,7 @@ public partial class App : Application
             .AddSingleton<IExernalAppInputSanitizer, ExernalAppInputSanitizer>()
             .AddSingleton<ITimerProvider, TimerProvider>()
             .AddSingleton<ISharedVmStorage, SharedVmStorage>()
+            .AddSingleton<ISharedViewModelContext>(provider => (SharedVmStorage)provider.GetService<ISharedVmStorage>())
             .AddSingleton<IConstantProvider, ConstantProviderImpl>()
             .AddSingleton<IWebclientLinkRunner, WebclientLinkRunnerImpl>()
             .AddSingleton<IAsserts, AssertsImpl>()

@@ -3,6 +3,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using _talraNo.Data.Shell.Navigation;
+using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
 using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Navigation;
@@ -17,6 +18,7 @@ public class NavigationService : INavigationService
     private readonly IPageService _pageService;
     private readonly IWindowFamilyManager _windowFactory;
     private readonly IAsserts _asserts;
+    private readonly ISharedViewModelContext _sharedViewModelContext;
 
     private Frame _frame;
 
@@ -60,12 +62,14 @@ public class NavigationService : INavigationService
     [MemberNotNullWhen(true, nameof(Frame), nameof(_frame))]
     public bool CanGoBack => Frame != null && Frame.CanGoBack;
 
-    public NavigationService(IPageService pageService, IWindowFamilyManager windowFactory, IAsserts asserts, ILoggerFactory loggerFactory)
+    public NavigationService(IPageService pageService, IWindowFamilyManager windowFactory, IAsserts asserts, ILoggerFactory loggerFactory,
+        ISharedViewModelContext sharedViewModelContext)
     {
         _logger = loggerFactory.Get<NavigationService>();
         _pageService = pageService;
         _windowFactory = windowFactory;
         _asserts = asserts;
+        _sharedViewModelContext = sharedViewModelContext;
 
         // Connects on the first subscriber and never disconnects, so late subscribers get the
         // latest page at once.
@@ -223,7 +227,7 @@ public class NavigationService : INavigationService
             if (e.Content is Page)
             {
                 _logger.Verbose("OnNavigated to {PageType}, clearNavigation={ClearNavigation}", e.SourcePageType.Name, clearNavigation);
-                _currentPageTypeSubj.OnNext(e.Content.GetType());
+                OnNavigatedTo(e.Content);
                 _currentPageAndArgTypeSubj.OnNext((e.SourcePageType, e.Parameter));
 
             }
@@ -234,6 +238,14 @@ public class NavigationService : INavigationService
 
             Navigated?.Invoke(sender, e);
         }
+    }
+
+    // The page navigated to: the shared view models not associated with it are dropped before the
+    // page type is published.
+    private void OnNavigatedTo(object page)
+    {
+        _sharedViewModelContext.OnNavigateToView(page);
+        _currentPageTypeSubj.OnNext(page.GetType());
     }
 
     private void OnNavigationFailed(object sender, NavigationFailedEventArgs e)
