@@ -11,6 +11,7 @@ using _talraNo.Telephony;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
 using Xunit;
@@ -184,7 +185,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
         var chats = Substitute.For<_talraNo.Data.Chats.ICreateChatService>();
         chats.CreateChat(default).ReturnsForAnyArgs(Observable.Return(System.Reactive.Unit.Default));
         var mail = Substitute.For<_talraNo.Platform.IAppLauncher>();
-        var card = new ContactPageVm(_contacts, pictures, names, dialer, chats, mail, Substitute.For<_talraNo.Data.Shell.INavigationService>(),
+        var card = new ContactPageVm(_contacts, pictures, names, dialer, chats, mail, Substitute.For<_talraNo.Platform.IClipboard>(), Substitute.For<_talraNo.Data.Shell.INavigationService>(),
             new _talraNo.Data.Extensions.ExtensionControlVm(_app.FwProfiles, _app.Registry, schedulers, _app.Log, _app.Asserts, _app.Manager, names,
                 Substitute.For<_talraNo.Data.Shell.INavigationService>(), Substitute.For<IAppWindowManager>()), schedulers, _app.Log, _app.Asserts);
         using var active = card.Activator.Activate();
@@ -198,6 +199,30 @@ public sealed class PhoneBookTests : IAsyncLifetime
         chats.Received().CreateChat(new _talraNo.Data.Chats.CreateChatParameters(Guid, new ChatParty("+4930666"), CommunicationType.Mobile));
         card.SendEmailCommand.Execute(card.Email);
         await mail.Received().LaunchEmailClientAsync("eva@example.com");
+    }
+
+    [Fact]
+    public async Task TheContactPageCopiesARowsNumberOrAddress()
+    {
+        await Save(Contact.CreateNewContact(Guid, "+4930444", "Ida", "ida@example.com"));
+        var ida = Assert.Single(await Find("Ida"));
+        // App's container (as ColleagueCardTests makes the card) on this session; double: the Windows clipboard.
+        var clipboard = Substitute.For<_talraNo.Platform.IClipboard>();
+        using var provider = talraNo.Tests.AppStart.AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager)
+            .AddSingleton<_talraNo.Data.Profiles.IProfileRegistry>(_app.Registry).AddSingleton(clipboard));
+        var card = provider.GetRequiredService<ContactPageVm>();
+        using var active = card.Activator.Activate();
+        card.OnContact(ida);
+
+        // Each row's menu item hands the page's copy command the row's value, a number or an e-mail address alike.
+        await Until(() => card.CommunicationItems?.Count == 2);
+        foreach (var row in card.CommunicationItems)
+        {
+            card.CopyCommand.Execute(row.Item.Value);
+        }
+        await Until(() => clipboard.ReceivedCalls().Count() == 2);
+        await clipboard.Received().SetTextAsync("+4930444");
+        await clipboard.Received().SetTextAsync("ida@example.com");
     }
 
     [Fact]

@@ -20,7 +20,7 @@ namespace _talraNo.Data.Contacts.UI;
 
 /// <summary>
 /// One contact's card: its name, picture, type and numbers, kept up to date from the server, with
-/// call, voicemail, chat (or SMS) and e-mail actions, and edit where the contact may be changed. A colleague's
+/// call, voicemail, chat (or SMS) and e-mail actions, copy of a number or address, and edit where the contact may be changed. A colleague's
 /// card also sets their status and opens their forwarding rules where the user's group permissions allow.
 /// </summary>
 public class ContactPageVm : BaseReactiveActivatableVm
@@ -28,7 +28,7 @@ public class ContactPageVm : BaseReactiveActivatableVm
     private readonly ReplaySubject<Contact> _contactStream = new(1);
 
     public ContactPageVm(IContactService contactService, IUserPictureService userPictureService, INameFormatService nameFormatService,
-        IDialerModel dialerModel, ICreateChatService createChatService, IAppLauncher appLauncher, INavigationService navigationService,
+        IDialerModel dialerModel, ICreateChatService createChatService, IAppLauncher appLauncher, IClipboard clipboard, INavigationService navigationService,
         ExtensionControlVm extensionControlVm, ISchedulerProvider schedulerProvider, ILoggerFactory loggerFactory, IAsserts asserts)
         : base(schedulerProvider, loggerFactory.Get<ContactPageVm>(), asserts)
     {
@@ -57,6 +57,7 @@ public class ContactPageVm : BaseReactiveActivatableVm
                 Logger.Error(ex, "Failed to launch email client");
             }
         });
+        CopyCommand = ReactiveCommand.CreateFromTask<string>(clipboard.SetTextAsync);
         // An extension is chatted with internally; any other contact by SMS to its first SMS number.
         var chatStream = contactStream.Select(contact => contact.ExtensionInfo is { } ext
                 ? new CreateChatParameters(contact.ProfileGuid, ext.ToChatParty(), CommunicationType.Extension)
@@ -137,6 +138,7 @@ public class ContactPageVm : BaseReactiveActivatableVm
     public ReactiveCommand<string, Unit> CallCommand { get; }
     public ICommand VoicemailCallCommand { get; }
     public ICommand SendEmailCommand { get; }
+    public ICommand CopyCommand { get; }
     public ICommand StartChat { get; }
     public ICommand EditCommand { get; }
 }
