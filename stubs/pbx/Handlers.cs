@@ -43,6 +43,7 @@ public static class Handlers
         VmailDialCode = call.Pbx.Options.Voicemail,
         ChatIsEnabled = call.Pbx.Options.ChatIsEnabled,
         MaxChatAttachmentFileSize = call.Pbx.Options.MaxChatAttachmentFileSize,
-        AllowBlockCalls = call.Pbx.Options.AllowBlockCalls
+        AllowBlockCalls = call.Pbx.Options.AllowBlockCalls,
+        IsLastFirst = call.Pbx.Options.IsLastFirst
     }.ToGm();
 }

@@ -3,7 +3,9 @@
 // number (RequestExactMatch, RequestBatchExactMatch) and by id (RequestGetContactById), stores a
 // contact's picture, and keeps the numbers the client blocks (RequestBlockPhoneNumber). A lookup
 // that includes extensions (ExtIncluded) also finds the PBX's extensions: with --Pbx:Team=on the
-// user and the colleagues of Presence.cs's team, as local users.
+// user and the colleagues of Presence.cs's team, as local users. A lookup sorts what it finds as its
+// SortBy asks (first name, last name, number, extensions by number first) before it takes the page
+// (Offset, Count); without SortBy the contacts stay in the book's order (by id).
 // The handlers join Handlers.ById when the stand-in starts.
 using System.Runtime.CompilerServices;
 using MyPhone.Notifications;
@@ -45,10 +47,25 @@ public static class PhoneBook
             var found = Book.Values.Concat(request.ExtIncluded ? Extensions(call.Pbx) : []).Where(c => input.Length == 0
                 || new[] { c.FirstName, c.LastName, c.Company }.Any(s => s.Contains(input, StringComparison.OrdinalIgnoreCase))
                 || Numbers(c).Any(n => n.Contains(input, StringComparison.Ordinal))).ToList();
+            if (request.ShouldSerializeSortBy())
+                found = Sorted(found, request.SortBy).ToList();
             result.TotalCount = found.Count;
             result.Entries.AddRange(found.Skip(request.Offset).Take(request.Count).Select(c => Serializer.DeepClone(c)));
         }
         return result.ToGm();
+    }
+
+    private static IEnumerable<Contact> Sorted(List<Contact> found, SortContactsBy sortBy)
+    {
+        var names = StringComparer.CurrentCultureIgnoreCase;
+        return sortBy switch
+        {
+            SortContactsBy.FirstName => found.OrderBy(c => c.FirstName, names).ThenBy(c => c.LastName, names),
+            SortContactsBy.LastName => found.OrderBy(c => c.LastName, names).ThenBy(c => c.FirstName, names),
+            SortContactsBy.Number => found.OrderBy(c => Numbers(c).FirstOrDefault(), StringComparer.Ordinal),
+            _ => found.OrderBy(c => c.ExtensionNumber.Length == 0).ThenBy(c => c.ExtensionNumber, StringComparer.Ordinal)
+                .ThenBy(c => sortBy == SortContactsBy.ExtNumberThenFirst ? c.FirstName : c.LastName, names)
+        };
     }
 
     private static IEnumerable<Contact> Extensions(PbxState pbx) =>

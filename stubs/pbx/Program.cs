@@ -10,6 +10,7 @@
 //   POST /myphone/MPWebService.asmx            GenericMessage requests (legacy Login; Handlers.cs)
 //   GET  /provisioning/{key}/{ext}.xml         the provisioning file (<tconfig>)
 //   POST /_pbx/drop-sessions, /_pbx/expire-tokens   for tests: end every session / revoke tokens
+//   POST /_pbx/last-first?on=true              for tests: the PBX's name order changes (system parameters)
 // Start: dotnet run --project stubs/pbx -- --urls https://127.0.0.1:5001 (HTTPS certificate: see .ci/run).
 using System.Text;
 using System.Text.Json;
@@ -153,6 +154,12 @@ app.MapGet("/provisioning/{key}/{file}", (HttpContext ctx, string key, string fi
 
 app.MapPost("/_pbx/drop-sessions", () => { pbx.DropSessions(); return Results.Ok(); });
 app.MapPost("/_pbx/expire-tokens", () => { pbx.ExpireTokens(); return Results.Ok(); });
+app.MapPost("/_pbx/last-first", (bool on) =>
+{
+    pbx.Options.IsLastFirst = on;
+    pbx.PushAll(new ResponseSystemParameters { IsLastFirst = on }.ToGm());
+    return Results.Ok();
+});
 Chats.Map(app);
 Integrations.Map(app, pbx);
 Colleagues.Map(app, pbx);
