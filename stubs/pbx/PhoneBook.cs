@@ -4,7 +4,7 @@
 // contact's picture, and keeps the numbers the client blocks (RequestBlockPhoneNumber). A lookup
 // that includes extensions (ExtIncluded) also finds the PBX's extensions: with --Pbx:Team=on the
 // user and the colleagues of Presence.cs's team, as local users. A lookup sorts what it finds as its
-// SortBy asks (first name, last name, number, extensions by number first) before it takes the page
+// SortBy asks (first name, last name, number; the app asks no other) before it takes the page
 // (Offset, Count); without SortBy the contacts stay in the book's order (by id).
 // The handlers join Handlers.ById when the stand-in starts.
 using System.Runtime.CompilerServices;
@@ -63,8 +63,7 @@ public static class PhoneBook
             SortContactsBy.FirstName => found.OrderBy(c => c.FirstName, names).ThenBy(c => c.LastName, names),
             SortContactsBy.LastName => found.OrderBy(c => c.LastName, names).ThenBy(c => c.FirstName, names),
             SortContactsBy.Number => found.OrderBy(c => Numbers(c).FirstOrDefault(), StringComparer.Ordinal),
-            _ => found.OrderBy(c => c.ExtensionNumber.Length == 0).ThenBy(c => c.ExtensionNumber, StringComparer.Ordinal)
-                .ThenBy(c => sortBy == SortContactsBy.ExtNumberThenFirst ? c.FirstName : c.LastName, names)
+            _ => found
         };
     }
 
