@@ -4,19 +4,19 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.CallHistory;
 using _talraNo.Data.CallHistory.UI;
-using _talraNo.Data.Chats;
-using _talraNo.Data.Contacts;
-using _talraNo.Data.Contacts.UI;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Dialer.UI;
-using _talraNo.Data.Extensions;
-using _talraNo.Data.Shared;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Platform;
+using _talraNo.Telephony.Core;
+using Microsoft.Extensions.DependencyInjection;
 using MyPhone.Notifications;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -25,39 +25,31 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Jobs 1 and 2 through CallHistoryPageVm with the services App.xaml.cs gives it (CallHistoryServiceImpl,
-/// CallHistoryMissedCallManager, BlockNumberVm, ExtensionActionsVm, CallHistoryFilterSelectorVm) over a
-/// signed-in session; the PBX stand-in keeps the call log, the queue calls and the missed-call count
-/// (stubs/pbx/History.cs). Doubles: navigation, clipboard, chats, pictures, phonebook permissions.
+/// Jobs 1 and 2 through CallHistoryPageVm as App's container makes it (AppContainerTests.BuildFromApp: with
+/// CallHistoryServiceImpl, CallHistoryMissedCallManager, BlockNumberVm, ExtensionActionsVm, CallHistoryFilterSelectorVm
+/// and the contact and chat services), signed in to the PBX stand-in, which keeps the call log, the queue calls and the
+/// missed-call count (stubs/pbx/History.cs). The call back goes on to DialerPageVm and the call engine (stubs/vce) of the
+/// app as its user starts it (CallsHarness). Doubles: navigation (the test reads it), the clipboard and the launcher
+/// (Windows); the main scheduler is one thread of the test class's, as the dispatcher.
 /// </summary>
-public sealed class CallHistoryTests : IDisposable
+[Collection(nameof(CallJobsTests))]
+public sealed class CallHistoryTests
 {
-    private readonly PbxStandIn _pbx = new();
-    private readonly EventLoopScheduler _main = new();
-    private readonly INavigationService _navigation = Substitute.For<INavigationService>();
-    private PresenceHarness _app;
-    private CallHistoryMissedCallManager _missed;
+    /// <summary>The UI thread, as the dispatcher: it lives as long as the process, since the app's singletons outlive a test.</summary>
+    private static readonly EventLoopScheduler Main = new();
+    private ICallHistoryMissedCallManager _missed;
+    private string _profile;
     private CallHistoryPageVm _vm;
 
-    private async Task<IDisposable> OpenPage()
+    private static void WindowsDoubles(IServiceCollection s) =>
+        s.AddSingleton(Substitute.For<IClipboard>()).AddSingleton(Substitute.For<IAppLauncher>());
+
+    /// <summary>The page from the app's container, shown and opened by the user.</summary>
+    private async Task<IDisposable> OpenPage(IServiceProvider app, string profile)
     {
-        _app = await PresenceHarness.SignIn(_pbx);
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(_main);
-        var contacts = Substitute.For<IContactService>();
-        contacts.CanModifyCompanyPhonebookStream(default).ReturnsForAnyArgs(Observable.Return(false));
-        var chats = Substitute.For<ICreateChatService>();
-        var chat = Substitute.For<IChatService>();
-        chat.GetChatAllowedStream(default).ReturnsForAnyArgs(Observable.Return(false));
-        _missed = new CallHistoryMissedCallManager(_app.Registry, _app.Manager);
-        _vm = new CallHistoryPageVm(schedulers, _app.Log, _app.Asserts, PresenceHarness.Keys, _app.Registry,
-            new CallHistoryServiceImpl(_app.Manager, PresenceHarness.Keys, contacts), _missed, contacts,
-            new NameFormatServiceImpl(_app.Registry, _app.Manager), Substitute.For<IUserPictureService>(), _app.Extensions,
-            new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, chat), _navigation,
-            Substitute.For<IClipboard>(), chats, new CallHistoryFilterSelectorVm(PresenceHarness.Keys),
-            new BlockNumberVm(contacts, _app.Registry, _app.Manager, schedulers, _app.Log, PresenceHarness.Keys, _app.Asserts),
-            new ExtensionActionsVm(schedulers, _app.Log, _app.Asserts, PresenceHarness.Keys, _navigation, _app.Extensions,
-                chats, Substitute.For<IAppLauncher>()));
+        app.GetRequiredService<ISchedulerProvider>().Main.Returns(Main);
+        (_missed, _profile) = (app.GetRequiredService<ICallHistoryMissedCallManager>(), profile);
+        _vm = app.GetRequiredService<CallHistoryPageVm>();
         var active = _vm.Activator.Activate();
         // The user opens the page once the PBX has told the missed calls (CallHistoryPage.Refresh).
         await MissedCount(12);
@@ -69,18 +61,22 @@ public sealed class CallHistoryTests : IDisposable
     private async Task<CallHistoryItem[]> Items(Func<CallHistoryItem[], bool> until)
     {
         for (var end = System.DateTime.UtcNow + SignInTests.Wait; System.DateTime.UtcNow < end; await Task.Delay(50))
-            if (await Observable.Start(() => _vm.Items.ToArray(), _main).ToTask() is var items && until(items))
+            if (await Observable.Start(() => _vm.Items.ToArray(), Main).ToTask() is var items && until(items))
                 return items;
         throw new TimeoutException();
     }
 
     private Task<int> MissedCount(int count) =>
-        _missed.GetMissedRegularCallsCountStream(_app.Profile).FirstAsync(n => n == count).Timeout(SignInTests.Wait).ToTask();
+        _missed.GetMissedRegularCallsCountStream(_profile).FirstAsync(n => n == count).Timeout(SignInTests.Wait).ToTask();
 
     [Fact]
     public async Task OpensOnMissedAndResetsTheCounter_PagesAbandonedDealtWithAndDeletes()
     {
-        using var active = await OpenPage();
+        using var pbx = new PbxStandIn();
+        using var signedIn = await PresenceHarness.SignIn(pbx);
+        using var app = AppContainerTests.BuildFromApp(s => WindowsDoubles(s.AddSingleton(signedIn.Manager)
+            .AddSingleton<IProfileRegistry>(signedIn.Registry).AddSingleton(Substitute.For<INavigationService>())));
+        using var active = await OpenPage(app, signedIn.Profile);
 
         // Twelve missed calls not yet seen: the page opens on them, and that marks them seen.
         var missed = await Items(items => items.Length == 12);
@@ -118,27 +114,20 @@ public sealed class CallHistoryTests : IDisposable
     [Fact]
     public async Task CallBackOpensTheDialerWithTheNumber()
     {
-        using var active = await OpenPage();
+        using var h = await CallsHarness.Ready(WindowsDoubles);
+        using var active = await OpenPage(h.App, h.Profile.Guid);
         var item = (await Items(items => items.Length == 12))[0];
         CallNavigation opened = null;
-        _navigation.NavigateTo("_talraNo.Data.Dialer.UI.DialerPage", Arg.Do<CallNavigation>(n => opened = n), false);
+        h.Navigation.NavigateTo("_talraNo.Data.Dialer.UI.DialerPage", Arg.Do<CallNavigation>(n => opened = n), false);
 
         // A click on the row (CallHistoryPage.ListView_ItemClick).
         _vm.MakeCall.Execute((item.Number, item.Name));
         Assert.Equal(("2036", false, false), (opened?.Number, opened?.Voicemail, opened?.DialOnly));
 
-        // The dialer page hands a call navigation to its view model (DialerPage.OnNavigatedTo).
-        var dialer = Substitute.For<IDialerModel>();
-        new DialerPageVm(_app.Scheduler, _app.Log, _app.Asserts, null, dialer, null, PresenceHarness.Keys, null, null, null,
-            null, _app.Registry, null, null, null, null, null).RequestMakeCall(opened.Number, opened.Name);
-        dialer.Received().MakeCall("2036", item.Name, null);
-    }
-
-    public void Dispose()
-    {
-        _vm?.Dispose();
-        _app?.Dispose();
-        _pbx.Dispose();
-        _main.Dispose();
+        // The dialer page hands a call navigation to its view model (DialerPage.OnNavigatedTo): the engine places the call.
+        await CallsHarness.Wait(h.Get<IDialerModel>().CanMakeCallsStream, can => can);
+        h.Get<DialerPageVm>().RequestMakeCall(opened.Number, opened.Name);
+        var call = Assert.Single(await CallsHarness.Wait(h.Get<ICore>().GetCallsStream(), calls => calls.Count == 1));
+        Assert.Equal(new CallInitData("2036", item.Name), call.InitData);
     }
 }

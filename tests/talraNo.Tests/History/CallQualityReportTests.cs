@@ -1,9 +1,10 @@
 using System.Reactive.Linq;
 using _talraNo.Data.CallHistory;
 using _talraNo.Data.Monitoring;
-using _talraNo.Data.Util;
+using _talraNo.Data.Profiles;
 using DynamicData.Binding;
-using NSubstitute;
+using Microsoft.Extensions.DependencyInjection;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -12,40 +13,29 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 3 through CallQualityReportVm and CallMonitoringService (as App.xaml.cs registers them) over a
-/// signed-in session: the PBX stand-in keeps a report for each connected call of its log (stubs/pbx/History.cs).
+/// Job 3 through CallQualityReportVm as App's container makes it (AppContainerTests.BuildFromApp, with its
+/// CallMonitoringService) over a session signed in to the PBX stand-in, which keeps a report for each connected
+/// call of its log (stubs/pbx/History.cs).
 /// </summary>
-public sealed class CallQualityReportTests : IDisposable
+public sealed class CallQualityReportTests
 {
-    private readonly PbxStandIn _pbx = new();
-    private PresenceHarness _app;
-
     [Fact]
     public async Task ConnectedCallShowsItsReport_MissedCallShowsNotFound()
     {
-        _app = await PresenceHarness.SignIn(_pbx);
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var monitoring = (ICallMonitoringService)System.Activator.CreateInstance(
-            typeof(ICallMonitoringService).Assembly.GetType("_talraNo.Data.Monitoring.CallMonitoringService")!,
-            _app.Registry, _app.Manager, PresenceHarness.Keys);
-        var vm = new CallQualityReportVm(_app.Manager, monitoring, schedulers, _app.Log, PresenceHarness.Keys);
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry));
+        var vm = provider.GetRequiredService<CallQualityReportVm>();
         using var active = vm.Activator.Activate();
 
-        vm.Args = new CallQualityReportArgs(_app.Profile, 1);
+        vm.Args = new CallQualityReportArgs(app.Profile, 1);
         var report = await vm.WhenValueChanged(v => v.Report).FirstAsync(r => r != null).Timeout(SignInTests.Wait);
         Assert.Equal(new CallQualityReport("t_CQSummaryAllGood/Text", "t_CQScoreExcellent/Text"), report);
         Assert.Null(vm.ErrorText);
 
-        vm.Args = new CallQualityReportArgs(_app.Profile, 3);
+        vm.Args = new CallQualityReportArgs(app.Profile, 3);
         Assert.Equal("t_QMonitorRecNotFound/Text",
             await vm.WhenValueChanged(v => v.ErrorText).FirstAsync(e => e != null).Timeout(SignInTests.Wait));
         Assert.Same(report, vm.Report);
-    }
-
-    public void Dispose()
-    {
-        _app?.Dispose();
-        _pbx.Dispose();
     }
 }

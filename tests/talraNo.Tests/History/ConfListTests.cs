@@ -1,13 +1,13 @@
 using System.Reactive;
 using System.Reactive.Linq;
-using System.Reactive.Threading.Tasks;
-using System.Windows.Input;
 using _talraNo.Data.Conferences;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
-using DynamicData.Binding;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -16,25 +16,20 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 6 (conference list; view; delete) through ConfListVm and ConferenceServiceImpl (as App.xaml.cs
-/// registers them) over a signed-in session: the PBX stand-in runs conference 4321 (stubs/pbx/Conferences.cs).
+/// Job 6 (conference list; view; delete) through ConfListVm as App's container makes it (AppContainerTests.BuildFromApp,
+/// over ConferenceServiceImpl and a session signed in to the PBX stand-in, which runs conference 4321:
+/// stubs/pbx/Conferences.cs). Double: navigation (its frame is WinUI), which the test reads.
 /// </summary>
-public sealed class ConfListTests : IDisposable
+public sealed class ConfListTests
 {
-    private readonly PbxStandIn _pbx = new();
-    private PresenceHarness _app;
-
     [Fact]
     public async Task ListShowsTheRunningConference_OpenViewsIt_DeleteEndsItAfterConfirmation()
     {
-        _app = await PresenceHarness.SignIn(_pbx);
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var conferences = (IConferenceService)Activator.CreateInstance(
-            typeof(IConferenceService).Assembly.GetType("_talraNo.Data.Conferences.ConferenceServiceImpl")!,
-            _app.Manager, PresenceHarness.Keys, null, null, null, new ActiveConferenceServiceImpl(_app.Manager), null, schedulers);
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
         var navigation = Substitute.For<INavigationService>();
-        var vm = new ConfListVm(conferences, _app.Registry, navigation, schedulers, _app.Log, _app.Asserts);
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry).AddSingleton(navigation));
+        var vm = provider.GetRequiredService<ConfListVm>();
         using var active = vm.Activator.Activate();
         async Task<Conference[]> Items(Func<Conference[], bool> until)
         {
@@ -58,11 +53,5 @@ public sealed class ConfListTests : IDisposable
         Assert.Single(vm.Items);
         await delete.Execute(conf).DefaultIfEmpty().Timeout(SignInTests.Wait);
         await Items(items => items.Length == 0);
-    }
-
-    public void Dispose()
-    {
-        _app?.Dispose();
-        _pbx.Dispose();
     }
 }

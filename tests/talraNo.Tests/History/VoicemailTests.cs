@@ -1,9 +1,9 @@
-using System.Collections.Immutable;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using _talraNo.Data.Util;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Voicemail;
-using NSubstitute;
+using Microsoft.Extensions.DependencyInjection;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -12,44 +12,33 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 4 through VoicemailServiceImpl (what App.xaml.cs registers for IVoicemailService) over a
-/// signed-in session: the PBX stand-in's voicemail box (stubs/pbx/Voicemail.cs) comes with MyInfo;
+/// Job 4 through IVoicemailService as App's container makes it (AppContainerTests.BuildFromApp: VoicemailServiceImpl)
+/// over a session signed in to the PBX stand-in: its voicemail box (stubs/pbx/Voicemail.cs) comes with MyInfo;
 /// playing, toggling heard and deleting change the new-voicemail count the session state keeps.
 /// </summary>
-public sealed class VoicemailTests : IDisposable
+public sealed class VoicemailTests
 {
-    private readonly PbxStandIn _pbx = new();
-    private PresenceHarness _app;
-    private string Profile => _app.Profile;
-
     [Fact]
     public async Task PlayToggleHeardAndDeleteChangeTheNewCount_CallVoicemailDialsTheDialCode()
     {
-        // The count batches on the main scheduler: the test host's would ask WinRT for the app lifecycle.
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(new System.Reactive.Concurrency.EventLoopScheduler());
-        _app = await PresenceHarness.SignIn(_pbx);
-        var voicemail = new VoicemailServiceImpl(_app.Manager, PresenceHarness.Keys, null, schedulers);
-        var count = voicemail.CreateNewVoiceMailCountStream(Profile).Replay(1);
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry));
+        var voicemail = provider.GetRequiredService<IVoicemailService>();
+        var count = voicemail.CreateNewVoiceMailCountStream(app.Profile).Replay(1);
         using var connection = count.Connect();
         Task Count(int n) => count.FirstAsync(c => c == n).Timeout(SignInTests.Wait).ToTask();
 
         await Count(3);
-        await voicemail.RequestPlayVoiceMail(Profile, 1).Timeout(SignInTests.Wait);
+        await voicemail.RequestPlayVoiceMail(app.Profile, 1).Timeout(SignInTests.Wait);
         await Count(2);
-        await voicemail.MarkAsHeard(Profile, 2, true).Timeout(SignInTests.Wait);
+        await voicemail.MarkAsHeard(app.Profile, 2, true).Timeout(SignInTests.Wait);
         await Count(1);
-        await voicemail.MarkAsHeard(Profile, 2, false).Timeout(SignInTests.Wait);
+        await voicemail.MarkAsHeard(app.Profile, 2, false).Timeout(SignInTests.Wait);
         await Count(2);
-        await voicemail.DeleteVoicemails(Profile, [3]).Timeout(SignInTests.Wait);
+        await voicemail.DeleteVoicemails(app.Profile, [3]).Timeout(SignInTests.Wait);
         await Count(1);
 
-        Assert.Equal("9991000", await voicemail.GetVoicemailNumber(Profile, "1000").Timeout(SignInTests.Wait));
-    }
-
-    public void Dispose()
-    {
-        _app?.Dispose();
-        _pbx.Dispose();
+        Assert.Equal("9991000", await voicemail.GetVoicemailNumber(app.Profile, "1000").Timeout(SignInTests.Wait));
     }
 }

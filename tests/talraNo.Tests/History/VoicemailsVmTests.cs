@@ -2,19 +2,18 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using _talraNo.Data.Contacts;
-using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.FileManager;
-using _talraNo.Data.Network.Downloads;
-using _talraNo.Data.Shared;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Data.Voicemail;
 using _talraNo.Data.Voicemail.UI;
 using _talraNo.Platform;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
@@ -23,51 +22,35 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 4 through VoicemailsVM over a signed-in session: its list (VoicemailListSource over
-/// VoicemailRepositoryImpl) loads the PBX stand-in's voicemail box (stubs/pbx/Voicemail.cs),
-/// ToggleIsHeardStatus flips an item's IsNew, Download writes the file into the voicemail folder
-/// (VoicemailFileManagerImpl, PathProviderImpl) and OpenDownloadedFile opens that folder. Doubles only
-/// for the Windows folder and explorer APIs (ISpecialFolderService, IExplorerService).
+/// Job 4 through VoicemailsVM as App's container makes it (AppContainerTests.BuildFromApp) over a session signed in
+/// to the PBX stand-in: its list (VoicemailListSource over VoicemailRepositoryImpl) loads the stand-in's voicemail box
+/// (stubs/pbx/Voicemail.cs), ToggleIsHeardStatus flips an item's IsNew, Download writes the file into the voicemail
+/// folder (VoicemailFileManagerImpl, PathProviderImpl) and OpenDownloadedFile opens that folder. Doubles: the Windows
+/// known folders (ISpecialFolderService, pointed at a temporary folder), the explorer (IExplorerService, which the test
+/// reads), navigation and the clipboard; the main scheduler is one thread of the test's, as the dispatcher.
 /// </summary>
 public sealed class VoicemailsVmTests : IDisposable
 {
-    private readonly PbxStandIn _pbx = new();
-    private readonly EventLoopScheduler _main = new();
     private readonly string _downloads = Directory.CreateTempSubdirectory().FullName;
-    private PresenceHarness _app;
 
     [Fact]
     public async Task ListLoads_ToggleHeardFlipsIsNew_DownloadWritesTheFileAndOpensItsFolder()
     {
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(_main);
-        _app = await PresenceHarness.SignIn(_pbx);
-        // No phonebook here: every caller resolves to no contact.
-        var resolver = Substitute.For<IContactResolver>();
-        resolver.ResolveNumbers(default, default).ReturnsForAnyArgs(Observable.Return<IReadOnlyDictionary<string, Contact>>(new Dictionary<string, Contact>()));
-        resolver.ResolveNumber(default, default).ReturnsForAnyArgs(Observable.Return<Contact>(null));
-        var service = new VoicemailServiceImpl(_app.Manager, PresenceHarness.Keys, resolver, schedulers);
+        using var main = new EventLoopScheduler(); // the UI thread, as the dispatcher: the list is read where it is bound
+        using var pbx = new PbxStandIn();
+        using var app = await PresenceHarness.SignIn(pbx);
         var folders = Substitute.For<ISpecialFolderService>();
         folders.GetPath(_talraNo.Platform.Enums.SpecialFolderType.Downloads).Returns(OperationResult<string>.Success(_downloads));
-        var paths = (IPathProvider)Activator.CreateInstance(typeof(IPathProvider).Assembly.GetType("_talraNo.Data.Network.Downloads.PathProviderImpl")!,
-            null, folders)!;
-        using var files = new VoicemailFileManagerImpl(_app.Manager, _app.Registry, paths, schedulers, new MonitorFileSystemManagerImpl(schedulers));
         var explorer = Substitute.For<IExplorerService>();
         explorer.OpenFolderAndSelectFile(default, default).ReturnsForAnyArgs(OperationResult.Success());
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var source = new VoicemailListSource(schedulers, _app.Registry, _app.Manager, service, _app.Log,
-            Substitute.For<IUserPictureService>(), names, PresenceHarness.Keys, files,
-            new VoicemailRepositoryImpl(_app.Registry, service, schedulers, _app.Log), _app.Extensions,
-            resolver, new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, null),
-            _app.Asserts);
-        var vm = new VoicemailsVM(schedulers, _app.Registry, Substitute.For<INavigationService>(), source,
-            files, explorer, Substitute.For<IClipboard>(),
-            _app.Log, _app.Asserts, null);
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
+            .AddSingleton(folders).AddSingleton(explorer).AddSingleton(Substitute.For<INavigationService>()).AddSingleton(Substitute.For<IClipboard>()));
+        provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
+        var vm = provider.GetRequiredService<VoicemailsVM>();
         using var active = vm.Activator.Activate();
 
         // The list is bound on the main scheduler, so it is read there too.
-        Task<VoicemailListItem[]> Items() => Observable.Start(() => vm.Items.ToArray(), _main).ToTask();
+        Task<VoicemailListItem[]> Items() => Observable.Start(() => vm.Items.ToArray(), main).ToTask();
         async Task<VoicemailListItem[]> Until(Func<VoicemailListItem[], bool> done)
         {
             for (var end = DateTime.UtcNow + SignInTests.Wait; DateTime.UtcNow < end; await Task.Delay(50))
@@ -95,11 +78,5 @@ public sealed class VoicemailsVmTests : IDisposable
         Assert.Equal(44 + 10 * first.Id * 8000, new FileInfo(Path.Combine(folder, first.FileName)).Length);
     }
 
-    public void Dispose()
-    {
-        _app?.Dispose();
-        _pbx.Dispose();
-        _main.Dispose();
-        Directory.Delete(_downloads, true);
-    }
+    public void Dispose() => Directory.Delete(_downloads, true);
 }
