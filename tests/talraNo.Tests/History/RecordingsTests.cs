@@ -19,8 +19,7 @@ using Xunit;
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 5 (list, play, transcription, delete) through RecordingServiceImpl, as App.xaml.cs registers it for
-/// IRecordingService, over a signed-in session with the PBX stand-in's recordings (stubs/pbx/Recordings.cs).
+/// Job 5 (list, play, transcription, delete) through IRecordingService as App's container makes it, over a signed-in session with the PBX stand-in's recordings (stubs/pbx/Recordings.cs).
 /// The local copy's removal is asked of the file manager (its WinRT storage does not run here). PageVmListsTheRecordingsAndOneDownloads
 /// loads the list and downloads a recording's file from the stand-in through RecordingsPageVm as App's container makes it.
 /// </summary>
@@ -37,7 +36,9 @@ public sealed class RecordingsTests : IDisposable
         files.Delete(Arg.Any<DownloadRequest>()).Returns(Observable.Return(OperationResult.Success()));
         var paths = Substitute.For<IPathProvider>();
         paths.GetRecordingDownloadsPath("1000", "pbx", 2).Returns(OperationResult<string>.Success("/rec/1000-2.wav"));
-        IRecordingService recordings = new RecordingServiceImpl(_app.Manager, null, files, paths);
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager).AddSingleton<IProfileRegistry>(_app.Registry)
+            .AddSingleton(files).AddSingleton(paths));
+        var recordings = app.GetRequiredService<IRecordingService>();
         async Task<RecordingRecord[]> List() =>
             (await recordings.GetPage(_app.Profile, RecordingType.All, null, 0, 10).Timeout(SignInTests.Wait)).Value.Records.ToArray();
 
