@@ -1,61 +1,49 @@
 using System.Reactive;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.FwProfiles;
-using _talraNo.Data.Queues;
-using _talraNo.Data.Settings;
-using _talraNo.Data.SharedParkings;
-using _talraNo.Data.Shell;
+using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Shell.BLF;
 using _talraNo.Data.Util;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
 using _talraNo.UI;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Presence;
 
 /// <summary>
-/// Job 2, the BLF panel through BlfsVm (App: transient) over BlfServiceImpl and the presence services,
-/// signed in to stubs/pbx, whose MyInfo carries the keys. Doubles: the dialer (IDialerModel), the selected
-/// call and the call manager, whose pick-up goes to the PBX as its desk-phone route does
-/// (LocalConnectionServiceImpl); the unused ActiveCallsHandler is not made.
+/// Job 2, the BLF panel through BlfsVm as App's container makes it (its BLF, presence, parking, queue and forwarding
+/// services, the dialer model, the call selector and the call manager), with the app signed in on the login page to
+/// stubs/pbx with a team (whose MyInfo carries the keys), the EULA accepted and its calls on stubs/vce (CallsHarness).
+/// Doubles: CallsHarness's (navigation, microphone, audio devices, the log it reads); the UI scheduler is one event loop.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class BlfPanelTests
 {
     [Fact]
     public async Task KeysShowTheirStatesAndAct()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team);
-        using var app = await PresenceHarness.SignIn(pbx);
-        using var settings = new SettingsService(new MemoryStorageProvider());
-        var schedulers = app.UiSchedulers;
-        var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<INumberSanitizer>());
-        var calls = Substitute.For<ICallManager>();
-        calls.PickUp(default, default).ReturnsForAnyArgs(c => lcs.PickUp(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1)));
-        var selected = Substitute.For<ICall>();
-        selected.GetCallStateStream().Returns(Observable.Return(new CallState(CallStatus.Active, false, false, false)));
-        selected.GetCallCapabilities().Returns(Observable.Return(CallCapabilities.Empty with { CanTransfer = true }));
-        var selector = Substitute.For<ICallSelector>();
-        selector.SelectedCallStream.Returns(Observable.Return(selected));
-        var sanitizer = Substitute.For<INumberSanitizer>();
-        sanitizer.SanitizeNumber(default).ReturnsForAnyArgs(c => c.Arg<string>());
-        var (dialer, navigation) = (Substitute.For<IDialerModel>(), Substitute.For<INavigationService>());
-        var fwProfiles = app.FwProfiles;
-        var vm = new BlfsVm(settings, app.Registry, new BlfServiceImpl(app.Manager, new BlfSerializerImpl(), app.Extensions, schedulers), schedulers,
-            PresenceHarness.Keys, fwProfiles, app.Log, dialer, new QueueSettingsService(app.Manager), new SharedParkingServiceImpl(app.Manager),
-            app.Extensions, app.Manager, selector, sanitizer, navigation, Substitute.For<IWebclientLinkRunner>(), calls, null,
-            new ColorSchemeProvider(app.Registry, app.Manager));
+        // One UI thread, as the dispatcher, from the app's start: the keys are read where they are bound (on BuildFromApp's double of ISchedulerProvider).
+        using var main = new EventLoopScheduler();
+        void OnMain(IServiceCollection s) => ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main);
+        using var h = await CallsHarness.Ready(OnMain, PresenceHarness.Team);
+        var (profile, navigation) = (h.Profile.Guid, h.Navigation);
+        var vm = h.Get<BlfsVm>();
         using var active = vm.Activator.Activate();
         vm.SetPageSize(12);
-        Task<BlfItem[]> Keys(Func<BlfItem[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50))
+        Task<BlfItem[]> Keys(Func<BlfItem[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50), main)
             .Select(_ => vm.Items?.ToArray() ?? []).FirstAsync(until).Timeout(SignInTests.Wait).ToTask();
+        // A call the app placed on the engine with this number and name.
+        Task<bool> Called(string number, string name) => CallsHarness.Wait(h.Get<ICore>().GetCallsStream()
+            .Select(calls => calls.Any(call => call.InitData.Number == number && call.InitData.Name == name)), placed => placed);
 
         // Colleagues (free, busy, ringing: their initials, the default view), the empty shared parking, the Do-not-disturb key, the queue logout key.
         BlfColor[] colors = [BlfColor.Green, BlfColor.Yellow, BlfColor.BlinkingRed, BlfColor.Green, BlfColor.Red, BlfColor.BlinkingInactive];
@@ -63,21 +51,27 @@ public class BlfPanelTests
         Assert.Equal(["AB", "BC", "EF", "SP1"], keys.Take(4).Select(item => item.Text));
         var press = (ReactiveCommand<BlfItem, Unit>)vm.ActivateBlfCommand;
 
+        // A free colleague's key calls her.
         await press.Execute(keys[0]).DefaultIfEmpty().Timeout(SignInTests.Wait);
-        dialer.Received(1).MakeBlfCall("1001", keys[0].Title);
+        await Called("1001", keys[0].Title);
+        navigation.ClearReceivedCalls();
         await press.Execute(keys[2]).DefaultIfEmpty().Timeout(SignInTests.Wait); // the PBX takes the pick-up, then the dialer opens
-        navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
-        await press.Execute(keys[3]).DefaultIfEmpty().Timeout(SignInTests.Wait); // the empty parking: the selected call goes there
-        selected.Received(1).Transfer("SP1");
+        navigation.Received(1).NavigateTo("_talraNo.Data.Dialer.UI.DialerPage", null, false);
+        // The empty parking: the selected call (the one to 1001, once the PBX lets it be transferred) goes there.
+        var selected = await CallsHarness.Wait(h.Get<ICallSelector>().SelectedCallStream, call => call != null);
+        await CallsHarness.Wait(selected.GetCallCapabilities(), c => c.CanTransfer);
+        await press.Execute(keys[3]).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        await h.Logged("(1001): transfer to SP1");
 
-        await lcs.Park(app.Profile, 21).Timeout(SignInTests.Wait); // Ben's call parked (the manager panel's park)
+        await h.Get<ILocalConnectionService>().Park(profile, 21).Timeout(SignInTests.Wait); // Ben's call parked (the manager panel's park)
         keys = await Keys(items => items[3].Color == BlfColor.Yellow);
         await press.Execute(keys[3]).DefaultIfEmpty().Timeout(SignInTests.Wait); // a parked call: the parking is called
-        dialer.Received(1).MakeCall("SP1", "Lobby");
+        await Called("SP1", "Lobby");
 
         await press.Execute(keys[4]).DefaultIfEmpty().Timeout(SignInTests.Wait);
-        await fwProfiles.GetFwProfilesStream(app.Profile).FirstAsync(list => list.Any(p => p.IsSelected && p.Type == FwProfileType.Dnd)).Timeout(SignInTests.Wait);
+        await h.Get<IFwProfilesService>().GetFwProfilesStream(profile).FirstAsync(list => list.Any(p => p.IsSelected && p.Type == FwProfileType.Dnd)).Timeout(SignInTests.Wait);
         await press.Execute(keys[5]).DefaultIfEmpty().Timeout(SignInTests.Wait);
-        await app.Session.State.MyInfoStream.FirstAsync(info => info.ShouldSerializeQueueStatus() && !info.QueueStatus).Timeout(SignInTests.Wait);
+        await h.Get<IMyPhoneManager>().ConnectedSessionOrNullStream(profile).Where(session => session != null)
+            .SelectMany(session => session.State.MyInfoStream).FirstAsync(info => info.ShouldSerializeQueueStatus() && !info.QueueStatus).Timeout(SignInTests.Wait);
     }
 }

@@ -1,18 +1,21 @@
+using System.Reactive;
 using System.Reactive.Linq;
-using _BRIVOLIA.Client.Util.Settings;
-using _talraNo.Data.Chats;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Extensions.Helpers;
-using _talraNo.Data.Settings;
 using _talraNo.Data.Shared;
 using DynamicData;
 using _talraNo.Data.FwProfiles;
-using _talraNo.Data.Contacts;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Panel;
-using _talraNo.Data.Util;
+using _talraNo.Data.Panel.UI;
+using _talraNo.Data.Profiles;
+using _talraNo.Data.SharedParkings;
+using _talraNo.Data.Shell;
 using _talraNo.Telephony;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using Xunit;
@@ -20,17 +23,24 @@ using Xunit;
 namespace talraNo.Tests.Presence;
 
 /// <summary>
-/// Presence of the colleagues as ExtensionsServiceImpl (App: IExtensionsService) reads it from a
-/// session signed in to stubs/pbx, which pushes its team after MyInfo.
+/// Presence of the colleagues and the actions on their calls through the services and view models App's container
+/// makes (AppContainerTests.BuildFromApp), signed in to stubs/pbx with a team as PresenceHarness does; the PBX pushes
+/// its team after MyInfo. Double: navigation (its frame is WinUI).
 /// </summary>
 public class PresenceTests
 {
+    private static ServiceProvider App(PresenceHarness app, INavigationService navigation = null) =>
+        AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
+            .AddSingleton(navigation ?? Substitute.For<INavigationService>()));
+
+    /// <summary>IExtensionsService (ExtensionsServiceImpl) reads the team and each colleague's status.</summary>
     [Fact]
     public async Task TeamShowsTheColleaguesWithTheirPresence()
     {
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
-        var (extensions, profile) = (app.Extensions, app.Profile);
+        using var provider = App(app);
+        var (extensions, profile) = (provider.GetRequiredService<IExtensionsService>(), app.Profile);
 
         var team = await extensions.GetExtensionsStream(profile).FirstAsync(list => list.Count == 6).Timeout(SignInTests.Wait);
         Assert.Equal(["1000", "1001", "1002", "1003", "1004", "1005"], team.Select(ext => ext.FullNumber).Order());
@@ -48,22 +58,20 @@ public class PresenceTests
         await extensions.MarkAsFavorite(profile, "1001", true).Timeout(SignInTests.Wait);
     }
 
+    /// <summary>The team page's sources as App registers them (ExtensionsItemSource, GroupFilterItemSource: singletons) and its filter rule.</summary>
     [Fact]
     public async Task TeamListFiltersByGroupSearchAndRegistration()
     {
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
-        using var settings = new SettingsService(new MemoryStorageProvider());
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        using var source = new ExtensionsItemSource(app.Registry, app.Manager, app.Extensions, Substitute.For<IUserPictureService>(), names,
-            settings, app.Scheduler, new CommunicationMenuFactory(PresenceHarness.Keys, app.Registry, Substitute.For<IChatService>()));
+        using var provider = App(app);
+        var source = provider.GetRequiredService<ExtensionsItemSource>();
 
         // The items' properties follow their extension on the scheduler that made them: polled until all are set.
         var team = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => source.ItemSource.Items.ToArray())
             .FirstAsync(items => items.Length == 6 && items.All(item => item.FilterInfo != null && item.StatusText != null)).Timeout(SignInTests.Wait);
-        // The group filters as the team page offers them (GroupFilterItemSource, App: a singleton): all, then the PBX's group.
-        using var groups = new GroupFilterItemSource(app.Manager, app.Registry, app.Scheduler, PresenceHarness.Keys, app.Asserts);
+        // The group filters as the team page offers them: all, then the PBX's group.
+        var groups = provider.GetRequiredService<GroupFilterItemSource>();
         var filters = await groups.FiltersStream.FirstAsync(list => list.Count == 2).Timeout(SignInTests.Wait);
         Assert.Equal(["t_GroupsAll/Text", "Team"], filters.Select(filter => filter.DisplayName));
         var group = new GroupFilterItem(filters.Single(filter => filter.Type == GroupFilterType.Group), FilterSelectionType.UserChoice);
@@ -78,17 +86,19 @@ public class PresenceTests
         Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
     }
 
+    /// <summary>
+    /// The manager panel's actions on a colleague's call (ExtensionsActiveCallsHandler) and its commands
+    /// (ActiveCallActionsVm) through App's ICallManager, which sends a colleague's call's requests through
+    /// LocalConnectionServiceImpl to the stand-in; the parking through ISharedParkingService.
+    /// </summary>
     [Fact]
     public async Task ManagerPanelActsOnAColleaguesCall()
     {
         using var pbx = new PbxStandIn(PresenceHarness.Team);
         using var app = await PresenceHarness.SignIn(pbx);
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var calls = Substitute.For<ICallManager>();
-        calls.AllCallInfoStream.Returns(Observable.Return(ReadOnlyList<AllCallInfo>.Empty));
-        using var handler = new ExtensionsActiveCallsHandler(app.Registry, app.Manager, PresenceHarness.Keys, app.Scheduler,
-            new LcResolveService(names, PresenceHarness.Keys, app.Manager), app.Asserts, app.Log, calls);
+        var navigation = Substitute.For<INavigationService>();
+        using var provider = App(app, navigation);
+        var handler = provider.GetRequiredService<ExtensionsActiveCallsHandler>();
 
         // Ben (1002) talks to an outside caller: call 7 on the stand-in.
         ActiveCallActions actions = null;
@@ -101,28 +111,24 @@ public class PresenceTests
         Assert.NotNull(actions.Listen);
         Assert.NotNull(actions.QualityReport);
 
-        // The manager panel's commands (ActiveCallActionsVm) on that call, sent to the stand-in as the desk-phone
-        // route of CallManagerImpl sends them (LocalConnectionServiceImpl): barging in opens the dialer; a
-        // connected call cannot be picked up, so nothing opens.
-        var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<_talraNo.Data.Dialer.INumberSanitizer>());
-        calls.BargeIn(default, default, default).ReturnsForAnyArgs(c => lcs.BargeIn(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1).Id, c.ArgAt<BargeInMode>(2)));
-        calls.PickUp(default, default).ReturnsForAnyArgs(c => lcs.PickUp(c.ArgAt<string>(0), c.ArgAt<LocConnection>(1)));
-        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
-        var vm = new _talraNo.Data.Panel.UI.ActiveCallActionsVm(app.Scheduler, app.Log, lcs, navigation, calls, Substitute.For<_talraNo.Data.Dialer.IDialerModel>());
-        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Pickup).Execute(actions.BargeIn).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        // The manager panel's commands on that call: barging in opens the dialer; a connected call cannot be
+        // picked up, so nothing opens.
+        var vm = provider.GetRequiredService<ActiveCallActionsVm>();
+        await ((ReactiveCommand<ActiveCallAction, Unit>)vm.Pickup).Execute(actions.BargeIn).DefaultIfEmpty().Timeout(SignInTests.Wait);
         navigation.DidNotReceiveWithAnyArgs().NavigateTo(default);
-        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.BargeIn).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        await ((ReactiveCommand<ActiveCallAction, Unit>)vm.BargeIn).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
         navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
 
-        // Parked on the shared parking (SharedParkingServiceImpl, which the BLF's parking keys read), then taken back.
-        var parkings = new _talraNo.Data.SharedParkings.SharedParkingServiceImpl(app.Manager).GetSharedParkingsStream(app.Profile).Select(list => list.Single());
-        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Park).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
+        // Parked on the shared parking (which the BLF's parking keys read), then taken back.
+        var parkings = provider.GetRequiredService<ISharedParkingService>().GetSharedParkingsStream(app.Profile).Select(list => list.Single());
+        await ((ReactiveCommand<ActiveCallAction, Unit>)vm.Park).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
         var lobby = await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 1).Timeout(SignInTests.Wait);
         Assert.Equal(("SP1", "Outside Caller"), (lobby.Number, lobby.WaitingCalls.Single().Other.DisplayName));
-        await ((ReactiveUI.ReactiveCommand<ActiveCallAction, System.Reactive.Unit>)vm.Unpark).Execute(actions.BargeIn with { Lc = lobby.WaitingCalls.Single() }).Timeout(SignInTests.Wait);
+        await ((ReactiveCommand<ActiveCallAction, Unit>)vm.Unpark).Execute(actions.BargeIn with { Lc = lobby.WaitingCalls.Single() }).Timeout(SignInTests.Wait);
         await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 0).Timeout(SignInTests.Wait);
     }
 
+    /// <summary>The ranking rule alone (no session): a pure function of ExtensionsServiceImpl.</summary>
     [Theory]
     [InlineData(FwProfileType.Dnd, true, false, true, ExtensionStatusType.Unknown)]
     [InlineData(FwProfileType.Dnd, true, true, true, ExtensionStatusType.Ringing)]

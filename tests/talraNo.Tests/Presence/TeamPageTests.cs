@@ -2,24 +2,19 @@ using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Data.Chats;
-using _talraNo.Data.Contacts;
-using _talraNo.Data.Dialer;
+using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Extensions.UI;
-using _talraNo.Data.FwProfiles;
-using _talraNo.Data.Panel;
-using _talraNo.Data.Panel.UI;
-using _talraNo.Data.Settings;
-using _talraNo.Data.Shared;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Platform;
-using _talraNo.Telephony;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
 using talraNo.Tests.Pbx;
 using Xunit;
@@ -27,44 +22,24 @@ using Xunit;
 namespace talraNo.Tests.Presence;
 
 /// <summary>
-/// Job 1 through TeamPageVm (App: transient) with its child view models as App registers them, signed in
-/// to stubs/pbx with a team. Doubles: navigation, the mail client (IAppLauncher), chat creation and the chat
-/// providers (Chats' area), the dialer and the call manager (unused here), the main window.
+/// Job 1 through the team page's TeamPageVm as App's container makes it (AppContainerTests.BuildFromApp: its item
+/// sources, child view models, chat and call services), signed in to stubs/pbx with a team as PresenceHarness does.
+/// Doubles: navigation (its frame is WinUI) and the mail client (IAppLauncher); the UI scheduler is one event loop.
 /// </summary>
 public class TeamPageTests
 {
     [Fact]
     public async Task ColleaguesWithPresence_FilteredByGroup_AndTheirActions()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team);
+        using var pbx = new PbxStandIn(PresenceHarness.Team, "--Pbx:ChatIsEnabled=true");
         using var app = await PresenceHarness.SignIn(pbx);
-        using var settings = new SettingsService(new MemoryStorageProvider());
-        var (ui, keys, log, asserts) = (app.UiSchedulers, PresenceHarness.Keys, app.Log, app.Asserts);
+        var (navigation, mail) = (Substitute.For<INavigationService>(), Substitute.For<IAppLauncher>());
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
+            .AddSingleton(navigation).AddSingleton(mail));
         using var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: the lists are read where they are bound
-        ui.Main.Returns(main);
-        var names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        var chats = Substitute.For<IChatService>();
-        chats.GetChatAllowedStream(default).ReturnsForAnyArgs(Observable.Return(true));
-        chats.GetChatProvidersStream(default).ReturnsForAnyArgs(Observable.Return(ReadOnlyList<ChatProvider>.Empty));
-        var calls = Substitute.For<ICallManager>();
-        calls.AllCallInfoStream.Returns(Observable.Return(ReadOnlyList<AllCallInfo>.Empty));
-        var (navigation, mail, createChat) = (Substitute.For<INavigationService>(), Substitute.For<IAppLauncher>(), Substitute.For<ICreateChatService>());
-        createChat.CreateChat(default).ReturnsForAnyArgs(Observable.Return(Unit.Default));
-        var lcs = new LocalConnectionServiceImpl(app.Manager, Substitute.For<INumberSanitizer>());
-        var lcResolve = new LcResolveService(names, keys, app.Manager);
-        var panel = new PanelNavigationManagerImpl(keys, app.Manager, ui, settings, asserts, log, app.Registry);
-        ActiveCallActionsVm CallActions() => new(ui, log, lcs, navigation, calls, Substitute.For<IDialerModel>());
-        var fwProfiles = app.FwProfiles;
-        using var items = new ExtensionsItemSource(app.Registry, app.Manager, app.Extensions, Substitute.For<IUserPictureService>(), names,
-            settings, app.Scheduler, new CommunicationMenuFactory(keys, app.Registry, chats));
-        using var groups = new GroupFilterItemSource(app.Manager, app.Registry, app.Scheduler, keys, asserts);
-        using var profileSettings = new ProfileSettingsService(new MemoryStorageProvider(), new XorProtector());
-        var actions = new ExtensionActionsVm(ui, log, asserts, keys, navigation, app.Extensions, createChat, mail);
-        var vm = new TeamPageVm(log, ui, settings, app.Registry, profileSettings, navigation, asserts, items, groups,
-            new TeamContextMenuVm(new ExtensionsActiveCallsHandler(app.Registry, app.Manager, keys, ui, lcResolve, asserts, log, calls), CallActions()),
-            CallActions(), new ExtensionControlVm(fwProfiles, app.Registry, ui, log, asserts, app.Manager, names, navigation, Substitute.For<IAppWindowManager>()),
-            actions, new ActiveCallsVM(new ActiveCallsHandler(app.Registry, app.Manager, keys, ui, lcResolve, panel, asserts, log, calls), CallActions(), ui, app.Manager, panel, calls));
+        provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
+        var vm = provider.GetRequiredService<TeamPageVm>();
+        var actions = vm.ExtensionActionsVm;
         using var active = vm.Activator.Activate();
         Task<ExtensionItem[]> Shown(Func<ExtensionItem[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50), main)
             .Select(_ => vm.ExtensionItems.ToArray()).FirstAsync(until).Timeout(SignInTests.Wait).ToTask();
@@ -75,15 +50,16 @@ public class TeamPageTests
         Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
         var anna = team.Single(item => item.Number == "1001");
 
-        // Call, voicemail, e-mail and chat from a colleague.
+        // Call, voicemail, e-mail and chat from a colleague: the chat is made at the PBX and its page opens.
         ((ReactiveCommand<(string, string), Unit>)actions.Dial).Execute((anna.Number, anna.Name)).Subscribe();
         ((ReactiveCommand<(string, string), Unit>)actions.LeaveVoicemail).Execute((anna.Number, anna.Name)).Subscribe();
         navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<CallNavigation>(n => n.Number == "1001" && !n.Voicemail), false);
         navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<CallNavigation>(n => n.Number == "1001" && n.Voicemail), false);
         await ((ReactiveCommand<string, Unit>)actions.SendEmail).Execute(anna.CallMenuVm.Email);
         await mail.Received(1).LaunchEmailClientAsync("1001@pbx.test");
-        await ((ReactiveCommand<CreateChatParameters, Unit>)actions.CreateChat).Execute((CreateChatParameters)anna.ChatContextMenuVm.FirstChatMenuItemParameters);
-        createChat.Received(1).CreateChat(Arg.Is<CreateChatParameters>(p => p.ProfileGuid == app.Profile));
+        var chatWithAnna = await anna.ChatContextMenuVm.WhenAnyValue(menu => menu.FirstChatMenuItemParameters).FirstAsync(p => p != null).Timeout(SignInTests.Wait);
+        await ((ReactiveCommand<CreateChatParameters, Unit>)actions.CreateChat).Execute((CreateChatParameters)chatWithAnna).Timeout(SignInTests.Wait);
+        navigation.Received(1).NavigateTo("_talraNo.Data.Chats.UI.ChatMessagesPage", Arg.Is<ChatMessagesPageArgs>(p => p.ProfileGuid == app.Profile), false);
 
         // A favourite: the PBX puts her in the user's favourites group, which the filter then offers; chosen, only she is shown.
         await ((ReactiveCommand<ExtensionItem, Unit>)actions.AddToFavorites).Execute(anna).DefaultIfEmpty();
