@@ -39,16 +39,4 @@ internal static class Harness
     }
 
     public static ILoggerFactory Logs() => Fake.Create<ILoggerFactory>(("Get", Serilog.Core.Logger.None));
-
-    /// <summary>Its streams never emit; other members give their type's default.</summary>
-    public class Quiet : System.Reflection.DispatchProxy
-    {
-        protected override object Invoke(System.Reflection.MethodInfo method, object[] args) => method.ReturnType switch
-        {
-            { IsGenericType: true } t when t.GetGenericTypeDefinition() == typeof(IObservable<>) =>
-                typeof(System.Reactive.Linq.Observable).GetMethod("Never", 1, [])!.MakeGenericMethod(t.GetGenericArguments()).Invoke(null, null),
-            { IsValueType: true } t when t != typeof(void) => Activator.CreateInstance(t),
-            _ => null
-        };
-    }
 }

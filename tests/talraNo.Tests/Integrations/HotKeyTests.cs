@@ -18,7 +18,7 @@ using static talraNo.Tests.Calls.CallsHarness;
 namespace talraNo.Tests.Integrations;
 
 /// <summary>
-/// Job 4 through HotKeyManagerImpl as App makes it (its startup action), signed in with calls on stubs/vce
+/// Job 4 through HotKeyManagerImpl as App's container makes it (its startup action, made as the app's start makes them), signed in with calls on stubs/vce
 /// (CallsHarness); the main window's key registration and the clipboard are Windows doubles. Turning hotkeys on
 /// registers the saved keys in range; each pressed action runs its call command on the calls; dial from clipboard
 /// copies and opens the dialer to dial the number; presses while hotkeys are off do nothing.
@@ -41,7 +41,7 @@ public class HotKeyTests
         var decline = new HotKeySetting(VirtualKey.Escape, VirtualKeyModifiers.Control, HotKeyOptionType.DeclineCall);
         await settings.Save(Harness.Setting<SerializedSettingDescriptor<HotKeySetting>>("HotKeyAnswerCall"), answer);
         await settings.Save(Harness.Setting<SerializedSettingDescriptor<HotKeySetting>>("HotKeyDecline"), decline);
-        _ = ActivatorUtilities.CreateInstance<HotKeyManagerImpl>(h.App);
+        _ = h.App.GetServices<IStartupActions>().OfType<HotKeyManagerImpl>().Single(); // made as the app's start makes its startup actions
         async Task<ICall> Ringing(string number)
         {
             vce_stub_IncomingCall(h.Extension, number, "");

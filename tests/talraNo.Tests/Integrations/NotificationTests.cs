@@ -3,14 +3,11 @@ using System.Reactive.Subjects;
 using _talraNo.Activation;
 using _talraNo.Data.CallHistory;
 using _talraNo.Data.Chats;
-using _talraNo.Data.Dialer;
-using _talraNo.Data.Profiles;
+using _talraNo.Data.Contacts;
 using _talraNo.Data.Toast;
-using _talraNo.Data.Util;
 using _talraNo.Data.Voicemail;
 using _talraNo.Platform;
 using _talraNo.Telephony;
-using DynamicData;
 using Microsoft.Extensions.DependencyInjection;
 using talraNo.Tests.Calls;
 using Xunit;
@@ -20,16 +17,13 @@ using static talraNo.Tests.Calls.CallsHarness;
 namespace talraNo.Tests.Integrations;
 
 /// <summary>
-/// Jobs 2 and 3 through NotificationManagerImpl: as App registers it, signed in with calls on stubs/vce
-/// (CallsHarness), an incoming call's toast shows and its answer and decline buttons reach the call; unread chats,
-/// new voicemails and missed calls set the taskbar badge. The toast service and taskbar (WinRT) are recorded.
+/// Jobs 2 and 3 through NotificationManagerImpl as App's container makes it, signed in with calls on stubs/vce
+/// (CallsHarness): an incoming call's toast shows and its answer and decline buttons reach the call; unread chats,
+/// new voicemails and missed calls of the PBX stand-in set the taskbar badge. The toast service and taskbar (WinRT) are recorded.
 /// </summary>
 [Collection(nameof(CallJobsTests))]
 public class NotificationTests
 {
-    internal static readonly Profile Me = new("g", "Me", "201", "", "", ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, "", 0,
-        ReadOnlyList<string>.Empty, default, ReadOnlyList<string>.Empty, ReadOnlyList<string>.Empty, true, "", "");
-
     [Fact]
     public async Task IncomingCallShowsAToastWhoseButtonsAnswerAndDeclineIt()
     {
@@ -65,33 +59,37 @@ public class NotificationTests
             return toasts.Calls.Where(c => c.Name == name).Select(c => c.Args[0]).ToList();
     }
 
+    /// <summary>
+    /// The stand-in's box holds three new voicemails and its call log twelve missed calls not yet seen (stubs/pbx/Voicemail.cs,
+    /// History.cs); colleagues 1001 and 1002 each write in a chat: the badge shows 3 + 12 + 2. Hearing the voicemails, seeing
+    /// the missed calls and deleting the chats, through the app's services, cleans it (the app counts unread chats anew on the
+    /// PBX's chat pushes, and the stand-in pushes none for a read mark).
+    /// </summary>
     [Fact]
-    public void UnreadChatsNewVoicemailsAndMissedCallsSetTheBadge()
+    public async Task UnreadChatsNewVoicemailsAndMissedCallsSetTheBadge()
     {
-        BehaviorSubject<int> unreadChats = new(0), missedCalls = new(0);
-        var voicemails = new SourceCache<VoicemailRecord, int>(v => v.Id);
-        _ = new NotificationManagerImpl(Quiet<ICallToastNotificationService>(), new SchedulerProviderImpl(), Quiet<IDialerModel>(), new SerilogFactory(),
-            Recorder.Create<ICallHistoryService>(out _, ("GetMissedCallsCounterStream", missedCalls)),
-            Recorder.Create<IProfileRegistry>(out _, ("GetActiveProfileStream", Observable.Return(Me))),
-            Recorder.Create<IVoicemailService>(out _, ("CreateVMailRecordStream", voicemails.Connect())),
-            Recorder.Create<IChatNotificationsManager>(out _, ("get_UnreadConversationsCounterStream", unreadChats)),
-            Recorder.Create<ITaskBarIcon>(out var badge));
+        var taskBar = Recorder.Create<ITaskBarIcon>(out var badge);
+        using var h = await Ready(s => s.AddSingleton(taskBar), "--Pbx:ChatIsEnabled=true");
+        _ = h.Get<INotificationManager>();
+        var (profile, chats) = (h.Profile.Guid, h.Get<IChatService>());
+        (string Name, object[] Args) Last() { lock (badge.Calls) return badge.Calls.LastOrDefault(); }
 
-        unreadChats.OnNext(2);
-        voicemails.AddOrUpdate([Voicemail(1, true), Voicemail(2, false)]);
-        missedCalls.OnNext(3);
-        SpinWait.SpinUntil(() => badge.Calls.Count > 0 && badge.Calls[^1].Name == "SetCount", Network.SignInTests.Wait);
-        Assert.Equal(("SetCount", 6), (badge.Calls[^1].Name, (int)badge.Calls[^1].Args[0]));
+        var opened = new List<ChatInfo>();
+        using var http = new HttpClient();
+        foreach (var colleague in new[] { "1001", "1002" })
+        {
+            opened.Add(await Wait(chats.CreateChatConversation(profile, new ChatParty(colleague))));
+            (await http.PostAsync(new Uri(h.Pbx.BaseUrl, $"_pbx/chat/{opened[^1].Id.Value}/message?from={colleague}&text=hello"), null)).EnsureSuccessStatusCode();
+        }
+        SpinWait.SpinUntil(() => Last() is ("SetCount", [17]), Network.SignInTests.Wait);
+        Assert.Equal(("SetCount", (object)17), (Last().Name, Last().Args?.FirstOrDefault()));
 
-        unreadChats.OnNext(0);
-        voicemails.Clear();
-        missedCalls.OnNext(0);
-        SpinWait.SpinUntil(() => badge.Calls[^1].Name == "CleanMessage", Network.SignInTests.Wait);
-        Assert.Equal("CleanMessage", badge.Calls[^1].Name);
+        foreach (var id in new[] { 1, 2, 3 })
+            await Wait(h.Get<IVoicemailService>().MarkAsHeard(profile, id, true));
+        await Wait(h.Get<ICallHistoryService>().ResetMissedCallsCounter(profile));
+        foreach (var chat in opened)
+            await Wait(h.Get<IChatServiceActions>().DelteChat(chat.Id));
+        SpinWait.SpinUntil(() => Last().Name == "CleanMessage", Network.SignInTests.Wait);
+        Assert.Equal("CleanMessage", Last().Name);
     }
-
-    private static T Quiet<T>() => System.Reflection.DispatchProxy.Create<T, Harness.Quiet>();
-
-    private static VoicemailRecord Voicemail(int id, bool isNew) =>
-        new("g", id, "", [], "", null, DateTime.Now, TimeSpan.Zero, isNew, "", "", null, null);
 }

@@ -1,33 +1,38 @@
 using System.Buffers.Binary;
 using System.Reactive.Linq;
 using _talraNo.Controls;
-using _talraNo.Data.License;
 using _talraNo.Data.Network.MyPhone;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Xapi;
+using Microsoft.Extensions.DependencyInjection;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Network;
+using talraNo.Tests.Pbx;
+using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.Integrations;
 
 /// <summary>
-/// Job 7: the QR code for the mobile app. QrCodeServiceImpl's stream asks MyUserApiServiceImpl (over
-/// BaseXapiServiceImpl, as App registers them) for the provisioning link from the PBX's REST API, makes it
-/// absolute with the session and encodes it (GetQrCodePng); its last step wraps the PNG in a WinUI BitmapImage,
-/// and QrCodeDialogVm shows QrCodeData (a BitmapImage, one made as the type loads): both Windows-only, so the
-/// test takes the stream's steps before them, signed in to the PBX stand-in (a version with one-time tokens).
+/// Job 7: the QR code for the mobile app. QrCodeServiceImpl's stream asks the IMyUserApiService App's container makes
+/// (MyUserApiServiceImpl over BaseXapiServiceImpl and App's token service; AppContainerTests.BuildFromApp, signed in to
+/// the PBX stand-in, a version with one-time tokens, as PresenceHarness does) for the provisioning link from the PBX's
+/// REST API, makes it absolute with the session and encodes it (GetQrCodePng); its last step wraps the PNG in a WinUI
+/// BitmapImage, and QrCodeDialogVm shows QrCodeData (a BitmapImage, one made as the type loads): both Windows-only, so
+/// the test takes the stream's steps before them.
 /// </summary>
 public class QrCodeTests
 {
     [Fact]
     public async Task ProvisioningLinkFromThePbxIsEncodedAsAPng()
     {
-        using var net = new NetworkHarness("--Pbx:Version=20.0.9.0");
-        await net.Get<ILicenseService>().AcceptLicense();
-        var profile = await net.SignIn();
-        var session = await net.Connected(profile);
+        using var pbx = new PbxStandIn("--Pbx:Version=20.0.9.0");
+        using var signedIn = await PresenceHarness.SignIn(pbx);
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(signedIn.Manager).AddSingleton<IProfileRegistry>(signedIn.Registry));
+        var session = await app.GetRequiredService<IMyPhoneManager>().GetSession(signedIn.Profile).FirstAsync().Timeout(SignInTests.Wait);
         Assert.True(session.Capabilities.HasOneTimeTokenAuthorization);
 
-        var link = await new MyUserApiServiceImpl(net.Make<BaseXapiServiceImpl>()).MyUserGenerateProvLink(profile).Timeout(SignInTests.Wait);
+        var link = await app.GetRequiredService<IMyUserApiService>().MyUserGenerateProvLink(signedIn.Profile).Timeout(SignInTests.Wait);
         var uri = session.CreateAbsoluteUri(link, RelativeEndpointType.MyPhone);
         using (var http = new HttpClient())
             Assert.Contains("<Extension>1000</Extension>", await http.GetStringAsync(uri));

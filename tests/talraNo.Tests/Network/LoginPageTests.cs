@@ -3,26 +3,30 @@ using _talraNo.Data.License;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Profiles.UI;
 using _talraNo.Data.Shell;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Network;
 
 /// <summary>
-/// Jobs 1 and 2 through the login page's LoginPageVm: it refuses a plain-http or IP host with its message,
-/// shows the wrong-credentials text for a wrong password, and signs in with the second-factor code it asks
-/// for: the active profile is added and the dialer opens.
+/// Jobs 1 and 2 through the login page's LoginPageVm and the profiles page's ProfilesListVm as App's container makes
+/// them (AppContainerTests.BuildFromApp; double: navigation, the XAML frame). The login page refuses a plain-http or IP
+/// host with its message, shows the wrong-credentials text for a wrong password, and signs in to stubs/pbx with the
+/// second-factor code it asks for (the page's dialog, LoginPage.2.xaml.cs): the active profile is added and the dialer opens.
 /// </summary>
 public class LoginPageTests
 {
     [Fact]
     public async Task LoginPageRefusesBadHostsAndSignsInWithTheSecondFactorCode()
     {
-        using var net = new NetworkHarness("--Pbx:SecurityCode=123456");
-        await net.Get<ILicenseService>().AcceptLicense();
+        using var pbx = new PbxStandIn("--Pbx:SecurityCode=123456");
         var nav = Substitute.For<INavigationService>();
-        var vm = net.Make<LoginPageVm>(nav, Substitute.For<IWebclientLinkRunner>());
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(nav));
+        await app.GetRequiredService<ILicenseService>().AcceptLicense();
+        var vm = app.GetRequiredService<LoginPageVm>();
         vm.RequestSecurityCodeAsync = () => Task.FromResult("123456");
         using var active = vm.Activator.Activate();
         async Task HostError(string host, string error)
@@ -33,7 +37,7 @@ public class LoginPageTests
 
         await HostError("http://localhost", "t_HttpsConnectionIsMandatoryException/Text");
         await HostError("https://127.0.0.1", "t_FqdnIsNot3cx/Text");
-        await HostError(net.Pbx.BaseUrl.ToString(), "");
+        await HostError(pbx.BaseUrl.ToString(), "");
         vm.Login = PbxStandIn.Username;
         vm.Password = "wrong-password";
         await vm.SignIn.CanExecute.FirstAsync(can => can).Timeout(SignInTests.Wait);
@@ -42,7 +46,7 @@ public class LoginPageTests
 
         vm.Password = PbxStandIn.Password;
         Assert.True((await vm.SignIn.Execute().Timeout(SignInTests.Wait)).IsSuccess());
-        var profile = await net.Get<IProfileRegistry>().GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(SignInTests.Wait);
+        var profile = await app.GetRequiredService<IProfileRegistry>().GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(SignInTests.Wait);
         Assert.Equal(PbxStandIn.Extension, profile.Number);
         nav.ReceivedWithAnyArgs().NavigateTo(default);
     }
@@ -51,12 +55,11 @@ public class LoginPageTests
     [Fact]
     public async Task ProfilesListTogglesAndRemovesProfiles()
     {
-        var registry = SignInTests.NewRegistry();
-        await registry.GetProfilesStream().FirstAsync().Timeout(SignInTests.Wait);
         var nav = Substitute.For<INavigationService>();
-        var schedulers = Substitute.For<_talraNo.Data.Util.ISchedulerProvider>();
-        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var vm = new ProfilesListVm(registry, nav, new SerilogFactory(), schedulers);
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(nav));
+        var registry = app.GetRequiredService<IProfileRegistry>();
+        await registry.GetProfilesStream().FirstAsync().Timeout(SignInTests.Wait);
+        var vm = app.GetRequiredService<ProfilesListVm>();
         string Xml(string guid) => $"<tconfig><EXTGUID>{guid}</EXTGUID><Extension>{guid}</Extension><MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>";
         registry.AddProfile(Xml("100"), activateProfile: true);
         registry.AddProfile(Xml("200"), activateProfile: false);

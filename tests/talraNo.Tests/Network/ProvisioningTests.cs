@@ -1,38 +1,32 @@
 using System.Reactive.Linq;
-using _BRIVOLIA.Client.Platform;
-using _BRIVOLIA.Client.Util.Settings;
+using System.Reactive.Subjects;
 using _talraNo.Data.License;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
-using _talraNo.Data.Util.DebugTools;
-using Microsoft.Extensions.Logging.Abstractions;
-using Serilog;
+using Microsoft.Extensions.DependencyInjection;
+using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Network;
 
 /// <summary>
-/// Job 5 (provisioning from a file): the provisioning file the PBX serves goes through the app's
-/// ProfileRegistryImpl and ProfileParserImpl (as App.xaml.cs registers them, over 006's
-/// SecureSettingsService) and becomes the active profile; a second provisioning replaces its settings.
+/// Job 5 (provisioning from a file): the provisioning file the PBX stand-in serves goes through the IProfileRegistry
+/// App's container makes (ProfileRegistryImpl over ProfileParserImpl and 006's SecureSettingsService; AppContainerTests.BuildFromApp,
+/// whose secure storage is memory) and becomes the active profile; a second provisioning replaces its settings.
 /// </summary>
 public class ProvisioningTests
 {
-
-
-    private static ProfileRegistryImpl NewRegistry() => new(new ProfileParserImpl(),
-        new SecureSettingsService(NullLogger<SecureSettingsService>.Instance, new MemorySecureStorage()),
-        new SchedulerProviderImpl(), new SerilogFactory());
-
     [Fact]
     public async Task ProvisioningFileAddsActiveProfileAndReprovisioningReplacesItsSettings()
     {
         using var pbx = new PbxStandIn("--Pbx:ProvisioningKey=provkey");
         using var http = new HttpClient { BaseAddress = pbx.BaseUrl };
         var link = $"provisioning/provkey/{PbxStandIn.Extension}.xml";
-        var registry = NewRegistry();
+        using var app = AppContainerTests.BuildFromApp();
+        var registry = app.GetRequiredService<IProfileRegistry>();
         await registry.GetProfilesStream().FirstAsync().Timeout(TimeSpan.FromSeconds(10));
 
         registry.AddProfile(await http.GetStringAsync(link), activateProfile: true);
@@ -52,7 +46,8 @@ public class ProvisioningTests
     [Fact]
     public async Task OnlyOneProfileIsActive()
     {
-        var registry = NewRegistry();
+        using var app = AppContainerTests.BuildFromApp();
+        var registry = app.GetRequiredService<IProfileRegistry>();
         string Xml(string guid) => $"<tconfig><EXTGUID>{guid}</EXTGUID><Extension>{guid}</Extension><MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>";
         await registry.GetProfilesStream().FirstAsync().Timeout(TimeSpan.FromSeconds(10)); // the stored list is loaded first
         registry.AddProfile(Xml("100"), activateProfile: true);
@@ -66,26 +61,31 @@ public class ProvisioningTests
     }
 
     /// <summary>
-    /// ProvisioningEventHandlerImpl once the EULA is accepted: a provisioning file the app is opened with
-    /// adds the active profile, and a provisioning link re-provisions it in place.
+    /// ProvisioningEventHandlerImpl as App's container makes it, once the EULA is accepted: a provisioning file the app is
+    /// opened with adds the active profile, and a provisioning link re-provisions it in place. Double: the activation
+    /// events (Windows App SDK's AppInstance), pushed by the test as the platform hands them on (it keeps the last one).
     /// </summary>
     [Fact]
     public async Task FileAndLinkActivationsProvisionTheProfile()
     {
-        using var net = new NetworkHarness("--Pbx:ProvisioningKey=provkey");
-        var registry = net.Get<IProfileRegistry>();
-        var link = new Uri(net.Pbx.BaseUrl, $"provisioning/provkey/{PbxStandIn.Extension}.xml");
+        using var pbx = new PbxStandIn("--Pbx:ProvisioningKey=provkey");
+        var activations = new ReplaySubject<IAppActivationEvent>(1);
+        var platform = Substitute.For<IAppActivatedEventService>();
+        platform.LastProtocolEventStream.Returns(activations);
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(platform));
+        var registry = app.GetRequiredService<IProfileRegistry>();
+        var link = new Uri(pbx.BaseUrl, $"provisioning/provkey/{PbxStandIn.Extension}.xml");
         var file = Path.Combine(Path.GetTempPath(), $"{Guid.NewGuid()}.3cxconfig");
         using var http = new HttpClient();
         await File.WriteAllTextAsync(file, await http.GetStringAsync(link));
-        net.Get<IMyPhoneManager>(); // started with the app; it starts the provisioning handler
-        await net.Get<ILicenseService>().AcceptLicense();
+        app.GetRequiredService<IMyPhoneManager>(); // started with the app; it starts the provisioning handler
+        await app.GetRequiredService<ILicenseService>().AcceptLicense();
 
-        net.Activations.OnNext(new IAppActivationEvent.File([file]));
+        activations.OnNext(new IAppActivationEvent.File([file]));
         var first = await registry.GetActiveProfileStream().Where(p => p != null).FirstAsync().Timeout(SignInTests.Wait);
         Assert.Equal(PbxStandIn.Extension, first.Number);
 
-        net.Activations.OnNext(new IAppActivationEvent.ProvisioningUrl(link));
+        activations.OnNext(new IAppActivationEvent.ProvisioningUrl(link));
         var profiles = await registry.GetProfilesStream().Where(ps => ps[0].TunnelPwd != first.TunnelPwd).FirstAsync().Timeout(SignInTests.Wait);
         Assert.Equal(first.Guid, Assert.Single(profiles).Guid);
         File.Delete(file);
