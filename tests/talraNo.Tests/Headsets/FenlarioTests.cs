@@ -1,35 +1,27 @@
-using System;
-using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
-using System.Threading.Tasks;
-using _talraNo.Data.Dialer;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Settings;
 using _talraNo.Headsets.Fenlario;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
-using NSubstitute;
+using talraNo.Tests.Calls;
 using Xunit;
-using static talraNo.Tests.Headsets.AppDoubles;
 
 namespace talraNo.Tests.Headsets;
 
 /// <summary>
-/// FenlarioService as App.xaml.cs registers it, the SDK over the
-/// device-connector stand-in that the tests' fenlario.config.json names; the test presses the
-/// stand-in headset's buttons ("button usage value") and reads its lights ("led usage value").
-/// The profile registry and settings are doubles: only the headset's redial reads them.
+/// FenlarioService as App's container makes it, with the app's call manager, call selector, profiles and settings,
+/// signed in with a real call on stubs/vce (CallsHarness); the SDK runs over the device-connector stand-in that the
+/// tests' fenlario.config.json names. The test presses the stand-in headset's buttons ("button usage value") and
+/// reads its lights ("led usage value"). Nothing of the app is doubled beside CallsHarness's Windows parts.
 /// </summary>
 [Collection("Fenlario connector")]
 public sealed class FenlarioTests : IDisposable
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
     private readonly TcpListener _control = new(IPAddress.Loopback, 0);
-    private readonly AppDoubles _app = new();
-    private readonly FenlarioService _service;
+    private CallsHarness _app;
+    private FenlarioService _service;
     private StreamWriter _headset;
     private StreamReader _lights;
 
@@ -37,12 +29,13 @@ public sealed class FenlarioTests : IDisposable
     {
         _control.Start();
         Environment.SetEnvironmentVariable("DEVICECONNECTOR_CONTROL_PORT", ((IPEndPoint)_control.LocalEndpoint).Port.ToString());
-        _service = new FenlarioService(_app.Logger, _app.CallManager, _app.Selector,
-            Substitute.For<IProfileRegistry>(), Substitute.For<IProfileSettingsService>(), _app.Schedulers, _app.Asserts);
     }
 
-    private async Task StartAsync()
+    /// <summary>Signed in, the stand-in headset selected, and a call from 100 ringing.</summary>
+    private async Task<ICall> RingingCallAsync()
     {
+        _app = await CallsHarness.Ready();
+        _service = _app.Get<FenlarioService>();
         _service.SetEnabled(true);
         var stream = (await _control.AcceptTcpClientAsync().WaitAsync(Wait)).GetStream();
         _headset = new StreamWriter(stream) { AutoFlush = true };
@@ -51,6 +44,11 @@ public sealed class FenlarioTests : IDisposable
         Assert.Equal("Stand-in Headset", found.Devices[0].Name);
         _service.SelectDevice(found.Devices[0].Id);
         await _service.StateStream.FirstAsync(s => s.ActiveDevice != null).Timeout(Wait);
+
+        CallsHarness.vce_stub_IncomingCall(_app.Extension, "100", "Ann");
+        var call = Assert.Single(await _app.Calls(c => c.Count == 1));
+        await CallsHarness.State(call, s => s.Status == CallStatus.Ringing);
+        return call;
     }
 
     private async Task<string> SkipTo(string prefix)
@@ -64,38 +62,34 @@ public sealed class FenlarioTests : IDisposable
     [Fact]
     public async Task IncomingCallRingsAndTheHeadsetAnswersHoldsMutesAndEndsIt()
     {
-        await StartAsync();
-        var (call, state) = _app.AddCall("c1", CallStatus.Ringing);
+        var call = await RingingCallAsync();
         Assert.Equal("led 24 1", await SkipTo("led 24"));
         _headset.WriteLine("button 32 1");
-        Eventually(() => call.Received().Activate());
-        state.OnNext(state.Value with { Status = CallStatus.Active });
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         _headset.WriteLine("button 33 1");
-        Eventually(() => call.Received().Hold());
-        state.OnNext(state.Value with { Status = CallStatus.OnHold });
+        await CallsHarness.State(call, s => s.Status == CallStatus.OnHold);
         _headset.WriteLine("button 33 1");
-        Eventually(() => call.Received().Activate());
-        state.OnNext(state.Value with { Status = CallStatus.Active });
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
         _headset.WriteLine("button 47 1");
         Assert.Equal("led 9 1", await SkipTo("led 9 1"));
-        Eventually(() => Assert.True(state.Value.IsMuted));
+        await CallsHarness.State(call, s => s.IsMuted);
 
-        call.ClearReceivedCalls();
         call.ToggleMute();
         Assert.Equal("led 9 0", await SkipTo("led 9 0"));
         _headset.WriteLine("button 32 0");
-        Eventually(() => call.Received().Disconnect(CommandSource.Headset));
+        Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(call.DropSourceStream));
+        await _app.Calls(c => c.IsEmpty);
     }
 
     [Fact]
     public async Task HeadsetRejectsTheRingingCallAndUnplugReplugFollows()
     {
-        await StartAsync();
-        var (call, _) = _app.AddCall("c1", CallStatus.Ringing);
+        var call = await RingingCallAsync();
         Assert.Equal("led 24 1", await SkipTo("led 24"));
         _headset.WriteLine("button 151 1");
-        Eventually(() => call.Received().Disconnect(Arg.Any<CommandSource>()));
+        await CallsHarness.Wait(call.DropSourceStream);
+        await _app.Calls(c => c.IsEmpty);
 
         _headset.WriteLine("detach");
         await _service.StateStream.FirstAsync(s => s.Devices.Count == 0).Timeout(Wait);
@@ -105,7 +99,8 @@ public sealed class FenlarioTests : IDisposable
 
     public void Dispose()
     {
-        _service.SetEnabled(false);
+        _service?.SetEnabled(false);
+        _app?.Dispose();
         _control.Stop();
     }
 }

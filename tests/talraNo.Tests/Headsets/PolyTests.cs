@@ -1,77 +1,79 @@
-using System;
-using System.Collections.Immutable;
-using System.Linq;
-using System.Reactive;
 using System.Reactive.Linq;
-using System.Threading.Tasks;
 using _talraNo.Data.Dialer;
-using _talraNo.Data.Settings;
-using _talraNo.Data.Util;
-using _talraNo.Data.Util.Wrappers;
 using _talraNo.Headsets.Poly;
 using _talraNo.Platform;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
 using CallControlSDK;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using talraNo.Tests.Calls;
 using Xunit;
-using static talraNo.Tests.Headsets.AppDoubles;
 using NativeCallState = CallControlSDK.CallState;
 
 namespace talraNo.Tests.Headsets;
 
 /// <summary>
-/// PolyManager with PolyFactory and PolyHeadsetApi over 007 and the native stand-in
-/// (stubs/callcontrol); the device list is a double (PolyDevicesServiceImpl is internal and reads
-/// the Windows HID service).
+/// PolyManager as App's container makes it (PolyFactory, PolyHeadsetApi over 007 and the native stand-in
+/// stubs/callcontrol, PolyDevicesServiceImpl, the app's call manager and dialer), signed in with real calls on
+/// stubs/vce (CallsHarness). Doubled: the Windows HID device list PolyDevicesServiceImpl reads (WinRT
+/// DeviceInformation and hid.dll).
 /// </summary>
 [Collection(NativeCallControl.Name)]
 public sealed class PolyTests
 {
+    private static Task Until(Func<bool> check) =>
+        CallsHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)).StartWith(0), _ => check());
+
     [Fact]
     public async Task HeadsetConnectsBySerialAndItsButtonsWorkTheAppsCall()
     {
-        var app = new AppDoubles();
-        var devices = Substitute.For<IPolyDevicesService>();
-        devices.GetPolyHeadsetsStream(Arg.Any<System.Reactive.Concurrency.IScheduler>()).Returns(Observable.Return(
-            OperationResult<ReadOnlyList<PolyDevice>>.Success(new[] { new PolyDevice("SN-POLY", "Poly stand-in") }.ToReadOnlyList())));
-        var dialer = Substitute.For<IDialerModel>();
-        var selected = app.Selector.SelectedCallStream;
-        dialer.SelectedCallStream.Returns(selected);
-        var api = new PolyHeadsetApi(app.Asserts, app.Logger, app.Schedulers);
-        var manager = new PolyManager(app.Logger, app.Schedulers, app.Asserts, devices,
-            new PolyFactory(app.CallManager, dialer, app.Logger, app.Asserts, api, app.Schedulers));
+        var hid = Substitute.For<IHidDevicesService>();
+        hid.GetHidDevicesAsync(Arg.Any<int>(), HidDeviceType.TelephonyHeadset).Returns([new HidDeviceInfo("hid-1", 1151, "Poly stand-in", "SN-POLY")]);
+        using var h = await CallsHarness.Ready(s => s.AddSingleton(hid));
+        var dialer = h.Get<IDialerModel>();
+        // The number the headset's redial dials: the app's last dialed one.
+        await CallsHarness.Wait(dialer.CanMakeCallsStream, can => can);
+        dialer.MakeCall("220");
+        var earlier = Assert.Single(await h.Calls(c => c.Count == 1));
+        await CallsHarness.State(earlier, s => s.Status == CallStatus.Active);
+        earlier.Disconnect(CommandSource.Softphone);
+        await h.Calls(c => c.IsEmpty);
 
+        var manager = h.Get<PolyManager>();
         manager.SetEnabled(true);
         manager.SelectDevice("SN-POLY");
         await manager.StateStream.FirstAsync(s => s.ActiveDevice?.Id == "SN-POLY").Timeout(TimeSpan.FromSeconds(10));
         Assert.Equal("SN-POLY", NativeCallControl.Headset);
 
-        var (call, state) = app.AddCall("p1", CallStatus.Ringing);
-        Eventually(() => Assert.Equal(NativeCallState.Incoming, NativeCallControl.CallState()));
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "100", "Ann");
+        var call = Assert.Single(await h.Calls(c => c.Count == 1));
+        await Until(() => NativeCallControl.CallState() == NativeCallState.Incoming);
         NativeCallControl.FireEvent(SdkEvent.Answer);
-        Eventually(() => dialer.Received().AnswerCall("p1"));
-        state.OnNext(state.Value with { Status = CallStatus.Active });
-        Eventually(() => Assert.Equal(NativeCallState.Active, NativeCallControl.CallState()));
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+        await Until(() => NativeCallControl.CallState() == NativeCallState.Active);
 
         NativeCallControl.FireEvent(SdkEvent.Hold);
-        Eventually(() => call.Received().Hold());
+        await CallsHarness.State(call, s => s.Status == CallStatus.OnHold);
         NativeCallControl.FireEvent(SdkEvent.Unhold);
-        Eventually(() => call.Received().Activate());
-        app.CallManager.AllCallInfoStream.Returns(Observable.Return(new ReadOnlyList<AllCallInfo>(
-            ImmutableList.Create(new AllCallInfo(call, new CallInfo(Direction.Incoming, "100", false), state.Value)))));
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+        // The only call, active: Flash holds it.
         NativeCallControl.FireEvent(SdkEvent.Flash);
-        Eventually(() => call.Received(2).Hold());
+        await CallsHarness.State(call, s => s.Status == CallStatus.OnHold);
         NativeCallControl.FireEvent(SdkEvent.Mute);
-        Eventually(() => Assert.Equal(1, NativeCallControl.MuteState()));
+        await Until(() => NativeCallControl.MuteState() == 1);
         NativeCallControl.FireEvent(SdkEvent.Unmute);
-        Eventually(() => Assert.Equal(0, NativeCallControl.MuteState()));
-        NativeCallControl.FireEvent(SdkEvent.Redial);
-        Eventually(() => dialer.Received().Redial());
+        await Until(() => NativeCallControl.MuteState() == 0);
         NativeCallControl.FireEvent(SdkEvent.Hang);
-        Eventually(() => call.Received(1).Disconnect(CommandSource.Headset));
+        Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(call.DropSourceStream));
+        await h.Calls(c => c.IsEmpty);
+
+        NativeCallControl.FireEvent(SdkEvent.Redial);
+        var redialed = Assert.Single(await h.Calls(c => c.Count == 1));
+        Assert.Equal("220", (await CallsHarness.Wait(redialed.GetResolvedCallInfoStream(), i => !string.IsNullOrEmpty(i.Number))).Number);
+        await CallsHarness.Wait(dialer.SelectedCallStream, selected => selected == redialed);
         NativeCallControl.FireEvent(SdkEvent.Reject);
-        Eventually(() => call.Received(2).Disconnect(CommandSource.Headset));
+        Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(redialed.DropSourceStream));
         manager.SetEnabled(false);
     }
 }

@@ -1,65 +1,70 @@
-using System.Linq;
 using System.Reactive.Linq;
-using System.Threading.Tasks;
-using _talraNo.Data.Dialer;
 using _talraNo.Headsets.Yealink;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
-using NSubstitute;
+using talraNo.Tests.Calls;
 using Xunit;
 using YealinkUsbSDK;
-using static talraNo.Tests.Headsets.AppDoubles;
 
 namespace talraNo.Tests.Headsets;
 
-/// <summary>YealinkManager over stubs/yealink: the headset's call keys reach the app's call.</summary>
+/// <summary>
+/// YealinkManager as App's container makes it (the app's call manager and dialer) over stubs/yealink, signed in with
+/// real calls on stubs/vce (CallsHarness): the headset's call keys reach the app's calls. Nothing of the app is
+/// doubled beside CallsHarness's Windows parts.
+/// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class YealinkTests
 {
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+    private static IEnumerable<int> Lines() => Enumerable.Range(1, 50);
+
+    private static Task Until(Func<bool> check) =>
+        CallsHarness.Wait(Observable.Interval(TimeSpan.FromMilliseconds(20)).StartWith(0), _ => check());
+
     [Fact]
     public async Task HeadsetKeysWorkTheAppsCalls()
     {
-        var app = new AppDoubles();
-        var dialer = Substitute.For<IDialerModel>();
+        using var h = await CallsHarness.Ready();
         var headset = UsbBus.Plug("YL-0001", "Yealink stand-in");
-        var manager = new YealinkManager(app.Logger, app.CallManager, dialer, app.Schedulers, app.Asserts);
+        var manager = h.Get<YealinkManager>();
         manager.SetEnabled(true);
         var found = await manager.StateStream.FirstAsync(s => s.Devices.Any(d => d.Name == "Yealink stand-in")).Timeout(Wait);
         manager.SelectDevice(found.Devices.First(d => d.Name == "Yealink stand-in").Id);
         await manager.StateStream.FirstAsync(s => s.ActiveDevice != null).Timeout(Wait);
 
-        var (call, state) = app.AddCall("c1", CallStatus.Ringing);
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "100", "Ann");
+        var call = Assert.Single(await h.Calls(c => c.Count == 1));
         int line = 0;
-        Eventually(() => Assert.Equal(UsbHeadset.LineState.Incoming, headset.StateOf(line = Lines().First(id => headset.StateOf(id) != null))));
+        await Until(() => headset.StateOf(line = Lines().FirstOrDefault(id => headset.StateOf(id) != null)) == UsbHeadset.LineState.Incoming);
         headset.Act(line, CallAction.Accept);
-        Eventually(() => dialer.Received().AnswerCall("c1"));
-        state.OnNext(state.Value with { Status = CallStatus.Active });
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         headset.Act(line, CallAction.Hold);
-        Eventually(() => call.Received().Hold());
-        state.OnNext(state.Value with { Status = CallStatus.OnHold });
+        await CallsHarness.State(call, s => s.Status == CallStatus.OnHold);
         headset.Act(line, CallAction.ReturnFromHold);
-        Eventually(() => call.Received().Activate());
-        state.OnNext(state.Value with { Status = CallStatus.Active });
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
         headset.Act(line, CallAction.Mute);
-        Eventually(() => Assert.True(headset.IsMuted(line)));
+        await Until(() => headset.IsMuted(line));
+        await CallsHarness.State(call, s => s.IsMuted);
         headset.Act(line, CallAction.UnMute);
-        Eventually(() => Assert.False(headset.IsMuted(line)));
+        await Until(() => !headset.IsMuted(line));
+        await CallsHarness.State(call, s => !s.IsMuted);
 
         headset.Press(HidInputDef.KeyDtmf5Dn, line);
         headset.Act(line, CallAction.EnterDialing);
-        Eventually(() => call.Received().SendDtmf('5'));
+        await h.Logged("sent '5'");
 
         headset.Act(line, CallAction.End);
-        Eventually(() => call.Received().Disconnect(CommandSource.Headset));
+        Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(call.DropSourceStream));
+        await h.Calls(c => c.IsEmpty);
 
-        var (second, _) = app.AddCall("c2", CallStatus.Ringing);
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "101", "Bo");
+        var second = Assert.Single(await h.Calls(c => c.Count == 1));
         int line2 = 0;
-        Eventually(() => Assert.Equal(UsbHeadset.LineState.Incoming, headset.StateOf(line2 = Lines().First(id => id != line && headset.StateOf(id) == UsbHeadset.LineState.Incoming))));
+        await Until(() => headset.StateOf(line2 = Lines().FirstOrDefault(id => id != line && headset.StateOf(id) == UsbHeadset.LineState.Incoming)) != null);
         headset.Act(line2, CallAction.Reject);
-        Eventually(() => second.Received().Disconnect(CommandSource.Headset));
+        Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(second.DropSourceStream));
     }
-
-    private static readonly System.TimeSpan Wait = System.TimeSpan.FromSeconds(10);
-    private static System.Collections.Generic.IEnumerable<int> Lines() => Enumerable.Range(1, 50);
 }
