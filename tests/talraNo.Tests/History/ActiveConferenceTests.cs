@@ -1,13 +1,9 @@
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Conferences;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
-using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
 using Xunit;
 
@@ -15,35 +11,32 @@ namespace talraNo.Tests.History;
 
 /// <summary>
 /// Job 7 (in an active conference: add, mute and drop participants) through the conference page's ConferenceVm and
-/// its contact picker's AddConfParticipantsVm as App's container makes them (AppContainerTests.BuildFromApp, over a
-/// session signed in to the PBX stand-in with its team); both reach the SharedConferenceVm App's storage makes. The
+/// its contact picker's AddConfParticipantsVm as App's container makes them, signed in on the login page to the PBX
+/// stand-in with its team (CallsHarness); both reach the SharedConferenceVm App's storage makes. The
 /// stand-in runs conference 4321 (stubs/pbx/Conferences.cs) and its lookup finds the colleagues (stubs/pbx/PhoneBook.cs).
 /// </summary>
-public sealed class ActiveConferenceTests : IDisposable
+[Collection(nameof(CallJobsTests))]
+public sealed class ActiveConferenceTests
 {
-    private readonly PbxStandIn _pbx = new(PresenceHarness.Team);
-    private PresenceHarness _app;
-
     private static Task Until(Func<bool> check) =>
         Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => check()).Timeout(SignInTests.Wait).ToTask();
 
     [Fact]
     public async Task ATypedNumberAndAPickedColleagueJoinAndAreMutedUnmutedAndDropped()
     {
-        _app = await PresenceHarness.SignIn(_pbx);
-        var navigation = Substitute.For<INavigationService>();
-        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager).AddSingleton<IProfileRegistry>(_app.Registry).AddSingleton(navigation));
-        var conf = (await app.GetRequiredService<IConferenceService>().GetConferencesStream(_app.Profile).FirstAsync(l => l.Count > 0)
+        using var app = await CallsHarness.Ready(PresenceHarness.Team);
+        var navigation = app.Navigation;
+        var conf = (await app.Get<IConferenceService>().GetConferencesStream(app.Profile.Guid).FirstAsync(l => l.Count > 0)
             .Timeout(SignInTests.Wait)).Single();
         // The conference page, shown, hands its view model the page's arguments (ConferencePage.xaml.cs).
-        var page = app.GetRequiredService<ConferenceVm>();
+        var page = app.Get<ConferenceVm>();
         using var shown = page.Activator.Activate();
         page.Shared.Args = new ConferencePageArgs(conf.ProfileGuid, conf.Id, conf.ScheduleId, conf.Pin);
         await Until(() => page.CanManageParticipants);
 
         // The picker it opens: a typed number and a colleague from the list, applied to the running conference.
         page.OpenContactPicker.Execute(null);
-        var picker = app.GetRequiredService<AddConfParticipantsVm>();
+        var picker = app.Get<AddConfParticipantsVm>();
         picker.Args = (AddConfParticipantsVmArgs)navigation.ReceivedCalls().Last().GetArguments()[1];
         using var picking = picker.Activator.Activate();
         picker.SearchText = "2002";
@@ -63,11 +56,5 @@ public sealed class ActiveConferenceTests : IDisposable
         await Until(() => Item("1001")?.State is { IsMuted: false, CanMute: true });
         page.DisconnectParticipant.Execute(Item("2002"));
         await Until(() => Item("2002") == null && Item("1001") != null);
-    }
-
-    public void Dispose()
-    {
-        _app?.Dispose();
-        _pbx.Dispose();
     }
 }

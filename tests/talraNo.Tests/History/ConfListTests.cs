@@ -1,35 +1,29 @@
 using System.Reactive;
 using System.Reactive.Linq;
 using _talraNo.Data.Conferences;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
-using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 6 (conference list; view; delete) through ConfListVm as App's container makes it (AppContainerTests.BuildFromApp,
-/// over ConferenceServiceImpl and a session signed in to the PBX stand-in, which runs conference 4321:
-/// stubs/pbx/Conferences.cs). Double: navigation (its frame is WinUI), which the test reads.
+/// Job 6 (conference list; view; delete) through ConfListVm as App's container makes it (over ConferenceServiceImpl),
+/// signed in on the login page to the PBX stand-in (CallsHarness), which runs conference 4321: stubs/pbx/Conferences.cs.
+/// Double: navigation (its frame is WinUI; CallsHarness's), which the test reads.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class ConfListTests
 {
     [Fact]
     public async Task ListShowsTheRunningConference_OpenViewsIt_DeleteEndsItAfterConfirmation()
     {
-        using var pbx = new PbxStandIn();
-        using var app = await PresenceHarness.SignIn(pbx);
-        var navigation = Substitute.For<INavigationService>();
-        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry).AddSingleton(navigation));
-        var vm = provider.GetRequiredService<ConfListVm>();
+        using var app = await CallsHarness.Ready();
+        var navigation = app.Navigation;
+        var vm = app.Get<ConfListVm>();
         using var active = vm.Activator.Activate();
         async Task<Conference[]> Items(Func<Conference[], bool> until)
         {

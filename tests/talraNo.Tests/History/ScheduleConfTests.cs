@@ -3,29 +3,26 @@ using System.Web;
 using _talraNo.Data.Conferences;
 using _talraNo.Data.Conferences.Calendar;
 using _talraNo.Data.Dialer.UI;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
 using DynamicData.Binding;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
 /// Job 6 (schedule from the template, add the calendar entry, view and join) through ScheduleConfVm and ConferenceVm as
-/// App's container makes them (AppContainerTests.BuildFromApp, over ConferenceServiceImpl, ICalendarServiceImpl and
-/// SystemExtensionRepository), each with the shared view model App's ISharedVmStorage makes and activates
-/// (SharedScheduleConfVm, SharedConferenceVm), signed in to the PBX stand-in (stubs/pbx/Conferences.cs schedules).
-/// Doubles: navigation, the launcher and explorer (Windows; the test reads all three), the clipboard, and the file
-/// dialogs (the page's interaction handlers).
+/// App's container makes them (over ConferenceServiceImpl, ICalendarServiceImpl and SystemExtensionRepository), each
+/// with the shared view model App's ISharedVmStorage makes and activates (SharedScheduleConfVm, SharedConferenceVm),
+/// signed in on the login page to the PBX stand-in (CallsHarness; stubs/pbx/Conferences.cs schedules).
+/// Doubles: navigation (CallsHarness's), the launcher and explorer (Windows; the test reads all three), the clipboard,
+/// and the file dialogs (the page's interaction handlers).
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class ScheduleConfTests : IDisposable
 {
     private readonly string _dir = Directory.CreateTempSubdirectory().FullName;
@@ -33,14 +30,12 @@ public sealed class ScheduleConfTests : IDisposable
     [Fact]
     public async Task AudioConferenceWritesAnIcsFileAndIsJoinedByNumberAndPin_WebMeetingOpensTheGoogleCalendarLink()
     {
-        using var pbx = new PbxStandIn();
-        using var app = await PresenceHarness.SignIn(pbx);
-        var navigation = Substitute.For<INavigationService>();
         var launcher = Substitute.For<IAppLauncher>();
         var explorer = Substitute.For<IExplorerService>();
         explorer.OpenFolderAndSelectFile(default, default).ReturnsForAnyArgs(OperationResult.Success());
-        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
-            .AddSingleton(navigation).AddSingleton(launcher).AddSingleton(explorer).AddSingleton(Substitute.For<IClipboard>()));
+        using var app = await CallsHarness.Ready(s => s.AddSingleton(launcher).AddSingleton(explorer).AddSingleton(Substitute.For<IClipboard>()));
+        var navigation = app.Navigation;
+        var provider = app.App;
         var conferences = provider.GetRequiredService<IConferenceService>();
         var vm = provider.GetRequiredService<ScheduleConfVm>();
         var shared = vm.Shared;
@@ -54,7 +49,7 @@ public sealed class ScheduleConfTests : IDisposable
         await vm.CreateConference.Execute().DefaultIfEmpty().Timeout(SignInTests.Wait);
 
         // The audio conference takes the template's pin and joins the list; its calendar file is written and shown.
-        var conf = (await conferences.GetConferencesStream(app.Profile).FirstAsync(l => l.Any(c => c.Name == "Sales")).Timeout(SignInTests.Wait))
+        var conf = (await conferences.GetConferencesStream(app.Profile.Guid).FirstAsync(l => l.Any(c => c.Name == "Sales")).Timeout(SignInTests.Wait))
             .Single(c => c.Name == "Sales");
         Assert.Equal(template.Schedule.Pin, conf.Pin);
         explorer.Received().OpenFolderAndSelectFile(_dir, "Sales.ics");
