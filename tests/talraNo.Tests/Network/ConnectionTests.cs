@@ -16,6 +16,7 @@ using _talraNo.Data.Util;
 using Microsoft.Extensions.DependencyInjection;
 using MyPhone.Notifications;
 using MyPhone.Notifications.Extensions;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Pbx;
 using Xunit;
 
@@ -24,7 +25,8 @@ namespace talraNo.Tests.Network;
 /// <summary>
 /// The network layer as App.xaml.cs registers it, over the PBX stand-in and memory settings. The test
 /// gives what has no Linux build yet: activation events (pushed by the test), the broadcast listener (quiet)
-/// and the localisation service (resource keys).
+/// and the localisation service (resource keys). Left only for Chats/ChatServiceTests.cs's ChatHarness: ConnectionTests
+/// below runs on App's container.
 /// </summary>
 internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, IBroadcastProvisioning
 {
@@ -103,40 +105,50 @@ internal sealed class NetworkHarness : IDisposable, IAppActivatedEventService, I
     }
 }
 
-/// <summary>Jobs 4 and 6 through MyPhoneManagerImpl: reconnect with backoff and a new token; the EULA gate (declining closes it again).</summary>
+/// <summary>
+/// Jobs 4 and 6 through App's MyPhoneManagerImpl, signed in on App's login page to the PBX stand-in (CallsHarness): reconnect
+/// with backoff and a new token; the EULA gate (declining closes it again), accepted and declined through App's ILicenseService.
+/// </summary>
+[Collection(nameof(CallJobsTests))]
 public class ConnectionTests
 {
     [Fact]
     public async Task NothingConnectsUntilTheEulaIsAccepted()
     {
-        using var net = new NetworkHarness();
-        var profileGuid = await net.SignIn();
+        using var app = new CallsHarness();
+        await app.SignIn();
+        var manager = app.Get<IMyPhoneManager>();
 
-        Assert.Equal(MyPhoneManagerState.LicenseNotAccepted, await net.Get<IMyPhoneManager>().StateStream.FirstAsync());
-        await Assert.ThrowsAsync<TimeoutException>(() => net.Connected(profileGuid, wait: TimeSpan.FromSeconds(3)));
+        Assert.Equal(MyPhoneManagerState.LicenseNotAccepted, await manager.StateStream.FirstAsync());
+        await Assert.ThrowsAsync<TimeoutException>(() => Connected(app, wait: TimeSpan.FromSeconds(3)));
 
-        await net.Get<ILicenseService>().AcceptLicense();
-        await net.Connected(profileGuid);
+        await app.Get<ILicenseService>().AcceptLicense();
+        await Connected(app);
 
-        await net.Get<ILicenseService>().DeclineLicense();
-        await net.Get<IMyPhoneManager>().StateStream.FirstAsync(s => s == MyPhoneManagerState.LicenseNotAccepted).Timeout(SignInTests.Wait);
+        await app.Get<ILicenseService>().DeclineLicense();
+        await manager.StateStream.FirstAsync(s => s == MyPhoneManagerState.LicenseNotAccepted).Timeout(SignInTests.Wait);
     }
 
     [Fact]
     public async Task DroppedSessionComesBackAndRevokedTokensAreRenewed()
     {
-        using var net = new NetworkHarness();
-        await net.Get<ILicenseService>().AcceptLicense();
-        var profileGuid = await net.SignIn();
-        var first = await net.Connected(profileGuid);
+        using var app = await CallsHarness.Ready();
+        var first = await Connected(app);
 
-        await net.Pbx.DropSessionsAsync();
-        var second = await net.Connected(profileGuid, first);
+        await app.Pbx.DropSessionsAsync();
+        var second = await Connected(app, first);
 
         // The saved refresh token no longer works: the manager fetches the provisioning file for a new one.
-        await net.Pbx.ExpireTokensAsync();
-        await net.Pbx.DropSessionsAsync();
-        var third = await net.Connected(profileGuid, second);
+        await app.Pbx.ExpireTokensAsync();
+        await app.Pbx.DropSessionsAsync();
+        var third = await Connected(app, second);
         Assert.NotNull(await third.PerformRequest(new RequestGetSystemParameters().ToGm()).Timeout(SignInTests.Wait));
     }
+
+    /// <summary>The next connected session of the signed-in profile, from App's IMyPhoneManager, that is not <paramref name="previous"/>.</summary>
+    private static Task<IMyPhoneSession> Connected(CallsHarness app, IMyPhoneSession previous = null, TimeSpan? wait = null) =>
+        app.Get<IMyPhoneManager>().GetSession(app.Profile.Guid)
+            .Where(s => s != null && s != previous)
+            .SelectMany(s => s.StatusStream.Where(st => st == SessionStatus.Connected).Select(_ => s))
+            .FirstAsync().Timeout(wait ?? SignInTests.Wait).ToTask();
 }
