@@ -6,8 +6,6 @@ using _talraNo.Data.CallHistory;
 using _talraNo.Data.CallHistory.UI;
 using _talraNo.Data.Dialer;
 using _talraNo.Data.Dialer.UI;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Platform;
 using _talraNo.Telephony.Core;
@@ -15,22 +13,19 @@ using Microsoft.Extensions.DependencyInjection;
 using MyPhone.Notifications;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Jobs 1 and 2 through CallHistoryPageVm as App's container makes it (AppContainerTests.BuildFromApp: with
-/// CallHistoryServiceImpl, CallHistoryMissedCallManager, BlockNumberVm, ExtensionActionsVm, CallHistoryFilterSelectorVm
-/// and the contact and chat services), signed in to the PBX stand-in, which keeps the call log, the queue calls and the
-/// missed-call count (stubs/pbx/History.cs). The call back goes on to DialerPageVm and the call engine (stubs/vce) of the
-/// app as its user starts it (CallsHarness). Doubles: navigation (the test reads it), the clipboard and the launcher
-/// (Windows); the main scheduler is one thread of the test class's, as the dispatcher.
+/// Jobs 1 and 2 through CallHistoryPageVm as App's container makes it (with CallHistoryServiceImpl,
+/// CallHistoryMissedCallManager, BlockNumberVm, ExtensionActionsVm, CallHistoryFilterSelectorVm and the contact and chat
+/// services), signed in on the login page to the PBX stand-in (CallsHarness), which keeps the call log, the queue calls and
+/// the missed-call count (stubs/pbx/History.cs). The call back goes on to DialerPageVm and the app's call engine (stubs/vce).
+/// Doubles: navigation (CallsHarness's; the test reads it), the clipboard and the launcher (Windows); the main scheduler is
+/// one thread of the test class's, as the dispatcher.
 /// </summary>
 [Collection(nameof(CallJobsTests))]
 public sealed class CallHistoryTests
@@ -72,11 +67,8 @@ public sealed class CallHistoryTests
     [Fact]
     public async Task OpensOnMissedAndResetsTheCounter_PagesAbandonedDealtWithAndDeletes()
     {
-        using var pbx = new PbxStandIn();
-        using var signedIn = await PresenceHarness.SignIn(pbx);
-        using var app = AppContainerTests.BuildFromApp(s => WindowsDoubles(s.AddSingleton(signedIn.Manager)
-            .AddSingleton<IProfileRegistry>(signedIn.Registry).AddSingleton(Substitute.For<INavigationService>())));
-        using var active = await OpenPage(app, signedIn.Profile);
+        using var h = await CallsHarness.Ready(WindowsDoubles);
+        using var active = await OpenPage(h.App, h.Profile.Guid);
 
         // Twelve missed calls not yet seen: the page opens on them, and that marks them seen.
         var missed = await Items(items => items.Length == 12);

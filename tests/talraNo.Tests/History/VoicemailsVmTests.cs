@@ -3,8 +3,6 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.FileManager;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Data.Voicemail;
@@ -13,22 +11,21 @@ using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.History;
 
 /// <summary>
-/// Job 4 through VoicemailsVM as App's container makes it (AppContainerTests.BuildFromApp) over a session signed in
-/// to the PBX stand-in: its list (VoicemailListSource over VoicemailRepositoryImpl) loads the stand-in's voicemail box
+/// Job 4 through VoicemailsVM as App's container makes it, signed in on the login page to the PBX stand-in
+/// (CallsHarness): its list (VoicemailListSource over VoicemailRepositoryImpl) loads the stand-in's voicemail box
 /// (stubs/pbx/Voicemail.cs), ToggleIsHeardStatus flips an item's IsNew, Download writes the file into the voicemail
 /// folder (VoicemailFileManagerImpl, PathProviderImpl) and OpenDownloadedFile opens that folder. Doubles: the Windows
 /// known folders (ISpecialFolderService, pointed at a temporary folder), the explorer (IExplorerService, which the test
-/// reads), navigation and the clipboard; the main scheduler is one thread of the test's, as the dispatcher.
+/// reads), the clipboard, and navigation (CallsHarness's); the main scheduler is one thread of the test's, as the dispatcher.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class VoicemailsVmTests : IDisposable
 {
     private readonly string _downloads = Directory.CreateTempSubdirectory().FullName;
@@ -36,15 +33,13 @@ public sealed class VoicemailsVmTests : IDisposable
     [Fact]
     public async Task ListLoads_ToggleHeardFlipsIsNew_DownloadWritesTheFileAndOpensItsFolder()
     {
-        using var main = new EventLoopScheduler(); // the UI thread, as the dispatcher: the list is read where it is bound
-        using var pbx = new PbxStandIn();
-        using var app = await PresenceHarness.SignIn(pbx);
+        var main = new EventLoopScheduler(); // the UI thread, as the dispatcher: the list is read where it is bound (left running: the app's timers may still post to it after the test)
         var folders = Substitute.For<ISpecialFolderService>();
         folders.GetPath(_talraNo.Platform.Enums.SpecialFolderType.Downloads).Returns(OperationResult<string>.Success(_downloads));
         var explorer = Substitute.For<IExplorerService>();
         explorer.OpenFolderAndSelectFile(default, default).ReturnsForAnyArgs(OperationResult.Success());
-        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
-            .AddSingleton(folders).AddSingleton(explorer).AddSingleton(Substitute.For<INavigationService>()).AddSingleton(Substitute.For<IClipboard>()));
+        using var app = await CallsHarness.Ready(s => s.AddSingleton(folders).AddSingleton(explorer).AddSingleton(Substitute.For<IClipboard>()));
+        var provider = app.App;
         provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
         var vm = provider.GetRequiredService<VoicemailsVM>();
         using var active = vm.Activator.Activate();
