@@ -1,16 +1,15 @@
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Contacts.UI;
-using _talraNo.Data.Dialer;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Settings;
-using _talraNo.Data.Util;
-using _talraNo.Telephony;
+using _talraNo.Data.Shell.Dialogs;
+using _talraNo.Platform;
+using _talraNo.Telephony.Core;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
@@ -20,30 +19,31 @@ namespace talraNo.Tests.Contacts;
 
 /// <summary>
 /// Contacts jobs 1 to 7 through the contact pages' view models, ContactServiceImpl, the number selector, the
-/// add-error dialog's view model and ContactResolverImpl, on a session signed in to the PBX stand-in's
-/// phone book (stubs/pbx/PhoneBook.cs).
+/// add-error dialog's view model and ContactResolverImpl as App's container makes them, signed in on the login page
+/// to the PBX stand-in's phone book (stubs/pbx/PhoneBook.cs): CallsHarness, whose engine places the card's call.
+/// Doubled beside CallsHarness's: the Windows clipboard and the mail client (IAppLauncher).
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class PhoneBookTests : IAsyncLifetime
 {
     private static readonly LookupOptions Options = new(false, false, true, true, true, false, false, false, false, false, false,
         LookupOptions.SearchFields.FirstName | LookupOptions.SearchFields.LastName | LookupOptions.SearchFields.OtherNumber, NumberType.None);
 
-    private readonly PbxStandIn _pbx = new();
-    private PresenceHarness _app;
-    private ContactServiceImpl _contacts;
-    private string Guid => _app.Profile;
+    private readonly IClipboard _clipboard = Substitute.For<IClipboard>();
+    private readonly IAppLauncher _mail = Substitute.For<IAppLauncher>();
+    private CallsHarness _app;
+    private IContactService _contacts;
+    private string Guid => _app.Profile.Guid;
 
     public async Task InitializeAsync()
     {
-        _app = await PresenceHarness.SignIn(_pbx);
-        _contacts = new ContactServiceImpl(_app.Manager, null, PresenceHarness.Keys,
-            new NumberSanitizerImpl(new SettingsServiceImpl(new MemoryStorage()), new NumberSanitizerTests.Constants()));
+        _app = await CallsHarness.Ready(s => s.AddSingleton(_clipboard).AddSingleton(_mail));
+        _contacts = _app.Get<IContactService>();
     }
 
     public Task DisposeAsync()
     {
         _app?.Dispose();
-        _pbx.Dispose();
         return Task.CompletedTask;
     }
 
@@ -86,7 +86,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
     {
         var failed = new ContactCreationResult(ContactCreationStatus.Failure,
             new CreateContactParameters(Guid, Contact.CreateNewContact(Guid, "+4930444", "Cleo", null), null), new TimeoutException());
-        var dialog = new ContactAddErrorDialogVm(_contacts, new SerilogFactory());
+        var dialog = _app.Get<ContactAddErrorDialogVm>();
         dialog.SetErrors([failed]);
         using var active = dialog.Activator.Activate();
         Assert.Equal(ContactCreationStatus.Failure, Assert.Single(dialog.Items).Status);
@@ -101,7 +101,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
     public async Task NumbersResolveToContactsExactlyInBatchAndById()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
-        var resolver = new ContactResolverImpl(_app.Manager, _contacts, _app.Registry, _app.Log, _app.Scheduler, new CallInfoRefresherImpl(), _app.Asserts);
+        var resolver = _app.Get<IContactResolver>();
         var ana = await resolver.ResolveNumber(Guid, "+4930111", false, true, Scheduler.Default).Timeout(SignInTests.Wait);
         Assert.Equal("Ana", ana.GetDisplayName(false));
         Assert.Null(await resolver.ResolveNumber(Guid, "+4930", false, true, Scheduler.Default).Timeout(SignInTests.Wait));
@@ -116,18 +116,6 @@ public sealed class PhoneBookTests : IAsyncLifetime
         Assert.Equal($"/contacts/{ana.Id}.png", byId.PictureUrl?.OriginalString);
     }
 
-    /// <summary>The view models' schedulers (Main on the thread pool, Single the app's), name format and pictures.</summary>
-    private (ISchedulerProvider, NameFormatServiceImpl, _talraNo.Data.Shared.UserPictureService) Views()
-    {
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(Scheduler.Default);
-        schedulers.Single.Returns(_app.Scheduler.Single);
-        var names = new NameFormatServiceImpl(_app.Registry, _app.Manager);
-        var pictures = new _talraNo.Data.Shared.UserPictureService(Substitute.For<_talraNo.Data.Network.Downloads.IAvatarsRepository>(),
-            _app.Extensions, names, _app.Registry, _app.Manager, schedulers, PresenceHarness.Keys, null);
-        return (schedulers, names, pictures);
-    }
-
     private static Task Until(Func<bool> done) =>
         Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => done()).Timeout(SignInTests.Wait).ToTask();
 
@@ -136,10 +124,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
     {
         await Save(Contact.CreateNewContact(Guid, "+4930111", "Ana", null));
         await Save(Contact.CreateNewContact(Guid, "+4930222", "Bob", null));
-        var (schedulers, names, pictures) = Views();
-        var menus = new CommunicationMenuFactory(PresenceHarness.Keys, _app.Registry, Substitute.For<_talraNo.Data.Chats.IChatService>());
-        var page = new ContactsPageVm(new ContactListSource(_app.Manager, _app.Registry, names, schedulers, _contacts, _app.Log, _app.Asserts),
-            new ContactListItemFactory(names, pictures, _contacts, _app.Extensions, menus), schedulers, _app.Log, _app.Asserts);
+        var page = _app.Get<ContactsPageVm>();
         using var active = page.Activator.Activate();
 
         await Until(() => page.Items.Count == 2);
@@ -153,8 +138,12 @@ public sealed class PhoneBookTests : IAsyncLifetime
     [Fact]
     public async Task TheAddContactPageAddsEditsAndDeletesAContact()
     {
-        var navigation = Substitute.For<_talraNo.Data.Shell.INavigationService>();
-        AddContactPageVm Form() => new(_contacts, _app.Registry, navigation, Views().Item1, _app.Log, _app.Asserts) { Guid = Guid };
+        AddContactPageVm Form()
+        {
+            var form = _app.Get<AddContactPageVm>();
+            form.Guid = Guid;
+            return form;
+        }
 
         var add = Form();
         add.FirstName = "Ivo";
@@ -171,7 +160,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
         edit.ItemDeletionInteraction.RegisterHandler(ask => ask.SetOutput(new _talraNo.Data.Util.InteractionResult(true)));
         await edit.Delete.Execute().Timeout(SignInTests.Wait);
         Assert.Empty(await Find("Ivo"));
-        navigation.Received(3).GoBack();
+        _app.Navigation.Received(3).GoBack();
     }
 
     [Fact]
@@ -179,26 +168,26 @@ public sealed class PhoneBookTests : IAsyncLifetime
     {
         await Save(Contact.CreateNewContact(Guid, "+4930666", "Eva", "eva@example.com"));
         var eva = Assert.Single(await Find("Eva"));
-        var (schedulers, names, pictures) = Views();
-        var dialer = Substitute.For<IDialerModel>();
-        dialer.CanMakeCallsStream.Returns(Observable.Return(true));
-        var chats = Substitute.For<_talraNo.Data.Chats.ICreateChatService>();
-        chats.CreateChat(default).ReturnsForAnyArgs(Observable.Return(System.Reactive.Unit.Default));
-        var mail = Substitute.For<_talraNo.Platform.IAppLauncher>();
-        var card = new ContactPageVm(_contacts, pictures, names, dialer, chats, mail, Substitute.For<_talraNo.Platform.IClipboard>(), Substitute.For<_talraNo.Data.Shell.INavigationService>(),
-            new _talraNo.Data.Extensions.ExtensionControlVm(_app.FwProfiles, _app.Registry, schedulers, _app.Log, _app.Asserts, _app.Manager, names,
-                Substitute.For<_talraNo.Data.Shell.INavigationService>(), Substitute.For<IAppWindowManager>()), schedulers, _app.Log, _app.Asserts);
+        var card = _app.Get<ContactPageVm>();
         using var active = card.Activator.Activate();
         card.OnContact(eva);
 
         await Until(() => card.DisplayName == "Eva" && card.EditMode == EditMode.Modify);
         Assert.Equal(("+4930666", "eva@example.com", false), (card.Number, card.Email, card.ChatLabel));
+        // The call is placed on the line with the card's number and name (the button is enabled once the dialer can call).
+        await CallsHarness.Wait(card.CallCommand.CanExecute, can => can);
         await card.CallCommand.Execute(card.Number).Timeout(SignInTests.Wait);
-        dialer.Received().MakeCall("+4930666", "Eva", null);
+        Assert.Equal(new CallInitData("+4930666", "Eva"), Assert.Single(await CallsHarness.Wait(_app.Get<ICore>().GetCallsStream(), calls => calls.Count == 1)).InitData);
+        // The mobile number is chatted with by SMS: the PBX offers no SMS provider, so the number is confirmed in the shell's
+        // dialog (answered Ok, as its handler does) and the provider page opens for it.
+        using var confirm = _app.Get<IGlobalDialogsVm>().ToE164NumberDialog
+            .RegisterHandler(ask => ask.SetOutput(new ComplexContentDialogResult<string>(DialogResult.Ok, ask.Input)));
         card.StartChat.Execute(null);
-        chats.Received().CreateChat(new _talraNo.Data.Chats.CreateChatParameters(Guid, new ChatParty("+4930666"), CommunicationType.Mobile));
+        const string providerPage = "_talraNo.Data.Chats.UI.ChatProviderPage";
+        await Until(() => _app.Navigation.ReceivedCalls().Any(c => providerPage.Equals(c.GetArguments().FirstOrDefault())));
+        _app.Navigation.Received(1).NavigateTo(providerPage, new ChatProviderPageArgs(Guid, "+4930666"), false);
         card.SendEmailCommand.Execute(card.Email);
-        await mail.Received().LaunchEmailClientAsync("eva@example.com");
+        await _mail.Received().LaunchEmailClientAsync("eva@example.com");
     }
 
     [Fact]
@@ -206,11 +195,8 @@ public sealed class PhoneBookTests : IAsyncLifetime
     {
         await Save(Contact.CreateNewContact(Guid, "+4930444", "Ida", "ida@example.com"));
         var ida = Assert.Single(await Find("Ida"));
-        // App's container (as ColleagueCardTests makes the card) on this session; double: the Windows clipboard.
-        var clipboard = Substitute.For<_talraNo.Platform.IClipboard>();
-        using var provider = talraNo.Tests.AppStart.AppContainerTests.BuildFromApp(s => s.AddSingleton(_app.Manager)
-            .AddSingleton<_talraNo.Data.Profiles.IProfileRegistry>(_app.Registry).AddSingleton(clipboard));
-        var card = provider.GetRequiredService<ContactPageVm>();
+        // The card as App's container makes it; double: the Windows clipboard.
+        var card = _app.Get<ContactPageVm>();
         using var active = card.Activator.Activate();
         card.OnContact(ida);
 
@@ -220,18 +206,16 @@ public sealed class PhoneBookTests : IAsyncLifetime
         {
             card.CopyCommand.Execute(row.Item.Value);
         }
-        await Until(() => clipboard.ReceivedCalls().Count() == 2);
-        await clipboard.Received().SetTextAsync("+4930444");
-        await clipboard.Received().SetTextAsync("ida@example.com");
+        await Until(() => _clipboard.ReceivedCalls().Count() == 2);
+        await _clipboard.Received().SetTextAsync("+4930444");
+        await _clipboard.Received().SetTextAsync("ida@example.com");
     }
 
     [Fact]
     public async Task TheNumberSelectorListsTheNumbersOfFoundContactsAndPublishesThePickedOne()
     {
         await Save(Contact.CreateNewContact(Guid, "+4930555", "Dora", null));
-        var (schedulers, names, pictures) = Views();
-        var selector = new NumberSelectorVm(_app.Registry, _contacts, schedulers, _app.Log, pictures, PresenceHarness.Keys, _app.Manager, names,
-            new SettingsServiceImpl(new MemoryStorage()));
+        var selector = _app.Get<NumberSelectorVm>();
         using var active = selector.Activator.Activate();
         var picked = selector.WhenAnyValue(vm => vm.SelectedNumber).Where(n => n != null).FirstAsync().Timeout(SignInTests.Wait).ToTask();
 
@@ -246,7 +230,7 @@ public sealed class PhoneBookTests : IAsyncLifetime
     [Fact]
     public async Task TheBlockOptionIsOfferedAndANumberIsBlockedOnce()
     {
-        var block = new BlockNumberVm(_contacts, _app.Registry, _app.Manager, Views().Item1, _app.Log, PresenceHarness.Keys, _app.Asserts);
+        var block = _app.Get<BlockNumberVm>();
         using var active = block.Activator.Activate();
         block.NumberBlockInteraction.RegisterHandler(ask => ask.SetOutput(new _talraNo.Data.Util.InteractionResult(true)));
         string error = null;
