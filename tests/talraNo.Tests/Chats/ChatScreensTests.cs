@@ -4,20 +4,14 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reflection;
 using System.Reactive.Threading.Tasks;
-using System.Windows.Input;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Chats.Chats;
-using _talraNo.Data.Chats.Files;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Contacts;
-using _talraNo.Data.Extensions;
 using _talraNo.Data.Network.Downloads;
 using _talraNo.Data.Network.Http;
 using _talraNo.Data.Network.MyPhone;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shared;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Shell.Dialogs;
 using _talraNo.Data.Shell.Navigation.SharedViewModels;
 using _talraNo.Data.Util;
@@ -26,31 +20,33 @@ using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Presence;
 using Xunit;
 
 namespace talraNo.Tests.Chats;
 
 /// <summary>
-/// The chat screens' view models as App.xaml.cs registers them, over ChatHarness's chat with colleague 1001; the
-/// navigation, the pictures and the window are doubles. The view models the screens share come from App's storage.
+/// The chat screens' view models as App's container makes them, in the app signed in on the login page to the PBX
+/// stand-in with chats on (ChatHarness over CallsHarness), over its chat with colleague 1001. Doubled: CallsHarness's
+/// (the navigation, the XAML frame, among them), BuildFromApp's main window (active) and UI scheduler (one event loop),
+/// and where a test needs them the Windows folders, file launcher, image resizer and download storage, and the text resources.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class ChatScreensTests
 {
     private static readonly TimeSpan Wait = ChatHarness.Wait;
 
-    private static Task Until(Func<bool> check) =>
-        Observable.Interval(TimeSpan.FromMilliseconds(50)).FirstAsync(_ => check()).Timeout(Wait).ToTask();
+    /// <summary>Checks every 50 ms, on the task pool or on the scheduler given (the UI thread, where a list is bound).</summary>
+    private static Task Until(Func<bool> check, IScheduler on = null) =>
+        Observable.Interval(TimeSpan.FromMilliseconds(50), on ?? DefaultScheduler.Instance).FirstAsync(_ => check()).Timeout(Wait).ToTask();
 
     [Fact]
     public async Task ChatMenuArchivesMarksDealtWithTakesOverTransfersAndDeletesOnlyWhenConfirmed()
     {
         using var chat = await ChatHarness.Open();
-        var net = chat.Net;
-        var navigation = Substitute.For<INavigationService>();
-        var menu = new ChatFlyoutMenuVm(net.Get<ISchedulerProvider>(), chat.Actions, net.Get<IProfileRegistry>(),
-            net.Get<IMyPhoneManager>(), navigation, net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+        var navigation = chat.App.Navigation;
+        var menu = chat.Get<ChatFlyoutMenuVm>();
         ChatInfo info = null;
         using var follow = chat.Service.GetChatInfoStream(chat.Profile, chat.Info).Subscribe(i => info = i);
         var id = chat.Info.Id;
@@ -82,22 +78,20 @@ public class ChatScreensTests
     public async Task ChatMenuBlocksAnAnonymousVisitorWhoThenCannotWrite()
     {
         using var chat = await ChatHarness.Open();
-        var net = chat.Net;
         using var http = new HttpClient();
-        var opened = await http.PostAsync(new Uri(net.Pbx.BaseUrl, "_pbx/chat/anonymous?name=Visitor"), null);
+        var opened = await http.PostAsync(new Uri(chat.App.Pbx.BaseUrl, "_pbx/chat/anonymous?name=Visitor"), null);
         var id = new ChatId(int.Parse(await opened.Content.ReadAsStringAsync()));
         var visitor = await chat.Service.GetChatInfo(chat.Profile, id).Timeout(Wait);
         ChatInfo info = null;
         using var follow = chat.Service.GetChatInfoStream(chat.Profile, visitor).Subscribe(i => info = i);
         await chat.ColleagueWrites("anyone there?", id, "Visitor");
-        var menu = new ChatFlyoutMenuVm(net.Get<ISchedulerProvider>(), chat.Actions, net.Get<IProfileRegistry>(),
-            net.Get<IMyPhoneManager>(), Substitute.For<INavigationService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
+        var menu = chat.Get<ChatFlyoutMenuVm>();
 
         // The menu's Block entry (shown for a chat with an anonymous member) passes that member on.
         Assert.True(visitor.IsBlockChatAvailable);
         menu.BlockChat.Execute(visitor.AnonymousParticipant.MemberGid);
         await Until(() => info?.LastMessage?.Type == MessageType.Blocked);
-        var again = await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{id.Value}/message?from=Visitor&text=hello"), null);
+        var again = await http.PostAsync(new Uri(chat.App.Pbx.BaseUrl, $"_pbx/chat/{id.Value}/message?from=Visitor&text=hello"), null);
         Assert.Equal(System.Net.HttpStatusCode.Forbidden, again.StatusCode);
     }
 
@@ -105,8 +99,7 @@ public class ChatScreensTests
     public async Task OpenChatShowsItsHeaderAndMessagesSendsTextButNotBlanksAndMarksIncomingRead()
     {
         using var chat = await ChatHarness.Open();
-        var net = chat.Net;
-        var vm = MessagesPage(chat);
+        var vm = chat.Get<ChatMessagesPageVm>();
         using var active = vm.Activator.Activate();
         vm.SetArguments(chat.Profile, chat.Info.Id);
         await Until(() => vm.HasNumber);
@@ -124,7 +117,7 @@ public class ChatScreensTests
         // The colleague's message is marked read once it is shown in the active window; his edit of it shows.
         await Until(() => !chat.Service.GetChatMessages(chat.Profile, chat.Info.Id, new ChatMsgId(0), 10).Wait()[1].IsNew);
         using var http = new HttpClient();
-        (await http.PostAsync(new Uri(net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/edit?message={sent[1].Id.Value}&text=hello!"), null))
+        (await http.PostAsync(new Uri(chat.App.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/edit?message={sent[1].Id.Value}&text=hello!"), null))
             .EnsureSuccessStatusCode();
         await Until(() => vm.MessagesCache.Lookup(sent[1].Id).Value.MessageText == "hello!");
     }
@@ -134,37 +127,27 @@ public class ChatScreensTests
     {
         using var chat = await ChatHarness.Open();
         var group = await chat.Service.CreateChatConversation(chat.Profile, [new ChatParty("1001"), new ChatParty("1002")], "Team").Timeout(Wait);
-        var d = new Doubles(chat);
-        d.Shared.Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
-        var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
-            PresenceHarness.Keys, chat.Net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
+        chat.Get<ISharedVmStorage>().Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
+        var page = chat.Get<ChatParticipantsPageVm>();
         using var active = page.Activator.Activate();
-        await Until(() => page.Items.Count == 3);
+        await Until(() => page.Items.Count == 3, chat.Main);
 
         var colleague = page.Items.Single(i => i.Number == "1002");
         await ((ReactiveCommand<ChatParticipantItem, Unit>)page.RemoveParticipant).Execute(colleague).DefaultIfEmpty().Timeout(Wait);
-        await Until(() => page.Items.Count == 2 && page.Items.All(i => i.Number != "1002"));
+        await Until(() => page.Items.Count == 2 && page.Items.All(i => i.Number != "1002"), chat.Main);
     }
 
     [Fact]
     public async Task CreatePageOpensOneToOneChatsAndNamesAGroupWhoseParticipantsPageAddsAColleague()
     {
         using var chat = await ChatHarness.Open(PresenceHarness.Team);
-        var d = new Doubles(chat);
-        var net = chat.Net;
-        // The colleagues as the PBX's lookup finds them (its extensions) and the contact lists show them.
-        var lookup = d.App.GetRequiredService<IContactService>();
-        ContactListSource Contacts() => new(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler, lookup,
-            net.Get<ILoggerFactory>(), net.Get<IAsserts>());
-        var rows = new ContactListItemFactory(d.Names, d.Pictures, lookup, d.Extensions,
-            new CommunicationMenuFactory(PresenceHarness.Keys, net.Get<IProfileRegistry>(), chat.Service));
-        var wizard = new ChatServiceWizardImpl(chat.Service, net.Get<IProfileRegistry>());
-        var create = new ChatCreatePageVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), PresenceHarness.Keys, wizard, net.Get<IAsserts>(),
-            d.Shared, Substitute.For<IGlobalDialogsVm>(), rows, Contacts());
+        var navigation = chat.App.Navigation;
+        // The create page lists the colleagues as the PBX's lookup finds them (its extensions) and the contact lists show them.
+        var create = chat.Get<ChatCreatePageVm>();
         using var shown = create.Activator.Activate();
         create.SetArgs(new ChatCreatePageArgs(chat.Profile, CreateChatType.ExtToExt));
         await Until(() => create.Items.Count == 5);
-        ChatId Opened() => d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatMessagesPageArgs>().LastOrDefault()?.ChatId ?? default;
+        ChatId Opened() => navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatMessagesPageArgs>().LastOrDefault()?.ChatId ?? default;
         ContactListItem Row(IEnumerable<ContactListItem> items, string n) => items.Single(i => i.ContactCardArgument.ExtensionInfo.ExtensionWithoutPrefix == n);
 
         // One colleague: his existing chat opens, or a new one.
@@ -179,30 +162,29 @@ public class ChatScreensTests
         Row(create.Items, "1001").IsSelected = true;
         Row(create.Items, "1002").IsSelected = true;
         create.NavigateWithManyContacts.Execute(null);
-        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is NameChatPageReactiveArgs));
-        var name = new NameChatPageVm(rows, d.Scheduler, net.Get<ILoggerFactory>(), wizard, d.Navigation, d.Shared, chat.Service,
-            Substitute.For<IGlobalDialogsVm>()) { GroupPublicName = "Team" };
+        await Until(() => navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is NameChatPageReactiveArgs));
+        var name = chat.Get<NameChatPageVm>();
+        name.GroupPublicName = "Team";
         name.CreateChat.Execute(null);
         await Until(() => Opened() != single.Id);
         var group = await chat.Service.GetChatInfo(chat.Profile, Opened()).Timeout(Wait);
         Assert.Equal("Team", group.PublicName);
-        Assert.Equal(["1000", "1001", "1002"], group.ActiveParticipants.Select(p => p.Number).Order());
+        Assert.Equal(new[] { chat.App.Extension, "1001", "1002" }.Order(), group.ActiveParticipants.Select(p => p.Number).Order());
 
         // The group's participants page opens the selection without its members; the colleague picked there joins.
-        d.Shared.Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
-        var page = new ChatParticipantsPageVm(chat.Service, d.Shared, d.Pictures, d.Names, d.Extensions, d.Navigation, d.Scheduler,
-            PresenceHarness.Keys, net.Get<ILoggerFactory>(), Substitute.For<IAsserts>());
+        chat.Get<ISharedVmStorage>().Get<SelectedChatVm>().SelectChat(chat.Profile, group.Id, null);
+        var page = chat.Get<ChatParticipantsPageVm>();
         using var members = page.Activator.Activate();
-        await Until(() => page.Items.Count == 3);
+        await Until(() => page.Items.Count == 3, chat.Main);
         page.SelectParticipants.Execute(null);
-        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is ChatSelectParticipantsArgs));
-        var select = new ChatSelectParticipantVm(d.Navigation, d.Scheduler, net.Get<ILoggerFactory>(), chat.Service, rows, Contacts());
-        select.SetArgs(d.Navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatSelectParticipantsArgs>().Single());
+        await Until(() => navigation.ReceivedCalls().Any(c => c.GetArguments().ElementAtOrDefault(1) is ChatSelectParticipantsArgs));
+        var select = chat.Get<ChatSelectParticipantVm>();
+        select.SetArgs(navigation.ReceivedCalls().Select(c => c.GetArguments().ElementAtOrDefault(1)).OfType<ChatSelectParticipantsArgs>().Single());
         using var picking = select.Activator.Activate();
         await Until(() => select.Items.Count > 0);
         Row(select.Items, "1005").IsSelected = true;
         select.AcceptChanges.Execute(null);
-        await Until(() => page.Items.Count == 4 && page.Items.Any(i => i.Number == "1005"));
+        await Until(() => page.Items.Count == 4 && page.Items.Any(i => i.Number == "1005"), chat.Main);
     }
 
     [Fact]
@@ -211,11 +193,7 @@ public class ChatScreensTests
         using var chat = await ChatHarness.Open();
         for (var n = 2000; n <= 2030; n++)
             await chat.Service.CreateChatConversation(chat.Profile, new ChatParty(n.ToString())).Timeout(Wait);
-        var d = new Doubles(chat);
-        var net = chat.Net;
-        var (factory, source) = d.ChatList();
-        var list = new ChatListPageVm(factory, net.Get<ILoggerFactory>(), PresenceHarness.Keys, source, net.Get<IProfileRegistry>(), chat.Service,
-            d.Navigation, d.Scheduler, d.Shared);
+        var list = chat.Get<ChatListPageVm>();
         using var active = list.Activator.Activate();
         ChatItem Row(string party) => list.Items.FirstOrDefault(i => i.ChatInfo.Conversation.Party == party);
 
@@ -238,10 +216,10 @@ public class ChatScreensTests
     [Fact]
     public async Task SendFileKeepsToTheSizeLimitAndTheAttachmentDownloadsAndOpens()
     {
-        using var chat = await ChatHarness.Open("--Pbx:MaxChatAttachmentFileSize=1000");
         var dir = Directory.CreateTempSubdirectory().FullName;
         var launcher = Substitute.For<IAppLauncher>();
-        var vm = MessagesPage(chat, ChatFiles(chat, dir), launcher);
+        using var chat = await ChatHarness.Open(s => ChatFiles(s.AddSingleton(launcher), dir), "--Pbx:MaxChatAttachmentFileSize=1000");
+        var vm = chat.Get<ChatMessagesPageVm>();
         using var active = vm.Activator.Activate();
         vm.SetArguments(chat.Profile, chat.Info.Id);
         string error = null;
@@ -277,9 +255,8 @@ public class ChatScreensTests
     {
         using var chat = await ChatHarness.Open();
         var target = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
-        var d = new Doubles(chat);
-        var net = chat.Net;
-        var vm = MessagesPage(chat, navigation: d.Navigation);
+        var navigation = chat.App.Navigation;
+        var vm = chat.Get<ChatMessagesPageVm>();
         using var active = vm.Activator.Activate();
         vm.SetArguments(chat.Profile, chat.Info.Id);
         await chat.ColleagueWrites("see the plan");
@@ -287,18 +264,14 @@ public class ChatScreensTests
 
         // The message's forward entry opens the forward page with it.
         vm.ForwardMessage.Execute(vm.MessagesCache.Items.Single().Id);
-        var args = (ChatMessagesFrowardPageArgs)d.Navigation.ReceivedCalls().Single(c => c.GetMethodInfo().Name == "NavigateTo").GetArguments()[1];
-        var (factory, source) = d.ChatList();
-        var contacts = new ContactListSource(net.Get<IMyPhoneManager>(), net.Get<IProfileRegistry>(), d.Names, d.Scheduler,
-            Substitute.For<IContactService>(), net.Get<ILoggerFactory>(), net.Get<IAsserts>());
-        var forward = new ChatMessagesFrowardPageVm(contacts, source, new ContactListItemFactory(d.Names, d.Pictures, null, d.Extensions, null), factory,
-            Substitute.For<IGlobalDialogsVm>(), net.Get<ILoggerFactory>(), d.Scheduler, d.Navigation, chat.Service);
+        var args = (ChatMessagesFrowardPageArgs)navigation.ReceivedCalls().Single(c => c.GetMethodInfo().Name == "NavigateTo").GetArguments()[1];
+        var forward = chat.Get<ChatMessagesFrowardPageVm>();
         forward.OnArgs(args);
         using var shown = forward.Activator.Activate();
         await Until(() => forward.ItemsChats.Any(i => i.Key == target.Id));
 
         forward.ForwardToChat.Execute(target.Id);
-        await Until(() => d.Navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is ChatMessagesPageArgs a && a.ChatId == target.Id));
+        await Until(() => navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is ChatMessagesPageArgs a && a.ChatId == target.Id));
         var moved = await chat.Service.GetChatMessages(chat.Profile, target.Id, new ChatMsgId(0), 10).Timeout(Wait);
         Assert.Equal("see the plan", Assert.Single(moved).Text);
     }
@@ -306,18 +279,18 @@ public class ChatScreensTests
     [Fact]
     public async Task OurTypingIsSentAndTheColleaguesIsShownForAWhile()
     {
-        using var chat = await ChatHarness.Open();
         var text = Substitute.For<ILocalizationService>();
         text.GetString(default, default(object[])).ReturnsForAnyArgs(c => $"{c.ArgAt<string>(0)} {string.Join(",", c.ArgAt<object[]>(1))}");
-        var vm = MessagesPage(chat, text: text);
+        using var chat = await ChatHarness.Open(s => s.AddSingleton(text));
+        var vm = chat.Get<ChatMessagesPageVm>();
         using var active = vm.Activator.Activate();
         vm.SetArguments(chat.Profile, chat.Info.Id);
         await Until(() => vm.HasNumber);
         using var http = new HttpClient();
-        var typed = new Uri(chat.Net.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/typing");
+        var typed = new Uri(chat.App.Pbx.BaseUrl, $"_pbx/chat/{chat.Info.Id.Value}/typing");
 
         vm.SetInputText("on my w");
-        await Until(() => http.GetStringAsync(typed).Result == "[\"1000\"]");
+        await Until(() => http.GetStringAsync(typed).Result == $"[\"{chat.App.Extension}\"]");
         (await http.PostAsync(new Uri(typed, "?from=1001"), null)).EnsureSuccessStatusCode();
         await Until(() => vm.TypingIndicatorText == "t_IsTyping/Text 1001");
         await Until(() => vm.TypingIndicatorText == string.Empty);
@@ -328,10 +301,15 @@ public class ChatScreensTests
     {
         using var chat = await ChatHarness.Open();
         var other = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1002")).Timeout(Wait);
-        var drafts = new DraftMessageStorage(chat.Net.Get<IAsserts>());
+        // App's navigation tells the shared view models' storage each page it shows, and App.Windows.cs associates the
+        // selected chat with the chat's pages (XAML pages, built only on Windows: stand-ins here); the navigation is doubled,
+        // so the test tells the storage as it would.
+        chat.Get<ISharedVmStorage>().AssociateVm<SelectedChatVm>().With<MessagesPage>();
+        var pages = chat.Get<ISharedViewModelContext>();
         ChatMessagesPageVm Page(out IDisposable shown)
         {
-            var vm = MessagesPage(chat, drafts: drafts);
+            pages.OnNavigateToView(new MessagesPage());
+            var vm = chat.Get<ChatMessagesPageVm>();
             // The page's input box: what the view model puts there comes back as the typed text.
             vm.SetInputStream.Subscribe(vm.SetInputText);
             shown = vm.Activator.Activate();
@@ -349,9 +327,10 @@ public class ChatScreensTests
         vm.SetArguments(chat.Profile, chat.Info.Id);
         await Until(() => input == "half a sentence");
 
-        // Leaving the page keeps the draft too; the chat's page opened again shows it.
+        // Leaving the page (for the chat list, which drops the selected chat) keeps the draft too; the chat's page opened again shows it.
         vm.SetInputText("half a sentence, and more");
         active.Dispose();
+        pages.OnNavigateToView(new ListPage());
         var again = Page(out var reopened);
         using (reopened)
         using (again.SetInputStream.Subscribe(t => input = t))
@@ -361,32 +340,23 @@ public class ChatScreensTests
         }
     }
 
-    private static ChatMessagesPageVm MessagesPage(ChatHarness chat, IChatDownloadManager files = null, IAppLauncher launcher = null,
-        INavigationService navigation = null, ILocalizationService text = null, IDraftMessageStorage drafts = null)
-    {
-        var d = new Doubles(chat, files);
-        var net = chat.Net;
-        return new ChatMessagesPageVm(d.Shared, net.Get<IProfileRegistry>(), navigation ?? d.Navigation, chat.Service, d.Names, d.Extensions, d.Scheduler,
-            d.Downloads, launcher ?? Substitute.For<IAppLauncher>(), net.Get<ILoggerFactory>(), text ?? PresenceHarness.Keys, drafts ?? new DraftMessageStorage(net.Get<IAsserts>()),
-            net.Get<IMyPhoneManager>(), d.Window, d.Pictures);
-    }
+    // Stand-ins for ChatMessagesPage and ChatListPage.
+    private sealed class MessagesPage : IActivatableView;
+    private sealed class ListPage : IActivatableView;
 
     /// <summary>
-    /// ChatDownloadManagerImpl as App registers it, over PathProviderImpl; doubled are the Windows folders (under dir),
-    /// the image resizer (GDI+) and the download manager, whose items keep files in WinRT storage. Shrinking an image
-    /// is not reached off Windows: its temp file (FileUtils.GetTempFilePath) is WinRT's ApplicationData.
+    /// The Windows parts under App's ChatDownloadManagerImpl and PathProviderImpl: the Windows folders (under dir), the
+    /// app's folder, the image resizer (GDI+) and the download manager, whose items keep files in WinRT storage. Shrinking
+    /// an image is not reached off Windows: its temp file (FileUtils.GetTempFilePath) is WinRT's ApplicationData.
     /// </summary>
-    private static IChatDownloadManager ChatFiles(ChatHarness chat, string dir)
+    private static void ChatFiles(IServiceCollection s, string dir)
     {
-        var net = chat.Net;
-        var app = typeof(IChatService).Assembly;
         var folders = Substitute.For<ISpecialFolderService>();
         folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(dir));
-        var platform = DispatchProxy.Create(app.GetType("_talraNo.Platform.IPlatformPathProvider")!, typeof(AppDir));
-        var paths = (IPathProvider)Activator.CreateInstance(app.GetType("_talraNo.Data.Network.Downloads.PathProviderImpl")!, platform, folders);
-        return (IChatDownloadManager)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.Files.ChatDownloadManagerImpl")!,
-            net.Get<IProfileRegistry>(), chat.Service, new SessionDownloads(net.Get<IMyPhoneManager>(), net.Get<IMyPhoneHttpClient>()),
-            net.Get<IMyPhoneManager>(), net.Get<ILoggerFactory>(), paths, Substitute.For<IImageResizer>(), net.Get<ISchedulerProvider>());
+        var platform = typeof(IChatService).Assembly.GetType("_talraNo.Platform.IPlatformPathProvider")!;
+        s.AddSingleton(folders).AddSingleton(platform, DispatchProxy.Create(platform, typeof(AppDir)))
+            .AddSingleton(Substitute.For<IImageResizer>())
+            .AddSingleton<IDownloadManager>(sp => new SessionDownloads(sp.GetRequiredService<IMyPhoneManager>(), sp.GetRequiredService<IMyPhoneHttpClient>()));
     }
 
     /// <summary>The app's own folder (Windows' local app data), under the temp folder.</summary>
@@ -425,56 +395,5 @@ public class ChatScreensTests
         public void CancelDownloads(IEnumerable<int> recordIds) => throw new NotSupportedException();
         public IObservable<DownloadProgress> GetProgress(string profileGuid, string relativeUrl) => throw new NotSupportedException();
         public IObservable<string> DownloadAndFetchFilePath(DownloadRequest downloadRequest) => throw new NotSupportedException();
-    }
-
-    /// <summary>The open chat's pages' other services, and App's container with them, whose storage makes the view models they share.</summary>
-    private sealed class Doubles
-    {
-        public readonly ISchedulerProvider Scheduler = Substitute.For<ISchedulerProvider>();
-        public readonly INavigationService Navigation = Substitute.For<INavigationService>();
-        public readonly INameFormatService Names = Substitute.For<INameFormatService>();
-        public readonly IUserPictureService Pictures = Substitute.For<IUserPictureService>();
-        public readonly IExtensionsService Extensions = Substitute.For<IExtensionsService>();
-        public readonly IChatDownloadManager Downloads;
-        public readonly IAppWindowManager Window = Substitute.For<IAppWindowManager>();
-        public readonly IServiceProvider App;
-        public readonly ISharedVmStorage Shared;
-
-        public Doubles(ChatHarness chat, IChatDownloadManager files = null)
-        {
-            Downloads = files ?? Substitute.For<IChatDownloadManager>();
-            var net = chat.Net;
-            var log = net.Get<ILoggerFactory>();
-            // One UI-like thread for Main: the app's own Main (RxApp's) reaches for WinRT once it times.
-            Scheduler.Main.Returns(new EventLoopScheduler());
-            Scheduler.Single.Returns(net.Get<ISchedulerProvider>().Single);
-            Names.CreateIsFamilyFirstStream(Arg.Any<string>()).Returns(Observable.Return(false));
-            Names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-            Pictures.GetForContact(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
-            Pictures.GetForChat(default, default).ReturnsForAnyArgs(Observable.Never<_talraNo.Controls.UserPictureState>());
-            Extensions.GetExtensionStatusStream(default, default(string), default).ReturnsForAnyArgs(Observable.Never<ExtensionStatus>());
-            if (files == null)
-                Downloads.GetErrorsStream(default, default).ReturnsForAnyArgs(Observable.Never<Exception>());
-            Window.IsActivatedStream.Returns(Observable.Return(true));
-            App = AppContainerTests.BuildFromApp(s => s.AddSingleton(chat.Service).AddSingleton(Scheduler).AddSingleton(Navigation).AddSingleton(log)
-                .AddSingleton(Downloads).AddSingleton(net.Get<IMyPhoneManager>()).AddSingleton(net.Get<IProfileRegistry>()));
-            Shared = App.GetRequiredService<ISharedVmStorage>();
-            _chat = chat;
-        }
-
-        private readonly ChatHarness _chat;
-
-        /// <summary>The chat list's rows and source, as App registers them.</summary>
-        public (ChatItemFactory, ChatListItemsSource) ChatList()
-        {
-            var net = _chat.Net;
-            var unread = (IChatNotificationsManager)Activator.CreateInstance(
-                typeof(IChatService).Assembly.GetType("_talraNo.Data.Chats.ChatNotificationsManagerImpl")!,
-                net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler, net.Get<ILoggerFactory>());
-            var factory = new ChatItemFactory(unread, Scheduler, Extensions, net.Get<IProfileRegistry>(), Names, _chat.Service, Pictures,
-                new ChatMessageTranslatorServiceImpl(PresenceHarness.Keys, net.Get<ILoggerFactory>()), new DraftMessageStorage(net.Get<IAsserts>()));
-            return (factory, new ChatListItemsSource(net.Get<IProfileRegistry>(), net.Get<IMyPhoneManager>(), Scheduler,
-                net.Get<ILoggerFactory>(), _chat.Service, net.Get<IAsserts>(), factory));
-        }
     }
 }

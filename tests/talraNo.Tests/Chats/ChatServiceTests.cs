@@ -1,130 +1,94 @@
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.Chats;
 using _talraNo.Data.Chats.Messages;
 using _talraNo.Data.Contacts;
-using _talraNo.Data.Dialer;
-using _talraNo.Data.License;
-using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Util;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Profiles.UI;
-using _talraNo.Data.Shell;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
-using talraNo.Tests.AppStart;
-using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
+using talraNo.Tests.Calls;
 using Xunit;
 
 namespace talraNo.Tests.Chats;
 
 /// <summary>
-/// A chat with colleague 1001, opened over a session signed in to the PBX stand-in (NetworkHarness), its chat service made
-/// by hand: what ChatScreensTests builds its view models over. ChatServiceTests below takes the service from App's container.
+/// A chat with colleague 1001 in the app as its user starts it (CallsHarness): App's own container, signed in on the
+/// login page to the PBX stand-in with chats on, the EULA accepted; the chat opened through App's IChatService. The
+/// chat services and the screens' view models come from that container. The UI scheduler is one event loop from the
+/// app's start, and the window is active (BuildFromApp's double of the main window). A colleague writes through the stand-in.
 /// </summary>
-internal class ChatHarness : IDisposable
+internal sealed class ChatHarness : IDisposable
 {
     public static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
-    public readonly NetworkHarness Net;
-    public IChatService Service;
-    public IChatServiceActions Actions;
-    public string Profile;
-    public ChatInfo Info;
+    public readonly CallsHarness App;
+    public readonly ChatInfo Info;
+    /// <summary>The UI thread (ISchedulerProvider.Main), where the screens' lists are bound.</summary>
+    public readonly IScheduler Main;
 
-    private ChatHarness(string[] pbxSettings) => Net = new(["--Pbx:ChatIsEnabled=true", .. pbxSettings]);
+    private ChatHarness(CallsHarness app, ChatInfo info, IScheduler main) => (App, Info, Main) = (app, info, main);
 
-    public static async Task<ChatHarness> Open(params string[] pbxSettings)
+    public IChatService Service => App.Get<IChatService>();
+    public IChatServiceActions Actions => App.Get<IChatServiceActions>();
+    public string Profile => App.Profile.Guid;
+    public T Get<T>() => App.Get<T>();
+
+    public static Task<ChatHarness> Open(params string[] pbxSettings) => Open(null, pbxSettings);
+
+    /// <param name="doubles">The test's own Windows doubles, added to App's container.</param>
+    public static async Task<ChatHarness> Open(Action<IServiceCollection> doubles, params string[] pbxSettings)
     {
-        var chat = new ChatHarness(pbxSettings);
-        var net = chat.Net;
-        await net.Get<ILicenseService>().AcceptLicense();
-        chat.Profile = await net.SignIn();
-        await net.Connected(chat.Profile);
-        var services = net.Get<IServiceProvider>();
-        var app = typeof(IChatService).Assembly;
-        var sanitizer = ActivatorUtilities.CreateInstance<NumberSanitizerImpl>(services);
-        // No avatars repository: provider icons are not shown here.
-        chat.Service = (IChatService)Activator.CreateInstance(app.GetType("_talraNo.Data.Chats.ChatServiceImpl")!,
-            net.Get<IMyPhoneManager>(), net.Get<ISchedulerProvider>(), sanitizer, null, net.Get<ILoggerFactory>());
-        chat.Actions = (IChatServiceActions)ActivatorUtilities.CreateInstance(services, app.GetType("_talraNo.Data.Chats.ChatServiceActionsImpl")!);
-        chat.Info = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1001")).Timeout(Wait);
-        return chat;
+        // One UI thread, as the dispatcher (left running: the app's timers may still post to it after the test).
+        var main = new EventLoopScheduler();
+        void Windows(IServiceCollection s)
+        {
+            Double<ISchedulerProvider>(s).Main.Returns(main);
+            Double<IAppWindowManager>(s).IsActivatedStream.Returns(Observable.Return(true));
+            doubles?.Invoke(s);
+        }
+        var app = await CallsHarness.Ready(Windows, ["--Pbx:ChatIsEnabled=true", .. pbxSettings]);
+        try
+        {
+            var info = await app.Get<IChatService>().CreateChatConversation(app.Profile.Guid, new ChatParty("1001")).Timeout(Wait);
+            // What the screens do with the navigation is what the tests look at, not the sign-in's.
+            app.Navigation.ClearReceivedCalls();
+            return new ChatHarness(app, info, main);
+        }
+        catch
+        {
+            app.Dispose();
+            throw;
+        }
     }
+
+    /// <summary>BuildFromApp's double of a Windows part, before the container is built.</summary>
+    private static T Double<T>(IServiceCollection s) => (T)s.Last(d => d.ServiceType == typeof(T)).ImplementationInstance;
 
     public async Task ColleagueWrites(string text, ChatId? chat = null, string from = "1001")
     {
         using var http = new HttpClient();
-        var uri = new Uri(Net.Pbx.BaseUrl, $"_pbx/chat/{(chat ?? Info.Id).Value}/message?from={from}&text={Uri.EscapeDataString(text)}");
+        var uri = new Uri(App.Pbx.BaseUrl, $"_pbx/chat/{(chat ?? Info.Id).Value}/message?from={from}&text={Uri.EscapeDataString(text)}");
         (await http.PostAsync(uri, null)).EnsureSuccessStatusCode();
     }
 
-    public void Dispose() => Net.Dispose();
+    public void Dispose() => App.Dispose();
 }
 
 /// <summary>
-/// The chat service (ChatServiceImpl, ChatServiceActionsImpl) as App's container makes it (AppContainerTests.BuildFromApp),
-/// signed in to the PBX stand-in with chats on as the user does: the EULA accepted, then the login page's LoginPageVm; App's
-/// MyPhoneManagerImpl connects the session. Double: navigation (the XAML frame). A colleague (1001) writes through the stand-in.
+/// The chat service (ChatServiceImpl, ChatServiceActionsImpl) as App's container makes it, signed in on the login page to
+/// the PBX stand-in with chats on, the EULA accepted (ChatHarness over CallsHarness; App's MyPhoneManagerImpl connects the
+/// session). A colleague (1001) writes through the stand-in.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class ChatServiceTests
 {
     private static readonly TimeSpan Wait = ChatHarness.Wait;
 
-    /// <summary>The signed-in app and its chat with colleague 1001, opened through App's IChatService.</summary>
-    private sealed class Chat : IDisposable
-    {
-        private readonly PbxStandIn _pbx = new("--Pbx:ChatIsEnabled=true");
-        private readonly ServiceProvider _app = AppContainerTests.BuildFromApp(s => s.AddSingleton(Substitute.For<INavigationService>()));
-        public IChatService Service => _app.GetRequiredService<IChatService>();
-        public IChatServiceActions Actions => _app.GetRequiredService<IChatServiceActions>();
-        public string Profile;
-        public ChatInfo Info;
-
-        public static async Task<Chat> Open()
-        {
-            var chat = new Chat();
-            try
-            {
-                await chat._app.GetRequiredService<ILicenseService>().AcceptLicense();
-                var login = chat._app.GetRequiredService<LoginPageVm>();
-                using (login.Activator.Activate())
-                {
-                    (login.Host, login.Login, login.Password) = (chat._pbx.Host, PbxStandIn.Username, PbxStandIn.Password);
-                    await login.SignIn.CanExecute.FirstAsync(can => can).Timeout(Wait);
-                    await login.SignIn.Execute().Timeout(Wait);
-                    chat.Profile = (await chat._app.GetRequiredService<IProfileRegistry>().GetActiveProfileStream().FirstAsync(p => p != null).Timeout(Wait)).Guid;
-                }
-                await chat._app.GetRequiredService<IMyPhoneManager>().ConnectedSessionOrNullStream(chat.Profile).FirstAsync(s => s != null).Timeout(Wait);
-                chat.Info = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("1001")).Timeout(Wait);
-                return chat;
-            }
-            catch
-            {
-                chat.Dispose();
-                throw;
-            }
-        }
-
-        public async Task ColleagueWrites(string text)
-        {
-            using var http = new HttpClient();
-            var uri = new Uri(_pbx.BaseUrl, $"_pbx/chat/{Info.Id.Value}/message?from=1001&text={Uri.EscapeDataString(text)}");
-            (await http.PostAsync(uri, null)).EnsureSuccessStatusCode();
-        }
-
-        public void Dispose()
-        {
-            _app.Dispose();
-            _pbx.Dispose();
-        }
-    }
-
     [Fact]
     public async Task OpenChatLoadsItsMessagesGetsNewOnesAndMarksThemRead()
     {
-        using var chat = await Chat.Open();
+        using var chat = await ChatHarness.Open();
         var incoming = chat.Service.GetNewMessagesStream(chat.Profile, chat.Info.Id).FirstAsync().Timeout(Wait).ToTask();
         await Task.Delay(200);
 
@@ -143,7 +107,7 @@ public class ChatServiceTests
     [Fact]
     public async Task ChatFollowsPushedMessagesAndChangesAndIsRemovedOnDelete()
     {
-        using var chat = await Chat.Open();
+        using var chat = await ChatHarness.Open();
         var states = new List<ChatInfo>();
         using var follow = chat.Service.GetChatInfoStream(chat.Profile, chat.Info).Subscribe(states.Add);
         var deleted = chat.Service.GetChatDeleteEventStream(chat.Profile).FirstAsync().Timeout(Wait).ToTask();
