@@ -8,42 +8,43 @@ using _talraNo.Data.Extensions;
 using _talraNo.Data.Monitoring;
 using _talraNo.Data.Panel;
 using _talraNo.Data.Panel.UI;
-using _talraNo.Data.Panel.UI.Extensions;
-using _talraNo.Data.Profiles;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using DynamicData;
-using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Presence;
 
 /// <summary>
-/// The manager panel through the services and view models App's container makes (AppContainerTests.BuildFromApp),
-/// signed in to stubs/pbx with a team, its calls and call queue as PresenceHarness does. Doubles: navigation (its
-/// frame is WinUI) and the page's number dialog (SelectNumberInteraction's handler, as its code-behind registers it);
-/// the UI scheduler is one event loop where a page's list is read.
+/// The manager panel through the services and view models App's container makes, signed in on the login page to
+/// stubs/pbx with a team, its calls and call queue, the EULA accepted (CallsHarness). Doubles: CallsHarness's
+/// (navigation, whose frame is WinUI, microphone, audio devices, log) and the page's number dialog (SelectNumberInteraction's
+/// handler, as its code-behind registers it); the UI scheduler is one event loop where a page's list is read.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class ManagerPanelTests
 {
-    private sealed record Panel(PresenceHarness App, ServiceProvider Provider, EventLoopScheduler Main, INavigationService Navigation) : IDisposable
+    private sealed record Panel(CallsHarness App, EventLoopScheduler Main) : IDisposable
     {
         public static async Task<Panel> Open()
         {
-            var app = await PresenceHarness.Start(PresenceHarness.Team);
-            var navigation = Substitute.For<INavigationService>();
-            var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry).AddSingleton(navigation));
-            var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: the pages' lists are read where they are bound
-            provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
-            return new Panel(app, provider, main, navigation);
+            // One UI thread, as the dispatcher, from the app's start (on BuildFromApp's double of ISchedulerProvider): the pages'
+            // lists are read where they are bound. Left running: the app's timers may still post to it after the test.
+            var main = new EventLoopScheduler();
+            var app = await CallsHarness.Ready(s => ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main),
+                PresenceHarness.Team);
+            return new Panel(app, main);
         }
 
-        public T Get<T>() => Provider.GetRequiredService<T>();
+        public INavigationService Navigation => App.Navigation;
+
+        public string Profile => App.Profile.Guid;
+
+        public T Get<T>() => App.Get<T>();
 
         /// <summary>A page's list read on the UI thread until it passes.</summary>
         public Task<T[]> Shown<T>(Func<IEnumerable<T>> list, Func<T[], bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(50), Main)
@@ -61,12 +62,7 @@ public class ManagerPanelTests
             return shown;
         }
 
-        public void Dispose()
-        {
-            Provider.Dispose();
-            App.Dispose();
-            Main.Dispose();
-        }
+        public void Dispose() => App.Dispose();
     }
 
     /// <summary>IPanelNavigationManager (PanelNavigationManagerImpl) lists the views from the session: the built-in ones and the queue.</summary>
@@ -97,7 +93,7 @@ public class ManagerPanelTests
         var providers = await panel.Get<QueueAgentService>().GetAllQueueAgentsStream().ToCollection().FirstAsync(items => items.Count == 1).Timeout(SignInTests.Wait);
         // The queue's agent: its queue, and its name and presence from the colleague of its number.
         var agent = await providers.Single().DataStream.FirstAsync(item => item.AgentQueueInfoList.Count == 1).Timeout(SignInTests.Wait);
-        var colleague = await panel.Get<IExtensionsService>().GetExtensionByNumberStream(panel.App.Profile, agent.Number).FirstAsync(ext => ext != null).Timeout(SignInTests.Wait);
+        var colleague = await panel.Get<IExtensionsService>().GetExtensionByNumberStream(panel.Profile, agent.Number).FirstAsync(ext => ext != null).Timeout(SignInTests.Wait);
         Assert.Equal(($"{colleague.FirstName} {colleague.LastName}", "Support", ExtensionStatusType.Available, false),
             (agent.Name, agent.Queues, agent.ExtStatusType, agent.HasProvider));
     }
@@ -108,13 +104,13 @@ public class ManagerPanelTests
     {
         using var panel = await Panel.Open();
         var monitoring = panel.Get<ICallMonitoringService>();
-        var status = monitoring.CreateMonitoringEnabledStream(panel.App.Profile).Replay(1);
+        var status = monitoring.CreateMonitoringEnabledStream(panel.Profile).Replay(1);
         using var connection = status.Connect();
         await status.FirstAsync(s => s == QualityMonitoringStatus.Disabled).Timeout(SignInTests.Wait);
 
-        Assert.True((await monitoring.SetMonitoring(panel.App.Profile, TimeSpan.FromDays(3)).Timeout(SignInTests.Wait)).IsSuccess());
+        Assert.True((await monitoring.SetMonitoring(panel.Profile, TimeSpan.FromDays(3)).Timeout(SignInTests.Wait)).IsSuccess());
         await status.FirstAsync(s => s == QualityMonitoringStatus.Enabled).Timeout(SignInTests.Wait);
-        Assert.True((await monitoring.SetMonitoring(panel.App.Profile, null).Timeout(SignInTests.Wait)).IsSuccess());
+        Assert.True((await monitoring.SetMonitoring(panel.Profile, null).Timeout(SignInTests.Wait)).IsSuccess());
         await status.FirstAsync(s => s == QualityMonitoringStatus.Disabled).Timeout(SignInTests.Wait);
     }
 
@@ -128,7 +124,8 @@ public class ManagerPanelTests
     public async Task ListenWhisperRecordReportDragDivertAndDrop()
     {
         using var panel = await Panel.Open();
-        var (profile, navigation) = (panel.App.Profile, panel.Navigation);
+        var (profile, navigation) = (panel.Profile, panel.Navigation);
+        navigation.ClearReceivedCalls(); // the sign-in's own navigation
         var handler = panel.Get<ExtensionsActiveCallsHandler>();
         var vm = panel.Get<ActiveCallActionsVm>();
         using var dialog = vm.SelectNumberInteraction.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult<SelectedNumber>(true, new SelectedNumber("1003", false))));

@@ -2,48 +2,37 @@ using System.Reactive;
 using System.Reactive.Linq;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Extensions.Helpers;
-using _talraNo.Data.Shared;
-using DynamicData;
 using _talraNo.Data.FwProfiles;
 using _talraNo.Data.Network.MyPhone;
 using _talraNo.Data.Panel;
 using _talraNo.Data.Panel.UI;
-using _talraNo.Data.Profiles;
 using _talraNo.Data.SharedParkings;
-using _talraNo.Data.Shell;
-using _talraNo.Telephony;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Presence;
 
 /// <summary>
 /// Presence of the colleagues and the actions on their calls through the services and view models App's container
-/// makes (AppContainerTests.BuildFromApp), signed in to stubs/pbx with a team as PresenceHarness does; the PBX pushes
-/// its team after MyInfo. Double: navigation (its frame is WinUI).
+/// makes, signed in on the login page to stubs/pbx with a team, the EULA accepted (CallsHarness); the PBX pushes its
+/// team after MyInfo. Doubles: CallsHarness's (navigation, whose frame is WinUI, microphone, audio devices, log).
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class PresenceTests
 {
-    private static ServiceProvider App(PresenceHarness app, INavigationService navigation = null) =>
-        AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
-            .AddSingleton(navigation ?? Substitute.For<INavigationService>()));
-
     /// <summary>IExtensionsService (ExtensionsServiceImpl) reads the team and each colleague's status.</summary>
     [Fact]
     public async Task TeamShowsTheColleaguesWithTheirPresence()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team);
-        using var app = await PresenceHarness.SignIn(pbx);
-        using var provider = App(app);
-        var (extensions, profile) = (provider.GetRequiredService<IExtensionsService>(), app.Profile);
+        using var app = await CallsHarness.Ready(PresenceHarness.Team);
+        var (extensions, profile) = (app.Get<IExtensionsService>(), app.Profile.Guid);
 
         var team = await extensions.GetExtensionsStream(profile).FirstAsync(list => list.Count == 6).Timeout(SignInTests.Wait);
-        Assert.Equal(["1000", "1001", "1002", "1003", "1004", "1005"], team.Select(ext => ext.FullNumber).Order());
+        Assert.Equal(new[] { app.Extension, "1001", "1002", "1003", "1004", "1005" }.Order(), team.Select(ext => ext.FullNumber).Order());
         Assert.Equal(ExtensionStatusType.Busy, extensions.GetExtStatusType(team.Single(ext => ext.Number == "1002")));
         Assert.Equal(ExtensionStatusType.Ringing, extensions.GetExtStatusType(team.Single(ext => ext.Number == "1005")));
 
@@ -53,7 +42,7 @@ public class PresenceTests
         var offline = await extensions.GetExtensionStatusStream(profile, "1004", string.Empty).FirstAsync(status => status != null).Timeout(SignInTests.Wait);
         Assert.Equal(ExtensionStatusType.Unknown, offline.Type);
         var mine = await extensions.GetMyExtensionStatusStream(profile).FirstAsync(status => status != null).Timeout(SignInTests.Wait);
-        Assert.Equal(("1000, t_Available/Text", ExtensionStatusType.Available), (mine.Message.StatusText, mine.Type));
+        Assert.Equal(($"{app.Extension}, t_Available/Text", ExtensionStatusType.Available), (mine.Message.StatusText, mine.Type));
 
         await extensions.MarkAsFavorite(profile, "1001", true).Timeout(SignInTests.Wait);
     }
@@ -62,9 +51,8 @@ public class PresenceTests
     [Fact]
     public async Task TeamListFiltersByGroupSearchAndRegistration()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team);
-        using var app = await PresenceHarness.SignIn(pbx);
-        using var provider = App(app);
+        using var app = await CallsHarness.Ready(PresenceHarness.Team);
+        var provider = app.App;
         var source = provider.GetRequiredService<ExtensionsItemSource>();
 
         // The items' properties follow their extension on the scheduler that made them: polled until all are set.
@@ -79,8 +67,8 @@ public class PresenceTests
         string[] Shown(string search, bool showUnregistered, GroupFilterItem filter) =>
             team.Where(ExtensionItemHelper.CreateFilter(search, showUnregistered, filter)).Select(item => item.Number).Order().ToArray();
 
-        Assert.Equal(["1000", "1001", "1002", "1003", "1004", "1005"], Shown("", true, group));
-        Assert.Equal(["1000", "1001", "1002", "1003", "1005"], Shown("", false, null));
+        Assert.Equal(new[] { app.Extension, "1001", "1002", "1003", "1004", "1005" }.Order(), Shown("", true, group));
+        Assert.Equal(new[] { app.Extension, "1001", "1002", "1003", "1005" }.Order(), Shown("", false, null));
         Assert.Equal(["1002"], Shown("cole ben", true, group));
         Assert.Empty(Shown("", true, otherGroup));
         Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
@@ -94,16 +82,15 @@ public class PresenceTests
     [Fact]
     public async Task ManagerPanelActsOnAColleaguesCall()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team);
-        using var app = await PresenceHarness.SignIn(pbx);
-        var navigation = Substitute.For<INavigationService>();
-        using var provider = App(app, navigation);
+        using var app = await CallsHarness.Ready(PresenceHarness.Team);
+        var (provider, navigation, profile) = (app.App, app.Navigation, app.Profile.Guid);
+        navigation.ClearReceivedCalls(); // the sign-in's own navigation
         var handler = provider.GetRequiredService<ExtensionsActiveCallsHandler>();
 
         // Ben (1002) talks to an outside caller: call 7 on the stand-in.
         ActiveCallActions actions = null;
         for (var tries = 0; actions == null && tries < 100; tries++)
-            actions = await handler.GetActiveCallActions(app.Profile, new ACallId(7, null)).Delay(TimeSpan.FromMilliseconds(100)).Timeout(SignInTests.Wait);
+            actions = await handler.GetActiveCallActions(profile, new ACallId(7, null)).Delay(TimeSpan.FromMilliseconds(100)).Timeout(SignInTests.Wait);
 
         Assert.NotNull(actions);
         Assert.Null(actions.Pickup);
@@ -120,7 +107,7 @@ public class PresenceTests
         navigation.ReceivedWithAnyArgs(1).NavigateTo(default);
 
         // Parked on the shared parking (which the BLF's parking keys read), then taken back.
-        var parkings = provider.GetRequiredService<ISharedParkingService>().GetSharedParkingsStream(app.Profile).Select(list => list.Single());
+        var parkings = provider.GetRequiredService<ISharedParkingService>().GetSharedParkingsStream(profile).Select(list => list.Single());
         await ((ReactiveCommand<ActiveCallAction, Unit>)vm.Park).Execute(actions.BargeIn).Timeout(SignInTests.Wait);
         var lobby = await parkings.FirstAsync(parking => parking.WaitingCalls.Count == 1).Timeout(SignInTests.Wait);
         Assert.Equal(("SP1", "Outside Caller"), (lobby.Number, lobby.WaitingCalls.Single().Other.DisplayName));

@@ -7,37 +7,37 @@ using _talraNo.Data.Chats.UI;
 using _talraNo.Data.Dialer.UI;
 using _talraNo.Data.Extensions;
 using _talraNo.Data.Extensions.UI;
-using _talraNo.Data.Profiles;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
+using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
-using talraNo.Tests.Pbx;
 using Xunit;
 
 namespace talraNo.Tests.Presence;
 
 /// <summary>
-/// Job 1 through the team page's TeamPageVm as App's container makes it (AppContainerTests.BuildFromApp: its item
-/// sources, child view models, chat and call services), signed in to stubs/pbx with a team as PresenceHarness does.
-/// Doubles: navigation (its frame is WinUI) and the mail client (IAppLauncher); the UI scheduler is one event loop.
+/// Job 1 through the team page's TeamPageVm as App's container makes it (its item sources, child view models, chat and
+/// call services), signed in on the login page to stubs/pbx with a team, the EULA accepted (CallsHarness).
+/// Doubles: CallsHarness's (navigation, whose frame is WinUI, microphone, audio devices, log) and the mail client (IAppLauncher); the UI scheduler is one event loop.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class TeamPageTests
 {
     [Fact]
     public async Task ColleaguesWithPresence_FilteredByGroup_AndTheirActions()
     {
-        using var pbx = new PbxStandIn(PresenceHarness.Team, "--Pbx:ChatIsEnabled=true");
-        using var app = await PresenceHarness.SignIn(pbx);
-        var (navigation, mail) = (Substitute.For<INavigationService>(), Substitute.For<IAppLauncher>());
-        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
-            .AddSingleton(navigation).AddSingleton(mail));
-        using var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: the lists are read where they are bound
-        provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
+        // One UI thread, as the dispatcher, from the app's start (on BuildFromApp's double of ISchedulerProvider): the lists are read
+        // where they are bound. Left running: the app's timers may still post to it after the test.
+        var (main, mail) = (new EventLoopScheduler(), Substitute.For<IAppLauncher>());
+        using var app = await CallsHarness.Ready(s =>
+        {
+            ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main);
+            s.AddSingleton(mail);
+        }, PresenceHarness.Team, "--Pbx:ChatIsEnabled=true");
+        var (provider, navigation) = (app.App, app.Navigation);
         var vm = provider.GetRequiredService<TeamPageVm>();
         var actions = vm.ExtensionActionsVm;
         using var active = vm.Activator.Activate();
@@ -46,7 +46,7 @@ public class TeamPageTests
 
         // The registered colleagues (the filter hides 1004, not registered) with their presence.
         var team = await Shown(list => list.Length == 5 && list.All(item => item.StatusText != null));
-        Assert.Equal(["1000", "1001", "1002", "1003", "1005"], team.Select(item => item.Number).Order());
+        Assert.Equal(new[] { app.Extension, "1001", "1002", "1003", "1005" }.Order(), team.Select(item => item.Number).Order());
         Assert.Equal("t_Dnd/Text", team.Single(item => item.Number == "1003").StatusText);
         var anna = team.Single(item => item.Number == "1001");
 
@@ -59,7 +59,7 @@ public class TeamPageTests
         await mail.Received(1).LaunchEmailClientAsync("1001@pbx.test");
         var chatWithAnna = await anna.ChatContextMenuVm.WhenAnyValue(menu => menu.FirstChatMenuItemParameters).FirstAsync(p => p != null).Timeout(SignInTests.Wait);
         await ((ReactiveCommand<CreateChatParameters, Unit>)actions.CreateChat).Execute((CreateChatParameters)chatWithAnna).Timeout(SignInTests.Wait);
-        navigation.Received(1).NavigateTo("_talraNo.Data.Chats.UI.ChatMessagesPage", Arg.Is<ChatMessagesPageArgs>(p => p.ProfileGuid == app.Profile), false);
+        navigation.Received(1).NavigateTo("_talraNo.Data.Chats.UI.ChatMessagesPage", Arg.Is<ChatMessagesPageArgs>(p => p.ProfileGuid == app.Profile.Guid), false);
 
         // A favourite: the PBX puts her in the user's favourites group, which the filter then offers; chosen, only she is shown.
         await ((ReactiveCommand<ExtensionItem, Unit>)actions.AddToFavorites).Execute(anna).DefaultIfEmpty();

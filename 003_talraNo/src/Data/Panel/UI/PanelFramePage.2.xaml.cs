@@ -140,11 +140,13 @@ public class PanelFramePageVm : ReactiveObject, IActivatableViewModel
             // Each time the sorted list changes, this reads the manager's current selection once,
             // so the selection is restored after the items are rebound. Take(1) stops later
             // emissions from the manager from overriding the user's choice, and Switch drops a
-            // pending read when a newer list arrives.
+            // pending read when a newer list arrives. A read still pending (on its way to the main
+            // thread) when the selection changes is dropped as well: it predates the user's choice.
             itemsStream
-                .Select(_ => panelNavigationManager.SelectedNavigationItemStream.Take(1))
+                .Select(_ => panelNavigationManager.SelectedNavigationItemStream.Take(1)
+                    .ObserveOn(schedulerProvider.Main)
+                    .TakeUntil(this.WhenAnyValue(vm => vm.SelectedNavigationItem).Skip(1)))
                 .Switch()
-                .ObserveOn(schedulerProvider.Main)
                 .BindTo(this, vm => vm.SelectedNavigationItem)
                 .DisposeWith(subscriptions);
 
