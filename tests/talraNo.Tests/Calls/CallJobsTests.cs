@@ -126,10 +126,9 @@ public class CallJobsTests
             new MediaDevice("hs-out", "Headset", MediaDeviceDirection.Playback, MediaDeviceType.Communication)));
         // The view model lives on a main thread of its own, as on the dispatcher: the test runner's
         // main scheduler runs inline, which the view model's delayed binding does not expect.
-        using var ui = new System.Reactive.Concurrency.EventLoopScheduler();
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(ui);
-        using var vm = Observable.Start(() => new _talraNo.Data.Settings.UI.SpeakerSelectorVm(schedulers, h.Manager, h.Get<IAsserts>()), ui).Wait();
+        var ui = new System.Reactive.Concurrency.EventLoopScheduler();
+        h.Get<ISchedulerProvider>().Main.Returns(ui);
+        using var vm = Observable.Start(() => h.Get<_talraNo.Data.Settings.UI.SpeakerSelectorVm>(), ui).Wait();
         var selector = vm.DynamicSelector;
         SpinWait.SpinUntil(() => selector.SelectedItem != null, Network.SignInTests.Wait);
         Assert.Equal(["Speakers", "Headset"], selector.ItemSource.Select(i => i.Name));
