@@ -4,34 +4,33 @@ using _talraNo.Data.CallForwarding;
 using _talraNo.Data.CallForwarding.Enums;
 using _talraNo.Data.CallForwarding.Models;
 using _talraNo.Data.CallForwarding.UI;
-using _talraNo.Data.Contacts;
 using _talraNo.Data.FwProfiles;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
-using NSubstitute;
+using Microsoft.Extensions.DependencyInjection;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Presence;
 using Xunit;
-using talraNo.Tests.Presence;
 using static talraNo.Tests.Presence.PresenceHarness;
 
 namespace talraNo.Tests.Colleagues;
 
-/// <summary>Job 4 against the PBX stand-in: a status's forwarding rules read, changed and saved.</summary>
+/// <summary>
+/// Job 4 against the PBX stand-in: a status's forwarding rules read, changed and saved, through the forwarding
+/// services and CallForwardingActiveStatusSettingsVm as App's container makes them (signed in as PresenceHarness does).
+/// </summary>
 public class CallForwardingTests
 {
-    private static CallForwardingSettingsService Settings(PresenceHarness pbx, out INameFormatService names)
-    {
-        names = Substitute.For<INameFormatService>();
-        names.IsFamilyNameFirstStream.Returns(Observable.Return(false));
-        return new CallForwardingSettingsService(PresenceHarness.Keys, names, pbx.Manager,
-            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), pbx.Scheduler);
-    }
+    private static ServiceProvider App(PresenceHarness pbx) =>
+        AppContainerTests.BuildFromApp(s => s.AddSingleton(pbx.Manager).AddSingleton<IProfileRegistry>(pbx.Registry));
 
     [Fact]
     public async Task ChangeADestinationAndTheNoAnswerTime_ThenReadThemBack()
     {
         using var pbx = await Start();
-        var settings = Settings(pbx, out var names);
+        using var app = App(pbx);
+        var settings = app.GetRequiredService<ICallForwardingSettingsService>();
         var stream = settings.GetInfoStream(pbx.Profile, string.Empty, FwProfileType.Available, Observable.Return(Unit.Default));
 
         var info = (await Until(stream, r => r.IsSuccess() && r.Value != null)).Value;
@@ -40,18 +39,16 @@ public class CallForwardingTests
 
         var destination = new CallForwardingDestinationSettings(info.Extension, info.MobileNumber, FwProfileType.Available,
             CallForwardingDestinationSettingsType.NoAnswerExternal, CallForwardingDestinationType.ExternalNumber, "0761234", null, false, null);
-        Assert.True((await new CallForwardingDestinationSettingsUpdateService(pbx.Manager).Update(profile, destination).Timeout(Wait)).IsSuccess());
-        Assert.True((await new CallForwardingSettingsUpdateService(pbx.Manager)
+        Assert.True((await app.GetRequiredService<ICallForwardingDestinationSettingsUpdateService>().Update(profile, destination).Timeout(Wait)).IsSuccess());
+        Assert.True((await app.GetRequiredService<ICallForwardingSettingsUpdateService>()
             .UpdateValue(profile, CallForwardingIntervalSettingsType.NoAnswerTimeout, 35).Timeout(Wait)).IsSuccess());
 
         info = (await Until(stream, r => r.Value?.ActiveStatusInfo.NoAnswerTimeout == 35)).Value;
         Assert.Contains("0761234", info.ActiveStatusInfo.NoAnswerExternalDestination);
         Assert.Equal(info.ActiveStatusInfo.NoAnswerInternalDestination, info.ActiveStatusInfo.BusyOrUnregisteredInternalDestination); // untouched: still send busy
 
-        var destinations = new CallForwardingDestinationSettingsService(PresenceHarness.Keys, names, pbx.Manager,
-            Substitute.For<IContactResolver>(), new FwProfileParserImpl(PresenceHarness.Keys), pbx.Scheduler, pbx.Log);
-        var saved = (await Until(destinations.GetInfoStream(pbx.Profile, string.Empty, FwProfileType.Available,
-            CallForwardingDestinationSettingsType.NoAnswerExternal), r => r.Value != null)).Value;
+        var saved = (await Until(app.GetRequiredService<ICallForwardingDestinationSettingsService>().GetInfoStream(pbx.Profile, string.Empty,
+            FwProfileType.Available, CallForwardingDestinationSettingsType.NoAnswerExternal), r => r.Value != null)).Value;
         Assert.Equal((CallForwardingDestinationType.ExternalNumber, "0761234"), (saved.DestinationType, saved.Number));
     }
 
@@ -59,12 +56,10 @@ public class CallForwardingTests
     public async Task TheAvailableStatusPage_SavesTheNoAnswerTimeFromItsDialog()
     {
         using var pbx = await Start();
-        var schedulers = Substitute.For<ISchedulerProvider>();
-        schedulers.Main.Returns(System.Reactive.Concurrency.Scheduler.Default);
-        var page = new CallForwardingActiveStatusSettingsVm(pbx.Log, schedulers, Settings(pbx, out _),
-            new CallForwardingSettingsUpdateService(pbx.Manager), new CallForwardingDestinationSettingsUpdateService(pbx.Manager), PresenceHarness.Keys);
+        using var app = App(pbx);
+        var page = app.GetRequiredService<CallForwardingActiveStatusSettingsVm>();
         page.NoAnswerTimeoutInteraction.RegisterHandler(dialog => dialog.SetOutput(new InteractionResult<int>(true, dialog.Input + 10)));
-        page.Activator.Activate();
+        using var active = page.Activator.Activate();
         page.Args = new CallForwardingStatusSettingsArgs(pbx.Profile, string.Empty, FwProfileType.Available);
 
         await Until(page.WhenAnyValue(vm => vm.NoAnswerTimeout), timeout => timeout == 20);

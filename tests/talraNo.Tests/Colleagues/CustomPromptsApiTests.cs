@@ -1,55 +1,67 @@
-using System.Reactive;
-using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using System.Text.Json.Serialization.Metadata;
 using _talraNo.Data.Network.Http;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Xapi;
+using Microsoft.Extensions.DependencyInjection;
+using talraNo.Tests.AppStart;
+using talraNo.Tests.Presence;
 using Xunit;
+using static talraNo.Tests.Presence.PresenceHarness;
 
 namespace talraNo.Tests.Colleagues;
 
-public class CustomPromptsApiTests
+/// <summary>
+/// The department prompts' REST API (CustomPromptsApiServiceImpl over BaseXapiServiceImpl, as App's container makes them,
+/// signed in to stubs/pbx as PresenceHarness does): a prompt is deleted by its name as an OData key, and an upload the PBX
+/// refuses for its format becomes a readable error.
+/// </summary>
+public sealed class CustomPromptsApiTests : IDisposable
 {
-    // Records the xapi end points asked for; an upload fails with the HTTP code given.
-    private sealed class RecordingXapi(int uploadCode) : IBaseXapiService
+    private readonly string _wav = Path.Combine(Path.GetTempPath(), $"prompt-{Guid.NewGuid():N}.wav");
+    private PresenceHarness _pbx;
+    private ServiceProvider _app;
+
+    private async Task<ICustomPromptsApiService> SignIn()
     {
-        public readonly List<string> EndPoints = new();
-
-        public IObservable<T> RequestEndPoint<T>(string endpoint, string profileGuid, JsonTypeInfo<T> jsonMetadata) where T : class
-            => throw new NotSupportedException();
-
-        public IObservable<T> RequestEndPointPost<T>(string endpoint, string profileGuid, IPayload payload, JsonTypeInfo<T> jsonMetadata) where T : class
-            => throw new NotSupportedException();
-
-        public IObservable<Unit> RequestEndPointDelete(string endpoint, string profileGuid)
-        {
-            EndPoints.Add(endpoint);
-            return Observable.Return(Unit.Default);
-        }
-
-        public IObservable<DownloadProgress> UploadFile(string endpoint, string profileGuid, string filePath, string fileName, IScheduler scheduler = null)
-            => Observable.Throw<DownloadProgress>(new HttpException(uploadCode, "reason", "upload failed"));
+        File.WriteAllBytes(_wav, new byte[64]);
+        _pbx = await Start();
+        _app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_pbx.Manager).AddSingleton<IProfileRegistry>(_pbx.Registry));
+        return _app.GetRequiredService<ICustomPromptsApiService>();
     }
 
+    // The stand-in reads the key as OData does, each doubled quote as one: with two quotes in a row, it finds the prompt
+    // only if each of the name's quotes was doubled (and the name escaped into the path).
     [Fact]
-    public void DeletePrompt_QuotesTheNameAsAnODataKey()
+    public async Task DeletePrompt_QuotesTheNameAsAnODataKey()
     {
-        var xapi = new RecordingXapi(500);
-        new CustomPromptsApiServiceImpl(xapi).DeleteCustomPrompt("p1", "it's.wav").Wait();
+        var api = await SignIn();
+        const string name = "it''s.wav";
+        await api.UploadCustomPrompts(_pbx.Profile, _wav, name).LastAsync().Timeout(Wait);
+        Assert.Contains(name, (await api.GetCustomPrompts(_pbx.Profile).Timeout(Wait)).Select(prompt => prompt.Filename));
 
-        Assert.Equal(["xapi/v1/CustomPrompts('it%27%27s.wav')"], xapi.EndPoints);
+        await api.DeleteCustomPrompt(_pbx.Profile, name).Timeout(Wait);
+
+        Assert.DoesNotContain(name, (await api.GetCustomPrompts(_pbx.Profile).Timeout(Wait)).Select(prompt => prompt.Filename));
     }
 
+    // The stand-in answers a name not ending in .wav with 415 Unsupported Media Type, and an empty one (only quotes) with 400.
     [Theory]
-    [InlineData(415, typeof(LocalizedException))]
-    [InlineData(500, typeof(HttpException))]
-    public void UploadPrompt_UnsupportedFormatBecomesAReadableError(int code, Type expected)
+    [InlineData("a.mp3", typeof(LocalizedException))]
+    [InlineData("\"\"", typeof(HttpException))]
+    public async Task UploadPrompt_UnsupportedFormatBecomesAReadableError(string name, Type expected)
     {
-        var api = new CustomPromptsApiServiceImpl(new RecordingXapi(code));
+        var api = await SignIn();
 
-        var error = Assert.ThrowsAny<Exception>(() => api.UploadCustomPrompts("p1", "/tmp/a.mp3", "a.mp3").Wait());
+        var error = await Assert.ThrowsAnyAsync<Exception>(async () => await api.UploadCustomPrompts(_pbx.Profile, _wav, name).Timeout(Wait));
 
         Assert.IsType(expected, error);
+    }
+
+    public void Dispose()
+    {
+        _app?.Dispose();
+        _pbx?.Dispose();
+        File.Delete(_wav);
     }
 }

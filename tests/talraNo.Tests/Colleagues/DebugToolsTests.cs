@@ -1,12 +1,13 @@
 using System.Reactive.Linq;
-using _talraNo.Data.Util;
 using _talraNo.Data.Util.DebugTools;
 using _talraNo.Util.DebugTools.UI;
+using Microsoft.Extensions.DependencyInjection;
+using talraNo.Tests.AppStart;
 using Xunit;
 
 namespace talraNo.Tests.Colleagues;
 
-/// <summary>Job 10: the debug window lists the live instance counters.</summary>
+/// <summary>Job 10: the debug window lists the live instance counters (DebugPageVm as App's container makes it).</summary>
 public class DebugToolsTests
 {
     private sealed class Tracked : IDisposable
@@ -19,7 +20,8 @@ public class DebugToolsTests
     {
         using var kept = new InstanceCounter<Tracked>();
         new InstanceCounter<Tracked>().Dispose();
-        var vm = new DebugPageVm(new SchedulerProviderImpl());
+        using var app = AppContainerTests.BuildFromApp();
+        var vm = app.GetRequiredService<DebugPageVm>();
 
         using (vm.Activator.Activate())
         {

@@ -1,18 +1,19 @@
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Controls;
-using _talraNo.Data.FileManager;
 using _talraNo.Data.Greeting;
 using _talraNo.Data.Greeting.UI;
 using _talraNo.Data.Network.Downloads;
-using _talraNo.Data.Network.Http;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
-using _talraNo.Data.Xapi;
 using _talraNo.Platform;
+using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Pbx;
 using talraNo.Tests.Presence;
 using Xunit;
@@ -21,10 +22,12 @@ using static talraNo.Tests.Network.SignInTests;
 namespace talraNo.Tests.Colleagues;
 
 /// <summary>
-/// Job 8 through GreetingVm (App: transient) over GreetingServiceImpl and its upload through the PBX's REST
-/// API, signed in to stubs/pbx. The page's dialogs answer the view model's interactions as GreetingPage
-/// does: the file picker, the delete confirmation, and PromptDialogFactory's dialogs (calling for a prompt,
-/// recording one). Doubles: the local download store (IFileManager, IPathProvider), Explorer, the microphone.
+/// Job 8 through GreetingVm as App's container makes it (signed in to stubs/pbx as PresenceHarness does): its
+/// GreetingServiceImpl, the upload through the PBX's REST API, and the local greetings folder (FileManagerImpl,
+/// PathProviderImpl) are App's. The page's dialogs answer the view model's interactions as GreetingPage does: the file
+/// picker, the delete confirmation, and the dialogs of the IPromptDialogFactory App's container gives each dialog's scope
+/// (calling for a prompt, recording one). Doubles: Windows only — the Downloads folder (shell32), Explorer, the
+/// microphone (WinRT audio capture); Main is one UI thread of the test's.
 /// </summary>
 public class GreetingsTests
 {
@@ -33,22 +36,25 @@ public class GreetingsTests
     {
         using var pbx = new PbxStandIn();
         using var app = await PresenceHarness.SignIn(pbx);
-        var (ui, keys, log, asserts, profile) = (app.UiSchedulers, PresenceHarness.Keys, app.Log, app.Asserts, app.Profile);
-        var greetings = new GreetingServiceImpl(app.Manager, new GreetingUploadServiceImpl(new MyUserApiServiceImpl(
-            new BaseXapiServiceImpl(new HttpClientCore(), app.Manager, app.Tokens, app.Scheduler))));
-        var store = Substitute.For<IFileManager>();
-        store.GetFileStatusStream(default).ReturnsForAnyArgs(Observable.Return(OperationResult<DownloadFileStatus>.Success(DownloadFileStatus.ReadyForDownloading)));
-        store.Delete(default).ReturnsForAnyArgs(Observable.Return(OperationResult.Success()));
-        var paths = Substitute.For<IPathProvider>();
-        paths.GetGreetingsDownloadsPath(default, default, default).ReturnsForAnyArgs(c => OperationResult<string>.Success(c.ArgAt<string>(2)));
+        var downloads = Directory.CreateTempSubdirectory().FullName;
+        var folders = Substitute.For<ISpecialFolderService>();
+        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(downloads));
         var captured = new Subject<IAudioCapturerState>();
         var microphone = Substitute.For<IAudioCapturer>();
         microphone.CapturerStatus.Returns(captured);
-        // The dialogs' Main runs each step at once, in order, as the UI thread does (the recorder's stop before the upload step).
-        var dialogUi = app.UiSchedulers;
-        dialogUi.Main.Returns(System.Reactive.Concurrency.Scheduler.Immediate);
-        using var dialogs = new PromptDialogFactory(dialogUi, keys, log, asserts, microphone, greetings, app.Registry, app.Manager, null, new PromptWizardVm(ui, log, asserts));
-        var vm = new GreetingVm(ui, Substitute.For<IExplorerService>(), store, app.Registry, greetings, app.FwProfiles, app.Manager, keys, paths, log, asserts);
+        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
+            .AddSingleton(folders).AddSingleton(Substitute.For<IExplorerService>()).AddSingleton(microphone));
+        using var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: each step runs in order there
+        provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
+        // A step on the UI thread, after what it has queued; the test goes on off that thread, as the user's next click does.
+        Task OnMain(Action step) => Observable.Start(step, main).ToTask(Scheduler.Default);
+        var greetings = provider.GetRequiredService<IGreetingService>();
+        // A local copy of holiday.wav, as a download leaves it in the greetings folder.
+        var localHoliday = provider.GetRequiredService<IPathProvider>().GetGreetingsDownloadsPath(PbxStandIn.Extension, pbx.BaseUrl.Host, "holiday.wav").Value;
+        Directory.CreateDirectory(Path.GetDirectoryName(localHoliday)!);
+        File.WriteAllBytes(localHoliday, new byte[64]);
+
+        var vm = provider.GetRequiredService<GreetingVm>();
         using var active = vm.Activator.Activate();
         var errors = new List<string>();
         using var reported = vm.ErrorMessageStream.Subscribe(errors.Add);
@@ -58,48 +64,59 @@ public class GreetingsTests
         vm.ItemDeletionInteraction.RegisterHandler(ctx => ctx.SetOutput(new InteractionResult(true)));
         vm.ItemPromptCall.RegisterHandler(async ctx =>
         {
-            var dialog = dialogs.CreateGreetingCallPromptDialogVm(ctx.Input);
+            // CallPromptDialog: its own scope, its view model from that scope's factory, activated while shown.
+            using var scope = provider.CreateScope();
+            var dialog = scope.ServiceProvider.GetRequiredService<IPromptDialogFactory>().CreateGreetingCallPromptDialogVm(ctx.Input);
+            using var shown = dialog.Activator.Activate();
             await dialog.CallForGreeting.Execute("new greeting");
             ctx.SetOutput(new InteractionResult(dialog.ErrorText == null));
         });
         Task<T> Server<T>(Func<string, IObservable<T>> read, Func<T, bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(100))
-            .SelectMany(_ => read(profile)).FirstAsync(until).Timeout(Wait).ToTask();
+            .SelectMany(_ => read(app.Profile)).FirstAsync(until).Timeout(Wait).ToTask();
 
         // The folder's files in each status's list, "no greeting" chosen; choosing one sets it on the PBX.
         var away = vm.AwaySelectorVm.DynamicSelector;
-        var listed = await Observable.Interval(TimeSpan.FromMilliseconds(50)).Select(_ => away.ItemSource.ToArray())
-            .FirstAsync(items => items.Length == 3 && away.SelectedItem?.File.IsDefault == true).Timeout(Wait);
+        var listed = await Observable.Interval(TimeSpan.FromMilliseconds(50), main).Select(_ => away.ItemSource.ToArray())
+            .FirstAsync(items => items.Length == 3 && away.SelectedItem?.File.IsDefault == true).Timeout(Wait).ToTask(Scheduler.Default);
         Assert.Equal([true, false, false], listed.Select(item => item.IsSelected));
-        away.SelectedItem = listed.Single(item => item.File.FileName == "welcome.wav");
+        await OnMain(() => away.SelectedItem = listed.Single(item => item.File.FileName == "welcome.wav"));
         await Server(greetings.GetCurrentGreetings, current => current[GreetingProfileType.Away].FileName == "welcome.wav");
 
         // Upload for a status: the picked file goes to the PBX and becomes that status's greeting.
         await vm.UploadFile.Execute(GreetingProfileType.Dnd).DefaultIfEmpty();
         await Server(greetings.GetCurrentGreetings, current => current[GreetingProfileType.Dnd].FileName == Path.GetFileName(wav));
 
-        // Delete: confirmed, gone from the PBX and from the local store.
+        // Delete: confirmed, gone from the PBX and from the local greetings folder.
         await vm.Delete.Execute(listed.Single(item => item.File.FileName == "holiday.wav").File).DefaultIfEmpty();
         await Server(greetings.GetGreetingFiles, files => files.All(file => file.FileName != "holiday.wav"));
-        store.ReceivedWithAnyArgs(1).Delete(default);
+        Assert.False(File.Exists(localHoliday));
 
         // Record by phone: the PBX takes the request.
         Assert.True((await vm.CallForPrompt.Execute(GreetingProfileType.Available)).IsConfirmed);
 
         // Record locally under a valid name: the wizard records, stops, then uploads it as the status's greeting. (The
         // dialog itself is not activated: its activation plays the recording back through WinRT's StorageFile/MediaSource.)
-        var record = dialogs.CreateGreetingDialogVm(GreetingProfileType.Available);
+        using var recordScope = provider.CreateScope();
+        var record = recordScope.ServiceProvider.GetRequiredService<IPromptDialogFactory>().CreateGreetingDialogVm(GreetingProfileType.Available);
         record.FileValidationVm.FileName = "my greeting";
         Assert.True(record.FileValidationVm.IsFormValid);
         using var wizard = record.PromptWizardVm.Activator.Activate();
         var closed = record.CloseDialogStream.FirstAsync().Timeout(Wait).ToTask();
+        // The microphone's state reaches the UI thread before the user's next click.
+        async Task Captured(IAudioCapturerState state)
+        {
+            captured.OnNext(state);
+            await OnMain(() => { });
+        }
         await record.PromptWizardVm.NextStep.Execute(PromptRecordStep.FileName);
-        captured.OnNext(new IAudioCapturerState.Recording());
+        await Captured(new IAudioCapturerState.Recording());
         await record.PromptWizardVm.NextStep.Execute(PromptRecordStep.Record);
-        captured.OnNext(new IAudioCapturerState.Stop(wav));
+        await Captured(new IAudioCapturerState.Stop(wav));
         await record.PromptWizardVm.NextStep.Execute(PromptRecordStep.Listen);
         Assert.True(await closed);
         await Server(greetings.GetCurrentGreetings, current => current[GreetingProfileType.Available].FileName == "my greeting.wav");
         Assert.Empty(errors);
         File.Delete(wav);
+        Directory.Delete(downloads, true);
     }
 }
