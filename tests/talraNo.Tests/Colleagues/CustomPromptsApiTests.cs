@@ -1,11 +1,8 @@
 using System.Reactive.Linq;
 using _talraNo.Data.Network.Http;
-using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Xapi;
-using Microsoft.Extensions.DependencyInjection;
-using talraNo.Tests.AppStart;
-using talraNo.Tests.Presence;
+using talraNo.Tests.Calls;
 using Xunit;
 using static talraNo.Tests.Presence.PresenceHarness;
 
@@ -13,21 +10,20 @@ namespace talraNo.Tests.Colleagues;
 
 /// <summary>
 /// The department prompts' REST API (CustomPromptsApiServiceImpl over BaseXapiServiceImpl, as App's container makes them,
-/// signed in to stubs/pbx as PresenceHarness does): a prompt is deleted by its name as an OData key, and an upload the PBX
+/// signed in on App's login page to stubs/pbx: CallsHarness): a prompt is deleted by its name as an OData key, and an upload the PBX
 /// refuses for its format becomes a readable error.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class CustomPromptsApiTests : IDisposable
 {
     private readonly string _wav = Path.Combine(Path.GetTempPath(), $"prompt-{Guid.NewGuid():N}.wav");
-    private PresenceHarness _pbx;
-    private ServiceProvider _app;
+    private CallsHarness _app;
 
     private async Task<ICustomPromptsApiService> SignIn()
     {
         File.WriteAllBytes(_wav, new byte[64]);
-        _pbx = await Start();
-        _app = AppContainerTests.BuildFromApp(s => s.AddSingleton(_pbx.Manager).AddSingleton<IProfileRegistry>(_pbx.Registry));
-        return _app.GetRequiredService<ICustomPromptsApiService>();
+        _app = await CallsHarness.Ready();
+        return _app.Get<ICustomPromptsApiService>();
     }
 
     // The stand-in reads the key as OData does, each doubled quote as one: with two quotes in a row, it finds the prompt
@@ -37,12 +33,12 @@ public sealed class CustomPromptsApiTests : IDisposable
     {
         var api = await SignIn();
         const string name = "it''s.wav";
-        await api.UploadCustomPrompts(_pbx.Profile, _wav, name).LastAsync().Timeout(Wait);
-        Assert.Contains(name, (await api.GetCustomPrompts(_pbx.Profile).Timeout(Wait)).Select(prompt => prompt.Filename));
+        await api.UploadCustomPrompts(_app.Profile.Guid, _wav, name).LastAsync().Timeout(Wait);
+        Assert.Contains(name, (await api.GetCustomPrompts(_app.Profile.Guid).Timeout(Wait)).Select(prompt => prompt.Filename));
 
-        await api.DeleteCustomPrompt(_pbx.Profile, name).Timeout(Wait);
+        await api.DeleteCustomPrompt(_app.Profile.Guid, name).Timeout(Wait);
 
-        Assert.DoesNotContain(name, (await api.GetCustomPrompts(_pbx.Profile).Timeout(Wait)).Select(prompt => prompt.Filename));
+        Assert.DoesNotContain(name, (await api.GetCustomPrompts(_app.Profile.Guid).Timeout(Wait)).Select(prompt => prompt.Filename));
     }
 
     // The stand-in answers a name not ending in .wav with 415 Unsupported Media Type, and an empty one (only quotes) with 400.
@@ -53,7 +49,7 @@ public sealed class CustomPromptsApiTests : IDisposable
     {
         var api = await SignIn();
 
-        var error = await Assert.ThrowsAnyAsync<Exception>(async () => await api.UploadCustomPrompts(_pbx.Profile, _wav, name).Timeout(Wait));
+        var error = await Assert.ThrowsAnyAsync<Exception>(async () => await api.UploadCustomPrompts(_app.Profile.Guid, _wav, name).Timeout(Wait));
 
         Assert.IsType(expected, error);
     }
@@ -61,7 +57,6 @@ public sealed class CustomPromptsApiTests : IDisposable
     public void Dispose()
     {
         _app?.Dispose();
-        _pbx?.Dispose();
         File.Delete(_wav);
     }
 }

@@ -6,51 +6,47 @@ using _talraNo.Controls;
 using _talraNo.Data.Greeting;
 using _talraNo.Data.Greeting.UI;
 using _talraNo.Data.Network.Downloads;
-using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
-using talraNo.Tests.Pbx;
-using talraNo.Tests.Presence;
+using talraNo.Tests.Calls;
 using Xunit;
 using static talraNo.Tests.Network.SignInTests;
 
 namespace talraNo.Tests.Colleagues;
 
 /// <summary>
-/// Job 8 through GreetingVm as App's container makes it (signed in to stubs/pbx as PresenceHarness does): its
+/// Job 8 through GreetingVm as App's container makes it (signed in on App's login page to stubs/pbx: CallsHarness): its
 /// GreetingServiceImpl, the upload through the PBX's REST API, and the local greetings folder (FileManagerImpl,
 /// PathProviderImpl) are App's. The page's dialogs answer the view model's interactions as GreetingPage does: the file
 /// picker, the delete confirmation, and the dialogs of the IPromptDialogFactory App's container gives each dialog's scope
 /// (calling for a prompt, recording one). Doubles: Windows only — the Downloads folder (shell32), Explorer, the
 /// microphone (WinRT audio capture); Main is one UI thread of the test's.
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public class GreetingsTests
 {
     [Fact]
     public async Task ListChooseUploadDeleteAndRecord()
     {
-        using var pbx = new PbxStandIn();
-        using var app = await PresenceHarness.SignIn(pbx);
         var downloads = Directory.CreateTempSubdirectory().FullName;
         var folders = Substitute.For<ISpecialFolderService>();
         folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(downloads));
         var captured = new Subject<IAudioCapturerState>();
         var microphone = Substitute.For<IAudioCapturer>();
         microphone.CapturerStatus.Returns(captured);
-        using var provider = AppContainerTests.BuildFromApp(s => s.AddSingleton(app.Manager).AddSingleton<IProfileRegistry>(app.Registry)
-            .AddSingleton(folders).AddSingleton(Substitute.For<IExplorerService>()).AddSingleton(microphone));
-        using var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: each step runs in order there
+        using var app = await CallsHarness.Ready(s => s.AddSingleton(folders).AddSingleton(Substitute.For<IExplorerService>()).AddSingleton(microphone));
+        var provider = app.App;
+        var main = new EventLoopScheduler(); // one UI thread, as the dispatcher: each step runs in order there (left running: the app's timers may still post to it after the test)
         provider.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
         // A step on the UI thread, after what it has queued; the test goes on off that thread, as the user's next click does.
         Task OnMain(Action step) => Observable.Start(step, main).ToTask(Scheduler.Default);
         var greetings = provider.GetRequiredService<IGreetingService>();
         // A local copy of holiday.wav, as a download leaves it in the greetings folder.
-        var localHoliday = provider.GetRequiredService<IPathProvider>().GetGreetingsDownloadsPath(PbxStandIn.Extension, pbx.BaseUrl.Host, "holiday.wav").Value;
+        var localHoliday = provider.GetRequiredService<IPathProvider>().GetGreetingsDownloadsPath(app.Extension, app.Pbx.BaseUrl.Host, "holiday.wav").Value;
         Directory.CreateDirectory(Path.GetDirectoryName(localHoliday)!);
         File.WriteAllBytes(localHoliday, new byte[64]);
 
@@ -72,7 +68,7 @@ public class GreetingsTests
             ctx.SetOutput(new InteractionResult(dialog.ErrorText == null));
         });
         Task<T> Server<T>(Func<string, IObservable<T>> read, Func<T, bool> until) => Observable.Interval(TimeSpan.FromMilliseconds(100))
-            .SelectMany(_ => read(app.Profile)).FirstAsync(until).Timeout(Wait).ToTask();
+            .SelectMany(_ => read(app.Profile.Guid)).FirstAsync(until).Timeout(Wait).ToTask();
 
         // The folder's files in each status's list, "no greeting" chosen; choosing one sets it on the PBX.
         var away = vm.AwaySelectorVm.DynamicSelector;

@@ -4,17 +4,14 @@ using _talraNo.Controls;
 using _talraNo.Data.Network.MyPhone.State;
 using _talraNo.Data.OverrideOfficeHours;
 using _talraNo.Data.OverrideOfficeHours.UI;
-using _talraNo.Data.Profiles;
 using _talraNo.Data.Shared;
-using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
-using talraNo.Tests.AppStart;
-using talraNo.Tests.Presence;
+using talraNo.Tests.Calls;
 using Xunit;
 using static talraNo.Tests.Presence.PresenceHarness;
 
@@ -23,21 +20,21 @@ namespace talraNo.Tests.Colleagues;
 /// <summary>
 /// Job 7 against the PBX stand-in: a department's office hours overridden and saved; its prompts. The office-hours service
 /// and the settings page (OverrideOfficeHoursSettingsVm, with its extension selectors, its REST API prompts and the local
-/// prompts folder) are made by App's container, signed in as PresenceHarness does. Doubles: Windows only — navigation
-/// (WinUI's Frame), Explorer, the Downloads folder (shell32).
+/// prompts folder) are made by App's container, signed in on App's login page (CallsHarness, which doubles navigation: WinUI's
+/// Frame). Doubles: Windows only — Explorer, the Downloads folder (shell32).
 /// </summary>
+[Collection(nameof(CallJobsTests))]
 public sealed class OfficeHoursTests : IDisposable
 {
     private readonly string _downloads = Directory.CreateTempSubdirectory().FullName;
 
     public void Dispose() => Directory.Delete(_downloads, true);
 
-    private ServiceProvider App(PresenceHarness pbx)
+    private Task<CallsHarness> Ready()
     {
         var folders = Substitute.For<ISpecialFolderService>();
         folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(_downloads));
-        return AppContainerTests.BuildFromApp(s => s.AddSingleton(pbx.Manager).AddSingleton<IProfileRegistry>(pbx.Registry).AddSingleton(folders)
-            .AddSingleton(Substitute.For<IExplorerService>()).AddSingleton(Substitute.For<INavigationService>()));
+        return CallsHarness.Ready(s => s.AddSingleton(folders).AddSingleton(Substitute.For<IExplorerService>()));
     }
 
     // The page's prompt list, once it passes the check.
@@ -47,16 +44,15 @@ public sealed class OfficeHoursTests : IDisposable
     [Fact]
     public async Task OverrideADepartmentAsClosedForTwoHours()
     {
-        using var pbx = await Start();
-        using var app = App(pbx);
-        var service = app.GetRequiredService<IOverrideOfficeHoursService>();
-        var department = (await service.GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
+        using var app = await Ready();
+        var service = app.Get<IOverrideOfficeHoursService>();
+        var department = (await service.GetDepartments(app.Profile.Guid).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Default, department.ModeType);
 
-        await service.Save(pbx.Profile, new OfficeHoursForwardingRule(department.Id, OverridingDurationType.TwoHours, OverridingModeType.Closed,
+        await service.Save(app.Profile.Guid, new OfficeHoursForwardingRule(department.Id, OverridingDurationType.TwoHours, OverridingModeType.Closed,
             new ICustomDestination.SendBusy())).FirstAsync().Timeout(Wait);
 
-        department = (await service.GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
+        department = (await service.GetDepartments(app.Profile.Guid).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Closed, department.ModeType);
         Assert.InRange(department.OverrideExpiresAt - DateTimeOffset.UtcNow, TimeSpan.FromMinutes(119), TimeSpan.FromHours(2));
     }
@@ -64,9 +60,8 @@ public sealed class OfficeHoursTests : IDisposable
     [Fact]
     public async Task TheSettingsPage_PutsTheDepartmentOnBreakForADay()
     {
-        using var pbx = await Start();
-        using var app = App(pbx);
-        var page = app.GetRequiredService<OverrideOfficeHoursSettingsVm>();
+        using var app = await Ready();
+        var page = app.Get<OverrideOfficeHoursSettingsVm>();
         using var active = page.Activator.Activate();
 
         await Until(page.DepartmentSelector.WhenAnyValue(s => s.SelectedItem), item => item?.Name == "Sales"); // the main group
@@ -78,7 +73,7 @@ public sealed class OfficeHoursTests : IDisposable
         page.DurationSelector.SelectedItem = page.DurationSelector.ItemSource.Single(d => d.Type == OverridingDurationType.OneDay);
         Assert.True((await page.SaveCommand.Execute().Timeout(Wait)).IsSuccess());
 
-        var department = (await app.GetRequiredService<IOverrideOfficeHoursService>().GetDepartments(pbx.Profile).FirstAsync().Timeout(Wait)).Single();
+        var department = (await app.Get<IOverrideOfficeHoursService>().GetDepartments(app.Profile.Guid).FirstAsync().Timeout(Wait)).Single();
         Assert.Equal(OverridingModeType.Break, department.ModeType);
         Assert.InRange(department.OverrideExpiresAt - DateTimeOffset.UtcNow, TimeSpan.FromHours(23.9), TimeSpan.FromDays(1));
     }
@@ -91,9 +86,8 @@ public sealed class OfficeHoursTests : IDisposable
     [Fact]
     public async Task DepartmentPrompts_ListUploadDeleteAndRecordByPhone()
     {
-        using var pbx = await Start();
-        using var app = App(pbx);
-        var page = app.GetRequiredService<OverrideOfficeHoursSettingsVm>();
+        using var app = await Ready();
+        var page = app.Get<OverrideOfficeHoursSettingsVm>();
         var wav = Path.Combine(Path.GetTempPath(), $"opening-{Guid.NewGuid():N}.wav");
         File.WriteAllBytes(wav, new byte[64]);
         page.FilePicker.RegisterHandler(ctx => ctx.SetOutput(wav));
@@ -101,7 +95,7 @@ public sealed class OfficeHoursTests : IDisposable
         page.PromptCallDialog.RegisterHandler(async ctx =>
         {
             // CallPromptDialog: its own scope, its view model from that scope's factory, activated while shown.
-            using var scope = app.CreateScope();
+            using var scope = app.App.CreateScope();
             var dialog = scope.ServiceProvider.GetRequiredService<IPromptDialogFactory>().CreateOverrideOfficeHoursCallPromptDialogVm();
             using var shown = dialog.Activator.Activate();
             await dialog.CallForGreeting.Execute("welcome");
