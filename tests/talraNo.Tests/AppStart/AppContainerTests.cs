@@ -32,6 +32,9 @@ public sealed class AppContainerTests
         "_talraNo.Data.Profiles.UI.LoginPageVm",
     };
 
+    /// <summary>BuildFromApp's double of a Windows part, for a test's doubles to set up before the container is built.</summary>
+    internal static T Double<T>(IServiceCollection services) => (T)services.Last(d => d.ServiceType == typeof(T)).ImplementationInstance;
+
     internal static ServiceProvider BuildFromApp(Action<IServiceCollection> doubles = null)
     {
         var services = new ServiceCollection();

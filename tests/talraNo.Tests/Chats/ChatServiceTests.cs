@@ -7,6 +7,7 @@ using _talraNo.Data.Contacts;
 using _talraNo.Data.Util;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using Xunit;
 
@@ -43,8 +44,8 @@ internal sealed class ChatHarness : IDisposable
         var main = new EventLoopScheduler();
         void Windows(IServiceCollection s)
         {
-            Double<ISchedulerProvider>(s).Main.Returns(main);
-            Double<IAppWindowManager>(s).IsActivatedStream.Returns(Observable.Return(true));
+            AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main);
+            AppContainerTests.Double<IAppWindowManager>(s).IsActivatedStream.Returns(Observable.Return(true));
             doubles?.Invoke(s);
         }
         var app = await CallsHarness.Ready(Windows, ["--Pbx:ChatIsEnabled=true", .. pbxSettings]);
@@ -61,9 +62,6 @@ internal sealed class ChatHarness : IDisposable
             throw;
         }
     }
-
-    /// <summary>BuildFromApp's double of a Windows part, before the container is built.</summary>
-    private static T Double<T>(IServiceCollection s) => (T)s.Last(d => d.ServiceType == typeof(T)).ImplementationInstance;
 
     public async Task ColleagueWrites(string text, ChatId? chat = null, string from = "1001")
     {

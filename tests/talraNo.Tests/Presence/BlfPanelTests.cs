@@ -13,6 +13,7 @@ using _talraNo.UI;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
 using Xunit;
@@ -33,7 +34,7 @@ public class BlfPanelTests
     {
         // One UI thread, as the dispatcher, from the app's start: the keys are read where they are bound (on BuildFromApp's double of ISchedulerProvider).
         using var main = new EventLoopScheduler();
-        void OnMain(IServiceCollection s) => ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main);
+        void OnMain(IServiceCollection s) => AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main);
         using var h = await CallsHarness.Ready(OnMain, PresenceHarness.Team);
         var (profile, navigation) = (h.Profile.Guid, h.Navigation);
         var vm = h.Get<BlfsVm>();

@@ -13,6 +13,7 @@ using _talraNo.Data.Util;
 using DynamicData;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
 using Xunit;
@@ -35,7 +36,7 @@ public class ManagerPanelTests
             // One UI thread, as the dispatcher, from the app's start (on BuildFromApp's double of ISchedulerProvider): the pages'
             // lists are read where they are bound. Left running: the app's timers may still post to it after the test.
             var main = new EventLoopScheduler();
-            var app = await CallsHarness.Ready(s => ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main),
+            var app = await CallsHarness.Ready(s => AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main),
                 PresenceHarness.Team);
             return new Panel(app, main);
         }

@@ -12,6 +12,7 @@ using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
 using Xunit;
@@ -34,7 +35,7 @@ public class TeamPageTests
         var (main, mail) = (new EventLoopScheduler(), Substitute.For<IAppLauncher>());
         using var app = await CallsHarness.Ready(s =>
         {
-            ((ISchedulerProvider)s.Last(d => d.ServiceType == typeof(ISchedulerProvider)).ImplementationInstance).Main.Returns(main);
+            AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main);
             s.AddSingleton(mail);
         }, PresenceHarness.Team, "--Pbx:ChatIsEnabled=true");
         var (provider, navigation) = (app.App, app.Navigation);
