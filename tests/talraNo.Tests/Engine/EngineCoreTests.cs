@@ -52,7 +52,7 @@ public class EngineCoreTests
         await Wait(registry.GetProfilesStream()); // stored list loaded first
         registry.AddProfile($"<tconfig><EXTGUID>{h.Extension}</EXTGUID><Extension>{h.Extension}</Extension></tconfig>", true); // no PBX address
         await h.Get<_talraNo.Data.License.ILicenseService>().AcceptLicense();
-        await h.Logged($"Line {h.Extension}: connected=0");
+        await Wait(h.Get<IVceEngine>().LineStream, line => line != null);
 
         var error = await Assert.ThrowsAsync<Exception>(() => Wait(h.Manager.MakeCall(new CallInitData("204", ""))));
         Assert.Equal("Line is not connected", error.Message);

@@ -44,7 +44,7 @@ public sealed class PolyTests
         manager.SetEnabled(true);
         manager.SelectDevice("SN-POLY");
         await manager.StateStream.FirstAsync(s => s.ActiveDevice?.Id == "SN-POLY").Timeout(TimeSpan.FromSeconds(10));
-        Assert.Equal("SN-POLY", NativeCallControl.Headset);
+        await Until(() => NativeCallControl.Headset == "SN-POLY");
 
         CallsHarness.vce_stub_IncomingCall(h.Extension, "100", "Ann");
         var call = Assert.Single(await h.Calls(c => c.Count == 1));

@@ -32,7 +32,11 @@ public class LineImpl : Vce.LineListener, ILine
     private readonly Vce.Line _line;
     private readonly string _profileGuid;
     private readonly string _lineId;
-    private readonly Subject<string> _reprovisioningSubj = new();
+    /// <summary>
+    /// Keeps the last request for the subscriber that comes once the engine has published this line: the
+    /// line registers from its constructor, so a refusal can come before anyone listens.
+    /// </summary>
+    private readonly ReplaySubject<string> _reprovisioningSubj = new(1);
 
     private bool _disposed;
     private bool _connected;
@@ -226,7 +230,7 @@ public class LineImpl : Vce.LineListener, ILine
 
     /// <summary>
     /// Unlike the other streams, this one is not moved to the main scheduler, so values arrive on
-    /// the thread that runs the engine callback.
+    /// the thread that runs the engine callback (the one kept for a late subscriber, on the subscriber's).
     /// </summary>
     public IObservable<string> ReprovisionStream => _reprovisioningSubj;
 
