@@ -127,7 +127,8 @@ public sealed class PhoneBookTests : IAsyncLifetime
         var page = _app.Get<ContactsPageVm>();
         using var active = page.Activator.Activate();
 
-        await Until(() => page.Items.Count == 2);
+        // The rows' names follow the name order the app reads after the rows are made.
+        await Until(() => page.Items.Count == 2 && page.Items.All(i => i.DisplayName != null));
         Assert.Equal(["Ana", "Bob"], page.Items.Select(i => i.DisplayName));
         page.SearchText = "bob";
         await Until(() => page.Items.Count == 1 && page.Items[0].DisplayName == "Bob");

@@ -82,7 +82,8 @@ public class ManagerPanelTests
         using var panel = await Panel.Open();
         using var chosen = await panel.Choose(PanelNavigationDestination.AllQueue);
 
-        var all = await panel.Get<IQueueStatisticManager>().QueueStatisticStream.FirstAsync(item => item != null).Timeout(SignInTests.Wait);
+        // The queue can come before its counters: the totals wait for the PBX's counters.
+        var all = await panel.Get<IQueueStatisticManager>().QueueStatisticStream.FirstAsync(item => item?.TotalCallsServiced != null).Timeout(SignInTests.Wait);
         Assert.Equal(new QueueStatisticItem(TimeSpan.FromSeconds(50), 3, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(200), 1, 1), all);
     }
 

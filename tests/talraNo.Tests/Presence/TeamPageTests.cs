@@ -73,5 +73,9 @@ public class TeamPageTests
         await Shown(list => list.Select(item => item.Number).SequenceEqual(["1001"]));
         selector.SelectedItem = selector.ItemSource.Single(f => f.Type == GroupFilterType.Group);
         await Shown(list => list.Length == 5);
+
+        // A dropped session comes back while the page is open: the new session's colleagues are listed.
+        await app.Pbx.DropSessionsAsync();
+        await Shown(list => list.Length == 5 && !list.Intersect(team).Any());
     }
 }

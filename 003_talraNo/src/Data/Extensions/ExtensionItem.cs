@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
@@ -80,10 +81,11 @@ public sealed class ExtensionItem : ReactiveObject, IDisposableExt
             .ToPropertyEx(this, item => item.StatusText)
             .DisposeWith(_subscriptions);
 
-        // The search fields the team filters read (ExtensionItemHelper) follow each snapshot.
+        // The search fields the team filters read (ExtensionItemHelper) follow each snapshot, set at once: the open
+        // lists filter an item as it is made.
         _extSubj.Select(ext => new ExtensionFilterInfo(ext.FirstName, ext.LastName, $"{ext.FirstName} {ext.LastName}",
                 $"{ext.LastName} {ext.FirstName}", ext.FullNumber, ext.MobileNumber, ext.Email, ext.IsRegistered, ext.IsBusy, ext.BridgeInfo))
-            .ToPropertyEx(this, item => item.FilterInfo)
+            .ToPropertyEx(this, item => item.FilterInfo, scheduler: ImmediateScheduler.Instance)
             .DisposeWith(_subscriptions);
 
         // The IsFavorite property is a binding to the IsFavorite property of the underlying Extension.
