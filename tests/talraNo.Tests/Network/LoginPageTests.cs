@@ -66,7 +66,7 @@ public class LoginPageTests
         await Until(() => vm.ProfileItems.Count == 2 && vm.ProfileItems.Single(p => p.IsActive).Guid == "100");
 
         vm.ToggleCommand.Execute("200");
-        await Until(() => vm.ProfileItems.Single(p => p.IsActive).Guid == "200");
+        await Until(() => vm.ProfileItems.Where(p => p.IsActive).Select(p => p.Guid).SequenceEqual(["200"]));
         vm.RemoveCommand.Execute("100");
         await Until(() => vm.ProfileItems.Count == 1);
         vm.AddProfile.Execute(null);
