@@ -207,10 +207,10 @@ public class ChatScreensTests
         var unlisted = await chat.Service.CreateChatConversation(chat.Profile, new ChatParty("3000")).Timeout(Wait);
         await chat.ColleagueWrites("new here", unlisted.Id, "3000");
         await chat.ColleagueWrites("hello");
-        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello" && Row("1001").UnreadCount == 1);
+        await Until(() => Row("3000") != null && Row("1001")?.LastMessage?.Text == "hello" && Row("1001").UnreadCount == 1, chat.Main);
         await chat.Actions.ArchiveChat(Row("2000").Key, true).Timeout(Wait);
         await chat.Actions.DelteChat(Row("2001").Key).Timeout(Wait);
-        await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null);
+        await Until(() => list.Items.Count == 31 && Row("2000") == null && Row("2001") == null, chat.Main);
     }
 
     [Fact]
@@ -268,7 +268,7 @@ public class ChatScreensTests
         var forward = chat.Get<ChatMessagesFrowardPageVm>();
         forward.OnArgs(args);
         using var shown = forward.Activator.Activate();
-        await Until(() => forward.ItemsChats.Any(i => i.Key == target.Id));
+        await Until(() => forward.ItemsChats.Any(i => i.Key == target.Id), chat.Main);
 
         forward.ForwardToChat.Execute(target.Id);
         await Until(() => navigation.ReceivedCalls().Any(c => c.GetArguments()[1] is ChatMessagesPageArgs a && a.ChatId == target.Id));

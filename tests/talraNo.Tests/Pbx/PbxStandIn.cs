@@ -22,37 +22,44 @@ public sealed class PbxStandIn : IDisposable
     /// <param name="settings">more stand-in settings, e.g. "--Pbx:SecurityCode=123456"</param>
     internal PbxStandIn(params string[] settings)
     {
-        // Both ports free at once, so they differ: HTTPS, and the SIP port the engine stand-in tells its calls on.
-        var listeners = new[] { new TcpListener(IPAddress.Loopback, 0), new TcpListener(IPAddress.Loopback, 0) };
-        foreach (var listener in listeners)
-            listener.Start();
-        (Port, SipPort) = (((IPEndPoint)listeners[0].LocalEndpoint).Port, ((IPEndPoint)listeners[1].LocalEndpoint).Port);
-        foreach (var listener in listeners)
-            listener.Stop();
-
-        var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-        // No file watcher on its settings: each one takes an inotify instance, of which a user has few.
-        info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false";
-        foreach (var arg in new[]
-                 {
-                     StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
-                     $"--Pbx:SipPort={SipPort}", $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
-                 }.Concat(settings))
-            info.ArgumentList.Add(arg);
-        _process = Process.Start(info)!;
-
-        var started = new TaskCompletionSource();
-        _process.OutputDataReceived += (_, e) =>
+        // A port found free can be taken by another process before the stand-in binds it: it starts again on others.
+        for (var attempt = 1; ; attempt++)
         {
-            if (e.Data?.Contains("Now listening on", StringComparison.Ordinal) == true)
-                started.TrySetResult();
-        };
-        _process.BeginOutputReadLine();
-        var error = _process.StandardError.ReadToEndAsync();
-        if (Task.WaitAny([started.Task, _process.WaitForExitAsync()], TimeSpan.FromSeconds(30)) != 0)
-        {
+            // Both ports free at once, so they differ: HTTPS, and the SIP port the engine stand-in tells its calls on.
+            var listeners = new[] { new TcpListener(IPAddress.Loopback, 0), new TcpListener(IPAddress.Loopback, 0) };
+            foreach (var listener in listeners)
+                listener.Start();
+            (Port, SipPort) = (((IPEndPoint)listeners[0].LocalEndpoint).Port, ((IPEndPoint)listeners[1].LocalEndpoint).Port);
+            foreach (var listener in listeners)
+                listener.Stop();
+
+            var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            // No file watcher on its settings: each one takes an inotify instance, of which a user has few.
+            info.Environment["DOTNET_hostBuilder__reloadConfigOnChange"] = "false";
+            foreach (var arg in new[]
+                     {
+                         StandInPath(), "--urls", $"https://127.0.0.1:{Port}", "--Logging:LogLevel:Default=Warning",
+                         $"--Pbx:SipPort={SipPort}", $"--Pbx:Username={Username}", $"--Pbx:Password={Password}", $"--Pbx:Extension={Extension}", $"--Pbx:AuthPass={AuthPass}"
+                     }.Concat(settings))
+                info.ArgumentList.Add(arg);
+            _process = Process.Start(info)!;
+
+            var started = new TaskCompletionSource();
+            _process.OutputDataReceived += (_, e) =>
+            {
+                if (e.Data?.Contains("Now listening on", StringComparison.Ordinal) == true)
+                    started.TrySetResult();
+            };
+            _process.BeginOutputReadLine();
+            var error = _process.StandardError.ReadToEndAsync();
+            var first = Task.WaitAny([started.Task, _process.WaitForExitAsync()], TimeSpan.FromSeconds(30));
+            if (first == 0)
+                return;
+            var reason = first == 1 ? error.Result : "timeout";
             Dispose();
-            throw new InvalidOperationException($"The PBX stand-in did not start: {(error.IsCompleted ? error.Result : "timeout")}");
+            if (attempt < 3 && reason.Contains("address already in use", StringComparison.OrdinalIgnoreCase))
+                continue;
+            throw new InvalidOperationException($"The PBX stand-in did not start: {reason}");
         }
     }
 
