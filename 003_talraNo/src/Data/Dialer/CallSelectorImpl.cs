@@ -83,14 +83,16 @@ public class CallSelectorImpl : ICallSelector
                         targetCallId = userChoice.CallId;
                     }
 
-                    // An unknown id makes SelectCall return no element, so no new state is
-                    // produced for this choice.
-                    return SelectCall(targetCallId, state.Calls)
+                    // Chosen from the manager's current list: a call it has just handed out can be
+                    // chosen before its list update reaches this state. An unknown id makes SelectCall
+                    // return no element, so no new state is produced for this choice.
+                    return _callManager.CallsStream.Take(1).SelectMany(calls => SelectCall(targetCallId, calls)
                         .Select(selectedCall => state with
                         {
                             SelectedCall = selectedCall,
-                            PrevioslySelectedCallId = state.SelectedCall?.Id ?? string.Empty
-                        });
+                            PrevioslySelectedCallId = state.SelectedCall?.Id ?? string.Empty,
+                            Calls = calls
+                        }));
                 }
 
                 if (event_ is IEvent.CallListUpdate callListUpdate)
