@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Reactive.Linq;
 using _talraNo.Headsets.Yealink;
 using _talraNo.Telephony;
@@ -27,6 +28,12 @@ public sealed class YealinkTests
     {
         using var h = await CallsHarness.Ready();
         var headset = UsbBus.Plug("YL-0001", "Yealink stand-in");
+        var usb = new ServiceFactory();
+        usb.SetAppId("tests");
+        var headsetLog = usb.CreateDeviceService();
+        var told = new ConcurrentQueue<LoggingEventArgs>();
+        headsetLog.LoggingInput += (_, e) => told.Enqueue(e);
+        headsetLog.Initialize();
         var manager = h.Get<YealinkManager>();
         manager.SetEnabled(true);
         var found = await manager.StateStream.FirstAsync(s => s.Devices.Any(d => d.Name == "Yealink stand-in")).Timeout(Wait);
@@ -37,6 +44,8 @@ public sealed class YealinkTests
         var call = Assert.Single(await h.Calls(c => c.Count == 1));
         int line = 0;
         await Until(() => headset.StateOf(line = Lines().FirstOrDefault(id => headset.StateOf(id) != null)) == UsbHeadset.LineState.Incoming);
+        // The headset rings before the app has taken the call as ringing there (what Accept needs); the contact comes after.
+        await Until(() => told.Any(e => e.LogType == nameof(IDevice.UpdateContact) && e.DeviceId == headset.DeviceId));
         headset.Act(line, CallAction.Accept);
         await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
@@ -66,5 +75,6 @@ public sealed class YealinkTests
         await Until(() => headset.StateOf(line2 = Lines().FirstOrDefault(id => id != line && headset.StateOf(id) == UsbHeadset.LineState.Incoming)) != null);
         headset.Act(line2, CallAction.Reject);
         Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(second.DropSourceStream));
+        headsetLog.Uninitialize();
     }
 }

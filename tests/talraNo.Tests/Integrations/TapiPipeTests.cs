@@ -34,7 +34,7 @@ public class TapiPipeTests
         }
 
         await server.SendAsync("cmd=MAKE-CALL,callid=5,number=300");
-        var reply = await server.ReadAsync(timeout.Token);
+        var reply = await Read("MAKE-CALL");
         Assert.Equal(("OK", "1"), (reply["status"], reply["__answ#"]));
         // The call's states go back once its caller info is resolved (the earlier ones may pass before).
         var connected = await Read("CONNECTED");
