@@ -1,8 +1,11 @@
-using System.Collections.Concurrent;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using _talraNo.Data.Util;
 using _talraNo.Headsets.Yealink;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
+using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using Xunit;
 using YealinkUsbSDK;
@@ -26,14 +29,11 @@ public sealed class YealinkTests
     [Fact]
     public async Task HeadsetKeysWorkTheAppsCalls()
     {
-        using var h = await CallsHarness.Ready();
+        // One UI thread, as the dispatcher: the headset is told of a ringing call and the app records it in the same
+        // step, before a key the headset sends back is handled. Left running: the app's timers may still post to it.
+        var main = new EventLoopScheduler();
+        using var h = await CallsHarness.Ready(s => AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main));
         var headset = UsbBus.Plug("YL-0001", "Yealink stand-in");
-        var usb = new ServiceFactory();
-        usb.SetAppId("tests");
-        var headsetLog = usb.CreateDeviceService();
-        var told = new ConcurrentQueue<LoggingEventArgs>();
-        headsetLog.LoggingInput += (_, e) => told.Enqueue(e);
-        headsetLog.Initialize();
         var manager = h.Get<YealinkManager>();
         manager.SetEnabled(true);
         var found = await manager.StateStream.FirstAsync(s => s.Devices.Any(d => d.Name == "Yealink stand-in")).Timeout(Wait);
@@ -44,8 +44,6 @@ public sealed class YealinkTests
         var call = Assert.Single(await h.Calls(c => c.Count == 1));
         int line = 0;
         await Until(() => headset.StateOf(line = Lines().FirstOrDefault(id => headset.StateOf(id) != null)) == UsbHeadset.LineState.Incoming);
-        // The headset rings before the app has taken the call as ringing there (what Accept needs); the contact comes after.
-        await Until(() => told.Any(e => e.LogType == nameof(IDevice.UpdateContact) && e.DeviceId == headset.DeviceId));
         headset.Act(line, CallAction.Accept);
         await CallsHarness.State(call, s => s.Status == CallStatus.Active);
 
@@ -75,6 +73,5 @@ public sealed class YealinkTests
         await Until(() => headset.StateOf(line2 = Lines().FirstOrDefault(id => id != line && headset.StateOf(id) == UsbHeadset.LineState.Incoming)) != null);
         headset.Act(line2, CallAction.Reject);
         Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(second.DropSourceStream));
-        headsetLog.Uninitialize();
     }
 }
