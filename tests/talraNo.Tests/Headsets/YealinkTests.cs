@@ -1,7 +1,11 @@
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using _talraNo.Data.Util;
 using _talraNo.Headsets.Yealink;
 using _talraNo.Telephony;
 using _talraNo.Telephony.Core;
+using NSubstitute;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using Xunit;
 using YealinkUsbSDK;
@@ -25,7 +29,10 @@ public sealed class YealinkTests
     [Fact]
     public async Task HeadsetKeysWorkTheAppsCalls()
     {
-        using var h = await CallsHarness.Ready();
+        // One UI thread, as the dispatcher: the headset is told of a ringing call and the app records it in the same
+        // step, before a key the headset sends back is handled. Left running: the app's timers may still post to it.
+        var main = new EventLoopScheduler();
+        using var h = await CallsHarness.Ready(s => AppContainerTests.Double<ISchedulerProvider>(s).Main.Returns(main));
         var headset = UsbBus.Plug("YL-0001", "Yealink stand-in");
         var manager = h.Get<YealinkManager>();
         manager.SetEnabled(true);
