@@ -27,14 +27,19 @@ namespace talraNo.Tests.Colleagues;
 /// microphone (WinRT audio capture); Main is one UI thread of the test's.
 /// </summary>
 [Collection(nameof(CallJobsTests))]
-public class GreetingsTests
+public sealed class GreetingsTests : IDisposable
 {
+    private readonly string _downloads = Directory.CreateTempSubdirectory().FullName;
+
+    // Once the page and the app are gone: a folder deleted under a live FileSystemWatcher keeps the watcher's inotify
+    // instance after its disposal (Linux), and the user's few instances are shared by every test host.
+    public void Dispose() => Directory.Delete(_downloads, true);
+
     [Fact]
     public async Task ListChooseUploadDeleteAndRecord()
     {
-        var downloads = Directory.CreateTempSubdirectory().FullName;
         var folders = Substitute.For<ISpecialFolderService>();
-        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(downloads));
+        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(_downloads));
         var captured = new Subject<IAudioCapturerState>();
         var microphone = Substitute.For<IAudioCapturer>();
         microphone.CapturerStatus.Returns(captured);
@@ -113,6 +118,5 @@ public class GreetingsTests
         await Server(greetings.GetCurrentGreetings, current => current[GreetingProfileType.Available].FileName == "my greeting.wav");
         Assert.Empty(errors);
         File.Delete(wav);
-        Directory.Delete(downloads, true);
     }
 }
