@@ -72,6 +72,9 @@ namespace _talraNo.Activation
                 .Select(settingsService.Get)
                 .Select(x => x.PrevAndCurrent())
                 .Merge()
+                .WithLatestFrom(settingsService.Get(SettingsRegistry.HotKeyEnabled), (hotCombination, enabled) => (hotCombination, enabled))
+                .Where(x => x.enabled)
+                .Select(x => x.hotCombination)
                 .Subscribe(
                     hotCombination =>
                     {
