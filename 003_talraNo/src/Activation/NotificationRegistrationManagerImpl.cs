@@ -105,8 +105,9 @@ namespace _talraNo.Activation
 
             try
             {
-                // _registered stays true after this call.
+                // _registered is cleared after this call, so a later Register registers again.
                 AppNotificationManager.Default.Unregister();
+                this._registered = false;
                 this._log.Debug("Notification unregistered");
             }
             catch (Exception ex)
