@@ -68,6 +68,11 @@ public sealed class DynamicMenuBehavior : BehaviorBase<FrameworkElement>
         set => this.SetValue(StaticItemsProperty, value);
     }
 
+    public DynamicMenuBehavior()
+    {
+        this.SetValue(StaticItemsProperty, new ItemsList());
+    }
+
     public static readonly DependencyProperty DynamicMenuTypeProperty = DependencyProperty.Register(
         nameof(DynamicMenuType),
         typeof(DynamicMenuType),
