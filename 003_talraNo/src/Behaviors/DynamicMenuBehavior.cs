@@ -32,6 +32,11 @@ public sealed class DynamicMenuBehavior : BehaviorBase<FrameworkElement>
     public static readonly DependencyProperty StaticItemsProperty =
         DependencyProperty.Register("StaticItems", typeof(ItemsList), typeof(DynamicMenuBehavior), new PropertyMetadata(new ItemsList()));
 
+    public DynamicMenuBehavior()
+    {
+        StaticItems = new ItemsList();
+    }
+
     public static readonly DependencyProperty DynamicMenuTypeProperty =
         DependencyProperty.Register("DynamicMenuType", typeof(DynamicMenuType), typeof(DynamicMenuBehavior),
             new PropertyMetadata(DynamicMenuType.ContextMenu));
