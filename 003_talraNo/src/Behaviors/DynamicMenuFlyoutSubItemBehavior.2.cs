@@ -37,6 +37,16 @@ public class DynamicMenuFlyoutSubItemBehavior : BehaviorBase<MenuFlyoutSubItem>
         set => SetValue(CommandProperty, value);
     }
 
+    protected override void OnAttached()
+    {
+        base.OnAttached();
+
+        if (Items != null)
+        {
+            OnItemsChanged(Items);
+        }
+    }
+
     /// <summary>
     /// Does nothing before attach. Once attached, every change clears the submenu and rebuilds it
     /// in full.
