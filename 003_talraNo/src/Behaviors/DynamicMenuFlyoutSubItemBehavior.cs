@@ -142,7 +142,7 @@ public class DynamicMenuFlyoutSubItemBehavior : BehaviorBase<MenuFlyoutSubItem>
 
         if (e.OldValue is ObservableCollection<DynamicMenuFlyoutItem> oldCollection)
         {
-            oldCollection.CollectionChanged -= Items_CollectionChanged;
+            oldCollection.CollectionChanged -= behavior.Items_CollectionChanged;
         }
 
         // A null list still pushes an empty list, so the submenu is emptied instead of keeping its
@@ -155,24 +155,21 @@ public class DynamicMenuFlyoutSubItemBehavior : BehaviorBase<MenuFlyoutSubItem>
         {
             if (e.NewValue is ObservableCollection<DynamicMenuFlyoutItem> observableCollection)
             {
-                observableCollection.CollectionChanged += Items_CollectionChanged;
+                observableCollection.CollectionChanged += behavior.Items_CollectionChanged;
             }
 
             behavior.NextItems(newItems);
         }
     }
 
-    private static void Items_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
+    private void Items_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {
-        if (sender is not DynamicMenuFlyoutSubItemBehavior behavior)
+        if (sender is not IList<DynamicMenuFlyoutItem> items)
         {
             return;
         }
 
-        if (e.NewItems is IList<DynamicMenuFlyoutItem> items)
-        {
-            behavior.NextItems(items);
-        }
+        NextItems(items);
     }
 
     private static void OnCommandPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
