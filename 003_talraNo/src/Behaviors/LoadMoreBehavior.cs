@@ -42,7 +42,7 @@ internal class LoadMoreBehavior : BehaviorBase<ItemsView>
         var currentPosition = sender.ScrollPresenter.VerticalOffset;
         var isInLoadMoreZone = zeroPosition < currentPosition;
 
-        if (isInLoadMoreZone && !_isInLoadMoreZone)
+        if (isInLoadMoreZone && !_isInLoadMoreZone && Command?.CanExecute(zeroPosition) == true)
         {
             // The parameter is the zone's start offset.
             Command.Execute(zeroPosition);
