@@ -24,6 +24,10 @@ namespace _talraNo.Controls
             FileValidationVm = new FileNameValidationVm()
                 .MergeInto(Validations);
             CallForGreeting = ReactiveCommand.CreateFromObservable(Fn, outputScheduler: schedulerProvider.MainThreadScheduler);
+            CloseDialogStream = CallForGreeting;
+            _errorStream
+                .Select(localizationService.GetErrorText)
+                .ToPropertyEx(this, x => x.ErrorText, scheduler: schedulerProvider.Main);
 
             // Uses whatever profile is active when the command runs; with no active profile it
             // completes without placing a call. Take(1) ends the command after the first result,
