@@ -17,7 +17,7 @@ namespace _talraNo.Controls
                 "Icon",
                 typeof(EFontAwesomeIcon),
                 typeof(FaIcon),
-                new PropertyMetadata(null, OnIconChanged)
+                new PropertyMetadata(EFontAwesomeIcon.None, OnIconChanged)
             );
 
         public EFontAwesomeIcon Icon
