@@ -101,6 +101,7 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
                         Logger.Error(e, "Failed to play a prompt"); 
                     })
                 )
+                .Where(file => file != null)
                 .Select(MediaSource.CreateFromStorageFile)
                 .Select(source => new MediaPlaybackItem(source))
                 .ToPropertySollavex(this, vm => vm.RecordingPath)
