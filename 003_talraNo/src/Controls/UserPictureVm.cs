@@ -65,7 +65,7 @@ public class UserPictureVm : ReactiveUI.ReactiveObject
                         return imgSource;
 
                     if (state.ImageSource is IDrawableSource.FontIcon)
-                        return IDrawableSource.Drawable.Blank.Source;
+                        return IDrawableSource.Drawable.Blank;
 
                     // Any IDrawableSource variant other than Drawable or FontIcon throws here, so
                     // a new variant must be handled in this switch.
