@@ -20,12 +20,12 @@ public class CountToVisibilityConvertor : DependencyObject, IValueConverter
         new PropertyMetadata(0));
 
     /// <summary>
-    /// The owner type registered here is DataTriggerBehavior, not this converter.
+    /// The comparison condition used between the bound value and Count; it is owned by this converter.
     /// </summary>
     public static readonly DependencyProperty ComparisonConditionProperty = DependencyProperty.Register(
         "ComparisonCondition",
         typeof(ComparisonConditionType),
-        typeof(DataTriggerBehavior),
+        typeof(CountToVisibilityConvertor),
         new PropertyMetadata(ComparisonConditionType.Equal));
 
     /// <summary>
