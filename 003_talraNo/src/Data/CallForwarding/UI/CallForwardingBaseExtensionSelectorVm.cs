@@ -75,6 +75,7 @@ public abstract class CallForwardingBaseExtensionSelectorVm : ReactiveObject, IA
         this.WhenActivated(subscriptions =>
         {
             ObserveExtensions(subscriptions);
+            this.RaisePropertyChanged(nameof(Items));
 
             // Disposes every item left in the bound list on deactivation, after the pipeline
             // subscription above is added to the same group.
