@@ -302,7 +302,8 @@ public sealed class CallForwardingDestinationSettingsVm : ReactiveObject, IActiv
         selectedDestinationInfo
             .SwitchMap(selectedDestinationInfo => selectedDestinationInfo.Type switch
             {
-                CallForwardingDestinationType.Extension or CallForwardingDestinationType.SystemExtension =>
+                CallForwardingDestinationType.Extension or CallForwardingDestinationType.SystemExtension
+                    when selectedDestinationInfo.SettingsInfo is not null =>
                     this.WhenValueChanged(vm => vm.SelectedNumber)
                         .WhereNotNull()
                         .Throttle(TimeSpan.FromMilliseconds(300), _schedulerProvider.Main)
