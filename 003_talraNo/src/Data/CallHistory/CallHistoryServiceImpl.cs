@@ -253,15 +253,14 @@ public class CallHistoryServiceImpl : ICallHistoryService
         return parties
                .Select(party =>
                    {
-                       var startTime = party.StartTime.ToDateTime();
                        string? duration = null;
                        if (party.ConnectedAt is not null && party.EndedAt is not null)
                        {
-                           // Duration is measured from StartTime, not ConnectedAt, so it includes
-                           // the time before the call connected. For example, start 10:00:00 and
+                           // Duration is measured from ConnectedAt, not StartTime, so it excludes
+                           // the time before the call connected. For example, connected 10:00:00 and
                            // end 10:01:30 give 90 seconds. Calls that never connected or have not
                            // ended get no duration.
-                           TimeSpan diff = party.EndedAt.ToDateTime() - startTime;
+                           TimeSpan diff = party.EndedAt.ToDateTime() - party.ConnectedAt.ToDateTime();
                            duration = diff.FormatSecOrMin(_locService);
                        }
 
