@@ -195,6 +195,7 @@ public class CallHistoryPageVm : ReactiveObject, IActivatableViewModel
         Delete = ReactiveCommand.CreateFromObservable<int, Unit>(
             id =>
                 profileRegistry.GetActiveProfileStreamGuid()
+                    .Take(1)
                     .SwitchMap(guid => string.IsNullOrEmpty(guid)
                         ? Observable.Return(Unit.Default)
                         : callHistoryService.Delete(guid, id))
@@ -208,6 +209,7 @@ public class CallHistoryPageVm : ReactiveObject, IActivatableViewModel
         // Same flow as Delete but for every record of the active profile.
         DeleteAll = ReactiveCommand.CreateFromObservable(() =>
             profileRegistry.GetActiveProfileStreamGuid()
+                .Take(1)
                 .SwitchMap(guid => string.IsNullOrEmpty(guid)
                     ? Observable.Return(Unit.Default)
                     : callHistoryService.DeleteAll(guid))
