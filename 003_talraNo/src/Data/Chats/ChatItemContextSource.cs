@@ -54,11 +54,12 @@ public class ChatItemContextSource
                 .OnErrorComplete(e => log.Error(e, "Failed to take ownership {ChatId}", chatId)));
 
         // The block command first waits for a connected session and reads the user's own number
-        // from its info stream; SwitchMap drops a pending block when a newer number arrives.
+        // from its info stream; only the first number received is used, so the command completes.
         BlockChat = ReactiveUI.ReactiveCommand.CreateFromObservable<string, Unit>(memberGuid =>
             profileRegistry.ConnectedSessionOrError(myPhoneManager)
                 .SwitchMap(session => session.State.MyInfoStream)
                 .Select(myInfo => myInfo.Number)
+                .Take(1)
                 .SwitchMap(number => chatServiceActions.BlockChat(memberGuid, number, "", 10))
                 .OnErrorComplete(e => log.Error(e, "Failed to block chat member {MemberGuid}", memberGuid)));
     }
