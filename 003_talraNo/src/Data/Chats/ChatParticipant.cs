@@ -115,7 +115,7 @@ public record ChatParticipant(ParticipantId Id, bool IsAgent, ChatRecipientType 
             // BRIVOLIA-418153/010 - if the number has been resolved to an extension number and it's a meet me conference call
             // the number will become the display name of the participant
             if (!string.IsNullOrEmpty(extNumber))
-                name = number;
+                name = extNumber;
             // if the above conditions are not met and the number is matching a  PSTN number, show as formatted name
             else if (!string.IsNullOrEmpty(number))
                 name = number;
