@@ -357,5 +357,7 @@ public sealed class ChatListItemsSource : IDisposable
         // Clear disposes the subscriptions and empties the CompositeDisposable, so the cache stops
         // receiving updates.
         _subscriptions.Clear();
+        ChatItems.Dispose();
+        _chatCache.Dispose();
     }
 }
