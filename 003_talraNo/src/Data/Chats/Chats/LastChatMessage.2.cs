@@ -79,9 +79,9 @@ public record LastChatMessage(
         if (recipients.All(r => r.DeliveryStatus is DeliveryStatus.Read))
             return DeliveryStatus.Read;
 
-        // Delivered applies only when every recipient has it; a mix of Read and Delivered falls
-        // through.
-        if (recipients.All(r => r.DeliveryStatus is DeliveryStatus.Delivered))
+        // Delivered applies when every recipient has at least Delivered; a mix of Read and
+        // Delivered counts as Delivered.
+        if (recipients.All(r => r.DeliveryStatus is DeliveryStatus.Delivered or DeliveryStatus.Read))
             return DeliveryStatus.Delivered;
 
         // Any single Failed recipient outranks Sent, so one failure marks the whole message
@@ -92,7 +92,7 @@ public record LastChatMessage(
         if (recipients.Any(r => r.DeliveryStatus is DeliveryStatus.Sent))
             return DeliveryStatus.Sent;
 
-        // Every other mix, such as Read plus Delivered, also ends as Sent.
+        // Every other mix also ends as Sent.
         return DeliveryStatus.Sent;
     }
 }
