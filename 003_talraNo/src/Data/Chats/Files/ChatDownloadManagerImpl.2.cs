@@ -251,14 +251,17 @@ internal class ChatDownloadManagerImpl : IChatDownloadManager
 
     public IObservable<Exception> GetErrorsStream(string profileGuid, ChatId chatId)
     {
-        // Skip(1) ignores errors already present in the first snapshot; only records that are
+        // Errors already present in the first snapshot are marked and ignored; only records that are
         // added to the change set afterward are reported, keyed by their first id.
-        IObservable<Exception> downloadsErrors = _downloadManager.DownloadsStream.Skip(1)
-            .Select(downloads => downloads
-                .Where(d => BelongsToChat(d, profileGuid, chatId) && d.Error != null))
-            .ToChangeSetStream(x => x.Id[0])
+        IObservable<Exception> downloadsErrors = _downloadManager.DownloadsStream
+            .Select((downloads, index) => downloads
+                .Where(d => BelongsToChat(d, profileGuid, chatId) && d.Error != null)
+                .Select(d => (Record: d, Initial: index == 0)))
+            .ToChangeSetStream(x => x.Record.Id[0])
             .WhereReasonsAre(DynamicData.ChangeReason.Add)
-            .SelectMany(change => change.SelectNotNull(a => a.Current.Error));
+            .SelectMany(change => change
+                .Where(a => !a.Current.Initial)
+                .SelectNotNull(a => a.Current.Record.Error));
 
         IObservable<Exception> uploadErrorsStream = _uploadStream
             .SelectNotNull(result => result.GetError());
