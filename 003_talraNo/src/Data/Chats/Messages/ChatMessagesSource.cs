@@ -89,6 +89,7 @@ public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
             .Connect()
             .TransformOnObservable(msg => GetMSG(msg, chatParticipantsStream, baseUriStream, msgUpdatesStream))
             .AsObservableCache();
+        _subscriptions.Add(Messages);
 
         IObservable<ICmd> loadMoreCmds = _loadMoreSubj.Select(_ => (ICmd)new ICmd.LoadMore());
         
