@@ -195,7 +195,7 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
 		{
 			// Waits for args with a non-empty profile id, so the command stays pending until they
 			// arrive.
-			var profileGuid = _argsStream.Select(x => x.ProfileGuid).Where(x => !string.IsNullOrEmpty(x));
+			var profileGuid = _argsStream.Select(x => x.ProfileGuid).Where(x => !string.IsNullOrEmpty(x)).Take(1);
 			return profileGuid.SwitchMap(guid =>
 				_globalDialogsVm.GetSanitizedNumber(SearchText).SwitchMap(validNumber =>
 					_chatServiceWizard.SelectProvider(guid, validNumber)));
