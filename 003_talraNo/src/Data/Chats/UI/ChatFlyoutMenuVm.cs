@@ -123,12 +123,13 @@ namespace _talraNo.Data.Chats.UI
             // This command takes a member guid rather than a ChatId, and can always execute.
             BlockChat = ReactiveCommand.CreateFromObservable<string, Unit>(Execute, Observable.Return(true));
 
-            // The user's own number comes from the session's MyInfoStream. Each new number
-            // switches to a fresh BlockChat call and drops the previous one.
+            // The user's own number comes from the session's MyInfoStream. Only the first number
+            // is used, so the command completes after a single BlockChat call.
             IObservable<Unit> Execute(string memberGuid) =>
                 profileRegistry.ConnectedSessionOrError(myPhoneManager)
                                .SwitchMap(session => session.State.MyInfoStream)
                                .Select(myInfo => myInfo.Number)
+                               .Take(1)
                                .SwitchMap(number => chatServiceActions.BlockChat(memberGuid, number, "", 10))
                                .OnErrorComplete(e =>
                                                 {
