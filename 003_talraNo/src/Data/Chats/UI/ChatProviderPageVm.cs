@@ -99,6 +99,7 @@ namespace _talraNo.Data.Chats.UI
             });
 
             CreateChat = ReactiveUI.ReactiveCommand.CreateFromObservable((ChatProvider provider) => _argsStream
+                .Take(1)
                 .SwitchMap(args => chatService
                     .CreateChatConversation(args.ProfileGuid, provider.CreateChatParty(args.Number), publicName: "")
                     .Do(x => { navigationService.NavigateToChatPage(args.ProfileGuid, x.Id, false); })
