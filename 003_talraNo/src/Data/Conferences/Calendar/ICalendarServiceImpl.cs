@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using _talraNo.Data.Contacts;
 using _talraNo.Data.Util;
 using Ical.Net;
@@ -38,7 +40,10 @@ public class ICalendarServiceImpl(IConstantProvider constantProvider) : IICalend
     public void CreateRemovedEventFile(CalendarEventData data, IEnumerable<SelectedParticipant> participants, string pathToSave)
     {   
         Ical.Net.Calendar calendar = CreateCalendar();
-        calendar.Events.Add(CreateEvent(data));
+        calendar.Method = "CANCEL";
+        CalendarEvent calendarEvent = CreateEvent(data);
+        calendarEvent.Status = "CANCELLED";
+        calendar.Events.Add(calendarEvent);
 
         SaveToFile(calendar, pathToSave);
     }
@@ -95,11 +100,18 @@ public class ICalendarServiceImpl(IConstantProvider constantProvider) : IICalend
     private static CalendarEvent CreateEvent(CalendarEventData data)
     {
         CalendarEvent ev = new CalendarEvent();
+        ev.Uid = CreateUid(data);
         // Times are stored in UTC, so the offset of the input does not matter.
         ev.Start = new CalDateTime(data.StartDate.UtcDateTime);
         ev.End = new CalDateTime(data.EndDate.UtcDateTime);
         ev.Summary = data.Title;
         ev.Description = data.Description;
         return ev;
+    }
+
+    private static string CreateUid(CalendarEventData data)
+    {
+        string key = $"{data.StartDate.UtcDateTime:O}|{data.EndDate.UtcDateTime:O}|{data.Title}";
+        return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(key)));
     }
 }
