@@ -89,7 +89,7 @@ class ConferenceServiceImpl : IConferenceService
     {
         // A private conference PIN is "*" followed by the own number, e.g. "*101" for extension
         // 101. An empty PIN gives false without indexing.
-        return pin.StartsWith('*') && pin.AsSpan(1) == myExtNumber;
+        return pin.StartsWith('*') && pin.AsSpan(1).SequenceEqual(myExtNumber.AsSpan());
     }
 
     private static bool IsMyAddHocConf(string pin, string myExtNumber, int scheduleId, string ownedBy)
