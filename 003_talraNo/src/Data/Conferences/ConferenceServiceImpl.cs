@@ -378,7 +378,7 @@ internal sealed class ConferenceServiceImpl(
 							};
 						}
 						return null;
-					});
+					}).ToList();
 
 				if (addSelfExt)
 				{
