@@ -177,7 +177,7 @@ public sealed class ContactListSource : IDisposable
 		_asserts.AssertSingleThread();
 		// Page n asks for 30 contacts starting at n * 30, so page 2 asks for offset 60. Errors are
 		// logged and replaced by an empty list.
-		return _chatPageStream.SwitchMap((int page) => _contactService.GetPage(guid, search, page * 30, 30, sortOrder, options)).OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
+		return _chatPageStream.Select((int page) => _contactService.GetPage(guid, search, page * 30, 30, sortOrder, options)).Concat().OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
 		{
 			_log.Error(e, "Failed to load pbx contacts");
 		});
