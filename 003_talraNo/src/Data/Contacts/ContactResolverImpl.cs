@@ -164,8 +164,10 @@ namespace _talraNo.Data.Contacts
                 .FromAsync(() =>
                 {
                     // The crm flag is part of the key, so CRM and non-CRM lookups for the same
-                    // number are cached separately.
-                    var cacheKey = GetCacheKey(number, profileGuid, crm);
+                    // number are cached separately. Lookups without personal search get their own key.
+                    var cacheKey = searchPersonal
+                        ? GetCacheKey(number, profileGuid, crm)
+                        : GetCacheKey(number, profileGuid, crm) + "-NoPersonal";
                     return _cache.GetOrSetValueAsync(cacheKey, async _ =>
                         await _contactService.GetExactMatch(profileGuid, number, crm, searchPersonal), true, CancellationToken.None);
                 }, GetObservationOptions(scheduler))
