@@ -64,7 +64,7 @@ namespace _talraNo.Data.Contacts.UI
                 .RefCount();
 
             // The command can only execute while CanBlockNumberStream is true.
-            BlockNumber = ReactiveCommand.CreateFromObservable<string, string>(ProcessBlockNumberCommand, CanBlockNumberStream);
+            BlockNumber = ReactiveCommand.CreateFromObservable<string, string>(ProcessBlockNumberCommand, CanBlockNumberStream).DisposeWith(Disposables);
 
             SuccessMessageStream = BlockNumber.Select(number => localizationService.GetString("t_NumberBlocked/Text", number));
             // A NumberCannotBeBlocked server error gets its own message; every other error uses
@@ -78,7 +78,6 @@ namespace _talraNo.Data.Contacts.UI
             this.WhenActivated(subscriptions =>
             {
                 CanBlockNumberStream.DistinctUntilChanged().ToPropertyEx(this, vm => vm.OptionEnabled).DisposeWith(subscriptions);
-                BlockNumber.DisposeWith(subscriptions);
             });
         }
 
