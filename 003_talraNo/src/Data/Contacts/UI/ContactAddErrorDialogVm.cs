@@ -55,7 +55,7 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
 
         var itemsStream = _itemsCache
             .Connect()
-            .SortAndBind(out _items, OrderedComparer<ContactCreationResult>.OrderBy(selector => selector.Id.Index));
+            .SortAndBind(out _items, OrderedComparer<ContactCreationResult>.OrderBy(selector => selector.Id.Index), new SortAndBindOptions { ResetOnFirstTimeLoad = true });
         
         this.WhenActivated(d =>
         {
@@ -69,7 +69,8 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
                 .Subscribe(_itemsCache.AddOrUpdate)
                 .DisposeWith(d);
 
-            // Subscribing starts the sorted binding into Items; until then Items stays empty.
+            // Subscribing starts the sorted binding into Items; until then Items stays empty. Each
+            // binding starts with a reset, so rows of an earlier activation are not added twice.
             itemsStream
                 .Subscribe(
                     _ => { }, 
@@ -77,7 +78,8 @@ public class ContactAddErrorDialogVm : ReactiveObject, IActivatableViewModel
                     {
                         log.Error(e, "Failed to update the list");
                     }
-                );
+                )
+                .DisposeWith(d);
             
         });
     }
