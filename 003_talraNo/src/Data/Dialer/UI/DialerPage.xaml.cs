@@ -162,7 +162,7 @@ public sealed partial class DialerPage : DialerPageReactive
             return;
         }
 
-        args.Handled = true;
+        args.Handled = !(args.KeyboardAccelerator.Key == VirtualKey.Space && _inputboxHasFocus);
 
         if (args.KeyboardAccelerator.Modifiers == VirtualKeyModifiers.None)
         {
