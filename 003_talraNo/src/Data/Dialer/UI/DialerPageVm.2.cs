@@ -154,15 +154,14 @@ public class DialerPageVm : ReactiveObject, IActivatableViewModel
                 .DisposeMany()
                 .SortAndBind(out _callListViewItems, BindingCallItemComparer.Instance);
 
-        // Built in the constructor but subscribed at construction, not on activation. It is only
-        // tied to the activation disposables and is disposed on the first deactivation.
+        // Built in the constructor and subscribed on each activation. It is tied to the
+        // activation disposables, so it is disposed on deactivation and recreated on reactivation.
         var textChangedSubscription = this.WhenAnyValue(x => x.InputNumber)
-            .DistinctUntilChanged()
-            .Subscribe(_dialerModel.SetInput);
+            .DistinctUntilChanged();
 
         this.WhenActivated(subscriptions =>
         {
-            textChangedSubscription.DisposeWith(subscriptions);
+            textChangedSubscription.Subscribe(_dialerModel.SetInput).DisposeWith(subscriptions);
             // Subscribing here starts the change set pipeline. Until activation, CallListViewItems
             // stays empty.
             var _ = itemsUpdatesStream.Subscribe().DisposeWith(subscriptions);
