@@ -72,7 +72,7 @@ public class ExtensionControlVm : BaseReactiveActivatableVm
                                                           }
                                                       }),
             permissionsStream.Select(permissions => permissions.IsNotEmpty())
-                             .DistinctUntilChanged());
+                             .DistinctUntilChanged()).DisposeWith(Disposables);
 
         EditFwProfiles = ReactiveCommand.Create<EditFwProfilesArgs>(args =>
                                                                     {
@@ -84,7 +84,6 @@ public class ExtensionControlVm : BaseReactiveActivatableVm
         // stays unset until activation.
         this.WhenActivated(subscriptions =>
                            {
-                               ShowSetStatusDialog.DisposeWith(subscriptions);
                                permissionsStream.ToPropertySollavex(this, vm => vm.GroupPermissions).DisposeWith(subscriptions);
                            });
     }
