@@ -88,8 +88,8 @@ public class RecordPromptDialogVm : BaseReactiveActivatableVm
                                 _errorSubject.OnNext(e);
                                 Logger.Error(e, "Failed to play a prompt");
                             }))
-                    .Select(MediaSource.CreateFromStorageFile)
-                    .Select(source => new MediaPlaybackItem(source))
+                    .Select(file => file == null ? null : MediaSource.CreateFromStorageFile(file))
+                    .Select(source => source == null ? null : new MediaPlaybackItem(source))
                     .ToPropertySollavex(this, vm => vm.RecordingPath)
                     .DisposeWith(subscriptions);
 
