@@ -428,7 +428,7 @@ namespace _talraNo.Data.Network.Downloads
                     if (foundItem.Status.IsPending())
                         return new DownloadingResult(null, false);
 
-                    if (foundItem.Status == DownloadStatus.Finished && foundItem.LocalFileAbsolutePath != null)
+                    if (foundItem.Status == DownloadStatus.Finished && foundItem.LocalFileAbsolutePath != null && File.Exists(foundItem.LocalFileAbsolutePath))
                         return new DownloadingResult(foundItem.LocalFileAbsolutePath, true);
 
                     return new DownloadingResult(null, true);
