@@ -72,7 +72,7 @@ internal class PathProviderImpl : IPathProvider
 		// apart.
 		string path = Path.Combine(
 			await GetChatAttachmentsDirAsync(profileGuid, chatId),
-			$"{msgId.Value}_{fileName}"
+			$"{msgId.Value}_{Path.GetFileName(fileName)}"
 		);
 		return path;
 	}
@@ -132,6 +132,6 @@ internal class PathProviderImpl : IPathProvider
 			domain: domain,
 			subDir: PUBLIC_CHATS_DIR_NAME
 		)
-		.Map(chatPath => Path.Combine(chatPath, $"{chatId.Value}_{msgId.Value}_{fileName}"));
+		.Map(chatPath => Path.Combine(chatPath, $"{chatId.Value}_{msgId.Value}_{Path.GetFileName(fileName)}"));
 	}
 }
