@@ -43,7 +43,7 @@ public class HttpClientImpl : IHttpClient
         _client.DefaultVersionPolicy = HttpVersionPolicy.RequestVersionOrHigher;
         _client.DefaultRequestVersion = new Version(2, 0);
         _client.DefaultRequestHeaders.Add("User-Agent", constantProvider.UserAgent ?? string.Empty);
-        _client.Timeout = _httpTimeout; // this affects all requests but we cancel them explicitly, this is just in case
+        _client.Timeout = Timeout.InfiniteTimeSpan; // transfers may run long; regular requests are cancelled explicitly after _httpTimeout
     }
 
     public IObservable<IResponse> PerformRequest(Request request)
@@ -72,6 +72,10 @@ public class HttpClientImpl : IHttpClient
 
     public async Task<IResponse> PerformTaskRequestAsync(Request request, CancellationToken token)
     {
+        using var timeoutCts = CancellationTokenSource.CreateLinkedTokenSource(token);
+        timeoutCts.CancelAfter(_httpTimeout);
+        token = timeoutCts.Token;
+
         var method = GetMethod(request.Method);
         using var requestMessage = new HttpRequestMessage(method, request.Url);
         foreach (var (key, value) in request.Headers)
@@ -206,6 +210,10 @@ public class HttpClientImpl : IHttpClient
                 // A final report after a successful response, so subscribers see the end position
                 // even if the last read produced no callback.
                 observer.OnNext(new DownloadProgress(positionReportStream.Position, length));
+            }
+            catch (TaskCanceledException ex) when (!token.IsCancellationRequested)
+            {
+                throw new TimeoutException("Http upload request timeout", ex);
             }
             catch (TaskCanceledException _) { }
         })
