@@ -167,8 +167,8 @@ public class MyPhoneHttpClientImpl : IMyPhoneHttpClient
             return sessionCookie[start..substr];
         }
 
-        // A cookie with no ';' after the value yields an empty id.
-        return string.Empty;
+        // A cookie with no ';' after the value yields everything after the `=` symbol.
+        return sessionCookie[(SESSION_ID_COOKIE_NAME.Length + 1)..];
     }
     
     private static ImmutableDictionary<string, string> CreateSessionIdHeaders(string sessionId)
