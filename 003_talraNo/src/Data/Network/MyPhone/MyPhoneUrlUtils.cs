@@ -10,9 +10,9 @@ internal static class MyPhoneUrlUtils
     public static string GetChannelUrl(string url)
     {
         Uri uri = new Uri(url);
-        // Drops the first segment ("/") and the last one; e.g. "/a/b/c" yields "a/" so the path
-        // becomes "a/a.MyPhoneAsyncHandler".
-        string append = string.Join("/", uri.Segments[1..^1]);
+        // Drops the first segment ("/") and the last one; e.g. "/a/b/c" yields "a/b/" so the path
+        // becomes "a/b/a.MyPhoneAsyncHandler".
+        string append = string.Concat(uri.Segments[1..^1]);
 
         return new UriBuilder(uri)
         {
