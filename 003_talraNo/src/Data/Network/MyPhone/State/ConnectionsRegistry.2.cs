@@ -93,7 +93,9 @@ internal class ConnectionsRegistry
         {
             _hasGroupsState = true;
 
-            // Clears tracking without removing the cached entries those ids pointed to.
+            // Removes the cached entries those ids pointed to before clearing tracking.
+            var lcIds = _groupsLc.Values.SelectMany(m => m.Values).SelectMany(ids => ids);
+            updater.RemoveKeys(lcIds);
             _groupsLc.Clear();
 
         }
