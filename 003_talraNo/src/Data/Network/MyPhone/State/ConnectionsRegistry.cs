@@ -110,6 +110,8 @@ namespace _talraNo.Data.Network.MyPhone.State
             if (groups.Action == ActionType.FullUpdate)
             {
                 _hasGroupsState = true;
+                var grpLcIds = _groupsLc.Values.SelectMany(members => members.Values).SelectMany(ids => ids);
+                updater.RemoveKeys(grpLcIds);
                 _groupsLc.Clear();
             }
 
