@@ -138,7 +138,7 @@ internal class QueueImpl : IQueue
             {
                 // The BehaviorSubject replays its current value at once, so this merges into the
                 // latest statistics within the call and then unsubscribes.
-                _statisticSubj.Take(1).Subscribe(source => { _statisticSubj.OnNext(source.Merge(stat.Stat)); });
+                _statisticSubj.Take(1).Subscribe(source => { _statisticSubj.OnNext(source == null ? stat.Stat : source.Merge(stat.Stat)); });
             }
 
             if (stat.Agents != null)
