@@ -61,7 +61,7 @@ public sealed class ActiveCallsHandler : IDisposable
             .Replay(1)
             .RefCount();
 
-        profileRegistry.GetActiveProfileStreamGuid()
+        _subscriptions.Add(profileRegistry.GetActiveProfileStreamGuid()
             .ObserveOn(schedulerProvider.Single)
             .SwitchMap<string?, IChangeSet<ACall, string>>(profileGuid =>
             {
@@ -118,7 +118,7 @@ public sealed class ActiveCallsHandler : IDisposable
                             });
                     });
             })
-            .PopulateInto(_acalls);
+            .PopulateInto(_acalls));
 
         // Consumers get a read-only view; only the constructor's pipeline writes to the cache.
         ActiveCalls = _acalls.AsObservableCache();
