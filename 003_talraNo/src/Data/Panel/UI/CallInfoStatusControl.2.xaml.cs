@@ -14,7 +14,7 @@ namespace _talraNo.Data.Panel.UI
     {
         public object CallState
         {
-            get => (ActiveCallState)GetValue(CallStateProperty);
+            get => GetValue(CallStateProperty);
             set => SetValue(CallStateProperty, value);
         }
 
