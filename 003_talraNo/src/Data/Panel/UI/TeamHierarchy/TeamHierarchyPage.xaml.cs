@@ -54,7 +54,7 @@ public sealed partial class TeamHierarchyPage : TeamHierarchyReactivePage
         {
             // Tying _customSubscriptions to activation disposes the Loaded-time subscriptions when
             // the page deactivates.
-            _customSubscriptions.DisposeWith(subscriptions);
+            Disposable.Create(() => _customSubscriptions.Clear()).DisposeWith(subscriptions);
             RegisterInteractionHandlers(subscriptions);
             RegisterNotificationHandler(subscriptions);
         });
