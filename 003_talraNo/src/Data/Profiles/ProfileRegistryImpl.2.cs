@@ -235,7 +235,10 @@ public partial class ProfileRegistryImpl : IProfileRegistry
                 .OnErrorComplete(error => _log.Error(error, "Failed to parse or add/update profile")));
         IObservable<IProfilesAction> toggleStream = _toggleProfileSubject.Select(guid => new Toggle(guid));
         IObservable<IProfilesAction> removeStream = _removeProfileSubject.Select(GUID => new Remove(GUID));
-        IObservable<IProfilesAction> actionsStream = Observable.Merge(addOrUpdateStream, removeStream, toggleStream);
+        // Connected at once so requests made before loading finishes are kept and folded in order.
+        IConnectableObservable<IProfilesAction> actionsStream =
+            Observable.Merge(addOrUpdateStream, removeStream, toggleStream).Replay();
+        actionsStream.Connect();
 
         // Take(1) keeps a later settings change from restarting the fold over the loaded list.
         // StartWith publishes the loaded list before any action arrives, and lists equal by
