@@ -10,7 +10,7 @@ public record EnumSettingDescriptor<T>(string Key, T DefaultValue, ImmutableList
   where T : Enum
 {
   public T ParseSettingValue(string settingValue) => PossibleValues
-    .FirstOrDefault(kv => kv.Value == settingValue).Key ?? DefaultValue;
+    .Where(kv => kv.Value == settingValue).Select(kv => kv.Key).DefaultIfEmpty(DefaultValue).First();
 
   /// <summary>
   /// An enum value with no entry in PossibleValues throws, so every member that can be saved needs
