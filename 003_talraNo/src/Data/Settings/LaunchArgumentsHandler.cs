@@ -404,6 +404,7 @@ public sealed class LaunchArgumentsHandler : IStartupActions
         StageSettingReset(SettingsRegistry.LaunchExternalAppPath, observables);
         StageSettingReset(SettingsRegistry.LaunchExternalAppParameters, observables);
         StageSettingReset(SettingsRegistry.NotifyWhenCallStateOption, observables);
+        StageSettingReset(SettingsRegistry.TapiIntegration, observables);
     }
 
     /// <summary>
