@@ -41,6 +41,7 @@ namespace _talraNo.Data.Settings
             // later saves write into it.
             StorageFile file = await (await localFolder.FileExistsAsync(FILE_NAME) ? localFolder.GetFileAsync(FILE_NAME) : localFolder.CreateFileAsync(FILE_NAME)).AsTask();
             using Stream stream = (await file.OpenStreamForWriteAsync()) ?? throw new IOException("failed to open storage file");
+            stream.SetLength(0);
             await buffer.AsStream().CopyToAsync(stream);
         }
 
