@@ -141,7 +141,7 @@ public class SettingsServiceImpl(ISettingStorage settingsStorage) : ISettingsSer
     }
 
     /// <summary>
-    /// Only bool, string and enum descriptors are handled; int and serialized descriptors reach the
+    /// Only bool, string, int and enum descriptors are handled; serialized descriptors reach the
     /// throwing branch.
     /// </summary>
     public IObservable<Unit> RestoreDefault(ISettingDescriptor descriptor)
@@ -150,6 +150,7 @@ public class SettingsServiceImpl(ISettingStorage settingsStorage) : ISettingsSer
         {
             BoolSettingDescriptor setting => Save(setting, setting.DefaultValue),
             StringSettingDescriptor setting => Save(setting, setting.DefaultValue),
+            IntSettingDescriptor setting => Save(setting, setting.DefaultValue),
             IEnumSettingDescriptor setting => Save(descriptor.Key, setting.GetDefaultSettingValue()),
             _ => throw new ArgumentException($"Unknown setting descriptor type [{descriptor.Key}]")
         };
