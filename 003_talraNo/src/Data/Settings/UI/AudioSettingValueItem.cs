@@ -29,10 +29,10 @@ public abstract record AudioSettingValueItem
         :this(ToActualPercentage(normalizedPercentage), supportedValues) { }
 
     /// <summary>
-    /// The cast truncates toward zero and does not round, so 0.5 gives 50.
+    /// The value is rounded to the nearest integer, so 0.5 gives 50.
     /// </summary>
     private static int ToActualPercentage(float normalizedPercentage)
     {
-        return (int)(normalizedPercentage * 100f);
+        return (int)Math.Round(normalizedPercentage * 100f);
     }
 }
