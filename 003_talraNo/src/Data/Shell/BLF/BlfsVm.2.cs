@@ -265,12 +265,12 @@ public class BlfsVm : ReactiveObject, IActivatableViewModel
             IBlf.AgentQueueLogin queueLoginBlf => blfViewOptionStream.Select(option
                                                                     => queueLoginBlf.DesiredLoginStatus == QueueLoginStatus.LoggedOut
                                                                            ? option == SelectedBlfViewOption.FullName
-                                                                                 ? _locService.GetString("t_LoginToQueue/Text")
-                                                                                 : "Login"
+                                                                                 ? _locService.GetString("t_LogoutFromQueue/Text")
+                                                                                 : "Logout"
                                                                            : option == SelectedBlfViewOption.FullName
                                                                                ? _locService.GetString(
-                                                                                   "t_LogoutFromQueue/Text")
-                                                                               : "Logout"),
+                                                                                   "t_LoginToQueue/Text")
+                                                                               : "Login"),
             IBlf.FwStatusChange fwStatus => blfViewOptionStream.CombineLatest(fwProfilesStream,
                                                                            (option, profiles) => (option, profiles))
                                                             .Select(fwProfilesView =>
