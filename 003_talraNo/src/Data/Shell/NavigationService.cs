@@ -219,6 +219,7 @@ public class NavigationService : INavigationService
         {
             // Clearing runs after the new page is pushed, so the page just navigated to is kept.
             var clearNavigation = (bool)frame.Tag;
+            frame.Tag = false;
             if(clearNavigation)
             {
                 ClearBackStack(frame);
