@@ -752,9 +752,6 @@ namespace _talraNo.Data.Shell
             // activation, or after deactivation, they keep their last or default values.
             this.WhenActivated(subscriptions =>
             {
-                TriggerQualityMonitoring
-                    .DisposeWith(subscriptions);
-
                 callMonitoringRepository.StatusStream
                     .ToPropertyEx(this, t => t.QualityMonitorStatus)
                     .DisposeWith(subscriptions);
