@@ -174,7 +174,7 @@ public sealed partial class MyProfileControl
     public static readonly DependencyProperty MonitoringStatusProperty =
         DependencyProperty.Register(
             nameof(MonitoringStatus), typeof(QualityMonitoringStatus),
-            typeof(MyProfileControl), new PropertyMetadata(null));
+            typeof(MyProfileControl), new PropertyMetadata(QualityMonitoringStatus.Unknown));
 
     public MyProfileControl()
     {
