@@ -22,15 +22,15 @@ namespace _talraNo.Data.Util
         /// <returns>Resulting bitmap</returns>
         public static Bitmap ConvertTextToBitmap(TextToImageSettings settings, out int sumHeight, params string[] lines)
         {
-            // Lazy query: each of the four aggregates below runs it again, measuring every line
+            // Lazy query: each aggregate below over it runs it again, measuring every line
             // anew. With no lines, Max throws InvalidOperationException.
             var measures = lines.Select(line => GetDemensions(settings, line));
             var maxWidth = measures.Select(x => x.Width).Max();
-            sumHeight = measures.Sum(x => x.Height);
             var maxHeight = measures.Select(x => x.Height).Max();
-            // In square mode both sides take the larger of the widest line and the tallest line,
+            sumHeight = maxHeight * lines.Length + settings.LineGap * (lines.Length - 1);
+            // In square mode both sides take the larger of the widest line and the text block height,
             // e.g. 120 wide and 18 tall gives 120 by 120.
-            var maxDim = new[] { maxWidth, maxHeight }.Max();
+            var maxDim = new[] { maxWidth, sumHeight }.Max();
             return DrawTextString(new Size(settings.Square ? maxDim : maxWidth, settings.Square ? maxDim : sumHeight),
                                   settings.PaddingLeft, maxHeight,
                                   settings.Background, settings.Foreground, settings.Font, settings.LineGap,
