@@ -28,7 +28,8 @@ public static class BitmapUtils
 
         // Square mode uses the larger of the widest line and the tallest single line. For example,
         // width 120 and line height 20 give 120x120, whatever the line count.
-        Size dimensions = new(settings.Square ? maxSide : width, settings.Square ? maxSide : sumHeight);
+        Size dimensions = new(settings.Square ? maxSide : width,
+            settings.Square ? maxSide : Math.Max(sumHeight, maxHeight * lines.Length + settings.LineGap * (lines.Length - 1)));
 
         return DrawTextString(dimensions, settings.PaddingLeft, maxHeight, settings.Background, settings.Foreground,
             settings.Font, settings.LineGap, settings.Format,lines);
