@@ -146,12 +146,12 @@ public static class DateTimeUtils
     public static DateTimeOffset ToDateTimeOffset(string myPhoneTimestampUtc)
     {
         // Throws FormatException unless the input matches the pattern exactly.
-        return DateTimeOffset.ParseExact(myPhoneTimestampUtc, MyPhoneTimestampFormat, null, System.Globalization.DateTimeStyles.AssumeUniversal);
+        return DateTimeOffset.ParseExact(myPhoneTimestampUtc, MyPhoneTimestampFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal);
     }
 
     public static string ToMyPhoneTimestamp(this DateTimeOffset dateTime)
     {
-        return dateTime.UtcDateTime.ToString(MyPhoneTimestampFormat);
+        return dateTime.UtcDateTime.ToString(MyPhoneTimestampFormat, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public static string FormatGeneral(this DateTimeOffset offset)
@@ -161,7 +161,7 @@ public static class DateTimeUtils
 
     public static string FormatGoogleCalendar(this DateTimeOffset offset)
     {
-        return offset.UtcDateTime.ToString(GoogleCalendarFormat);
+        return offset.UtcDateTime.ToString(GoogleCalendarFormat, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
