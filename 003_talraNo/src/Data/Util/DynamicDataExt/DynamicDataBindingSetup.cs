@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DynamicData;
 using DynamicData.Binding;
@@ -61,14 +62,16 @@ public class UpdatableSortedObservableCollectionAdaptor<TObject, TKey> : ISorted
                 // refreshes counts as 20 and stays under 25.
                 if (changes.Count - changes.Refreshes > _refreshThreshold)
                 {
-                    // The old items are disposed before Load replaces them, since the list no
-                    // longer holds them afterwards.
+                    // Old items that the new set no longer holds are disposed before Load replaces
+                    // them, since the list no longer holds them afterwards.
                     using (collection.SuspendNotifications())
                     {
-                        // dispose all elements before
+                        // dispose dropped elements before
+                        var retained = new HashSet<TObject>(changes.SortedItems.Select(kv => kv.Value));
                         foreach (TObject item in collection)
                         {
-                            item.Dispose();
+                            if (!retained.Contains(item))
+                                item.Dispose();
                         }
 
                         collection.Load(changes.SortedItems.Select(kv => kv.Value));
@@ -128,9 +131,8 @@ public class UpdatableSortedObservableCollectionAdaptor<TObject, TKey> : ISorted
                     else
                     {
                         // In place, the existing instance takes the new values and stays bound,
-                        // and the incoming copy is disposed because it is never added to the list.
+                        // and the incoming copy stays with the cache that still holds it.
                         list[update.CurrentIndex].UpdateValue(update.Current);
-                        update.Current.Dispose();
                     }
 
                     break;
