@@ -18,6 +18,7 @@ namespace _talraNo.Data.Util.ReactiveUI;
 public class BaseReactiveActivatableVm : BaseReactiveVm, IActivatableViewModel
 {
     private readonly CompositeDisposable _disposableCommand = new();
+    private readonly Subject<Unit> _deactivated = new();
     private bool _instanceCounterInited;
 
     public ViewModelActivator Activator { get; } = new();
@@ -25,8 +26,11 @@ public class BaseReactiveActivatableVm : BaseReactiveVm, IActivatableViewModel
     public BaseReactiveActivatableVm(ISchedulerProvider schedulerProvider, ILogger logger, IAsserts asserts)
         : base(schedulerProvider, logger, asserts)
     {
-        /* releasing disposable command here when vm is completely detached */
-        this.WhenActivated(subscriptions => _disposableCommand.DisposeWith(subscriptions));
+        /* ending running command executions here whenever vm is deactivated */
+        this.WhenActivated(subscriptions =>
+            Disposable.Create(() => _deactivated.OnNext(Unit.Default)).DisposeWith(subscriptions));
+        /* releasing disposable command here when vm is disposed */
+        _disposableCommand.DisposeWith(Disposables);
     }
 
     /// <summary>
@@ -47,7 +51,7 @@ public class BaseReactiveActivatableVm : BaseReactiveVm, IActivatableViewModel
 
         return ReactiveCommand
             .CreateFromObservable<TIn, TOut>(
-                arg => createCommandStreamFunc(arg).TakeUntil(cancellation), canExecute).DisposeWith(_disposableCommand);
+                arg => createCommandStreamFunc(arg).TakeUntil(cancellation.Merge(_deactivated)), canExecute).DisposeWith(_disposableCommand);
     }
 
     /// <summary>
@@ -65,7 +69,7 @@ public class BaseReactiveActivatableVm : BaseReactiveVm, IActivatableViewModel
         }).DisposeWith(_disposableCommand);
 
         return ReactiveCommand
-            .CreateFromObservable(() => createCommandStreamFunc().TakeUntil(cancellation), canExecute).DisposeWith(_disposableCommand);
+            .CreateFromObservable(() => createCommandStreamFunc().TakeUntil(cancellation.Merge(_deactivated)), canExecute).DisposeWith(_disposableCommand);
     }
 
     /// <summary>
