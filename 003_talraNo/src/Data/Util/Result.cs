@@ -60,8 +60,8 @@ namespace _talraNo.Data.Util
         public T GetValueOr(T defaultValue)
         {
             // A successful null value also falls back to the default, and so does a failure,
-            // because a failure leaves the value at its default.
-            return this._value ?? defaultValue;
+            // whatever the value's type.
+            return this._error != null ? defaultValue : this._value ?? defaultValue;
         }
 
         public Exception? GetError()
