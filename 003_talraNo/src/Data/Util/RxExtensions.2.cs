@@ -37,16 +37,18 @@ public static class RxExtensions
     public static IObservable<TAccumulate> ScanConcat<TSource, TAccumulate>(
         this IObservable<TSource> source, TAccumulate seed, Func<TAccumulate, TSource, IObservable<TAccumulate>> getAction)
     {
-        // acc is captured once per call of ScanConcat. Every subscriber to the returned stream
-        // shares it and changes it, so a second subscription starts from the state the first one
-        // left behind.
-        var acc = seed;
-        return Observable.Concat(Observable.Select(source,
-            elt => Observable.Defer(() =>
-            {
-                var tmpAcc = acc;
-                return getAction(tmpAcc, elt).Do(val => acc = val);
-            })));
+        // acc is created once per subscription, so every subscriber starts from the seed and
+        // keeps its own state.
+        return Observable.Defer(() =>
+        {
+            var acc = seed;
+            return Observable.Concat(Observable.Select(source,
+                elt => Observable.Defer(() =>
+                {
+                    var tmpAcc = acc;
+                    return getAction(tmpAcc, elt).Do(val => acc = val);
+                })));
+        });
     }
 
     // Performs a scan accumulation of an asynchronous observable stream of TSourc elements into an accumulating value of type TAccumulate, where state of each accumulation is evaluated on source item arrival.
@@ -467,11 +469,11 @@ public static class RxExtensions
             {
                 throw new Exception("Race of requests failed - no race participants");
             }
-            // ToResult wraps the merged stream after Merge, so the first error from any
-            // participant ends the merge. The remaining participants are not raced further.
+            // ToResult wraps each participant before Merge, so an error from one participant
+            // does not end the merge. The remaining participants keep racing.
             return source
+                .Select(participant => participant.ToResult())
                 .Merge()
-                .ToResult()
                 .Scan(ImmutableList<Result<T>>.Empty, (results, result) => results.Add(result))
                 .Where(results => results.Any(result => result.IsSuccess()) || results.Count == source.Count)
                 .Take(1)
