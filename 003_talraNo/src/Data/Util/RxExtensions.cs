@@ -574,8 +574,8 @@ namespace _talraNo.Data.Util
 					throw new Exception($"{nameof(Race)} of requests failed - no race participants");
 				}
 				return source
+					.Select(participant => participant.ToResult())
 					.Merge()
-					.ToResult()
 					.Scan(ImmutableList<Result<T>>.Empty, (results, result) => results.Add(result))
 					.Where(results => results.Any(result => result.IsSuccess()) || results.Count == source.Count)
 					.Take(1)
