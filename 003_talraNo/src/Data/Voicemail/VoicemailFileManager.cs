@@ -108,13 +108,17 @@ public sealed class VoicemailFileManagerImpl : IVoicemailFileManager, IDisposabl
                                 ? DownloadFileStatus.Downloaded
                                 : DownloadFileStatus.ReadyForDownloading);
 
-                    // This matches by file name only, and emits only while a matching request is
-                    // in the set. When the request leaves the set nothing is emitted here, so the
-                    // next status comes from the file watch.
+                    // This matches by file name only. When a matching request leaves the set the
+                    // status is taken again from the file on disk.
                     var downloadsStatusStream = _downloadingSubj.Select(downloads => downloads
                             .FirstOrDefault(d => d.FileName == fileName))
-                        .Where(download => download != null)
-                        .Select(_ => DownloadFileStatus.Downloading);
+                        .Select(download => download != null)
+                        .DistinctUntilChanged()
+                        .Select(downloading => downloading
+                            ? DownloadFileStatus.Downloading
+                            : File.Exists(filePath)
+                                ? DownloadFileStatus.Downloaded
+                                : DownloadFileStatus.ReadyForDownloading);
 
                     var stream = currentStatusStream.Merge(downloadsStatusStream)
                         .DistinctUntilChanged();
