@@ -56,7 +56,8 @@ public sealed class VoicemailListItem : ReactiveObject, IDisposable
             .Select(x => ApplyNamesQualifier(x,
             contactName => new QualifiedString(record.CallerId, contactName),
             name => new QualifiedString(record.CallerId, GetCallerName(localizationService, record.CallerId, record.CallerName, name))))
-            .ToPropertyEx(this, x => x.Name);
+            .ToPropertyEx(this, x => x.Name)
+            .DisposeWith(_subscriptions);
 
         // Builds two picture sources, the contact or caller picture and the monitored thumbnail.
         // The first one that has a stream wins, in that order.
@@ -69,7 +70,7 @@ public sealed class VoicemailListItem : ReactiveObject, IDisposable
         {
             ApplyNamesQualifier(x,
                 contactName => userPictureStorage
-                    .GetUserPictureStream(record.ProfileGuid, record.Contact?.EncId, record.Contact?.Thumbnail,
+                    .GetUserPictureStream(record.ProfileGuid, Contact?.EncId, Contact?.Thumbnail,
                         contactName, CancellationToken.None),
                 remoteName => userPictureStorage
                     .GetUserPictureStream(record.ProfileGuid, record.CallerId, ToArray(record.CallerPicture),
@@ -78,16 +79,17 @@ public sealed class VoicemailListItem : ReactiveObject, IDisposable
         })
             .Select(x => Observable
                 .CombineLatest(x))
+            .Switch()
             .Select(pictureStreams => pictureStreams.FirstOrDefault(picture => picture.Stream != default)
                 ?? new(default, default, default))
             .StartWith(new UserPictureState(default, default, default))
-            .ToPropertyEx(this, x => x.UserPicture);
+            .ToPropertyEx(this, x => x.UserPicture)
+            .DisposeWith(_subscriptions);
     }
 
     /// <summary>
     /// Splits on NamesSplitter and throws when there are more than two parts. Two parts go to the
-    /// contact branch with the first part. One part goes to the remote branch with an empty second
-    /// part, so the remote name passed on is always empty.
+    /// contact branch with the first part. One part goes to the remote branch with that part.
     /// </summary>
     private static T ApplyNamesQualifier<T>(string qualifiedDidNumber, Func<string, T> contactNameQualifier,
         Func<string, T> remoteNameQualifier)
@@ -100,7 +102,7 @@ public sealed class VoicemailListItem : ReactiveObject, IDisposable
         return count switch
         {
             > 1 => contactNameQualifier(v1 ?? string.Empty),
-            _ => remoteNameQualifier(v2 ?? string.Empty)
+            _ => remoteNameQualifier(v1 ?? string.Empty)
         };
     }
 
