@@ -55,14 +55,24 @@ internal sealed class CallWatcher: IDisposable
                             .Select(x => x.Status)
                             .DistinctUntilChanged()
                             .ConcatMap(status =>
-                                OnStatusChangeAsync(call.Id, status).ToObservable())
+                                OnStatusChangeAsync(call.Id, status).ToObservable()
+                                    .Catch((Exception e) =>
+                                    {
+                                        _logger.Error(e, "Failed to handle status {CallStatus} for {CallId}", status, call.Id);
+                                        return Observable.Empty<Unit>();
+                                    }))
                             .Select(_ => Unit.Default);
 
                         // The drop source arrives on its own stream and is only stored here; it is
                         // read later when the call reaches Disconnected.
                         var dropSourceStream = call.DropSourceStream
                             .ConcatMap(dropSource =>
-                                OnDropSourceSetAsync(call.Id, dropSource).ToObservable())
+                                Observable.FromAsync(() => OnDropSourceSetAsync(call.Id, dropSource))
+                                    .Catch((Exception e) =>
+                                    {
+                                        _logger.Error(e, "Failed to store drop source for {CallId}", call.Id);
+                                        return Observable.Empty<Unit>();
+                                    }))
                             .Select(_ => Unit.Default);
 
                         return statusStream.Merge(dropSourceStream);
