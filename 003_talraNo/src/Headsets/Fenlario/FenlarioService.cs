@@ -190,7 +190,21 @@ namespace _talraNo.Headsets.Fenlario
                 Disconnect();
             }
 
-            await ConnectAsync(desiredDevice);
+            try
+            {
+                await ConnectAsync(desiredDevice);
+            }
+            catch (Exception e)
+            {
+                _logger.Error(e, "Failed to connect headset {HeadsetName}", desiredDevice.Name);
+                Disconnect();
+
+                return repoState with
+                {
+                    ActiveDevice = null,
+                    DesiredDeviceId = desiredDeviceId,
+                };
+            }
             
             return repoState with
             {
