@@ -295,7 +295,7 @@ internal sealed class Ongoings : IIncomingEvents, IDisposable
         var selectedCall = await _callSelector.SelectedCallStream.Take(1);
         // An already selected call is not selected again; it is activated only while still
         // ringing, so a call already answered is left alone.
-        if (selectedCall.Id == callId)
+        if (selectedCall?.Id == callId)
         {
             var state = await call.GetCallStateStream().Take(1);
             var shouldActivate = state.Status is CallStatus.Ringing;
