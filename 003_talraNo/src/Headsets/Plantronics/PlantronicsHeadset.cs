@@ -49,7 +49,7 @@ namespace _talraNo.Headsets.Plantronics
                                             .Select(x => x.ButtonPressed);
 
 
-            DeviceMuteStateStream = Observable.FromEvent<ICOMDeviceEvents_onMuteStateChangedEventHandler, COMDeviceEventArgs>(
+            DeviceMuteStateStream = Observable.Defer(() => Observable.FromEvent<ICOMDeviceEvents_onMuteStateChangedEventHandler, COMDeviceEventArgs>(
                                             argsAction => argsAction.Invoke,
                                             x =>
                                             {
@@ -63,7 +63,7 @@ namespace _talraNo.Headsets.Plantronics
                                                                 asserts.AssertMainThread);
                                             })
                                             .Select(x => x.mute)
-                                            .StartWith(_deviceListener.mute);
+                                            .StartWith(_deviceListener.mute));
         }
 
 
