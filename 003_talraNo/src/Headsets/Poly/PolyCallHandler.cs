@@ -137,8 +137,8 @@ public sealed class PolyCallHandler : IDisposable
         if (allCallInfoList.Count == 1) {
             // Reject conference, reject incoming, on hold single call
             return allCallInfoList.Single().State.Status switch {
-                CallStatus.Active => new IFlashAction.HoldSelected(), // reject conference, reject on hold single call
-                CallStatus.Dialing or CallStatus.Ringing or CallStatus.Held => new IFlashAction.ActivateSelected(),
+                CallStatus.Active or CallStatus.Held => new IFlashAction.HoldSelected(), // reject conference, reject on hold single call
+                CallStatus.Dialing or CallStatus.Ringing or CallStatus.OnHold or CallStatus.OnHoldAndHeld => new IFlashAction.ActivateSelected(),
                 _ => new IFlashAction.Undefined()
             };
         }
