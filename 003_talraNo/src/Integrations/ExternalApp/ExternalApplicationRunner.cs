@@ -1,3 +1,4 @@
+using System.CommandLine.Parsing;
 using System.Reactive.Linq;
 using _talraNo.Activation;
 using _talraNo.Data.Settings;
@@ -50,7 +51,10 @@ namespace _talraNo.Integrations.ExternalApp
                 {
                     try
                     {
-                        string parameters = runConfig.AppParameters.Replace(DISPLAYNAME_VARIABLE, StripQuotes(runConfig.Name)).Replace(CALLER_NUMBER_VARIABLE, StripQuotes(runConfig.Number));
+                        // Split before the caller data goes in, so a name with spaces stays one argument.
+                        string parameters = string.Join(" ", CommandLineParser.SplitCommandLine(runConfig.AppParameters)
+                            .Select(arg => arg.Replace(DISPLAYNAME_VARIABLE, StripQuotes(runConfig.Name)).Replace(CALLER_NUMBER_VARIABLE, StripQuotes(runConfig.Number)))
+                            .Select(arg => arg.Contains(' ') ? $"\"{arg}\"" : arg));
                         appLauncher.LaunchExternalApp(runConfig.AppPath, parameters);
                         _logger.Information("Run app [{AppPath}] with [{AppParameters}]", runConfig.AppPath, runConfig.AppParameters);
                     }
