@@ -224,9 +224,9 @@ public sealed partial class MainWindow : WindowEx
             if (displayArea != null)
             {
                 // X is measured from the work area's left edge: with a 1920 wide work area and a
-                // 360 wide window, X = 1920 - 360 - 10 = 1550, Y = 10. The display's own offset is
-                // not added.
-                return new WindowPosition(new PointInt32(displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN, MARGIN));
+                // 360 wide window, X = 1920 - 360 - 10 = 1550, Y = 10. The work area's own offset is
+                // then added to both.
+                return new WindowPosition(new PointInt32(displayArea.WorkArea.X + displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN, displayArea.WorkArea.Y + MARGIN));
             }
         }
         return null;
@@ -255,7 +255,7 @@ public sealed partial class MainWindow : WindowEx
 
         // Same rule as the top-right corner: the right edge must stay MARGIN pixels inside the
         // work area width; only X is corrected, Y is kept.
-        var maxX = displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN;
+        var maxX = displayArea.WorkArea.X + displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN;
 
         if (appWindow.Position.X > maxX)
         {
