@@ -193,8 +193,8 @@ public sealed partial class MainWindow : WindowEx
                 var position =>
                     position with
                         {
-                            X = displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN,
-                            Y = MARGIN
+                            X = displayArea.WorkArea.X + displayArea.WorkArea.Width - appWindow.Size.Width - MARGIN,
+                            Y = displayArea.WorkArea.Y + MARGIN
                         }
             }
             : null;
