@@ -77,7 +77,7 @@ public class SecureStorageImpl : ISecureStorage
         }
 
         var file = await tempFolder.GetFileAsync(FILE_NAME);
-        var stream = await file.OpenReadAsync() ?? throw new IOException("failed to open the storage file");
+        using var stream = await file.OpenReadAsync() ?? throw new IOException("failed to open the storage file");
         // At most MAX_SIZE_LOAD bytes (2 MB) are read. Anything past that stays unread.
         var bytes = new byte[MAX_SIZE_LOAD];
         var buffer = await stream.ReadAsync(bytes.AsBuffer(), MAX_SIZE_LOAD, InputStreamOptions.None) ?? throw new IOException("failed to read the storage file");
@@ -85,6 +85,7 @@ public class SecureStorageImpl : ISecureStorage
         if (buffer.Length == 2 * MAX_SIZE_LOAD)
         {
             // maybe someone is trying to crash the program via OOM
+            stream.Dispose();
             await file.DeleteAsync();
             return string.Empty;
         }
