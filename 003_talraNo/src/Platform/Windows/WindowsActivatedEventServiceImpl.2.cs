@@ -183,7 +183,7 @@ public class WindowsActivatedEventServiceImpl : IAppActivatedEventService
         }
         else if (uri.IsFile)
         {
-            return new IAppActivationEvent.File(Files: ImmutableArray.Create(Uri.UnescapeDataString(uri.AbsolutePath)));
+            return new IAppActivationEvent.File(Files: ImmutableArray.Create(uri.LocalPath));
         }
         else
         {
