@@ -81,8 +81,8 @@ public class WindowsImageResizer : IImageResizer
     {
         // Treats maxSize as a pixel budget scaled by multiplier, keeping the aspect ratio:
         // 1000x500 with 200000 gives height sqrt(200000*500/1000)≈316, width 632.
-        var fileSize = Math.Sqrt((multiplier * maxSize) * height / width);
-        var newWidth = (int)(width / (double)(height) * fileSize);
+        var fileSize = Math.Min(Math.Sqrt((multiplier * maxSize) * height / width), height);
+        var newWidth = Math.Min(width, (int)(width / (double)(height) * fileSize));
         var newHeight = (int)(fileSize);
         return new Size(newWidth, newHeight);
     }
