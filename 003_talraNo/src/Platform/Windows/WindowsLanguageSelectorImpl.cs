@@ -72,7 +72,7 @@ internal class WindowsLanguageSelectorImpl : ILanguageSelector {
             "pt-br" => SelectedLanguage.PtBr,
             "ru" => SelectedLanguage.Ru,
             "tr" => SelectedLanguage.Tr,
-            "zh" => SelectedLanguage.Zh,
+            "zh" or "zh-cn" => SelectedLanguage.Zh,
             _ => SelectedLanguage.Auto
         };
     }
