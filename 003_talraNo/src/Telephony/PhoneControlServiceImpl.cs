@@ -47,7 +47,7 @@ public partial class PhoneControlServiceImpl : IPhoneControlService
 				IObservable<IEnumerable<string>> cstaDevsStream = session.State.SystemParametersStream
 					.Select(sysParams => sysParams.CstaUserAgents)
 					.DistinctUntilChanged()
-					.Select(cstaUserAgents => cstaUserAgents.Split(",").Select(agent => agent.Trim()));
+					.Select(cstaUserAgents => cstaUserAgents.Split(",").Select(agent => agent.Trim()).Where(agent => agent.Length > 0));
 
 				return session.State.MyInfoStream
 					.Select(myInfo => myInfo.ActiveDevices)
