@@ -144,7 +144,7 @@ namespace _talraNo.Telephony.Phones {
                 // the unclaimed ones.
                 var tryingCall = updatedCalls.FirstOrDefault(call => call.IsTrying);
                 if (tryingCall != null) {
-                    foreach (var lc in idToLc.Values) {
+                    foreach (var lc in lcs) {
                         if (lc.Id == tryingCall.LcId) {
                             tryingCall.IsTrying = false;
                             unUpdatedCalls.AddOrReplace(tryingCall.MyCallId, tryingCall);
