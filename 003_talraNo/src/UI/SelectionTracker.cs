@@ -45,7 +45,10 @@ namespace _talraNo.UI
 
         public bool? IsSelected(T item)
         {
-            return _selection.Lookup(GetKey(item)).HasValue;
+            var entry = _selection.Lookup(GetKey(item));
+            if (!entry.HasValue)
+                return false;
+            return entry.Value.IsIndeterminate ? (bool?)null : true;
         }
 
         public void Select(T item)
