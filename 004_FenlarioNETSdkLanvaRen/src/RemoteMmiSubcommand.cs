@@ -1,8 +1,8 @@
 namespace Fenlario.NET.Sdk.LanvaRen
 {
     /// <summary>
-    /// Remote button and LED control. Each subcommand accepts either Write alone or Read with
-    /// Reply.
+    /// Remote button and LED control. Each subcommand accepts Write alone, Read with Reply,
+    /// or Event.
     /// </summary>
     public class RemoteMmiSubcommand : Subcommand
     {
@@ -29,16 +29,16 @@ namespace Fenlario.NET.Sdk.LanvaRen
             new [] {PacketType.Write});
 
         /// <summary>
-        /// Holds a one-element array, so its single entry is PacketType's default value.
+        /// Holds a one-element array whose single entry is Event.
         /// </summary>
         public static readonly RemoteMmiSubcommand ButtonEvent = new RemoteMmiSubcommand(Command.RemoteMmi, 0x04, "BUTTON_EVENT",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         /// <summary>
         /// Same one-element array as BUTTON_EVENT.
         /// </summary>
         public static readonly RemoteMmiSubcommand ButtonEventUnsolicited = new RemoteMmiSubcommand(Command.RemoteMmi, 0x05, "BUTTON_EVENT_UNSOLICITED",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly RemoteMmiSubcommand SetButtonLed = new RemoteMmiSubcommand(Command.RemoteMmi, 0x06, "SET_BUTTON_LED",
             new [] {PacketType.Write});
