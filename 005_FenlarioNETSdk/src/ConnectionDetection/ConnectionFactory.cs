@@ -81,9 +81,9 @@ internal class ConnectionFactory(ILogger logger, ITransport transport, IGnpChann
 
         if (rawGnpChannel != null)
         {
-            // The filter is the mirror of the dongle's: packets from the base address are dropped,
+            // The filter keeps only packets from this child's address,
             // and addresses are remapped to this child.
-            IGnpCommunicationChannel gnpChannel = new FilteredGnpCommunicationChannel(rawGnpChannel, p => p.Source != Address.Base, new DongleAddressRemapper(address));
+            IGnpCommunicationChannel gnpChannel = new FilteredGnpCommunicationChannel(rawGnpChannel, p => p.Source == address, new DongleAddressRemapper(address));
             channels.Add(gnpChannel);
 
             var gnpCommunicationChannel = new DefaultGnpChannel(gnpChannel, Address.Get((byte)address));
