@@ -50,7 +50,7 @@ namespace Fenlario.NET.Sdk.GNP
                 // followed. Events are delivered on the thread pool, not on the transport's
                 // thread.
                 return device.ConnectionList
-                             .Select(connections => connections.Select(connection => connection.GetChannel<IDefaultGnpChannel>().Events).Merge())
+                             .Select(connections => connections.Where(connection => connection.HasGnpSupport()).Select(connection => connection.GetChannel<IDefaultGnpChannel>().Events).Merge())
                              .Switch()
                              .ObserveOn(ThreadPoolScheduler.Instance);
             }
@@ -88,6 +88,7 @@ namespace Fenlario.NET.Sdk.GNP
         private IDefaultGnpChannel GetPreferredChannel()
         {
             var channel = device.CurrentConnections
+                                .Where(c => c.HasGnpSupport())
                                 .Select(c => c.GetChannel<IDefaultGnpChannel>())
                                 .OrderByDescending(c => c.Address, new AddressPriorityComparer())
                                 .FirstOrDefault();
