@@ -15,6 +15,7 @@ public sealed partial class SecureSettingsService : ISecureSettingsService
 {
     private readonly ILogger _logger;
     private readonly ISecureStorage _storage;
+    private readonly SemaphoreSlim _saveLock = new(1, 1);
 
     public SecureSettingsService(ILogger<SecureSettingsService> logger, ISecureStorage storage)
     {
@@ -39,9 +40,17 @@ public sealed partial class SecureSettingsService : ISecureSettingsService
         // Rewrites the whole stored dictionary with only this key changed.
         return Observable.FromAsync(async () =>
         {
-            var settings = await GetAllAsync().ConfigureAwait(false);
-            settings[key] = value;
-            await SaveAllAsync(settings).ConfigureAwait(false);
+            await _saveLock.WaitAsync().ConfigureAwait(false);
+            try
+            {
+                var settings = await GetAllAsync().ConfigureAwait(false);
+                settings[key] = value;
+                await SaveAllAsync(settings).ConfigureAwait(false);
+            }
+            finally
+            {
+                _saveLock.Release();
+            }
             return Unit.Default;
         });
     }
