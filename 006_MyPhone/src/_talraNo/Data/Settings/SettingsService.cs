@@ -67,9 +67,10 @@ public class SettingsService: ISettingsService, IDisposable
         ArgumentNullException.ThrowIfNull(descriptor);
 
         return Observable.Defer<Unit>(() => {
-            // Setting null clears the value, so Get falls back to the default. No change is pushed
-            // to the subject here, so open Get streams keep their last value.
+            // Setting null clears the value, so Get falls back to the default. The change is pushed
+            // to the subject so open Get streams pick up the default.
             _settingsStorage.Set(descriptor.Key, null);
+            _changeSubj.OnNext(descriptor.Key);
 
             return Observables.Unit;
         });
