@@ -74,12 +74,14 @@ public class HotKeyManagerImpl : IStartupActions
                 }
             }, error => _log.Error(error, "Hotkey init failed"));
 
-        // A changed shortcut replaces the one saved before it.
+        // A changed shortcut replaces the one saved before it, while hotkeys are enabled.
         hotKeySettings
             .Select(settingsService.Get)
             .Select(x => x.PrevAndCurrent())
             .Merge()
-            .Subscribe(hotCombination => RegisterHotKey(hotCombination.Item2, hotCombination.Item1),
+            .WithLatestFrom(settingsService.Get(SettingsRegistry.HotKeyEnabled), (hotCombination, enabled) => (hotCombination, enabled))
+            .Where(x => x.enabled)
+            .Subscribe(x => RegisterHotKey(x.hotCombination.Item2, x.hotCombination.Item1),
                 error => _log.Error(error, "Hotkey listener failed"));
 
         // Presses are handled one after another, while hotkeys are enabled.
