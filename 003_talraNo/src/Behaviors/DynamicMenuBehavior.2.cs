@@ -319,7 +319,7 @@ internal sealed class ItemsViewLoadMoreBehavior : BehaviorBase<ItemsView>
         // again.
         if (isInLoadMoreZone && !_isInLoadMoreZone)
         {
-            Command.CheckAndExecute(null);
+            Command?.CheckAndExecute(null);
         }
 
         _isInLoadMoreZone = isInLoadMoreZone;
