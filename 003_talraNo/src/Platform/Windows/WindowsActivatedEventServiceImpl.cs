@@ -210,7 +210,7 @@ public class WindowsActivatedEventServiceImpl : IAppActivatedEventService
         }
         else if (uri.IsFile)
         {
-            return new IAppActivationEvent.File(new[] { Uri.UnescapeDataString(uri.AbsolutePath) }.ToImmutableArray());
+            return new IAppActivationEvent.File(new[] { uri.LocalPath }.ToImmutableArray());
         }
         else
         {
