@@ -132,7 +132,7 @@ public class WindowsActivatedEventServiceImpl : IAppActivatedEventService
         }
         else if (uri.IsFile)
         {
-            return new IAppActivationEvent.File(ImmutableArray.Create(Uri.UnescapeDataString(uri.AbsolutePath)));
+            return new IAppActivationEvent.File(ImmutableArray.Create(uri.LocalPath));
         }
         else
         {
