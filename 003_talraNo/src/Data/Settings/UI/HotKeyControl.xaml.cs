@@ -19,7 +19,7 @@ public sealed partial class HotKeyControl : UserControl, INotifyPropertyChanged
     }
 
     public static readonly DependencyProperty OptionTypeProperty =
-        DependencyProperty.Register(nameof(OptionType), typeof(HotKeyOptionType), typeof(HotKeyControl), new PropertyMetadata(null));
+        DependencyProperty.Register(nameof(OptionType), typeof(HotKeyOptionType), typeof(HotKeyControl), new PropertyMetadata(HotKeyOptionType.None));
     public HotKeyOptionType OptionType
     {
         get => (HotKeyOptionType)GetValue(OptionTypeProperty);
