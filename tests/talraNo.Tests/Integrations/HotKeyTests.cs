@@ -75,4 +75,20 @@ public class HotKeyTests
         await clipboard.Received(1).InvokeCopyAsync();
         h.Navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<object>(o => ((CallNavigation)o).Number == "+44 20 7946 0000"), false);
     }
+
+    [Fact]
+    public async Task HotkeyChangedWhileHotkeysAreOffIsRegisteredOnlyWhenTurnedOn()
+    {
+        var keys = Substitute.For<IGlobalHotKeyRegistration>();
+        keys.HotKeyPressedStream.Returns(Observable.Never<HotKeyOptionType>());
+        using var provider = AppStart.AppContainerTests.BuildFromApp(s => s.AddSingleton(keys));
+        var settings = provider.GetRequiredService<ISettingsService>();
+        _ = provider.GetServices<IStartupActions>().OfType<HotKeyManagerImpl>().Single();
+        var answer = new HotKeySetting(VirtualKey.F9, VirtualKeyModifiers.Control, HotKeyOptionType.AnswerCall);
+
+        await settings.Save(Harness.Setting<SerializedSettingDescriptor<HotKeySetting>>("HotKeyAnswerCall"), answer);
+        keys.DidNotReceive().RegisterHotKey(answer); // hotkeys are off: the key is not taken system-wide
+        await settings.Save(Harness.Setting<_talraNo.Data.Settings.BoolSettingDescriptor>("HotKeyEnabled"), true);
+        keys.Received(1).RegisterHotKey(answer);
+    }
 }
