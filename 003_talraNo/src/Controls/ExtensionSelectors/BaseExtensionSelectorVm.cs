@@ -95,6 +95,7 @@ public abstract class BaseExtensionSelectorVm : ReactiveObject, IActivatableView
         this.WhenActivated(subscriptions =>
         {
             ObserveExtensions(subscriptions);
+            this.RaisePropertyChanged(nameof(Items));
             Disposable
                 .Create(() => _items.DisposeAll())
                 .DisposeWith(subscriptions);
