@@ -106,14 +106,13 @@ public class CallHistoryServiceImpl : ICallHistoryService
         }
         return callHistoryParties.Select((party) =>
             {
-                DateTime startTime = party.StartTime.ToDateTime();
                 string? duration = null;
                 // Both timestamps are required; a party that was never connected or is still
-                // ongoing gets no duration. Duration runs from StartTime, not ConnectedAt, so
-                // ringing time is included.
+                // ongoing gets no duration. Duration runs from ConnectedAt, not StartTime, so
+                // ringing time is left out.
                 if (party.ConnectedAt != null && party.EndedAt != null)
                 {
-                    var callDuration = party.EndedAt.ToDateTime() - startTime;
+                    var callDuration = party.EndedAt.ToDateTime() - party.ConnectedAt.ToDateTime();
                     duration = callDuration.FormatSecOrMin(_locService);
                 }
 
