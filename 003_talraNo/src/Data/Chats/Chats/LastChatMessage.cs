@@ -60,14 +60,14 @@ public record LastChatMessage(ChatMsgId Id, string Text, DateTime Time, bool Sho
         };
 
     /// <summary>
-    /// Order matters: a mix of Read and Delivered returns Sent, not Delivered, unless one failed.
-    /// An empty list returns Read, since All holds for no items.
+    /// Order matters: a mix of Read and Delivered returns Delivered. An empty list returns Read,
+    /// since All holds for no items.
     /// </summary>
     static DeliveryStatus ConcatDeliveryStatus(IReadOnlyList<Recipient> recipients)
     {
         if (recipients.All(r => r.DeliveryStatus == DeliveryStatus.Read)) return DeliveryStatus.Read;
 
-        if (recipients.All(r => r.DeliveryStatus == DeliveryStatus.Delivered)) return DeliveryStatus.Delivered;
+        if (recipients.All(r => r.DeliveryStatus is DeliveryStatus.Delivered or DeliveryStatus.Read)) return DeliveryStatus.Delivered;
 
         if (recipients.Any(r => r.DeliveryStatus == DeliveryStatus.Failed)) return DeliveryStatus.Failed;
 
