@@ -189,11 +189,11 @@ internal sealed class ChatDownloadManagerImpl : IChatDownloadManager
     {
         return Observable.Merge(
             _downloadManager.DownloadsStream
-                .Skip(1)
-                .Select(downloads => downloads.Where(d => BelongsToChat(d, profileGuid, chatId) && d.Error != null))
-                .ToChangeSetStream(x => x.Id[0], null)
+                .Select((downloads, index) => downloads.Where(d => BelongsToChat(d, profileGuid, chatId) && d.Error != null)
+                    .Select(d => (Record: d, Initial: index == 0)))
+                .ToChangeSetStream(x => x.Record.Id[0], null)
                 .WhereReasonsAre(ChangeReason.Add)
-                .SelectMany(change => change.SelectNotNull(a => a.Current.Error)),
+                .SelectMany(change => change.Where(a => !a.Current.Initial).SelectNotNull(a => a.Current.Record.Error)),
             _uploadStream.SelectNotNull(result => result.GetError())
         );
     }
