@@ -138,12 +138,13 @@ public class ChatFlyoutMenuVm : ReactiveObject, IActivatableViewModel
 					.OnErrorComplete(e => log.Error(e, "Failed to take ownership {ChatId}", chatId)));
 
 		// Takes a member guid, not a ChatId. Blocking needs the user's own number, read from the
-		// connected session. Each new number from MyInfoStream replaces any block call still in
-		// flight.
+		// connected session. Only the first number from MyInfoStream is used, so the command
+		// completes.
 		BlockChat = ReactiveCommand.CreateFromObservable((string memberGuid) =>
 			profileRegistry.ConnectedSessionOrError(myPhoneManager)
 				.SwitchMap(session => session.State.MyInfoStream)
 				.Select(myInfo => myInfo.Number)
+				.Take(1)
 				.SwitchMap(number => chatServiceActions.BlockChat(memberGuid, number))
 				.OnErrorComplete(e => log.Error(e, "Failed to block chat member {MemberGuid}", memberGuid)));
 
