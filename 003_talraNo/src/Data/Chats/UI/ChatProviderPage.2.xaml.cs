@@ -105,7 +105,7 @@ public class ChatProviderPageVm : ReactiveObject, IActivatableViewModel
         // Uses the latest args; a failure is logged and ends that execution instead of faulting
         // the command.
         CreateChat = ReactiveCommand.CreateFromObservable(
-            (ChatProvider provider) => _argsStream.SwitchMap(args => chatService
+            (ChatProvider provider) => _argsStream.Take(1).SwitchMap(args => chatService
                 .CreateChatConversation(args.ProfileGuid, provider.CreateChatParty(args.Number), "")
                 .Do(x => { navigationService.NavigateToChatPage(args.ProfileGuid, x.Id, false); })
                 .SelectUnit()
