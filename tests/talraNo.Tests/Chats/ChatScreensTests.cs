@@ -96,6 +96,20 @@ public class ChatScreensTests
     }
 
     [Fact]
+    public async Task ChatMenuBlockEndsAfterOneRequestSoItsEntryIsFreeAgain()
+    {
+        using var chat = await ChatHarness.Open();
+        using var http = new HttpClient();
+        var opened = await http.PostAsync(new Uri(chat.App.Pbx.BaseUrl, "_pbx/chat/anonymous?name=Visitor"), null);
+        var visitor = await chat.Service.GetChatInfo(chat.Profile, new ChatId(int.Parse(await opened.Content.ReadAsStringAsync()))).Timeout(Wait);
+        var block = (ReactiveCommand<string, Unit>)chat.Get<ChatFlyoutMenuVm>().BlockChat;
+
+        // The menu entry (MenuFlyoutItem.Command) is disabled while the command runs.
+        await block.Execute(visitor.AnonymousParticipant.MemberGid).Timeout(Wait);
+        Assert.True(await block.CanExecute.FirstAsync());
+    }
+
+    [Fact]
     public async Task OpenChatShowsItsHeaderAndMessagesSendsTextButNotBlanksAndMarksIncomingRead()
     {
         using var chat = await ChatHarness.Open();
