@@ -37,8 +37,10 @@ public class ContactResolverImpl : IContactResolver
         Observable.Defer(() =>
         {
             // Lookups run inside Defer, so the cache is checked at subscription time rather than
-            // when the observable is created.
-            var cacheKey = GetCacheKey(number, profileGuid, crm);
+            // when the observable is created. Lookups without personal search get their own key.
+            var cacheKey = searchPersonal
+                ? GetCacheKey(number, profileGuid, crm)
+                : GetCacheKey(number, profileGuid, crm) + "-NoPersonal";
             if (_cache.TryGet(cacheKey, out var res))
             {
                 return Observable.Return(res);
