@@ -143,9 +143,9 @@ public sealed class ContactListSource : IDisposable
     {
         _asserts.AssertSingleThread();
         // Pages are 30 contacts, so page 2 asks for offset 60, count 30. A newer page request
-        // cancels one still in flight.
+        // waits for one still in flight.
         return _chatPageStream
-            .SwitchMap(page => _contactService.GetPage(search, page * 30, 30, guid, options))
+            .Select(page => _contactService.GetPage(search, page * 30, 30, guid, options)).Concat()
             .OnErrorReturnItem(ImmutableList<Contact>.Empty, e => _log.Error(e, "Failed to load pbx contacts"));
     }
 
