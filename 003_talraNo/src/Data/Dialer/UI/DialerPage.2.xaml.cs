@@ -182,9 +182,9 @@ namespace _talraNo.Data.Dialer.UI
                     }
                 }
             }
-            // Every one of these shortcuts is marked handled, including Space when the box already
-            // has focus and the handler does nothing.
-            args.Handled = true;
+            // Every one of these shortcuts is marked handled, except Space when the box already
+            // has focus, so the box gets the keystroke.
+            args.Handled = !(args.KeyboardAccelerator.Key == VirtualKey.Space && _inputboxHasFocus);
         }
 
         private void InputNumber_QuerySubmitted(
