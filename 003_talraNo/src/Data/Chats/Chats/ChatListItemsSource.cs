@@ -207,7 +207,7 @@ public sealed class ChatListItemsSource : IDisposable
             _chatListContextStream
                 .ObserveOn(_schedulerProvider.Single)
                 .SwitchMap(chatContext =>
-                    _chatPageStream.SwitchMap(page =>
+                    _chatPageStream.ConcatMap(page =>
                         RequestChatList(session, page, chatContext.Search, chatContext.ChatDirectoryType, chatContext.ActiveOnly)
                             .Do(x =>
                             {
