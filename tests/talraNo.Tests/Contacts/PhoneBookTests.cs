@@ -137,6 +137,21 @@ public sealed class PhoneBookTests : IAsyncLifetime
     }
 
     [Fact]
+    public async Task TheContactsPageLoadsEveryPageWhenMoreIsAskedForTwiceQuickly()
+    {
+        for (var i = 0; i < 65; i++)
+            await Save(Contact.CreateNewContact(Guid, $"+4931{i:D3}", $"P{i:D2}", null));
+        var page = _app.Get<ContactsPageVm>();
+        using var active = page.Activator.Activate();
+        await Until(() => page.Items.Count == 30);
+
+        // Scrolling on asks for the third page of 30 before the second has come.
+        page.LoadMore.Execute(null);
+        page.LoadMore.Execute(null);
+        await Until(() => page.Items.Count == 65);
+    }
+
+    [Fact]
     public async Task TheAddContactPageAddsEditsAndDeletesAContact()
     {
         AddContactPageVm Form()
