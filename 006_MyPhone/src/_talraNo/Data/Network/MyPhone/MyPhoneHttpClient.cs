@@ -158,8 +158,8 @@ public sealed partial class MyPhoneHttpClient : IMyPhoneHttpClient, IDisposable
 
 	/// <summary>
 	/// Returns the cookie value between "MyPhoneSession=" and the first ';', so
-	/// "MyPhoneSession=abc; Path=/" gives "abc". Returns an empty string when the header, the
-	/// cookie or the ';' is missing.
+	/// "MyPhoneSession=abc; Path=/" gives "abc"; without a ';' the rest of the cookie is the id.
+	/// Returns an empty string when the header or the cookie is missing.
 	/// </summary>
 	private static string ExtractSessionId(IResponse response)
 	{
@@ -176,6 +176,7 @@ public sealed partial class MyPhoneHttpClient : IMyPhoneHttpClient, IDisposable
 					int prefix = SESSION_ID_COOKIE_NAME.Length + 1;
 					return sessionCookie[prefix..idxOfSemi];
 				}
+				return sessionCookie[(SESSION_ID_COOKIE_NAME.Length + 1)..];
 			}
 		}
 		return string.Empty;
