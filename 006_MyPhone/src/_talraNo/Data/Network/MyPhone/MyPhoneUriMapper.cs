@@ -23,11 +23,10 @@ public static class MyPhoneUrlUtils
 	{
 		ArgumentNullException.ThrowIfNull(myPhoneUrl);
 		// Keeps every path segment except the first and last and puts "a.MyPhoneAsyncHandler" in
-		// place of the last. The segments keep their trailing '/', so joining them with "/"
-		// doubles the slashes when more than one is kept.
+		// place of the last. The segments keep their trailing '/', so they are joined as they are.
 		return new UriBuilder(myPhoneUrl)
 		{
-			Path = string.Join("/", myPhoneUrl.Segments[1..^1]) + "a.MyPhoneAsyncHandler"
+			Path = string.Concat(myPhoneUrl.Segments[1..^1]) + "a.MyPhoneAsyncHandler"
 		}.Uri;
 	}
 
