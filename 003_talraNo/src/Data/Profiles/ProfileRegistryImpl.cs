@@ -269,7 +269,9 @@ public class ProfileRegistryImpl : IProfileRegistry
         var toggleProfileAction = _toggleProfileSubject.Select(guid => new Toggle(guid));
         var removeProfileAction = _removeProfileSubject.Select(guid => new Remove(guid));
 
-        var actionsStream = new IObservable<IProfilesAction>[] { extractActions, removeProfileAction, toggleProfileAction }.Merge<IProfilesAction>();
+        // Connected at once so requests made before loading finishes are kept and folded in order.
+        var actionsStream = new IObservable<IProfilesAction>[] { extractActions, removeProfileAction, toggleProfileAction }.Merge<IProfilesAction>().Replay();
+        actionsStream.Connect();
 
         return profilesStream
             .Take(1)
