@@ -116,6 +116,21 @@ public class ManagerPanelTests
         await status.FirstAsync(s => s == QualityMonitoringStatus.Disabled).Timeout(SignInTests.Wait);
     }
 
+    /// <summary>A colleague's call dropped leaves the receptionist view's calls (ActiveCallsHandler): the PBX sends the team anew without it.</summary>
+    [Fact]
+    public async Task DroppedCallLeavesTheView()
+    {
+        using var panel = await Panel.Open();
+        using var chosen = await panel.Choose(PanelNavigationDestination.Receptionist);
+        var calls = panel.Get<ActiveCallsHandler>().ActiveCalls.Connect().ToCollection();
+        var eva = (await calls.FirstAsync(acalls => acalls.Any(c => c.Id.CallId == 8)).Timeout(SignInTests.Wait)).Single(c => c.Id.CallId == 8);
+        var handler = panel.Get<ExtensionsActiveCallsHandler>();
+        var actions = await Observable.Interval(TimeSpan.FromMilliseconds(100)).SelectMany(_ => handler.GetActiveCallActions(panel.Profile, eva.Id).Take(1))
+            .FirstAsync(a => a?.Drop != null).Timeout(SignInTests.Wait);
+        await ((ReactiveCommand<ActiveCallAction, Unit>)panel.Get<ActiveCallActionsVm>().Drop).Execute(actions.Drop).DefaultIfEmpty().Timeout(SignInTests.Wait);
+        await calls.FirstAsync(acalls => acalls.All(c => c.Id.CallId != 8)).Timeout(SignInTests.Wait);
+    }
+
     /// <summary>
     /// The rest of the actions on the colleagues' calls through ActiveCallActionsVm (App's ICallManager sends a
     /// colleague's call's requests through LocalConnectionServiceImpl to the stand-in): listen, whisper, record,
