@@ -396,7 +396,7 @@ public sealed class LaunchArgumentsHandler : Activation.IStartupActions
     }
 
     /// <summary>
-    /// Covers every CLI setting except TAPI, which keeps its stored value on reset.
+    /// Covers every CLI setting.
     /// </summary>
     private void StageAllSettingsReset(List<IObservable<Unit>> observables)
     {
@@ -409,6 +409,7 @@ public sealed class LaunchArgumentsHandler : Activation.IStartupActions
         StageSettingReset(SettingsRegistry.LaunchExternalAppPath, observables);
         StageSettingReset(SettingsRegistry.LaunchExternalAppParameters, observables);
         StageSettingReset(SettingsRegistry.NotifyWhenCallStateOption, observables);
+        StageSettingReset(SettingsRegistry.TapiIntegration, observables);
     }
 
     private void StageSettingSaving<T>(
