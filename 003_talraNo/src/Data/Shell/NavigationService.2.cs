@@ -144,6 +144,7 @@ public class NavigationService : INavigationService
         {
             if ((bool)frame.Tag)
             {
+                frame.Tag = false;
                 ClearBackStack(frame);
             }
             Navigated?.Invoke(sender, e);
