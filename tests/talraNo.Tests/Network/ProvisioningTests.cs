@@ -42,6 +42,21 @@ public class ProvisioningTests
         Assert.True(profiles[0].IsActive);
     }
 
+    /// <summary>
+    /// The provisioning links race (a profile's reprovisioning links, local and public): one that fails first, as a local
+    /// link does off site (nothing listens there), leaves the others racing, and the text comes from the one that answers.
+    /// </summary>
+    [Fact]
+    public async Task ALinkThatFailsFirstLeavesTheOthersRacing()
+    {
+        using var pbx = new PbxStandIn("--Pbx:ProvisioningKey=provkey");
+        using var app = AppContainerTests.BuildFromApp();
+        var links = new[] { new Uri("https://127.0.0.1:1/provisioning.xml"), new Uri(pbx.BaseUrl, $"provisioning/provkey/{PbxStandIn.Extension}.xml") };
+
+        var text = await app.GetRequiredService<IProvisioningEventHandler>().GetProvTextFromUrls(links).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+        Assert.Contains($"<Extension>{PbxStandIn.Extension}</Extension>", text);
+    }
+
     /// <summary>One active profile at a time: a second profile added as active takes over, and toggling switches back.</summary>
     [Fact]
     public async Task OnlyOneProfileIsActive()
