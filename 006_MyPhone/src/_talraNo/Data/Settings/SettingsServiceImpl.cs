@@ -25,7 +25,7 @@ public class SettingsServiceImpl : ISettingsService
     {
         ArgumentNullException.ThrowIfNull(descriptor);
 
-        // Emits the current value once on subscribe, then again each time Save runs for this key.
+        // Emits the current value once on subscribe, then again each time Save or RestoreDefault runs for this key.
         return _changeSubj
             .Where(changedKey => changedKey == descriptor.Key)
             .StartWith(descriptor.Key)
@@ -61,9 +61,9 @@ public class SettingsServiceImpl : ISettingsService
 
         return Observable.Defer(() =>
         {
-            // Subscribers from Get are not notified here, so they keep the old value until the
-            // next Save.
+            // Subscribers from Get are notified, so they read the default.
             _settingsStorage.Set(descriptor.Key, null);
+            _changeSubj.OnNext(descriptor.Key);
             return Observables.Unit;
         });
     }
