@@ -11,6 +11,7 @@ internal class SecureSettingsServiceImpl : ISecureSettingsService
 {
     private readonly ISecureStorage _storage;
     private readonly ILogger _logger;
+    private readonly SemaphoreSlim _saveLock = new(1, 1);
 
     public SecureSettingsServiceImpl(ILoggerFactory loggerFactory, ISecureStorage storage)
     {
@@ -26,15 +27,23 @@ internal class SecureSettingsServiceImpl : ISecureSettingsService
         async () => (await GetAllAsync()).TryGetValue(key, out var value) ? value : defaultValue);
 
     /// <summary>
-    /// Read-modify-write of the whole dictionary; two overlapping saves can each load the old
-    /// state, and the later write replaces the earlier one's key.
+    /// Read-modify-write of the whole dictionary; overlapping saves run one after another, so each
+    /// loads the state the previous one wrote.
     /// </summary>
     public IObservable<Unit> Save(string key, string value) =>
         Observable.FromAsync(async () =>
         {
-            var all = await GetAllAsync();
-            all[key] = value;
-            await SaveAllAsync(all);
+            await _saveLock.WaitAsync();
+            try
+            {
+                var all = await GetAllAsync();
+                all[key] = value;
+                await SaveAllAsync(all);
+            }
+            finally
+            {
+                _saveLock.Release();
+            }
             return Unit.Default;
         });
 
