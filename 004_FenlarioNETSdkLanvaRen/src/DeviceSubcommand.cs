@@ -10,13 +10,13 @@ namespace Fenlario.NET.Sdk.LanvaRen
         }
 
         /// <summary>
-        /// Holds a one-element array, so its single entry is PacketType's default value.
+        /// Holds a one-element array whose single entry is Event.
         /// </summary>
         public static readonly DeviceSubcommand AttachEvent = new DeviceSubcommand(Command.Device, 0x01, "ATTACH_EVENT",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly DeviceSubcommand DetachEvent = new DeviceSubcommand(Command.Device, 0x02, "DETACH_EVENT",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         /// <summary>
         /// Read with Reply.
