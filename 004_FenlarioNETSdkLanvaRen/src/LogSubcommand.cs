@@ -17,21 +17,21 @@ namespace Fenlario.NET.Sdk.LanvaRen
 
         /// <summary>
         /// This and the following EVENT_* entries each hold a one-element array whose single entry
-        /// is PacketType's default value.
+        /// is Event.
         /// </summary>
         public static readonly LogSubcommand EventBool = new LogSubcommand(Command.Log, 0x01, "EVENT_BOOL",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly LogSubcommand EventByte = new LogSubcommand(Command.Log, 0x02, "EVENT_BYTE",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly LogSubcommand EventInt = new LogSubcommand(Command.Log, 0x03, "EVENT_INT",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly LogSubcommand EventInt2 = new LogSubcommand(Command.Log, 0x04, "EVENT_INT2",
-            new PacketType[1]);
+            new [] {PacketType.Event});
 
         public static readonly LogSubcommand EventButtonInteraction = new LogSubcommand(Command.Log, 0x05, "EVENT_BUTTON_INTERACTION",
-            new PacketType[1]);
+            new [] {PacketType.Event});
     }
 }
