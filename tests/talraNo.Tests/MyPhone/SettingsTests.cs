@@ -43,6 +43,20 @@ public class SettingsTests
     }
 
     [Fact]
+    public void OpenSettingStreamSeesRestoreDefault()
+    {
+        using var service = new SettingsService(new MemoryStorageProvider());
+        var volume = new _talraNo.Data.Settings.IntSettingDescriptor("ringer.volume", 50);
+        var seen = new List<int>();
+        using var _ = service.Get(volume).Subscribe(seen.Add);
+
+        service.Save(volume, 70).Wait();
+        service.RestoreDefault(volume).Wait();
+
+        Assert.Equal([50, 70, 50], seen);
+    }
+
+    [Fact]
     public void ProfileSettingIsKeptPerProfile()
     {
         var provider = new MemoryStorageProvider();
