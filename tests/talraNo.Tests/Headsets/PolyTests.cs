@@ -76,4 +76,26 @@ public sealed class PolyTests
         Assert.Equal(CommandSource.Headset, await CallsHarness.Wait(redialed.DropSourceStream));
         manager.SetEnabled(false);
     }
+
+    [Fact]
+    public async Task FlashResumesTheCallTheUserPutOnHold()
+    {
+        var hid = Substitute.For<IHidDevicesService>();
+        hid.GetHidDevicesAsync(Arg.Any<int>(), HidDeviceType.TelephonyHeadset).Returns([new HidDeviceInfo("hid-1", 1151, "Poly stand-in", "SN-POLY")]);
+        using var h = await CallsHarness.Ready(s => s.AddSingleton(hid));
+        var manager = h.Get<PolyManager>();
+        manager.SetEnabled(true);
+        manager.SelectDevice("SN-POLY");
+        await manager.StateStream.FirstAsync(s => s.ActiveDevice?.Id == "SN-POLY").Timeout(TimeSpan.FromSeconds(10));
+        CallsHarness.vce_stub_IncomingCall(h.Extension, "100", "Ann");
+        var call = Assert.Single(await h.Calls(c => c.Count == 1));
+        h.Get<IDialerModel>().AnswerCall(call.Id);
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+
+        call.Hold();
+        await Until(() => NativeCallControl.CallState() == NativeCallState.Held);
+        NativeCallControl.FireEvent(SdkEvent.Flash);
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+        manager.SetEnabled(false);
+    }
 }
