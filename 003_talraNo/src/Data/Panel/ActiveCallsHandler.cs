@@ -84,7 +84,7 @@ public sealed class ActiveCallsHandler : IDisposable
           asserts.AssertSingleThread();
           // Connections are keyed by int but grouped by ACall.GetId, so two connections sharing
           // one call id form one group and become one ACall.
-          IObservable<IGroupChangeSet<(ACallId, LocConnection), int, ACallId>> f = this.GetConnectionsStream(session, mode).Transform<(ACallId, LocConnection), LocConnection, int>((Func<LocConnection, (ACallId, LocConnection)>) (lc => (ACall.GetId(lc), lc)), (IObservable<Func<LocConnection, bool>>) null).Group<(ACallId, LocConnection), int, ACallId>((Func<(ACallId, LocConnection), ACallId>) (lcid => lcid.Item1));
+          IObservable<IGroupChangeSet<(ACallId, LocConnection), int, ACallId>> groupedConnections = this.GetConnectionsStream(session, mode).Transform<(ACallId, LocConnection), LocConnection, int>((Func<LocConnection, (ACallId, LocConnection)>) (lc => (ACall.GetId(lc), lc)), (IObservable<Func<LocConnection, bool>>) null).Group<(ACallId, LocConnection), int, ACallId>((Func<(ACallId, LocConnection), ACallId>) (lcid => lcid.Item1));
           Func<IGroup<(ACallId, LocConnection), int, ACallId>, ACall> selector = (Func<IGroup<(ACallId, LocConnection), int, ACallId>, ACall>) (lcGroupped =>
           {
             asserts.AssertSingleThread();
@@ -92,7 +92,7 @@ public sealed class ActiveCallsHandler : IDisposable
           });
           // DisposeMany disposes each ACall when its group goes away or this inner stream is
           // replaced.
-          return f.Transform<ACall, IGroup<(ACallId, LocConnection), int, ACallId>, ACallId>(selector, (IObservable<Func<IGroup<(ACallId, LocConnection), int, ACallId>, bool>>) null).DisposeMany<ACall, ACallId>();
+          return groupedConnections.Transform<ACall, IGroup<(ACallId, LocConnection), int, ACallId>, ACallId>(selector, (IObservable<Func<IGroup<(ACallId, LocConnection), int, ACallId>, bool>>) null).DisposeMany<ACall, ACallId>();
         })).SwitchChangeSet<ACall, ACallId>();
       })).SwitchChangeSet<ACall, ACallId>();
     })).SwitchChangeSet<ACall, ACallId>().PopulateInto<ACall, ACallId>((ISourceCache<ACall, ACallId>) this._acalls));
