@@ -25,7 +25,7 @@ public sealed class ActiveCallsHandler : IDisposable
   /// <summary>
   /// Keyed by call id, so a call with several connections still appears once.
   /// </summary>
-  private readonly SourceCache<ACall, ACallId> _acalls = new SourceCache<ACall, ACallId>((Func<ACall, ACallId>) (x => x.Id));
+  private readonly SourceCache<ACall, ACallId> _acalls = new SourceCache<ACall, ACallId>(x => x.Id);
   private readonly CompositeDisposable _subscriptions = new CompositeDisposable();
 
   public ActiveCallsHandler(
@@ -41,7 +41,7 @@ public sealed class ActiveCallsHandler : IDisposable
   {
     _logger = loggerFactory.Get<ActiveCallsHandler>();
     // Maps the selected navigation item to a view; no selection shows no calls.
-    IObservable<IMode> modeStream = panelNavigationManager.SelectedNavigationItemStream.Select<PanelNavigationItem, IMode>((Func<PanelNavigationItem, IMode>) (selectedItem =>
+    IObservable<IMode> modeStream = panelNavigationManager.SelectedNavigationItemStream.Select<PanelNavigationItem, IMode>(selectedItem =>
     {
       if (selectedItem == null)
         return IMode.Empty;
@@ -53,7 +53,7 @@ public sealed class ActiveCallsHandler : IDisposable
         case PanelNavigationDestination.AllQueue:
           return IMode.AllQueues;
         case PanelNavigationDestination.SpecificQueue:
-          return (IMode) new IMode.QueueCalls(selectedItem.Id);
+          return new IMode.QueueCalls(selectedItem.Id);
         case PanelNavigationDestination.Team:
           return IMode.Empty;
         default:
@@ -61,10 +61,10 @@ public sealed class ActiveCallsHandler : IDisposable
           // list.
           throw new NotImplementedException($"Unknown PanelNavigationDestination `{selectedItem.Destination}`");
       }
-    })).Replay<IMode>(1).RefCount<IMode>();
+    }).Replay<IMode>(1).RefCount<IMode>();
     // Each level switches to a new inner stream when the profile, session or view changes, so the
     // list is rebuilt for the new state.
-    this._subscriptions.Add(profileRegistry.GetActiveProfileGuidStream().ObserveOn<string>(schedulerProvider.Single).Select((Func<string, IObservable<IChangeSet<ACall, ACallId>>>) (profileGuid =>
+    this._subscriptions.Add(profileRegistry.GetActiveProfileGuidStream().ObserveOn<string>(schedulerProvider.Single).Select(profileGuid =>
     {
       // No active profile or no connected session yields no calls.
       if (profileGuid == null)
@@ -72,30 +72,30 @@ public sealed class ActiveCallsHandler : IDisposable
         asserts.AssertSingleThread();
         return Observable.Empty<IChangeSet<ACall, ACallId>>();
       }
-      return myphoneManager.ConnectedSessionOrNullStream(profileGuid).ObserveOn<IMyPhoneSession>(schedulerProvider.Single).Select<IMyPhoneSession, IObservable<IChangeSet<ACall, ACallId>>>((Func<IMyPhoneSession, IObservable<IChangeSet<ACall, ACallId>>>) (session =>
+      return myphoneManager.ConnectedSessionOrNullStream(profileGuid).ObserveOn<IMyPhoneSession>(schedulerProvider.Single).Select<IMyPhoneSession, IObservable<IChangeSet<ACall, ACallId>>>(session =>
       {
         if (session == null)
         {
           asserts.AssertSingleThread();
           return Observable.Empty<IChangeSet<ACall, ACallId>>();
         }
-        return modeStream.ObserveOn<IMode>(schedulerProvider.Single).Select<IMode, IObservable<IChangeSet<ACall, ACallId>>>((Func<IMode, IObservable<IChangeSet<ACall, ACallId>>>) (mode =>
+        return modeStream.ObserveOn<IMode>(schedulerProvider.Single).Select<IMode, IObservable<IChangeSet<ACall, ACallId>>>(mode =>
         {
           asserts.AssertSingleThread();
           // Connections are keyed by int but grouped by ACall.GetId, so two connections sharing
           // one call id form one group and become one ACall.
-          IObservable<IGroupChangeSet<(ACallId, LocConnection), int, ACallId>> groupedConnections = this.GetConnectionsStream(session, mode).Transform<(ACallId, LocConnection), LocConnection, int>((Func<LocConnection, (ACallId, LocConnection)>) (lc => (ACall.GetId(lc), lc)), (IObservable<Func<LocConnection, bool>>) null).Group<(ACallId, LocConnection), int, ACallId>((Func<(ACallId, LocConnection), ACallId>) (lcid => lcid.Item1));
-          Func<IGroup<(ACallId, LocConnection), int, ACallId>, ACall> selector = (Func<IGroup<(ACallId, LocConnection), int, ACallId>, ACall>) (lcGroupped =>
+          IObservable<IGroupChangeSet<(ACallId, LocConnection), int, ACallId>> groupedConnections = this.GetConnectionsStream(session, mode).Transform<(ACallId, LocConnection), LocConnection, int>(lc => (ACall.GetId(lc), lc), (IObservable<Func<LocConnection, bool>>) null).Group<(ACallId, LocConnection), int, ACallId>(lcid => lcid.Item1);
+          Func<IGroup<(ACallId, LocConnection), int, ACallId>, ACall> selector = lcGroupped =>
           {
             asserts.AssertSingleThread();
             return new ACall(profileGuid, lcResolveService, localizationService, schedulerProvider, asserts, callManager, loggerFactory, lcGroupped);
-          });
+          };
           // DisposeMany disposes each ACall when its group goes away or this inner stream is
           // replaced.
           return groupedConnections.Transform<ACall, IGroup<(ACallId, LocConnection), int, ACallId>, ACallId>(selector, (IObservable<Func<IGroup<(ACallId, LocConnection), int, ACallId>, bool>>) null).DisposeMany<ACall, ACallId>();
-        })).SwitchChangeSet<ACall, ACallId>();
-      })).SwitchChangeSet<ACall, ACallId>();
-    })).SwitchChangeSet<ACall, ACallId>().PopulateInto<ACall, ACallId>((ISourceCache<ACall, ACallId>) this._acalls));
+        }).SwitchChangeSet<ACall, ACallId>();
+      }).SwitchChangeSet<ACall, ACallId>();
+    }).SwitchChangeSet<ACall, ACallId>().PopulateInto<ACall, ACallId>(this._acalls));
     this.ActiveCalls = this._acalls.AsObservableCache<ACall, ACallId>();
   }
 
@@ -127,7 +127,7 @@ public sealed class ActiveCallsHandler : IDisposable
     IMyPhoneSession session)
   {
     // A queue removed from the registry takes its connections out of the merged set.
-    return session.State.QueuesRegistry.Queues.Connect().MergeManyChangeSets<IQueue, int, LocConnection, int>((Func<IQueue, IObservable<IChangeSet<LocConnection, int>>>) (queue => queue.AllConnections.Connect()), (IEqualityComparer<LocConnection>) null, (IComparer<LocConnection>) null).Do<IChangeSet<LocConnection, int>>((Action<IChangeSet<LocConnection, int>>) (changes => _logger.Debug("All queue connections - {@QueueCallsChanges}", (object) changes)));
+    return session.State.QueuesRegistry.Queues.Connect().MergeManyChangeSets<IQueue, int, LocConnection, int>(queue => queue.AllConnections.Connect(), (IEqualityComparer<LocConnection>) null, (IComparer<LocConnection>) null).Do<IChangeSet<LocConnection, int>>(changes => _logger.Debug("All queue connections - {@QueueCallsChanges}", changes));
   }
 
   private IObservable<IChangeSet<LocConnection, int>> CreateQueueCallsStream(
@@ -136,13 +136,13 @@ public sealed class ActiveCallsHandler : IDisposable
   {
     // Follows the queue by id; if the registry holds a new queue object for it, Switch moves to
     // that queue's connections.
-    return session.State.QueuesRegistry.Queues.WatchValue<IQueue, int>(queueId).Select<IQueue, IObservable<IChangeSet<LocConnection, int>>>((Func<IQueue, IObservable<IChangeSet<LocConnection, int>>>) (queue => queue.AllConnections.Connect())).Switch<LocConnection, int>().Do<IChangeSet<LocConnection, int>>((Action<IChangeSet<LocConnection, int>>) (changes => _logger.Debug("Queue #{QueueId} connections - {@QueueCallsChanges}", queueId, changes)));
+    return session.State.QueuesRegistry.Queues.WatchValue<IQueue, int>(queueId).Select<IQueue, IObservable<IChangeSet<LocConnection, int>>>(queue => queue.AllConnections.Connect()).Switch<LocConnection, int>().Do<IChangeSet<LocConnection, int>>(changes => _logger.Debug("Queue #{QueueId} connections - {@QueueCallsChanges}", queueId, changes));
   }
 
   private IObservable<IChangeSet<LocConnection, int>> CreateAllCallsStream(
     IMyPhoneSession session)
   {
-    IObservable<IChangeSet<LocConnection, int>> changeSetStream = session.State.QueuesRegistry.Queues.Connect().MergeManyChangeSets<IQueue, int, LocConnection, int>((Func<IQueue, IObservable<IChangeSet<LocConnection, int>>>) (queue => queue.AllConnections.Connect()), (IEqualityComparer<LocConnection>) null, (IComparer<LocConnection>) null).Do<IChangeSet<LocConnection, int>>((Action<IChangeSet<LocConnection, int>>) (changes => _logger.Debug("All queue connections - {@QueueCallsChanges}", (object) changes)));
+    IObservable<IChangeSet<LocConnection, int>> changeSetStream = session.State.QueuesRegistry.Queues.Connect().MergeManyChangeSets<IQueue, int, LocConnection, int>(queue => queue.AllConnections.Connect(), (IEqualityComparer<LocConnection>) null, (IComparer<LocConnection>) null).Do<IChangeSet<LocConnection, int>>(changes => _logger.Debug("All queue connections - {@QueueCallsChanges}", changes));
     return ObservableCacheEx.MergeChangeSets<LocConnection, int>(session.State.LocalConnections.Connect(), changeSetStream, (IScheduler) null, true);
   }
 }
