@@ -55,14 +55,14 @@ public sealed class ACall : ReactiveObject, IDisposable
         _connections.DisposeWith(_subscriptions);
 
         // Replay keeps only the latest item.
-        const int cacheTtl = 1;
+        const int replayBufferSize = 1;
 
         var dataStreamInternal = _connections
             .Connect()
             .Transform(idLc => idLc.Lc)
             .ToCollection()
             .SwitchMap(lcs => Convert(lcs).WhereNotNull())
-            .Replay(cacheTtl);
+            .Replay(replayBufferSize);
 
         // Connecting here starts the pipeline at once. Replay hands the latest item to late
         // subscribers, and the connection is released in Dispose.
