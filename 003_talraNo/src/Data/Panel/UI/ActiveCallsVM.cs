@@ -204,16 +204,16 @@ public class ActiveCallsVM : ReactiveObject, IActivatableViewModel
             return null;
         }
 
-        var action = actions.Transfer.FirstOrDefault(x => x.Lc.IsIncoming.GetValueOrDefault());
-        if (action is not null)
+        var incomingTransfer = actions.Transfer.FirstOrDefault(x => x.Lc.IsIncoming.GetValueOrDefault());
+        if (incomingTransfer is not null)
         {
-            return action;
+            return incomingTransfer;
         }
 
-        var action2 = actions.Transfer.FirstOrDefault(x => x.Lc.IsIncoming == false);
-        if (action2 is not null)
+        var outgoingTransfer = actions.Transfer.FirstOrDefault(x => x.Lc.IsIncoming == false);
+        if (outgoingTransfer is not null)
         {
-            return action2;
+            return outgoingTransfer;
         }
 
         return null;
