@@ -64,10 +64,10 @@ public partial class WindowFamilyManager : IWindowFamilyManager
             return _openedWindows.TryGetValue(windowName, out wnd);
         }
 
-        if (WindowExist(out var wnd1))
+        if (WindowExist(out var openWindow))
         {
             _log.Debug("Window is open, focus on {Wnd}", windowName);
-            return wnd1;
+            return openWindow;
         }
 
         Task<WindowEx?> created = Task.FromResult<WindowEx?>(null);
