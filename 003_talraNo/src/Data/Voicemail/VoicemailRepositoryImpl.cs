@@ -24,11 +24,11 @@ public sealed class VoicemailRepositoryImpl : IVoicemailRepository
                 }
 
                 return voicemailService.CreateVMailRecordStream(profileGuid)
-                    .RetryWithBackOff((Exception e, int num) =>
+                    .RetryWithBackOff((Exception e, int attempt) =>
                     {
                         // The delay grows by 5 seconds per attempt: attempt 0 waits 5s, attempt 1
                         // waits 10s, and attempt 11 onward waits 60s.
-                        var timeout = Math.Min((num + 1) * 5, 60); // max timeout is 60 seconds.
+                        var timeout = Math.Min((attempt + 1) * 5, 60); // max timeout is 60 seconds.
                         logger.Error(e, "Voicemails stream failed, retry in {RetryTimeout} seconds", timeout);
                         return TimeSpan.FromSeconds(timeout);
                     }, schedulerProvider.Main);
