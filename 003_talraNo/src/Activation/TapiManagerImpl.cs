@@ -89,7 +89,7 @@ public class TapiManagerImpl : ITapiManager, IStartupActions
       .CallsStream
       .Scan((map: ImmutableDictionary.Create<string, int>(), lastTapiId: -1), (acc, calls) =>
       {
-        List<KeyValuePair<string, int>> acc2 = new();
+        List<KeyValuePair<string, int>> callTapiIds = new();
 
         int lastTapiId = acc.lastTapiId;
 
@@ -99,11 +99,11 @@ public class TapiManagerImpl : ITapiManager, IStartupActions
 
           if (acc.map.TryGetValue(callId, out int tapiId))
           {
-            acc2.Add(new KeyValuePair<string, int>(callId, tapiId));
+            callTapiIds.Add(new KeyValuePair<string, int>(callId, tapiId));
           }
           else if (call.AttachedData is TapiCallAttachedData attachedTapiId)
           {
-            acc2.Add(new KeyValuePair<string, int>(callId, attachedTapiId.TapiCallId));
+            callTapiIds.Add(new KeyValuePair<string, int>(callId, attachedTapiId.TapiCallId));
           }
           else
           {
@@ -111,15 +111,15 @@ public class TapiManagerImpl : ITapiManager, IStartupActions
             // the counter starts at -1 and steps by 2, giving 1, 3, 5. An id carried in the
             // attached data is used as it stands, and an id already in the map stays with its call
             // for the call's whole life.
-            acc2.Add(new KeyValuePair<string, int>(callId, lastTapiId += 2));
+            callTapiIds.Add(new KeyValuePair<string, int>(callId, lastTapiId += 2));
           }
         }
 
         // Every id in the previous map that is missing from the new one gets a Disconnect message,
         // so a call that leaves the call list is reported as ended on the telephony side.
-        ProcessDisconnect(acc.map.Select(x => x.Value), acc2.Select(x => x.Value));
+        ProcessDisconnect(acc.map.Select(x => x.Value), callTapiIds.Select(x => x.Value));
 
-        return (ImmutableDictionary.CreateRange(acc2), lastTapiId);
+        return (ImmutableDictionary.CreateRange(callTapiIds), lastTapiId);
       })
       .Select(x => x.map)
       .Replay(1)
