@@ -197,14 +197,14 @@ public partial class ChatMessagesPageVm : ReactiveObject, IActivatableViewModel
 
         // Uses the first current args and info; when either is null the file is silently not
         // uploaded.
-        SendFile = ReactiveCommand.CreateFromObservable<string, Unit>((filePath) => _selectedChatVm.ArgsAndInfoStream.Take(1).Select((args) =>
+        SendFile = ReactiveCommand.CreateFromObservable<string, Unit>((filePath) => _selectedChatVm.ArgsAndInfoStream.Take(1).Select((argsAndInfo) =>
         {
-            var (args2, chatInfo) = args;
-            if (args2 != null && chatInfo != null)
+            var (args, chatInfo) = argsAndInfo;
+            if (args != null && chatInfo != null)
             {
                 // The upload is flagged when any source participant is external.
                 var hasExternals = chatInfo.ChatSourceParticipants.Any((p) => p.Type == ChatRecipientType.CRTExternal);
-                chatDownloadManager.Upload(args2.ProfileGuid, args2.ChatId, filePath, hasExternals);
+                chatDownloadManager.Upload(args.ProfileGuid, args.ChatId, filePath, hasExternals);
             }
 
             return Unit.Default;
