@@ -25,33 +25,33 @@ public partial class TranslatorConvertor : IValueConverter
         {
             return string.Empty;
         }
-        var t = value.Value ? trueKey : falseKey;
-        return _localizationService.GetString(t);
+        var key = value.Value ? trueKey : falseKey;
+        return _localizationService.GetString(key);
     }
 
     public object Convert(object value, Type targetType, object parameter, string language)
     {
         // Precedence: a string value is itself the key, then a string parameter, then an id from
         // an enum value.
-        var res = string.Empty;
-        if (value is string l){
-            res = l;
+        var key = string.Empty;
+        if (value is string valueKey){
+            key = valueKey;
         }
-        else if (parameter is string v)
+        else if (parameter is string parameterKey)
         {
-            res = v;
+            key = parameterKey;
         }
         else if (value is Enum @enum)
         {
-            res = GetLocalizationIdByEnum<Enum>(@enum);
+            key = GetLocalizationIdByEnum<Enum>(@enum);
         }
         // An empty key returns empty text instead of asking the localization service.
-        if (res.IsEmpty())
+        if (key.IsEmpty())
         {
             return string.Empty;
         }
 
-        return _localizationService.GetString(res);
+        return _localizationService.GetString(key);
     }
 
     /// <summary>
