@@ -27,16 +27,16 @@ public class SingleOrArrayConverter : JsonConverter<object>
 
 	public override void Write(Utf8JsonWriter writer, object value, JsonSerializerOptions options)
 	{
-		var value1 = value as byte[];
-		if (value1.Length == 1)
+		var bytes = value as byte[];
+		if (bytes.Length == 1)
 		{
-			writer.WriteNumberValue(value1[0]);
+			writer.WriteNumberValue(bytes[0]);
 		}
 		else
 		{
 			writer.WriteStartArray();
-			for (var i = 0; i < value1.Length; i++)
-				writer.WriteNumberValue(value1[i]);
+			for (var i = 0; i < bytes.Length; i++)
+				writer.WriteNumberValue(bytes[i]);
 			writer.WriteEndArray();
 		}
 	}
