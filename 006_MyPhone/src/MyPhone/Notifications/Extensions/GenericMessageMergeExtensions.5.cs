@@ -558,14 +558,14 @@ public static partial class GenericMessageMergeExtensions
                             case ActionType.Updated:
                             {
                                 // update if able
-                                var item2 = dictTmp.GetValueOrDefault(item.Id);
+                                var existingItem = dictTmp.GetValueOrDefault(item.Id);
                                 // An Updated item whose Id is not already held is dropped, because
                                 // there is nothing to merge it into. It is not inserted.
-                                if (item2 != null)
+                                if (existingItem != null)
                                 {
                                     // The item-level Merge applies the same field-presence rule to
                                     // the single conference state.
-                                    dictTmp[id] = item2.Merge(item);
+                                    dictTmp[id] = existingItem.Merge(item);
                                 }
 
                                 break;
