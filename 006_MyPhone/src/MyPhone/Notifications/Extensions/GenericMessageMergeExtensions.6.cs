@@ -899,36 +899,36 @@ namespace MyPhone.Notifications.Extensions
               if (msg.Items.Count > 0)
               {
                 // The items are keyed by id, so each id can hold at most one item in the result.
-                var __merger_map_items_Items__ = new Dictionary<int, ExtensionInfo>();
+                var itemsById = new Dictionary<int, ExtensionInfo>();
                 foreach (var item in source.Items)
                 {
                   // Dictionary.Add throws ArgumentException if the stored list has two items with
                   // the same id, and the whole merge fails.
-                  __merger_map_items_Items__.Add(item.Id, item);
+                  itemsById.Add(item.Id, item);
                 }
-                foreach (var __list_element in msg.Items)
+                foreach (var element in msg.Items)
                 {
                   // This value is the item's id and serves as the dictionary key.
-                  var count = __list_element.Id;
+                  var id = element.Id;
                   // Each item in the update is applied in list order. If the same id appears
                   // twice, the later entry acts on the result of the earlier one.
-                  switch (__list_element.Action)
+                  switch (element.Action)
                   {
                     case ActionType.FullUpdate:
                     case ActionType.Inserted:
                       // The indexer adds or overwrites, so an insert for an id that already exists
                       // replaces that item instead of failing.
-                      __merger_map_items_Items__[count] = __list_element;
+                      itemsById[id] = element;
                       break;
                     case ActionType.Updated:
                       // An update for an id that is not stored is dropped, not added. Stored ids 1
                       // and 2 with an update for 5 give just 1 and 2.
-                      if (__merger_map_items_Items__.GetValueOrDefault(__list_element.Id) is ExtensionInfo value)
-                        __merger_map_items_Items__[count] = value.Merge(__list_element);
+                      if (itemsById.GetValueOrDefault(element.Id) is ExtensionInfo value)
+                        itemsById[id] = value.Merge(element);
                       break;
                     case ActionType.Deleted:
                       // Removing an id that is not present does nothing.
-                      __merger_map_items_Items__.Remove(__list_element.Id);
+                      itemsById.Remove(element.Id);
                       break;
                   }
                 }
@@ -936,7 +936,7 @@ namespace MyPhone.Notifications.Extensions
                 // match the stored order. For example, stored 1, 2, 3 with delete 2 and insert 4
                 // gives 1, 3 and 4 in any order. Item actions not handled above leave their id
                 // untouched.
-                __result.Items.AddRange(__merger_map_items_Items__.Values);
+                __result.Items.AddRange(itemsById.Values);
               }
               else
               {
