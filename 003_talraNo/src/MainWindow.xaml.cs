@@ -186,7 +186,7 @@ public sealed partial class MainWindow : WindowEx
     private WindowPosition? GetTopRightCornerPosition()
     {
         var windowId = Microsoft.UI.Win32Interop.GetWindowIdFromWindow(WindowNative.GetWindowHandle(this));
-        PointInt32? nullable = AppWindow.GetFromWindowId(windowId) is { } appWindow
+        PointInt32? corner = AppWindow.GetFromWindowId(windowId) is { } appWindow
             && DisplayArea.GetFromWindowId(windowId, DisplayAreaFallback.Primary) is { } displayArea
             ? appWindow.Position switch
             {
@@ -198,7 +198,7 @@ public sealed partial class MainWindow : WindowEx
                         }
             }
             : null;
-        var p = nullable != null ? new WindowPosition(nullable.Value) : (WindowPosition?)null;
+        var p = corner != null ? new WindowPosition(corner.Value) : (WindowPosition?)null;
         return p;
     }
 
