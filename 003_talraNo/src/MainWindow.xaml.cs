@@ -168,19 +168,17 @@ public sealed partial class MainWindow : WindowEx
     private WindowPosition? GetSizeAndPos()
     {
         var windowId = Microsoft.UI.Win32Interop.GetWindowIdFromWindow(WindowNative.GetWindowHandle(this));
-        WindowPosition? nullable = AppWindow.GetFromWindowId(windowId) is { } appWindow
+        return AppWindow.GetFromWindowId(windowId) is { } appWindow
             ? new WindowPosition(appWindow.Position)
             : null;
-        return nullable;
     }
 
     private DisplayArea? GetDisplayArea()
     {
         var windowId = Microsoft.UI.Win32Interop.GetWindowIdFromWindow(WindowNative.GetWindowHandle(this));
-        var nullable = AppWindow.GetFromWindowId(windowId) is { }
+        return AppWindow.GetFromWindowId(windowId) is { }
             ? DisplayArea.GetFromWindowId(windowId, DisplayAreaFallback.Primary)
             : null;
-        return nullable;
     }
 
     private WindowPosition? GetTopRightCornerPosition()
@@ -198,8 +196,7 @@ public sealed partial class MainWindow : WindowEx
                         }
             }
             : null;
-        var p = corner != null ? new WindowPosition(corner.Value) : (WindowPosition?)null;
-        return p;
+        return corner != null ? new WindowPosition(corner.Value) : null;
     }
 
     private void EnsureWindowFitsTheScreen()
