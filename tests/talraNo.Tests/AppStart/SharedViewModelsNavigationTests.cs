@@ -9,7 +9,7 @@ using Xunit;
 namespace talraNo.Tests.AppStart;
 
 /// <summary>
-/// Issue 27: App's NavigationService tells App's SharedVmStorage the page it navigated to, so leaving the open chat's
+/// App's NavigationService tells App's SharedVmStorage the page it navigated to, so leaving the open chat's
 /// pages for the chat list drops the SelectedChatVm, and the next chat's page gets a new one instead of the one whose
 /// stream ended. Frame and NavigationEventArgs are WinRT: the test enters OnNavigated at the part that takes the page.
 /// </summary>
