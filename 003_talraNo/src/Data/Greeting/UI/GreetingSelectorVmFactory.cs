@@ -25,7 +25,6 @@ public class GreetingSelectorVmFactory
     /// </summary>
     public GreetingSelectorVm Create(IObservable<IImmutableList<GreetingItem>> greetingStream)
     {
-        var dynamicSelector = new GreetingSelectorVm(this._schedulerProvider, this._asserts, greetingStream);
-        return dynamicSelector;
+        return new GreetingSelectorVm(this._schedulerProvider, this._asserts, greetingStream);
     }
 }
