@@ -290,8 +290,7 @@ public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
     private string GetDeletedMsgText(bool isMine)
     {
         var key = isMine ? "t_YouDeletedMessage/Text" : "t_MessageWasDeleted/Text";
-        var text = _localizationService.GetString(key);
-        return text;
+        return _localizationService.GetString(key);
     }
 
     private static IObservable<IChatMessage> GetFileMessage(Message msg, MessageInfo msgInfo, FileInfo fileInfo)
