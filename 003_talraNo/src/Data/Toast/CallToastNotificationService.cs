@@ -146,7 +146,6 @@ public class CallToastNotificationService : ICallToastNotificationService
     {
         var calling = _localizationService.GetString("t_IncomingCall/Text");
 
-        var contentText = $"{title}\n{calling} - {number}";
-        return contentText;
+        return $"{title}\n{calling} - {number}";
     }
 }
