@@ -96,7 +96,6 @@ public class SecureStorageImpl : ISecureStorage
         }
 
         byte[] cipher = buffer.ToArray();
-        var data = await _protector.UnprotectAsync(cipher);
-        return data;
+        return await _protector.UnprotectAsync(cipher);
     }
 }
