@@ -434,8 +434,7 @@ public class LocalConnectionServiceImpl : ILocalConnectionService
                         {
                             // The first connection with a matching dialog id wins. Null is emitted
                             // when the list is null or nothing matches.
-                            var systemLc = locConnections?.FirstOrDefault(lc => lc.SIPDialogID == myPhoneSipDialogId);
-                            return systemLc;
+                            return locConnections?.FirstOrDefault(lc => lc.SIPDialogID == myPhoneSipDialogId);
                         })
                         .DistinctUntilChanged();
                 return result;
