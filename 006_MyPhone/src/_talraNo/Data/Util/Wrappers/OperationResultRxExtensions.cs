@@ -43,8 +43,7 @@ public static class OperationResultRxExtensions
         if (result.IsSuccess() is false)
             return Observable.Return(OperationResult.Failure(result.Error));
 
-        var nextTask = onSuccess(result.Value);
-        return nextTask;
+        return onSuccess(result.Value);
     }
 
     public static IObservable<TDestination> UnwrapSuccessfulOrDefault<TSource, TDestination>(
