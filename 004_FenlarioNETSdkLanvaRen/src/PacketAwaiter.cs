@@ -20,8 +20,7 @@ namespace Fenlario.NET.Sdk.LanvaRen
         {
             using (var waitHandle = new PacketWaitHandle(packetListener, predicate))
             {
-                var packet = await waitHandle.Wait(cancellationToken);
-                return packet;
+                return await waitHandle.Wait(cancellationToken);
             }
         }
     }
