@@ -42,8 +42,7 @@ namespace Fenlario.NET.Sdk.GNP
             {
                 try
                 {
-                    var result = await task();
-                    return result;
+                    return await task();
                 }
                 catch (Exception ex)
                 {
