@@ -65,8 +65,7 @@ internal static class FileUtils
         return RxExtensions.UsingOnSyncContext(  // keep OS resource (temp file) creation and cleanup on the same thread - STA COM-CTX
             async cancellationToken =>
             {
-                var fileRemover = new StorageFileResourceRemover(await ApplicationData.Current.TemporaryFolder.CreateFileAsync("tmp-" + Path.GetRandomFileName() + ".tmp", CreationCollisionOption.GenerateUniqueName), onError);
-                return fileRemover;
+                return new StorageFileResourceRemover(await ApplicationData.Current.TemporaryFolder.CreateFileAsync("tmp-" + Path.GetRandomFileName() + ".tmp", CreationCollisionOption.GenerateUniqueName), onError);
             }, (fileRemover, cancellationToken) =>
             {
                 return Task.FromResult(mapper(fileRemover.File!));
