@@ -84,8 +84,7 @@ namespace _talraNo.Data.Util
             ms.Seek(0, SeekOrigin.Begin);
             var decoder = await BitmapDecoder.CreateAsync(ms.AsRandomAccessStream());
             // Bgra8 with premultiplied alpha is the format XAML SoftwareBitmapSource accepts.
-            var softwareBitmap = await decoder.GetSoftwareBitmapAsync(BitmapPixelFormat.Bgra8, BitmapAlphaMode.Premultiplied);
-            return softwareBitmap;
+            return await decoder.GetSoftwareBitmapAsync(BitmapPixelFormat.Bgra8, BitmapAlphaMode.Premultiplied);
         }
 
         /// <summary>
