@@ -242,7 +242,7 @@ public partial class NumberSanitizerImpl : INumberSanitizer
     {
         // This check runs on the raw input, so display characters such as spaces count towards the
         // 16.
-        if(number.Length > 16)
+        if(number.Length > INumberSanitizer.MaxSmsNumberLength)
         {
             return (NumberValidationError.TooLong, null);
         }
