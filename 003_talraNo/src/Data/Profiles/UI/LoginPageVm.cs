@@ -235,6 +235,6 @@ public class LoginPageVm : ReactiveValidationObject, IActivatableViewModel
     [Reactive] public string Password { get; set; }
     [ObservableAsProperty] public string? RequestError { get; }
 
-    public int MaxUrlLength => 255;
-    public int MaxLoginLength => 255;
+    public int MaxUrlLength => LoginConstraints.MaxUrlLength;
+    public int MaxLoginLength => LoginConstraints.MaxLoginLength;
 }
