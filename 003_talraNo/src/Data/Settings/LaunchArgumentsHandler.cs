@@ -1,5 +1,6 @@
 using _BRIVOLIA.Client.Util.Settings;
 using _talraNo.Activation;
+using _talraNo.Data.Profiles.UI;
 using _talraNo.Data.Settings.UI;
 using _talraNo.Data.Util;
 using _talraNo.Integrations.ExternalApp;
@@ -193,7 +194,7 @@ public sealed class LaunchArgumentsHandler : IStartupActions
                     {
                         return;
                     }
-                    var maxHostUrlLength = 255;
+                    var maxHostUrlLength = LoginConstraints.MaxUrlLength;
                     if (hostUrl!.Length > maxHostUrlLength)
                     {
                         result.AddError($"Host URL cannot be longer than {maxHostUrlLength} characters.");
@@ -303,7 +304,7 @@ public sealed class LaunchArgumentsHandler : IStartupActions
 
     private static Option<string> GetCrmExePathOption()
     {
-        int maxExePathLength = 4095;
+        int maxExePathLength = IntegrationSettingsConstraints.MaxAppPathLength;
         return new("--crm-exe-path")
         {
             Description = "Set the path to the executable for CRM integration (e.g., C:\\Program Files\\App.exe).",
@@ -338,7 +339,7 @@ public sealed class LaunchArgumentsHandler : IStartupActions
     /// </summary>
     private static Option<string> GetCrmParamsToSendOption()
     {
-        int maxParamsLength = 4095;
+        int maxParamsLength = IntegrationSettingsConstraints.MaxAppParametersLength;
         return new("--crm-exe-params")
         {
             Description = "Set the parameters to send to the executable for CRM integration (e.g., %CallerName% %Number%).",
