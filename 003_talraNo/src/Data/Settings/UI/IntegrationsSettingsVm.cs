@@ -27,7 +27,7 @@ public sealed class IntegrationsSettingsVm : SettingsBaseVm
     /// <summary>
     /// Upper limit offered to the view for the parameters text box.
     /// </summary>
-    public int MaxAppParametersLength => 4095;
+    public int MaxAppParametersLength => IntegrationSettingsConstraints.MaxAppParametersLength;
 
     public ImmutableArray<CrmIntegrationOption> CrmIntegrationActions { get; }
 
