@@ -79,7 +79,7 @@ namespace _talraNo.Data.CallForwarding.UI.Extensions
             var content = new TextBoxDialogContentControl
             {
                 TextBoxValue = value,
-                MaxLength = 128,
+                MaxLength = CallForwardingLimits.CustomSettingsTextLength,
             };
 
             // The two string arguments are button text keys, cancel first, then OK.
