@@ -64,7 +64,7 @@ public class PanelNavigationManagerImpl : IPanelNavigationManager
     _allQueuesAndAgentsItem = new(
       PanelNavigationDestination.AllCallsAndAgents,
       _localizationService.GetString("t_AllCallsMode/Text"),
-      Id: -3,
+      Id: PanelNavigationItem.DefaultId,
       Sort: 1);
 
     _teamNavigationItem = new(

@@ -1,4 +1,5 @@
 using _talraNo.Data.Extensions.Enums;
+using _talraNo.Data.Panel;
 using _talraNo.Data.Shell.BLF;
 using _talraNo.Integrations.ExternalApp;
 using _talraNo.Platform;
@@ -152,7 +153,7 @@ internal sealed class SettingsRegistry
 
     // Hidden
 
-    public static readonly IntSettingDescriptor SelectedPanelViewId = new ("panel.view", -3);
+    public static readonly IntSettingDescriptor SelectedPanelViewId = new ("panel.view", PanelNavigationItem.DefaultId);
     /// <summary>
     /// An empty array is the default, so a reader without a stored layout gets zero sizes, not
     /// null.
