@@ -11,7 +11,7 @@ internal static class GnpUtils
     {
         // Defer issues a fresh read on every retry instead of replaying the first result; each
         // attempt waits up to 2500.
-        return Observable.Defer(() => channel.Read(cmd, dst, 2500))
+        return Observable.Defer(() => channel.Read(cmd, dst, ConnectionGnpChannel.DefaultRequestTimeoutMs))
             .RetryWhen(NoReplyRetryStrategy.Default.Strategy());
     }
 

@@ -74,7 +74,7 @@ namespace Fenlario.NET.Sdk.GNP
         /// <summary>
         /// Read a value over GNP from a command / destination that returns a value.
         /// </summary>
-        public IObservable<TRead> Read<TRead>(IGnpReadCommand<TRead> read, GnpAddress destination, int timeoutMs = 2500)
+        public IObservable<TRead> Read<TRead>(IGnpReadCommand<TRead> read, GnpAddress destination, int timeoutMs = ConnectionGnpChannel.DefaultRequestTimeoutMs)
         {
             // Channel selection runs inside FailAsync, so a disconnected device surfaces as an
             // observable error rather than a synchronous throw.
@@ -88,7 +88,7 @@ namespace Fenlario.NET.Sdk.GNP
         /// <summary>
         /// Same as Read but the GNP command/destination is parameterized with an extra parameters.
         /// </summary>
-        public IObservable<TRead> ReadWithParams<TRead, TParam>(IGnpReadWriteCommand<TRead, TParam> readWrite, TParam value, GnpAddress destination, int timeoutMs = 2500)
+        public IObservable<TRead> ReadWithParams<TRead, TParam>(IGnpReadWriteCommand<TRead, TParam> readWrite, TParam value, GnpAddress destination, int timeoutMs = ConnectionGnpChannel.DefaultRequestTimeoutMs)
         {
             // Unlike Read, channel selection here throws synchronously when there are no channels.
             var channel = SelectChannel(destination);
@@ -107,7 +107,7 @@ namespace Fenlario.NET.Sdk.GNP
         /// <summary>
         /// Writes a value to the command / destination.
         /// </summary>
-        public IObservable<bool> Write<TWrite>(IGnpWriteCommand<TWrite> write, TWrite value, GnpAddress destination, int timeoutMs = 2500)
+        public IObservable<bool> Write<TWrite>(IGnpWriteCommand<TWrite> write, TWrite value, GnpAddress destination, int timeoutMs = ConnectionGnpChannel.DefaultRequestTimeoutMs)
         {
             var channel = SelectChannel(destination);
             return channel.Write(write, value, destination, timeoutMs);
