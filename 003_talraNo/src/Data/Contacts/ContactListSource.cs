@@ -177,7 +177,7 @@ public sealed class ContactListSource : IDisposable
 		_asserts.AssertSingleThread();
 		// Page n asks for 30 contacts starting at n * 30, so page 2 asks for offset 60. Errors are
 		// logged and replaced by an empty list.
-		return _chatPageStream.Select((int page) => _contactService.GetPage(guid, search, page * 30, 30, sortOrder, options)).Concat().OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
+		return _chatPageStream.Select((int page) => _contactService.GetPage(guid, search, page * IncrementalLoadingUtils.PAGE_ITEMS_COUNT, IncrementalLoadingUtils.PAGE_ITEMS_COUNT, sortOrder, options)).Concat().OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
 		{
 			_log.Error(e, "Failed to load pbx contacts");
 		});
@@ -187,7 +187,7 @@ public sealed class ContactListSource : IDisposable
 	{
 		_asserts.AssertSingleThread();
 		// One page of up to 20 results. NextPage does not affect this path.
-		return _contactService.GetSearchPage(guid, text, 20, sortOrder, options, _log).OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
+		return _contactService.GetSearchPage(guid, text, IncrementalLoadingUtils.SEARCH_ITEMS_COUNT, sortOrder, options, _log).OnErrorReturnItem(ImmutableList<Contact>.Empty, delegate(Exception e)
 		{
 			_log.Error(e, "Failed to load crm contacts");
 		});

@@ -109,7 +109,7 @@ public class CallHistoryPageVm : BaseReactiveActivatableVm
                         (type, searchText, _) => (type, searchText))
                     .SwitchMap(query => pageStream
                         .ConcatMap(page => _callHistoryService
-                            .GetPage(guid, query.searchText ?? string.Empty, query.type, page * 30, 30)
+                            .GetPage(guid, query.searchText ?? string.Empty, query.type, page * IncrementalLoadingUtils.PAGE_ITEMS_COUNT, IncrementalLoadingUtils.PAGE_ITEMS_COUNT)
                             .Select(result =>
                             {
                                 if (result.IsSuccess())

@@ -295,8 +295,8 @@ public sealed class ChatListItemsSource : IDisposable
         // text is wrapped in % on both sides, so an empty search becomes "%%".
         var request = new RequestMyChatParties
         {
-            Count            = 30,
-            From             = page * 30,
+            Count            = IncrementalLoadingUtils.PAGE_ITEMS_COUNT,
+            From             = page * IncrementalLoadingUtils.PAGE_ITEMS_COUNT,
             IsArchived       = directoryType == ChatDirectoryType.Archived,
             SearchString     = $"%{search}%",
             IsActive         = isActive,
