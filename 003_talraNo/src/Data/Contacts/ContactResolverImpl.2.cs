@@ -38,9 +38,7 @@ public class ContactResolverImpl : IContactResolver
         {
             // Lookups run inside Defer, so the cache is checked at subscription time rather than
             // when the observable is created. Lookups without personal search get their own key.
-            var cacheKey = searchPersonal
-                ? GetCacheKey(number, profileGuid, crm)
-                : GetCacheKey(number, profileGuid, crm) + "-NoPersonal";
+            var cacheKey = GetCacheKey(number, profileGuid, crm, searchPersonal);
             if (_cache.TryGet(cacheKey, out var res))
             {
                 return Observable.Return(res);
@@ -155,9 +153,10 @@ public class ContactResolverImpl : IContactResolver
     /// <summary>
     /// The key combines profile, number and the crm flag, so "p1", "555" and false give
     /// "p1-555-False". The bulk paths always use crm false and so share entries with non-CRM single
-    /// lookups.
+    /// lookups. Lookups without personal search add "-NoPersonal".
     /// </summary>
-    private static string GetCacheKey(string number, string profileGuid, bool crm = false) => $"{profileGuid}-{number}-{crm}";
+    private static string GetCacheKey(string number, string profileGuid, bool crm = false, bool searchPersonal = true) =>
+        searchPersonal ? $"{profileGuid}-{number}-{crm}" : $"{profileGuid}-{number}-{crm}-NoPersonal";
 
     private static readonly ReadOnlyDictionary<string, Contact> Empty = new(new Dictionary<string, Contact>());
 }

@@ -164,10 +164,8 @@ namespace _talraNo.Data.Contacts
                 .FromAsync(() =>
                 {
                     // The crm flag is part of the key, so CRM and non-CRM lookups for the same
-                    // number are cached separately. Lookups without personal search get their own key.
-                    var cacheKey = searchPersonal
-                        ? GetCacheKey(number, profileGuid, crm)
-                        : GetCacheKey(number, profileGuid, crm) + "-NoPersonal";
+                    // number are cached separately, and so are lookups without personal search.
+                    var cacheKey = GetCacheKey(number, profileGuid, crm, searchPersonal);
                     return _cache.GetOrSetValueAsync(cacheKey, async _ =>
                         await _contactService.GetExactMatch(profileGuid, number, crm, searchPersonal), true, CancellationToken.None);
                 }, GetObservationOptions(scheduler))
@@ -293,11 +291,12 @@ namespace _talraNo.Data.Contacts
             return _observationOptions;
         }
 
-        private static string GetCacheKey(string number, string profileGuid, bool crm = false)
+        private static string GetCacheKey(string number, string profileGuid, bool crm = false, bool searchPersonal = true)
         {
             // Emails and numbers share one key space, and the flag is written as "True" or
-            // "False". Example: profile "p1", number "123", crm false gives "p1-123-False".
-            return $"{profileGuid}-{number}-{crm}";
+            // "False". Example: profile "p1", number "123", crm false gives "p1-123-False", and
+            // "p1-123-False-NoPersonal" without personal search.
+            return searchPersonal ? $"{profileGuid}-{number}-{crm}" : $"{profileGuid}-{number}-{crm}-NoPersonal";
         }
     }
     /// <summary>
