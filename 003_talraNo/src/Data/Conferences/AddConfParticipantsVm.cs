@@ -413,8 +413,8 @@ namespace _talraNo.Data.Conferences
             _numberSelectionTrackerStream = _participantMgrStream
                 .Select(mgr =>
                     mgr.GetContactSelectionSettingsStream()
-                        .Take(1)
                         .WhereNotNull()
+                        .Take(1)
                         .Select(settings => new NumberSelectionTracker(settings))
                 )
                 .Switch()
