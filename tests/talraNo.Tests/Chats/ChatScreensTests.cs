@@ -137,6 +137,21 @@ public class ChatScreensTests
     }
 
     [Fact]
+    public async Task MessagesSourceLoadsTheOlderPageOnLoadMore()
+    {
+        using var chat = await ChatHarness.Open();
+        for (var n = 1; n <= 101; n++)
+            await chat.ColleagueWrites($"message {n}");
+        using var source = chat.Get<ChatMessagesSourceFactory>().Create(chat.Profile, chat.Info.Id, chat.Service.GetChatInfoStream(chat.Profile, chat.Info));
+
+        // A page of the newest 100, then the page before them.
+        source.LoadMore();
+        await Until(() => source.Messages.Count == 100);
+        source.LoadMore();
+        await Until(() => source.Messages.Items.Any(m => m.MessageText == "message 1"));
+    }
+
+    [Fact]
     public async Task GroupChatParticipantsPageListsTheMembersAndRemovesOne()
     {
         using var chat = await ChatHarness.Open();

@@ -38,7 +38,7 @@ public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
     private readonly InstanceCounter<ChatMessagesSource> _instanceCounter = new(); 
     private readonly Subject<Unit> _loadMoreSubj = new();
     private readonly SourceCache<Message, ChatMsgId> _msgs = new(msg => msg.Id);
-    private readonly ChatMsgId _currentOffset;
+    private ChatMsgId _currentOffset;
     private const int PAGE_SIZE = 100;
 
     public ChatMessagesSource(
@@ -314,6 +314,10 @@ public sealed class ChatMessagesSource : IDisposable, IChatMessagesSource
                 // AddOrUpdate keys by message id, so a message that is already cached is replaced
                 // instead of duplicated.
                 _msgs.Edit(editor => { editor.AddOrUpdate(messages); });
+                // The next page starts before the oldest message of this one; an empty page keeps
+                // the offset.
+                if (messages.Count > 0)
+                    _currentOffset = messages.Min(m => m.Id);
             })
             .Select(_ => Unit.Default);
     }
