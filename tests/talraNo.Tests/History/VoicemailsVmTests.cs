@@ -3,6 +3,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using _talraNo.Data.FileManager;
+using _talraNo.Data.Profiles;
 using _talraNo.Data.Util;
 using _talraNo.Data.Util.Wrappers;
 using _talraNo.Data.Voicemail;
@@ -11,6 +12,7 @@ using _talraNo.Platform;
 using Microsoft.Extensions.DependencyInjection;
 using NSubstitute;
 using ReactiveUI;
+using talraNo.Tests.AppStart;
 using talraNo.Tests.Calls;
 using talraNo.Tests.Network;
 using Xunit;
@@ -71,6 +73,23 @@ public sealed class VoicemailsVmTests : IDisposable
         Assert.Equal("Voicemails", Path.GetFileName(folder));
         // A WAV of the voicemail's length: header and one byte a sample at 8 kHz.
         Assert.Equal(44 + 10 * first.Id * 8000, new FileInfo(Path.Combine(folder, first.FileName)).Length);
+    }
+
+    [Fact]
+    public async Task VoicemailFolderIsThatOfTheProfileAskedForNotTheActiveOne()
+    {
+        var folders = Substitute.For<ISpecialFolderService>();
+        folders.GetPath(_talraNo.Platform.Enums.SpecialFolderType.Downloads).Returns(OperationResult<string>.Success(_downloads));
+        using var app = AppContainerTests.BuildFromApp(s => s.AddSingleton(folders));
+        var registry = app.GetRequiredService<IProfileRegistry>();
+        string Xml(string number) => $"<tconfig><EXTGUID>{number}</EXTGUID><Extension>{number}</Extension><PBXLocalAddr>pbx{number}.example</PBXLocalAddr>" +
+            "<MyPhoneServerLocalSSLAddr>https://localhost/</MyPhoneServerLocalSSLAddr></tconfig>";
+        registry.AddProfile(Xml("100"), activateProfile: true);
+        registry.AddProfile(Xml("200"), activateProfile: false);
+        await registry.GetProfilesStream().FirstAsync(p => p.Count == 2).Timeout(SignInTests.Wait);
+
+        var folder = await app.GetRequiredService<IVoicemailFileManager>().GetPublicStorageFolderPath("200").Timeout(SignInTests.Wait);
+        Assert.Equal("200-pbx200.example", Path.GetFileName(Path.GetDirectoryName(folder.Value)));
     }
 
     public void Dispose() => Directory.Delete(_downloads, true);

@@ -130,10 +130,11 @@ public sealed class VoicemailFileManagerImpl : IVoicemailFileManager, IDisposabl
 
     public IObservable<OperationResult<string>> GetPublicStorageFolderPath(string profileGuid)
     {
-        // Take(1) resolves the path once, from the profile active at subscription time, and then
-        // completes.
-        return _profileRegistry.GetActiveProfileStream()
+        // Take(1) resolves the path once, from the profile with profileGuid as it is at
+        // subscription time, and then completes.
+        return _profileRegistry.GetProfilesStream()
             .Take(1)
+            .Select(profiles => profiles.FirstOrDefault(profile => profile.Guid == profileGuid))
             .Select(currentProfile =>
             {
                 if (currentProfile == null)

@@ -196,11 +196,12 @@ public sealed class VoicemailFileManagerImpl : IVoicemailFileManager, IDisposabl
 
     private IObservable<OperationResult<string>> GetPublicStorageFolderPath(string profileGuid)
     {
-        // The folder comes from the active profile, not from the profileGuid argument. Take(1)
-        // fixes it at subscribe time, so a later profile switch does not move the folder.
+        // The folder comes from the profile with profileGuid. Take(1) fixes it at subscribe time,
+        // so a later change of the profile does not move the folder.
         return _profileRegistry
-            .GetActiveProfileStream()
+            .GetProfilesStream()
             .Take(1)
+            .Select(profiles => profiles.FirstOrDefault(profile => profile.Guid == profileGuid))
             .Select(currentProfile =>
             {
                 if (currentProfile is null)
