@@ -58,16 +58,17 @@ public class CoreCallImpl : CallListener, ICoreCall
 
         // The engine calls back into this object as the listener, so the subjects used in
         // OnStateChange and OnInfoChange are field initialisers or must exist before any callback
-        // arrives; _callStateSubject is a field initialiser for that reason.
+        // arrives; _callStateSubject is a field initialiser and _infoSubject is made first for that
+        // reason.
+        _infoSubject = new BehaviorSubject<CoreCallInfo>(
+            new CoreCallInfo(_direction, initData.Number, initData.Name, null));
+
         _vceCall = line.MakeCall(initData.Number, this)
                    ?? throw new ArgumentException("Failed to create a call");
 
         _line = line;
         InitData = initData;
         _schedulerProvider = schedulerProvider;
-
-        _infoSubject = new BehaviorSubject<CoreCallInfo>(
-            new CoreCallInfo(_direction, initData.Number, initData.Name, null));
 
         _callStateStream = CreateCallStateStream();
         _actionProcessingStream = CreateActionProcessingStream();
