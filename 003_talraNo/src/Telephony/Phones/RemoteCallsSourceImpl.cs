@@ -247,6 +247,7 @@ namespace _talraNo.Telephony.Phones {
             myCall.MyPhoneSipDialogId = lc.SIPDialogID;
             myCall.LcId = lc.Id;
             myCall.CallId = lc.CallId;
+            myCall.LegId = lc.LegId;
             myCall.DeviceContact = lc.DeviceContact;
         }
 
