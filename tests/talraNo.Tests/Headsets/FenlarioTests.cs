@@ -83,6 +83,18 @@ public sealed class FenlarioTests : IDisposable
     }
 
     [Fact]
+    public async Task MutingTheAnsweredCallInTheAppMutesTheHeadset()
+    {
+        var call = await RingingCallAsync();
+        Assert.Equal("led 24 1", await SkipTo("led 24"));
+        _headset.WriteLine("button 32 1");
+        await CallsHarness.State(call, s => s.Status == CallStatus.Active);
+
+        call.ToggleMute();
+        Assert.Equal("led 9 1", await SkipTo("led 9 1"));
+    }
+
+    [Fact]
     public async Task HeadsetRejectsTheRingingCallAndUnplugReplugFollows()
     {
         var call = await RingingCallAsync();

@@ -47,10 +47,9 @@ public sealed class MuteController : IDisposable
                         var muteControlState = mcc.HoldState
                             .PrevAndCurrent()
                             .Where(x => x.Item1 == HoldState.OffHold && x.Item2 == HoldState.Hold);
-                        // Emits the call's mute state only after the headset has gone from off
-                        // hold to hold at least once; each later hold transition re-sends the
-                        // latest value.
-                        return muteState.CombineLatest(muteControlState, (mute, _) => mute);
+                        // Emits the call's mute state at once; each mute change or hold
+                        // transition re-sends the latest value.
+                        return muteState.CombineLatest(muteControlState.Select(_ => Unit.Default).StartWith(Unit.Default), (mute, _) => mute);
                     })
                     .ConcatMap(isMuted => SetMuteStatusAsync(isMuted).ToObservable())
                     .Subscribe()

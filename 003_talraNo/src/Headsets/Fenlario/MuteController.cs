@@ -1,4 +1,5 @@
 using System;
+using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
@@ -53,9 +54,9 @@ namespace _talraNo.Headsets.Fenlario
                     var holding = mcc.HoldState
                                      .PrevAndCurrent()
                                      .Where(x => x.Item1 == HoldState.HELD && x.Item2 == HoldState.RESUMED);
-                    // Emits nothing until a hold-to-resume transition has been seen. After that,
-                    // each mute change or resume re-sends the call's latest mute state.
-                    return isMute.CombineLatest(holding, (mute, _) => mute);
+                    // Sends the call's mute state at once, then again on each mute change or
+                    // hold-to-resume transition.
+                    return isMute.CombineLatest(holding.Select(_ => Unit.Default).StartWith(Unit.Default), (mute, _) => mute);
                 })
                 .ConcatMap(isMuted => SetMuteStatusAsync(isMuted).ToObservable())
                 .Subscribe(asserts, "Fenlario selected call mute processing")
