@@ -31,9 +31,9 @@ internal class GnpMessageDispatcher : PacketDispatcherBase
 
     protected override async Task<object?> OnBeforeSend( Packet packet )
     {
-        // NACK packets are sent without taking the transport lock, and OnAfterSend then receives
+        // Events are sent without taking the transport lock, and OnAfterSend then receives
         // null and disposes nothing.
-        if ( packet.Type == PacketType.Nack )
+        if ( packet.Type == PacketType.Event )
         {
             return null; // no lock
         }
