@@ -78,4 +78,16 @@ public class TeamPageTests
         await app.Pbx.DropSessionsAsync();
         await Shown(list => list.Length == 5 && !list.Intersect(team).Any());
     }
+
+    [Fact]
+    public async Task MakeCallAndLeaveVoicemail_PlaceTheCall()
+    {
+        using var app = await CallsHarness.Ready(PresenceHarness.Team);
+        var actions = app.App.GetRequiredService<TeamPageVm>().ExtensionActionsVm;
+
+        actions.MakeCall.Execute(("1001", "Anna"));
+        actions.LeaveVoicemail.Execute(("1001", "Anna"));
+        app.Navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<CallNavigation>(n => n.Number == "1001" && !n.Voicemail && !n.DialOnly), false);
+        app.Navigation.Received(1).NavigateTo(Arg.Any<string>(), Arg.Is<CallNavigation>(n => n.Number == "1001" && n.Voicemail && !n.DialOnly), false);
+    }
 }

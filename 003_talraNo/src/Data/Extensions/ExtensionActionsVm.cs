@@ -91,8 +91,8 @@ namespace _talraNo.Data.Extensions
         {
             return ReactiveCommand.Create<(string, string)>(numberAndName => {
                 var (number, name) = numberAndName;
-                // Differs from Dial only by passing dialOnly: true.
-                _navigationService.NavigateToDialer(number, name, dialOnly: true);
+                // Opens the dialer to place the call, as Dial does.
+                _navigationService.NavigateToDialer(number, name);
             }).DisposeWith(_subscriptions);
         }
 
@@ -131,8 +131,8 @@ namespace _talraNo.Data.Extensions
         {
             return ReactiveCommand.Create<(string, string)>(numberAndName => {
                 var (number, name) = numberAndName;
-                // Opens the dialer in voicemail mode with calling disabled.
-                _navigationService.NavigateToDialer(number, name, voicemail: true, dialOnly: true);
+                // Opens the dialer in voicemail mode to place the voicemail call.
+                _navigationService.NavigateToDialer(number, name, voicemail: true);
             }).DisposeWith(_subscriptions);
         }
 
