@@ -119,4 +119,22 @@ public sealed class GreetingsTests : IDisposable
         Assert.Empty(errors);
         File.Delete(wav);
     }
+
+    [Fact]
+    public async Task ListsFill_WhenTheScreenIsShownAgain()
+    {
+        var folders = Substitute.For<ISpecialFolderService>();
+        folders.GetPath(default).ReturnsForAnyArgs(OperationResult<string>.Success(_downloads));
+        using var app = await CallsHarness.Ready(s => s.AddSingleton(folders).AddSingleton(Substitute.For<IExplorerService>()));
+        var main = new EventLoopScheduler();
+        app.App.GetRequiredService<ISchedulerProvider>().Main.Returns(main);
+        var vm = app.App.GetRequiredService<GreetingVm>();
+
+        // Shown and left before its lists came, then shown again: the lists still fill.
+        vm.Activator.Activate().Dispose();
+        using var shownAgain = vm.Activator.Activate();
+        var away = vm.AwaySelectorVm.DynamicSelector;
+        await Observable.Interval(TimeSpan.FromMilliseconds(50), main).Select(_ => away.ItemSource.Count)
+            .FirstAsync(count => count == 3).Timeout(Wait).ToTask(Scheduler.Default);
+    }
 }

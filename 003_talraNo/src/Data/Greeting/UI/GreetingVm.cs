@@ -231,25 +231,16 @@ public class GreetingVm : BaseReactiveActivatableVm
                 );
 
         // The selectors are built before activation because CreateGreetingUpdate reads their
-        // selection streams.
-        DefaultSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Default));
-        AvailableSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Available));
-        AwaySelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Away));
-        DNDSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Dnd));
-        LunchSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAvailable));
-        BusinessTripSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAway));
+        // selection streams. They live, and keep their lists, as long as the view model.
+        DefaultSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Default)).DisposeWith(Disposables);
+        AvailableSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Available)).DisposeWith(Disposables);
+        AwaySelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Away)).DisposeWith(Disposables);
+        DNDSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.Dnd)).DisposeWith(Disposables);
+        LunchSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAvailable)).DisposeWith(Disposables);
+        BusinessTripSelectorVm = new GreetingSelectorVm(SchedulerProvider, asserts, GetSelectedGreetingFileStream(GreetingProfileType.CustomAway)).DisposeWith(Disposables);
 
         this.WhenActivated((CompositeDisposable subscriptions) =>
         {
-            // The selectors are tied to each activation's subscriptions, so they are disposed
-            // whenever the screen is deactivated.
-            DefaultSelectorVm.DisposeWith(subscriptions);
-            AvailableSelectorVm.DisposeWith(subscriptions);
-            AwaySelectorVm.DisposeWith(subscriptions);
-            DNDSelectorVm.DisposeWith(subscriptions);
-            LunchSelectorVm.DisposeWith(subscriptions);
-            BusinessTripSelectorVm.DisposeWith(subscriptions);
-
             TranslateStatus(GreetingProfileType.Default).ToPropertyEx(this, vm => vm.DefaultTitle).DisposeWith(subscriptions);
             TranslateStatus(GreetingProfileType.Available).ToPropertyEx(this, vm => vm.AvailableTitle).DisposeWith(subscriptions);
             TranslateStatus(GreetingProfileType.Away).ToPropertyEx(this, vm => vm.AwayTitle).DisposeWith(subscriptions);
