@@ -8,6 +8,7 @@ using _talraNo.Data.Extensions;
 using _talraNo.Data.Monitoring;
 using _talraNo.Data.Panel;
 using _talraNo.Data.Panel.UI;
+using _talraNo.Data.Queues;
 using _talraNo.Data.Shell;
 using _talraNo.Data.Util;
 using DynamicData;
@@ -98,6 +99,25 @@ public class ManagerPanelTests
         var colleague = await panel.Get<IExtensionsService>().GetExtensionByNumberStream(panel.Profile, agent.Number).FirstAsync(ext => ext != null).Timeout(SignInTests.Wait);
         Assert.Equal(($"{colleague.FirstName} {colleague.LastName}", "Support", ExtensionStatusType.Available, false),
             (agent.Name, agent.Queues, agent.ExtStatusType, agent.HasProvider));
+    }
+
+    /// <summary>
+    /// The all-calls-and-agents view's rows (QueueAgentService.GetExtensionsStream, kept shown): Anna's row, shown again after the
+    /// user's logout put the user's queue in place of hers, shows no queue.
+    /// </summary>
+    [Fact]
+    public async Task RowShownAgainAfterTheAgentsChangedShowsTheirQueuesNow()
+    {
+        using var panel = await Panel.Open();
+        var rows = panel.Get<QueueAgentService>().GetExtensionsStream().ToCollection().Replay(1);
+        using var shown = rows.Connect();
+        var anna = (await rows.FirstAsync(items => items.Any(row => row.Number == "1001")).Timeout(SignInTests.Wait)).Single(row => row.Number == "1001");
+        await anna.DataStream.FirstAsync(item => item.AgentQueueInfoList.Count == 1).Timeout(SignInTests.Wait);
+
+        await panel.Get<IQueuesService>().SetLoginStatus(panel.Profile, QueueLoginStatus.LoggedOut).Timeout(SignInTests.Wait);
+        await panel.Get<QueueAgentService>().GetAllQueueAgentsStream().ToCollection()
+            .FirstAsync(agents => agents.Count == 1 && agents.All(agent => agent.Number != "1001")).Timeout(SignInTests.Wait);
+        await Assert.ThrowsAsync<TimeoutException>(() => anna.DataStream.FirstAsync(item => item.AgentQueueInfoList.Count > 0).Timeout(TimeSpan.FromSeconds(3)).ToTask());
     }
 
     /// <summary>Quality monitoring (ICallMonitoringService) on for some days, then off again.</summary>

@@ -215,7 +215,8 @@ namespace _talraNo.Data.Panel {
                 asserts.AssertSingleThread();
 
                 // One grouping of queue memberships by agent number is shared by all extension
-                // items through Replay(1).RefCount, and each item watches only its own number.
+                // items through RefCount, which hands each later item the whole grouping, and each
+                // item watches only its own number.
                 // SubscribeOn keeps the subscription to AllAgents on the single thread.
                 var grouppedAgents =
                     session
@@ -226,7 +227,6 @@ namespace _talraNo.Data.Panel {
                         .Do(_ => asserts.AssertSingleThread())
                         .Group(agent => agent.agent.Number)
                         .SubscribeOn(schedulerProvider.Single)
-                        .Replay(1)
                         .RefCount();
 
                 // Replay(1).RefCount shares one subscription and hands the latest number to each
