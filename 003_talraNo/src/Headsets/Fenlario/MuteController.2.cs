@@ -49,7 +49,7 @@ public sealed class MuteController : IDisposable
                             .Where(x => x.Item1 == HoldState.OffHold && x.Item2 == HoldState.Hold);
                         // Emits the call's mute state at once; each mute change or hold
                         // transition re-sends the latest value.
-                        return muteState.CombineLatest(muteControlState.Select(_ => Unit.Default).StartWith(Unit.Default), (mute, _) => mute);
+                        return muteState.CombineLatest(muteControlState.SelectUnit().StartWith(Unit.Default), (mute, _) => mute);
                     })
                     .ConcatMap(isMuted => SetMuteStatusAsync(isMuted).ToObservable())
                     .Subscribe()

@@ -56,7 +56,7 @@ namespace _talraNo.Headsets.Fenlario
                                      .Where(x => x.Item1 == HoldState.HELD && x.Item2 == HoldState.RESUMED);
                     // Sends the call's mute state at once, then again on each mute change or
                     // hold-to-resume transition.
-                    return isMute.CombineLatest(holding.Select(_ => Unit.Default).StartWith(Unit.Default), (mute, _) => mute);
+                    return isMute.CombineLatest(holding.SelectUnit().StartWith(Unit.Default), (mute, _) => mute);
                 })
                 .ConcatMap(isMuted => SetMuteStatusAsync(isMuted).ToObservable())
                 .Subscribe(asserts, "Fenlario selected call mute processing")
