@@ -73,8 +73,9 @@ public class PanelNavigationManagerImpl : IPanelNavigationManager
       Id: -4,
       Sort: 3);
 
-    // Cache changes happen on the single scheduler. With no profile or no session, the cache is
-    // cleared, and Switch drops the streams of the previous session.
+    // Cache changes happen on the single scheduler, and so does the subscription: Switch reads its
+    // own cache while it subscribes, which must not meet a change made on the single thread. With no
+    // profile or no session, the cache is cleared, and Switch drops the streams of the previous session.
     profileRegistry.GetActiveProfileGuidStream()
       .ObserveOn(schedulerProvider.Single)
       .Select(profileGuid =>
@@ -105,6 +106,7 @@ public class PanelNavigationManagerImpl : IPanelNavigationManager
           .Switch();
       })
       .Switch()
+      .SubscribeOn(schedulerProvider.Single)
       .Do(_ => asserts.AssertSingleThread())
       .PopulateInto(_navigationItemsCache);
 
