@@ -63,6 +63,7 @@ namespace _talraNo.Data.Chats.UI {
             .GetSanitizedNumber(item.Value)
             .SwitchMap(validNumber => chatServiceWizard.SelectProvider(profileGuid, validNumber)))
           .ObserveOn(schedulerProvider.Main)
+          .Do(navigationService.NavigateInChatWizzard)
           .Do(_ => asserts.AssertMainThread(), e => _log.Error(e, "Failed to select a communication item"))
           .Select(_ => Unit.Default));
     }
