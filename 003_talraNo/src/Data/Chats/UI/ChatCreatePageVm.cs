@@ -198,7 +198,9 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
 			var profileGuid = _argsStream.Select(x => x.ProfileGuid).Where(x => !string.IsNullOrEmpty(x)).Take(1);
 			return profileGuid.SwitchMap(guid =>
 				_globalDialogsVm.GetSanitizedNumber(SearchText).SwitchMap(validNumber =>
-					_chatServiceWizard.SelectProvider(guid, validNumber)));
+					_chatServiceWizard.SelectProvider(guid, validNumber)))
+				.ObserveOn(_schedulerProvider.Main)
+				.Do(_navigationService.NavigateInChatWizzard);
 		});
 	}
 
