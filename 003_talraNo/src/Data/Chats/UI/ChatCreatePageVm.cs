@@ -200,7 +200,8 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
 				_globalDialogsVm.GetSanitizedNumber(SearchText).SwitchMap(validNumber =>
 					_chatServiceWizard.SelectProvider(guid, validNumber)))
 				.ObserveOn(_schedulerProvider.Main)
-				.Do(_navigationService.NavigateInChatWizzard);
+				.Do(_navigationService.NavigateInChatWizzard)
+				.OnErrorComplete(ex => _log.Error(ex, "Failed to navigate by search number"));
 		});
 	}
 

@@ -165,11 +165,11 @@ public partial class ChatCreatePageVm : ReactiveObject, IActivatableViewModel
                         .SwitchMap(validNumber => chatServiceWizard.SelectProvider(profileGuid, validNumber)))
                 .ObserveOn(schedulerProvider.Main)
                 .Do(navigationService.NavigateInChatWizzard)
-                .Do(
-                    _ => asserts.AssertMainThread(),
-                    ex =>
+                .Do(_ => asserts.AssertMainThread())
+                .OnErrorComplete(ex =>
                     {
-                        // Errors are shown to the user through ErrorMessageStream and also logged.
+                        // Errors are shown to the user through ErrorMessageStream and also logged;
+                        // the command ends without an error, as NavigateInWizard's do.
                         ExceptionDispatchHelper.NotifyOnChatCreationException(ex, _errorMessageSubject, _localizationService, _asserts);
                         _log.Error(ex, "Failed to navigate by search number");
                     }));
