@@ -94,9 +94,12 @@ public class ChatFlyoutMenuVm : ReactiveObject, IActivatableViewModel
 
 		#region Commands
 
+		// The transfer page picks the colleague and sends the transfer.
+		TransferChat = ReactiveCommand.Create<ChatInfo>(chatInfo => navigationService.NavigateToChatTransferPage(chatInfo));
+
 		// Takes a whole ChatInfo rather than a ChatId, because the participants page needs the
 		// Guid, the Id and the current participants. Participants without a contact are dropped.
-		TransferChat = ReactiveCommand.Create<ChatInfo>(chatInfo =>
+		AddParticipants = ReactiveCommand.Create<ChatInfo>(chatInfo =>
 		{
 			var participants = chatInfo.ActiveParticipants.SelectNotNull(p => p.Contact).ToImmutableArray();
 			navigationService.NavigateToChatSelectParticipantsPage(chatInfo.Guid, chatInfo.Id, participants);
