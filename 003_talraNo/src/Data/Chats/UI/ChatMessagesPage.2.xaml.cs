@@ -139,6 +139,14 @@ public sealed partial class ChatMessagesPage : ChatMessagesPageReactive
         e.Handled = true;
     }
 
+    private void ChatMenuButton_Click(object sender, RoutedEventArgs e)
+    {
+        // The chat menu is the context flyout of the ChatFlyoutMenu's presenter that holds this
+        // button; a click opens it there too.
+        var button = (FrameworkElement)sender;
+        ((UIElement)Microsoft.UI.Xaml.Media.VisualTreeHelper.GetParent(button))?.ContextFlyout?.ShowAt(button);
+    }
+
     private void ForwardMessageItem_Loaded(object sender, RoutedEventArgs e)
     {
         if (sender is MenuFlyoutItem item && ViewModel is not null)
