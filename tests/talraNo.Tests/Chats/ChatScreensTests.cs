@@ -306,6 +306,26 @@ public class ChatScreensTests
     }
 
     [Fact]
+    public async Task TransferPageListsTheColleaguesOnTheUiThreadAlsoAfterTheSessionIsDropped()
+    {
+        using var chat = await ChatHarness.Open(PresenceHarness.Team);
+        var page = chat.Get<ChatTransferPageVm>();
+        var ui = await Observable.Start(() => Environment.CurrentManagedThreadId, chat.Main);
+        var threads = new System.Collections.Concurrent.ConcurrentQueue<int>();
+        ((System.Collections.Specialized.INotifyCollectionChanged)page.Items).CollectionChanged += (_, _) => threads.Enqueue(Environment.CurrentManagedThreadId);
+        page.SetArgs(new ChatTransferArgs(chat.Profile, chat.Info.Id));
+        using var shown = page.Activator.Activate();
+        await Until(() => page.Items.Count > 0, chat.Main);
+
+        // The page's list (ItemsView.ItemsSource) changes only on the UI thread: also when the lost session's colleagues
+        // leave it and the new session's come in.
+        var before = threads.Count;
+        await chat.App.Pbx.DropSessionsAsync();
+        await Until(() => threads.Count > before + 1 && page.Items.Count > 0, chat.Main);
+        Assert.All(threads, t => Assert.Equal(ui, t));
+    }
+
+    [Fact]
     public async Task OurTypingIsSentAndTheColleaguesIsShownForAWhile()
     {
         var text = Substitute.For<ILocalizationService>();

@@ -66,10 +66,11 @@ public class ChatTransferPageVm : ReactiveObject, IActivatableViewModel
         );
 
         // Each contact becomes a list item, and DisposeMany disposes items as they leave the list.
-        // Binding happens only while the view is active.
+        // Binding happens only while the view is active, on the main scheduler the UI reads from.
         var itemsStream = contactListSource.ContactsStream
             .Transform(contact => contactListItemFactory.Create(contact, null))
             .DisposeMany()
+            .ObserveOn(schedulerProvider.Main)
             .Bind(out _items);
 
         this.WhenActivated(subscriptions =>
