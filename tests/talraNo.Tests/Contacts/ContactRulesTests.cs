@@ -49,4 +49,14 @@ public class ContactRulesTests
         Assert.True(contact.CanModify(false));
         Assert.Equal([CommunicationType.Mobile, CommunicationType.Email], contact.CommunicationItems.Select(i => i.Type));
     }
+
+    [Fact]
+    public void ABridgedColleaguesCallMenuDialsTheirNumbersWithTheBridgePrefixOnce()
+    {
+        var colleague = new Extension(7, "101", "9101", "555123", "Ana", "Ruiz", "", true, false, false, false, null, "", "", null,
+            new BridgeInfo("B1", "9", ReadOnlyList<GroupInfo>.Empty), null, true);
+        var source = CallContextCommunicationSource.Create(colleague, "100");
+        var menu = CallMenuVm.CreateCallMenuItem(NSubstitute.Substitute.For<ILocalizationService>(), source.CommunicationItems, "Ana", source.BridgePrefix);
+        Assert.Equal(["9101", "9555123"], menu.Select(item => (((string ToCall, string))item.DataContext).ToCall));
+    }
 }

@@ -78,7 +78,8 @@ public record CallContextCommunicationSource(
      canLeaveVMail,
       communicationItems.ToReadOnlyList(),
       voiceMailNumber,
-      extension.BridgeInfo.BridgePrefix,
+      // The items above already carry the prefix, so none is left for the call menu to add.
+      string.Empty,
       name);
   }
 
