@@ -118,4 +118,14 @@ public sealed class DialerTests : IAsyncLifetime
         Assert.True(SpinWait.SpinUntil(() => Error() == "", SignInTests.Wait), Error());
         Assert.Equal("+4930111222", dialog.ValidatedNumber);
     }
+
+    /// <summary>A call row made for a conference already going on, with its DECT signal shown: the row says so from the start.</summary>
+    [Fact]
+    public void ACallRowShowsItsCallsConferenceAndSignalFlagsFromTheStart()
+    {
+        var call = new CallItem("c1", "0301234567", "Conf", "", "", "C", "", true, null, null, false, false, true, "", null,
+            "Connected", false, false, false, true, true, DateTime.Now, DateTime.Now, SignalLevel.Good, true);
+        using var row = _h.Get<ICallItemFactory>().Create(call, Observable.Return(false));
+        Assert.Equal((false, true), (row.ShowAddContact, row.ShowSignalLevel));
+    }
 }

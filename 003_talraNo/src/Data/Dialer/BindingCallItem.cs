@@ -95,6 +95,8 @@ public sealed class BindingCallItem : ReactiveObject, IBindingModelPropertySette
         ContactResolved = callItem.ContactResolved;
         HasContact = callItem.HasContact;
         IsExternalLineCall = callItem.IsExternalLineCall;
+        IsConferenceCall = callItem.IsConferenceCall;
+        _showSignalLevel.OnNext(callItem.ShowSignalLevel);
 
         // ActivationTime is read once at subscription, so the timer shows from the start. Each new
         // ActivationTime replaces the running one-second interval on the Main scheduler. StartWith
@@ -109,7 +111,7 @@ public sealed class BindingCallItem : ReactiveObject, IBindingModelPropertySette
 
         // Adding a contact is offered only when all of these hold: the lookup finished without a
         // match, there is a number, there is no CRM link, the call is not a conference and it is
-        // an external line call. IsConferenceCall stays false until the first UpdateValue.
+        // an external line call.
         this.WhenAnyValue(
                 item => item.ContactResolved,
                 item => item.HasContact,
@@ -167,9 +169,9 @@ public sealed class BindingCallItem : ReactiveObject, IBindingModelPropertySette
             .ToPropertyEx(this, item => item.ShowNameSection)
             .DisposeWith(_subscriptions);
 
-        // The signal level is hidden while the monitoring icon is shown. _showSignalLevel starts
-        // false and is fed only by UpdateValue, so the level stays hidden until the first update.
-        // DistinctUntilChanged drops repeats from every update.
+        // The signal level is hidden while the monitoring icon is shown. _showSignalLevel takes
+        // the call item's flag here and on every UpdateValue. DistinctUntilChanged drops repeats
+        // from every update.
         this.WhenValueChanged(vm => vm.ShowMonitoringIcon)
             .CombineLatest(_showSignalLevel, (monitoring, signal)
                 => !monitoring && signal)
