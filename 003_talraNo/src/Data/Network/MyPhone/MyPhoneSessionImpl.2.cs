@@ -63,7 +63,7 @@ public sealed class MyPhoneSessionImpl : IDisposable, IMyPhoneSession
         ChannelStream = connectionStream.OnErrorComplete(error => _log.Error(error, "ChannelStream failed"));
         var statusStream = connectionStream.Select(_ => SessionStatus.Connected)
             .DistinctUntilChanged()
-            .StartWith(SessionStatus.Disconnected)
+            .StartWith(SessionStatus.Connecting)
             .OnErrorReturnItem(SessionStatus.Disconnected)
             .Do(status => _log.Debug("[{SessionId}] Status {SessionStatus}", _instanceId, status))
             .ObserveOn(schedulerProvider.Main)
