@@ -253,7 +253,7 @@ internal sealed class DownloadItem : IDisposable
                 session => new Endpoint(
                     session.CreateAbsoluteUri(RelativeUrl, _relativeEndpoint),
                     session.GetCurrentDomain(),
-                    _withAuth == DownloadSecureType.TokenHeader
+                    _withAuth != DownloadSecureType.No
                         ? session.AuthData.SessionId
                         : null
                 )
