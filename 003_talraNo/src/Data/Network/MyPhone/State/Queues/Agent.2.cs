@@ -112,7 +112,8 @@ internal class Agent : IAgent
 
                 if (agent.Stat != null)
                 {
-                    if (agent.Stat.Action == ActionType.FullUpdate)
+                    // A stat refresh, or a first stat with none known yet, is taken whole.
+                    if (agent.Stat.Action == ActionType.FullUpdate || _statsSubj.Value == null)
                     {
                         _statsSubj.OnNext(agent.Stat);
                     }
